@@ -1,0 +1,39 @@
+using UnityEngine;
+
+/// <summary>
+/// Passes Angle and Delay to the BurstShotsAttack with a fixed ignore tag.
+/// </summary>
+[CreateAssetMenu(menuName = "Attacks/BurstShotsAttack")]
+public class BurstShotsAttackSpec : EntityAttackSpec
+{
+    public GameObject ProjectileFirePrefab;
+    public GameObject ProjectilePrefab;
+    public float Angle;
+    public float Delay;
+    public override void Preactivate(EntityManager entityManager)
+    {
+       
+    }
+
+    public override void BeginAttack(EntityManager entityManager)
+    {
+        
+        if (entityManager.EntityAttacks.BurstShotsAttack != null)
+        {
+            entityManager.EntityAttacks.BurstShotsAttack.BeginAttack(entityManager, ProjectileFirePrefab, ProjectilePrefab, "Enemey", Angle,Delay);
+        }
+        else
+        {
+            Debug.Log("There is no _BurstShotsAttack Attached");
+        }
+    }
+
+    /// <summary>
+    /// Unlike BeginAttack, there is no null check for the component.
+    /// </summary>
+    public override void EndAttack(EntityManager entityManager)
+    {
+
+        entityManager.EntityAttacks.BurstShotsAttack.EndAttack();
+    }
+}

@@ -1,0 +1,25 @@
+using UnityEngine;
+
+[CreateAssetMenu (menuName = "EnemiesArchitecture/Decisions/EscapeDecision")]
+public class EscapeDecision : Decision
+{
+    public override bool Decide(StateMachine stateMachine)
+    {
+        bool _distanceEnough = VerifyDistance(stateMachine);
+        return _distanceEnough;
+    }
+
+    private bool VerifyDistance(StateMachine stateMachine)
+    {
+        if (Vector3.Distance(stateMachine.transform.position, stateMachine._runtimeInfo._target.position) < stateMachine.EnemyManager.EnemyStats.DistanceToEscape)
+        {
+            return true;
+        }
+
+        return false;
+    }
+
+    public override void OnEnterDecision(StateMachine stateMachine)
+    {
+    }
+}

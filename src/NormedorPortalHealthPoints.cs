@@ -1,0 +1,38 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class NormedorPortalHealthPoints : EntityHealthPoints
+{
+    private float _targetSize=0;
+    private float _maximumSize= 3;
+
+    public override void ReceiveDamage(int damageAmount)
+    {
+        // Integer division: a 25 damage hit adds 2, and hits below 10 add nothing.
+        _targetSize += damageAmount/10;
+        
+        // Once past 3 the size is capped and a NormedorPortal is added, only once.
+        if(_targetSize>_maximumSize)
+        {
+          _targetSize=_maximumSize;
+          if(GetComponent<NormedorPortal>()==null)
+          {
+            gameObject.AddComponent<NormedorPortal>();
+          }
+        }
+
+    }
+    
+    IEnumerator ChangeSizeCoroutine()
+    {
+        while (true)
+        {
+            if (transform.localScale.x < _targetSize)
+            {
+                transform.localScale += Time.deltaTime * Vector3.one * 2;
+            }
+            yield return null;
+        }
+    }
+}
