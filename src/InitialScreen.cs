@@ -64,7 +64,7 @@ public class InitialScreen : MonoBehaviour
     private void StartGame()
     {
         // Starts only if the current map is available; otherwise only a log line is written.
-        if (Singleton<GameplayManager>.Instance.MapAvaliable)
+        if (Singleton<TimeAttack.GameplayManager>.Instance.MapAvaliable)
         {
             Singleton<EventsManager>.Instance.TriggerEvent(EventsTypes.GameBegin_TimeAttack);
             InitialScreenUI.SetActive(false);

@@ -45,7 +45,7 @@ public class LevelManager : Singleton<LevelManager>
 
     void Update()
     {
-        if (GameplayManager.TimeAttackBegan)
+        if (TimeAttack.GameplayManager.TimeAttackBegan)
         {
             CountLevelTime();
             VerifySpawnDelay();

@@ -122,7 +122,7 @@ public class NextLevelPortal : MonoBehaviour
         for (int i = 0; i < spellsManager.ContainedSpells.Length; i++)
         {
             // Empty spell slots are left out, so the saved list only holds real spells.
-            if (spellsManager.ContainedSpells[i] != Spell.None)
+            if (spellsManager.ContainedSpells[i] != SpellsTypes.None)
             {
                 PlayerInformationForBoss.Spells.Add(spellsManager.ContainedSpells[i]);
             }

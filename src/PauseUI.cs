@@ -36,7 +36,7 @@ public class PauseUI : MonoBehaviour {
 
     void TogglePause() {
         // Pausing is ignored until the time attack has started.
-        if (!GameplayManager.TimeAttackBegan) {
+        if (!TimeAttack.GameplayManager.TimeAttackBegan) {
             return;
         }
         IsPaused = !IsPaused;

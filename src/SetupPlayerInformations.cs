@@ -36,7 +36,7 @@ public class SetupPlayerInformations : MonoBehaviour
         // Empty slots (None) keep whatever spell and UI the player already had.
         for (int i = 0; i < PlayerInformationForBoss.Spells.Count; i++)
         {
-            if (PlayerInformationForBoss.Spells[i] != Enumerators.StaffType.None)
+            if (PlayerInformationForBoss.Spells[i] != SpellsTypes.None)
             {
                 playerManager.PlayerSpellsManager.ContainedSpells[i] = PlayerInformationForBoss.Spells[i];
                 InventoryManager.Instance.SetStaffUI(PlayerInformationForBoss.Spells[i], i);

@@ -81,11 +81,6 @@ public enum AchievementType
     RoarAttack
     
   }
-  public enum AnimationFunction
-  {
-    BeginAttack,
-    EndAttack
-  }
 
 namespace UnityEngine.AI
 {
@@ -379,12 +374,6 @@ public enum EventsTypes
   EnterMayhemPortal,
   FireLaser
 }
-public enum MeshEffectType
-{
-  Fire,
-  Thunder,
-  Frost,
-}
 /// <summary>
 /// Numbering is implicit from None = 0, so new entries go at the end wherever the value is
 /// serialized.
@@ -410,11 +399,6 @@ public enum TextType
   Healing,
   Score,
   NoMoney
-}
-public enum Weapons
-{
-  Sword,
-  Hammer,
 }
 /// <summary>
 /// Serializable record of an animation clip name, an AnimationFunction and a time. Unity edits and

@@ -1,0 +1,4 @@
+// Shoots the rock spell's pooled prefab (a Shotgun raises OnRockAttack itself when it is enabled).
+public class RockAttack : ProjectileAttackBase
+{
+}

@@ -1,0 +1,114 @@
+// Stand-in for UnityEngine (CoreModule): Resources, serving the assets the host registered under a path.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public static class Resources
+    {
+        private static readonly List<(string Path, Object Asset)> _assets = new List<(string, Object)>();
+
+        internal static void Register(string path, Object asset)
+        {
+            _assets.Add((Normalize(path), asset));
+        }
+
+        internal static void Clear()
+        {
+            _assets.Clear();
+        }
+
+        private static string Normalize(string path)
+        {
+            return (path ?? "").Replace('\\', '/').Trim('/');
+        }
+
+        private static IEnumerable<Object> Find(string path, Type type, bool withSubfolders)
+        {
+            string p = Normalize(path);
+            foreach (var (assetPath, asset) in _assets.ToArray())
+            {
+                bool match = assetPath == p || (withSubfolders && (p.Length == 0 || assetPath.StartsWith(p + "/", StringComparison.Ordinal)));
+                if (!match || Object.IsNull(asset))
+                {
+                    continue;
+                }
+                if (type.IsInstanceOfType(asset))
+                {
+                    yield return asset;
+                }
+                else if (asset is GameObject go && typeof(Component).IsAssignableFrom(type))
+                {
+                    Component c = go.GetComponent(type);
+                    if (c != null)
+                    {
+                        yield return c;
+                    }
+                }
+            }
+        }
+
+        public static T Load<T>(string path) where T : Object
+        {
+            foreach (Object o in Find(path, typeof(T), false))
+            {
+                return (T)o;
+            }
+            return null;
+        }
+
+        public static Object Load(string path)
+        {
+            return Load<Object>(path);
+        }
+
+        public static Object[] LoadAll(string path)
+        {
+            return LoadAll(path, typeof(Object));
+        }
+
+        public static Object[] LoadAll(string path, Type systemTypeInstance)
+        {
+            return new List<Object>(Find(path, systemTypeInstance, true)).ToArray();
+        }
+
+        public static T[] LoadAll<T>(string path) where T : Object
+        {
+            var result = new List<T>();
+            foreach (Object o in Find(path, typeof(T), true))
+            {
+                result.Add((T)o);
+            }
+            return result.ToArray();
+        }
+
+        public static Object[] FindObjectsOfTypeAll(Type type)
+        {
+            var found = new List<object>(Object.FindLive(type, true));
+            var result = (Object[])Array.CreateInstance(type, found.Count);
+            for (int i = 0; i < found.Count; i++)
+            {
+                result[i] = (Object)found[i];
+            }
+            return result;
+        }
+    }
+
+    public class ScriptableObject : Object
+    {
+        public ScriptableObject()
+        {
+            _name = "";
+        }
+
+        public static T CreateInstance<T>() where T : ScriptableObject
+        {
+            return (T)Activator.CreateInstance(typeof(T), true);
+        }
+
+        public static ScriptableObject CreateInstance(Type type)
+        {
+            return (ScriptableObject)Activator.CreateInstance(type, true);
+        }
+    }
+}
