@@ -69,12 +69,19 @@ namespace UnityEngine
                 }
                 foreach (GameObject go in GameObject.Live)
                 {
-                    for (int i = 0; !go._destroyed && go.activeInHierarchy && i < go._components.Count; i++)
+                    for (int i = 0; i < go._components.Count && go.activeInHierarchy; i++)
                     {
                         Component c = go._components[i];
-                        if (!c._destroyed && (!(c is Behaviour b) || b._enabled))
+                        try
                         {
-                            Guard(c.EngineFrame);
+                            if (!c._destroyed && (!(c is Behaviour b) || b._enabled))
+                            {
+                                c.EngineFrame();
+                            }
+                        }
+                        catch (Exception e)
+                        {
+                            Report(e);
                         }
                     }
                 }

@@ -63,7 +63,7 @@ namespace UnityEngine
 
         public bool activeSelf => _activeSelf;
 
-        public bool activeInHierarchy => _activeSelf && (transform._parent == null || transform._parent.gameObject.activeInHierarchy);
+        public bool activeInHierarchy => _activeSelf && (transform._parent is null || transform._parent.gameObject.activeInHierarchy);
 
         public bool CompareTag(string tag) => _tag == tag;
 

@@ -125,7 +125,7 @@ namespace UnityEngine
                     : m.ReturnType == typeof(void) ? (Action)m.CreateDelegate(typeof(Action), this)
                     : () => m.Invoke(this, BindingFlags.DoNotWrapExceptions, null, null, null);
             }
-            if (action != Lifecycle.Nothing)
+            if (!ReferenceEquals(action, Lifecycle.Nothing))
             {
                 try
                 {

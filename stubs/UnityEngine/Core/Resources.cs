@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine (CoreModule): Resources, serving the assets the host registered under a path.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -8,20 +9,11 @@ namespace UnityEngine
     {
         private static readonly List<(string Path, Object Asset)> _assets = new List<(string, Object)>();
 
-        internal static void Register(string path, Object asset)
-        {
-            _assets.Add((Normalize(path), asset));
-        }
+        internal static void Register(string path, Object asset) => _assets.Add((Normalize(path), asset));
 
-        internal static void Clear()
-        {
-            _assets.Clear();
-        }
+        internal static void Clear() => _assets.Clear();
 
-        private static string Normalize(string path)
-        {
-            return (path ?? "").Replace('\\', '/').Trim('/');
-        }
+        private static string Normalize(string path) => (path ?? "").Replace('\\', '/').Trim('/');
 
         private static IEnumerable<Object> Find(string path, Type type, bool withSubfolders)
         {
@@ -48,39 +40,15 @@ namespace UnityEngine
             }
         }
 
-        public static T Load<T>(string path) where T : Object
-        {
-            foreach (Object o in Find(path, typeof(T), false))
-            {
-                return (T)o;
-            }
-            return null;
-        }
+        public static T Load<T>(string path) where T : Object => (T)Find(path, typeof(T), false).FirstOrDefault();
 
-        public static Object Load(string path)
-        {
-            return Load<Object>(path);
-        }
+        public static Object Load(string path) => Load<Object>(path);
 
-        public static Object[] LoadAll(string path)
-        {
-            return LoadAll(path, typeof(Object));
-        }
+        public static Object[] LoadAll(string path) => LoadAll(path, typeof(Object));
 
-        public static Object[] LoadAll(string path, Type systemTypeInstance)
-        {
-            return new List<Object>(Find(path, systemTypeInstance, true)).ToArray();
-        }
+        public static Object[] LoadAll(string path, Type systemTypeInstance) => Find(path, systemTypeInstance, true).ToArray();
 
-        public static T[] LoadAll<T>(string path) where T : Object
-        {
-            var result = new List<T>();
-            foreach (Object o in Find(path, typeof(T), true))
-            {
-                result.Add((T)o);
-            }
-            return result.ToArray();
-        }
+        public static T[] LoadAll<T>(string path) where T : Object => Find(path, typeof(T), true).Cast<T>().ToArray();
 
         public static Object[] FindObjectsOfTypeAll(Type type)
         {
@@ -96,19 +64,8 @@ namespace UnityEngine
 
     public class ScriptableObject : Object
     {
-        public ScriptableObject()
-        {
-            _name = "";
-        }
+        public static T CreateInstance<T>() where T : ScriptableObject => (T)Activator.CreateInstance(typeof(T), true);
 
-        public static T CreateInstance<T>() where T : ScriptableObject
-        {
-            return (T)Activator.CreateInstance(typeof(T), true);
-        }
-
-        public static ScriptableObject CreateInstance(Type type)
-        {
-            return (ScriptableObject)Activator.CreateInstance(type, true);
-        }
+        public static ScriptableObject CreateInstance(Type type) => (ScriptableObject)Activator.CreateInstance(type, true);
     }
 }
