@@ -204,9 +204,12 @@ namespace UnityEngine
             _resetting = true;
             try
             {
-                foreach (GameObject go in GameObject.Live)
+                for (int pass = 0; pass < 3; pass++)
                 {
-                    DestroyNow(go.transform.Root.gameObject);
+                    foreach (GameObject go in GameObject.Live)
+                    {
+                        DestroyNow(go.transform.Root.gameObject);
+                    }
                 }
             }
             finally
@@ -256,22 +259,15 @@ namespace UnityEngine
             }
         }
 
-        internal static void QueueDestroy(Object obj)
-        {
-            if (!_pendingDestroy.Contains(obj))
-            {
-                _pendingDestroy.Add(obj);
-            }
-        }
+        internal static void QueueDestroy(Object obj) => _pendingDestroy.Add(obj);
 
         private static void FlushDestroys()
         {
-            while (_pendingDestroy.Count > 0)
+            for (int i = 0; i < _pendingDestroy.Count; i++)
             {
-                Object obj = _pendingDestroy[0];
-                _pendingDestroy.RemoveAt(0);
-                DestroyNow(obj);
+                DestroyNow(_pendingDestroy[i]);
             }
+            _pendingDestroy.Clear();
         }
 
         internal static void DestroyNow(Object obj)

@@ -49,7 +49,7 @@ namespace UnityEngine
 
         internal static IEnumerable<GameObject> Live => _liveSnapshot ??= _live.ToArray();
 
-        internal IReadOnlyList<Component> Components => _components;
+        internal List<Component> Components => _components;
 
         public GameObject gameObject => this;
 

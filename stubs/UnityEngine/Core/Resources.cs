@@ -15,29 +15,14 @@ namespace UnityEngine
 
         private static string Normalize(string path) => (path ?? "").Replace('\\', '/').Trim('/');
 
-        private static IEnumerable<Object> Find(string path, Type type, bool withSubfolders)
+        private static List<Object> Find(string path, Type type, bool withSubfolders)
         {
             string p = Normalize(path);
-            foreach (var (assetPath, asset) in _assets.ToArray())
-            {
-                bool match = assetPath == p || (withSubfolders && (p.Length == 0 || assetPath.StartsWith(p + "/", StringComparison.Ordinal)));
-                if (!match || Object.IsNull(asset))
-                {
-                    continue;
-                }
-                if (type.IsInstanceOfType(asset))
-                {
-                    yield return asset;
-                }
-                else if (asset is GameObject go && typeof(Component).IsAssignableFrom(type))
-                {
-                    Component c = go.GetComponent(type);
-                    if (c != null)
-                    {
-                        yield return c;
-                    }
-                }
-            }
+            return _assets
+                .Where(a => !Object.IsNull(a.Asset) && (a.Path == p || (withSubfolders && (p.Length == 0 || a.Path.StartsWith(p + "/", StringComparison.Ordinal)))))
+                .Select(a => type.IsInstanceOfType(a.Asset) ? a.Asset : typeof(Component).IsAssignableFrom(type) ? (a.Asset as GameObject)?.GetComponent(type) : null)
+                .Where(o => !ReferenceEquals(o, null))
+                .ToList();
         }
 
         public static T Load<T>(string path) where T : Object => (T)Find(path, typeof(T), false).FirstOrDefault();
@@ -52,12 +37,9 @@ namespace UnityEngine
 
         public static Object[] FindObjectsOfTypeAll(Type type)
         {
-            var found = new List<object>(Object.FindLive(type, true));
-            var result = (Object[])Array.CreateInstance(type, found.Count);
-            for (int i = 0; i < found.Count; i++)
-            {
-                result[i] = (Object)found[i];
-            }
+            object[] found = Object.FindLive(type, true).ToArray();
+            var result = (Object[])Array.CreateInstance(type, found.Length);
+            Array.Copy(found, result, found.Length);
             return result;
         }
     }

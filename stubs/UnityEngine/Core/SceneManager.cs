@@ -13,15 +13,9 @@ namespace UnityEngine.SceneManagement
 
         internal static int ActiveIndex { get; private set; } = -1;
 
-        public static void LoadScene(int sceneBuildIndex)
-        {
-            Load(_scenes.FindIndex(s => s.Index == sceneBuildIndex), "#" + sceneBuildIndex);
-        }
+        public static void LoadScene(int sceneBuildIndex) => Load(_scenes.FindIndex(s => s.Index == sceneBuildIndex), "#" + sceneBuildIndex);
 
-        public static void LoadScene(string sceneName)
-        {
-            Load(_scenes.FindIndex(s => s.Name == sceneName), sceneName);
-        }
+        public static void LoadScene(string sceneName) => Load(_scenes.FindIndex(s => s.Name == sceneName), sceneName);
 
         private static void Load(int found, string what)
         {
