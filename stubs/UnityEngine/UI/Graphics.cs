@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.UI graphics: Graphic, MaskableGraphic, Image and Text hold what they would show.
 namespace UnityEngine.UI
 {
+    [RequireComponent(typeof(RectTransform))]
     public class Graphic : MonoBehaviour
     {
         public Color color { get; set; } = Color.white;
