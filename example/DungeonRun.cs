@@ -1,10 +1,323 @@
 using System;
+using System.Collections.Generic;
+using System.Reflection;
+using Luminosity.IO;
+using TMPro;
+using UnityEngine;
+using UnityEngine.PostProcessing;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
+// The dungeon's two scenes as the editor would hold them: the real managers and the few objects the
+// code finds by tag, name or inspector field; art is blank placeholders.
 public static class DungeonRun
 {
+    public static readonly string[] RoomNames =
+    {
+        "Initial", "Easy A", "Easy B", "Medium A", "Medium B", "Hard A", "Hard B", "Craft", "Key Z", "Key D", "Key R",
+        "Portal", "Final"
+    };
+
     public static int Run()
     {
-        Console.WriteLine("dungeon: not built yet");
-        return 1;
+        RegisterScenes();
+        SceneManager.LoadScene(0);
+        BeginScreenUI title = UnityEngine.Object.FindObjectOfType<BeginScreenUI>();
+        // The title takes clicks once its intro has played.
+        EngineHost.RunUntil(() => { title.OnBeginButton(); return EngineHost.ActiveSceneIndex == 1; }, 2000);
+        bool started = EngineHost.RunUntil(() => LevelGenerator.InitialRoom != null
+            && LevelGenerator.InitialRoom.GetComponent<RoomInitializer>()._scenario.activeSelf, 2000);
+        if (!started)
+        {
+            Console.WriteLine("the floor did not start");
+            return 1;
+        }
+        PrintFloor();
+        Application.Quit();
+        EngineHost.Frame();
+        return EngineHost.LastException == null ? 0 : 1;
+    }
+
+    public static void PrintFloor()
+    {
+        Console.WriteLine("Floor " + LevelLoader.CurrentLevel);
+        var edges = new List<Edge>();
+        foreach (RoomManager room in UnityEngine.Object.FindObjectsOfType<RoomManager>())
+        {
+            Vector3 p = room.transform.position;
+            Console.Write($"{room.name,-8} ({room.GetComponent<RoomInformation>().RoomData.name}) at ({p.x:0}, {p.z:0})"
+                + (room.IsInitialRoom ? ", start" : "") + (room == LevelGenerator.FinalRoomManager ? ", final" : "") + "; doors:");
+            foreach (GameObject exit in room.Exits)
+            {
+                Door door = exit.GetComponent<Door>();
+                if (door.DoorsConnected.Count > 0)
+                {
+                    Console.Write(" " + door.DoorDirection + "#" + door.DoorID + "->"
+                        + string.Join("/", door.DoorsConnected.ConvertAll(d => d.GetComponent<Door>().OwnerRoom.name)));
+                }
+                foreach (Edge e in door.ConnectedEdges)
+                {
+                    if (!edges.Contains(e))
+                    {
+                        edges.Add(e);
+                    }
+                }
+            }
+            Console.WriteLine();
+        }
+        List<Edge> loops = KruskalMST.Instance.LoopGraph;
+        edges.Sort((a, b) => loops.Contains(a).CompareTo(loops.Contains(b)));
+        Console.WriteLine("Edges (minimum spanning tree, then loops):");
+        foreach (Edge e in edges)
+        {
+            Console.WriteLine($"  {e.Origin.name} - {e.Destiny.name}  length {e.Length:0.0}" + (loops.Contains(e) ? "  loop" : ""));
+        }
+    }
+
+    public static void RegisterScenes()
+    {
+        RegisterPrefabs();
+        EngineHost.RegisterScene("BeginScreen", 0, BuildBeginScreen);
+        EngineHost.RegisterScene("GameplayScene", 1, BuildGameplayScene);
+    }
+
+    public static void BuildBeginScreen()
+    {
+        new GameObject("SteamManager").AddComponent<SteamManager>();
+        new GameObject("GameCloser").AddComponent<GameCloser>();
+        new GameObject("InputManager").AddComponent<InputManager>();
+        var ui = new GameObject("BeginScreenUI");
+        BeginScreenUI title = ui.AddComponent<BeginScreenUI>();
+        title.FadeScreen = Ui("FadeScreen");
+        title.WhiteFadeScreen = Ui("WhiteFadeScreen");
+        title.NormedorLogo = Ui("NormedorLogo");
+        title.FadeSpeed = 4f;
+        title.FadeScreenDelay = 0.5f;
+        title.NormedorLogoDelay = 0.5f;
+        title.ButtonsParent = new GameObject("Buttons");
+        title.ConfigurationsScreen = Inactive("Configurations");
+        title.KeyboardConfigurationsScreen = Inactive("KeyboardConfigurations");
+        title.JoystickConfigurationsScreen = Inactive("JoystickConfigurations");
+        title.CreditsImage = Inactive("Credits");
+        title.MusicSource = ui.AddComponent<AudioSource>();
+        title.SFXsource = ui.AddComponent<AudioSource>();
+    }
+
+    public static void BuildGameplayScene()
+    {
+        new GameObject("InputManager").AddComponent<InputManager>();
+        new GameObject("EventsManager").AddComponent<EventsManager>();
+        Ui("FadeScreen");
+        new GameObject("UICamera").AddComponent<Camera>();
+
+        var camera = new GameObject("Main Camera") { tag = "MainCamera" };
+        camera.AddComponent<Camera>();
+        camera.AddComponent<PostProcessingBehaviour>();
+        camera.AddComponent<CameraBahaviour>().enabled = false;
+
+        var player = new GameObject("Player") { tag = "Player", layer = 10 };
+        player.transform.position = new Vector3(0f, 20f, 0f);
+        PlayerManager playerManager = player.AddComponent<PlayerManager>();
+        playerManager.EntityStats = ScriptableObject.CreateInstance<PlayerStats>();
+        player.AddComponent<EntityMovement>();
+        player.AddComponent<PlayerHealthPoints>();
+        player.AddComponent<InputHandler>();
+        PlayerHeightCorrection height = player.AddComponent<PlayerHeightCorrection>();
+        height.enabled = false;
+        PlayerAppearance appearance = player.AddComponent<PlayerAppearance>();
+        appearance.HightCorrection = height;
+        appearance.Velocity = 10f;
+        appearance.ImpactPrefab = Prefab("Impact");
+        appearance.enabled = false;
+        PlayerTransitionVFX vfx = player.AddComponent<PlayerTransitionVFX>();
+        vfx.EntityMesh = Child("Mesh", player);
+        vfx.EntityHand = Child("Hand", player);
+        vfx.DashVisual = Child("DashVisual", player).AddComponent<ParticleSystem>();
+
+        var pool = new GameObject("ObjectPool").AddComponent<ObjectPool>();
+        GameObject particle = Prefab("PathParticle");
+        particle.AddComponent<PathParticleBehaviour>();
+        pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = particle, Amount = 20 });
+
+        new GameObject("MusicManager").AddComponent<MusicManager>();
+        RankHandler rank = new GameObject("RankHandler").AddComponent<RankHandler>();
+        rank.RankEvaluationObjects = Child("RankEvaluation", rank.gameObject);
+        rank.RankText = rank.RankEvaluationObjects.AddComponent<TextMeshProUGUI>();
+        rank.RankValue = Child("RankValue", rank.gameObject).AddComponent<TextMeshProUGUI>();
+        rank.RankBar = Ui("RankBar", rank.gameObject);
+
+        var canvas = new GameObject("UI");
+        canvas.AddComponent<Canvas>();
+        UIManager uiManager = canvas.AddComponent<UIManager>();
+        uiManager._hp = Ui("HP", canvas);
+        uiManager._mana = Ui("Mana", canvas);
+        uiManager._mana2 = Ui("Mana2", canvas);
+        uiManager.LoadingText = Child("LoadingText", canvas);
+
+        MapUI map = new GameObject("MapUI").AddComponent<MapUI>();
+        map.MapContainer = Ui("MapContainer", map.gameObject).gameObject;
+        map.MapMask = Ui("MapMask", map.gameObject).GetComponent<RectTransform>();
+        map.MinimapMask = Ui("MinimapMask", map.gameObject).GetComponent<RectTransform>();
+        map.TutorialContainer = Child("MapTutorial", map.gameObject);
+        map.PlayerIcon = Ui("PlayerIcon", map.MapContainer).gameObject;
+        map.RoomPrefab = Ui("UI Room", null, true).gameObject;
+        map.DoorPrefab = Ui("UI Door", null, true).gameObject;
+        map.sizeScale = 0.1f;
+        map.pathSizeScale = 0.1f;
+        map.pathWidthScale = 0.1f;
+
+        new GameObject("SimpleTriangulation").AddComponent<SimpleTriangulation>();
+        new GameObject("KruskalMST").AddComponent<KruskalMST>();
+        new GameObject("GameplayManager").AddComponent<GameplayManager>();
+
+        LevelLoader loader = new GameObject("LevelLoader").AddComponent<LevelLoader>();
+        loader.InitialLevel = 1;
+        loader.DistanceToActivate = 60f;
+        loader.UsesExtents = true;
+        loader.LevelOneLights = Child("LevelOneLights", loader.gameObject);
+        loader.LevelTwoLights = Child("LevelTwoLights", loader.gameObject);
+        loader.LevelThreeLights = Child("LevelThreeLights", loader.gameObject);
+        loader.LevelOneFog = Child("LevelOneFog", loader.gameObject);
+        loader.LevelTwoFog = Child("LevelTwoFog", loader.gameObject);
+        loader.LevelThreeFog = Child("LevelThreeFog", loader.gameObject);
+        var colors = new List<Color> { Color.white, Color.gray, Color.black };
+        loader.LevelOneColors = colors;
+        loader.LevelTwoColors = colors;
+        loader.LevelThreeColors = colors;
+
+        LevelGenerator generator = new GameObject("LevelGenerator").AddComponent<LevelGenerator>();
+        generator.Offset = 5f;
+        generator.NumberOfNormalRooms = 9;
+        generator.LoopsCount = 2;
+        generator.PathPrefab = Prefab("Path");
+        Child("TransitionPath", generator.PathPrefab).AddComponent<TransitionPath>().ParticlePrefab = particle;
+        Func<int, List<NodeStaticData>> data = i => new List<NodeStaticData> { RoomData(RoomNames[i]) };
+        generator.InitialRoomData = data(0);
+        generator.LevelOne_EasyRooms = new List<NodeStaticData> { RoomData(RoomNames[1]), RoomData(RoomNames[2]) };
+        generator.LevelOne_MediumRooms = new List<NodeStaticData> { RoomData(RoomNames[3]), RoomData(RoomNames[4]) };
+        generator.LevelOne_HardRooms = new List<NodeStaticData> { RoomData(RoomNames[5]), RoomData(RoomNames[6]) };
+        generator.ItemCraftRoom = data(7);
+        generator.KeyZRoom = data(8);
+        generator.KeyDRoom = data(9);
+        generator.KeyRRoom = data(10);
+        generator.PortalRoom = data(11);
+        generator.LevelOne_FinalLevelRoom = data(12);
+
+        // Made after LevelGenerator, whose Start hides the inventory until the floor fades in.
+        new GameObject("InventoryManager").AddComponent<InventoryManager>();
+    }
+
+    // Room data assets share their room prefab's name, which is how LevelGenerator finds the prefab.
+    public static NodeStaticData RoomData(string roomName)
+    {
+        foreach (RoomInformation info in Resources.LoadAll<RoomInformation>("Rooms"))
+        {
+            if (info.name == roomName)
+            {
+                return info.RoomData;
+            }
+        }
+        return null;
+    }
+
+    public static void RegisterPrefabs()
+    {
+        GameObject doorModel = Prefab("DoorModel");
+        EngineHost.RegisterResource("Doors/DoorModel", doorModel);
+        GameObject staff = Prefab("BasicStaff");
+        staff.AddComponent<Staff>()._staffType = SpellsTypes.Basic;
+        EngineHost.RegisterResource("Staffs/BasicStaff", staff);
+        for (int i = 0; i < RoomNames.Length; i++)
+        {
+            GameObject room = RoomPrefab(RoomNames[i], 8f + (i % 4) * 2f, 8f + (i % 3) * 2f);
+            EngineHost.RegisterResource("Rooms/" + RoomNames[i], room);
+        }
+    }
+
+    // A room: a floor whose mesh gives its extents, a scenario model, and four exits in the order
+    // RotateRoom reads them (north, south, west, east).
+    public static GameObject RoomPrefab(string roomName, float xExtents, float zExtents)
+    {
+        GameObject room = Prefab(roomName);
+        var data = ScriptableObject.CreateInstance<NodeStaticData>();
+        data.name = roomName;
+        room.AddComponent<RoomManager>();
+        room.AddComponent<RoomInformation>().RoomData = data;
+        room.AddComponent<RoomInitializer>();
+        GameObject floor = Prefab("Floor", room);
+        floor.layer = LayerMask.NameToLayer("WalkableGround");
+        floor.AddComponent<MeshFilter>().sharedMesh = new Mesh { bounds = new Bounds(Vector3.zero, new Vector3(xExtents * 2f, 0f, zExtents * 2f)) };
+        floor.AddComponent<BoxCollider>().size = new Vector3(xExtents * 2f, 0.2f, zExtents * 2f);
+        GameObject model = Prefab("Model", room);
+        if (roomName == "Craft")
+        {
+            CraftingTable(model);
+        }
+        var exits = new List<GameObject>
+        {
+            DoorPrefab("North", room, new Vector3(0f, 0f, zExtents), 0f),
+            DoorPrefab("South", room, new Vector3(0f, 0f, -zExtents), 180f),
+            DoorPrefab("West", room, new Vector3(-xExtents, 0f, 0f), 270f),
+            DoorPrefab("East", room, new Vector3(xExtents, 0f, 0f), 90f)
+        };
+        typeof(RoomManager).GetField("_exits", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(room.GetComponent<RoomManager>(), exits);
+        return room;
+    }
+
+    private static GameObject DoorPrefab(string side, GameObject room, Vector3 position, float yaw)
+    {
+        GameObject door = Prefab("Door " + side, room);
+        door.transform.localPosition = position;
+        door.transform.localEulerAngles = new Vector3(0f, yaw, 0f);
+        door.AddComponent<Door>().ConnectedEdges = new List<Edge>();
+        door.AddComponent<BoxCollider>().isTrigger = true;
+        door.AddComponent<MeshRenderer>();
+        Prefab("DoorExit", door).transform.localPosition = new Vector3(0f, 0f, -2f);
+        PortalVFX vfx = Prefab("PortalVFX", door).AddComponent<PortalVFX>();
+        vfx.SingleVFX = Prefab("Single", vfx.gameObject);
+        vfx.SingleVFX.AddComponent<ParticleSystem>();
+        vfx.DoubleVFX = Prefab("Double", vfx.gameObject);
+        vfx.DoubleVFX.AddComponent<ParticleSystem>();
+        vfx.DoubleVFX.SetActive(false);
+        return door;
+    }
+
+    private static void CraftingTable(GameObject model)
+    {
+        ItemCrafterBehaviour table = Prefab("CraftingTable", model).AddComponent<ItemCrafterBehaviour>();
+        Prefab("TableModel", table.gameObject).AddComponent<Animator>();
+        table.StaffMenu = Prefab("StaffMenu", table.gameObject);
+        table.StaffMenu.SetActive(false);
+        table.PotionMenu = Prefab("PotionMenu", table.gameObject);
+        table.PotionMenu.SetActive(false);
+        table.StaffPriceText = Prefab("StaffPrice", table.gameObject).AddComponent<TextMeshProUGUI>();
+        table.PotionPriceText = Prefab("PotionPrice", table.gameObject).AddComponent<TextMeshProUGUI>();
+        table.NormedorStaff = Prefab("NormedorStaff", table.gameObject);
+        table.NormedorStaff.SetActive(false);
+        table.StaffPosition = table.transform;
+        table.PotionPosition = table.transform;
+    }
+
+    private static GameObject Prefab(string name, GameObject parent = null) => EngineHost.NewPrefab(name, parent);
+
+    private static GameObject Child(string name, GameObject parent)
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent.transform, false);
+        return go;
+    }
+
+    private static GameObject Inactive(string name)
+    {
+        var go = new GameObject(name);
+        go.SetActive(false);
+        return go;
+    }
+
+    private static Image Ui(string name, GameObject parent = null, bool prefab = false)
+    {
+        GameObject go = prefab ? Prefab(name) : parent == null ? new GameObject(name) : Child(name, parent);
+        go.AddComponent<RectTransform>();
+        return go.AddComponent<Image>();
     }
 }

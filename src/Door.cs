@@ -87,7 +87,7 @@ public class Door : MonoBehaviour
     /// </summary>
     public void OpenDoor()
     {
-        GetComponentInChildren<PortalVFX>().TogglePortal(true);
+        GetComponentInChildren<PortalVFX>(true).TogglePortal(true);
 
         if (gameObject.activeSelf)
         {
@@ -97,7 +97,7 @@ public class Door : MonoBehaviour
 
     public void CloseDoor()
     {
-        GetComponentInChildren<PortalVFX>().TogglePortal(false);
+        GetComponentInChildren<PortalVFX>(true).TogglePortal(false);
         ToggleCollider(false);
     }
 
@@ -128,7 +128,7 @@ public class Door : MonoBehaviour
         // OnTriggerEnter reads only the first two.
         if (DoorsConnected.Count >= 2)
         {
-            GetComponentInChildren<PortalVFX>().SetDoublePortal();
+            GetComponentInChildren<PortalVFX>(true).SetDoublePortal();
         }
     }
 
