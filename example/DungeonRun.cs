@@ -25,9 +25,7 @@ public static class DungeonRun
         BeginScreenUI title = UnityEngine.Object.FindObjectOfType<BeginScreenUI>();
         // The title takes clicks once its intro has played.
         EngineHost.RunUntil(() => { title.OnBeginButton(); return EngineHost.ActiveSceneIndex == 1; }, 2000);
-        bool started = EngineHost.RunUntil(() => LevelGenerator.InitialRoom != null
-            && LevelGenerator.InitialRoom.GetComponent<RoomInitializer>()._scenario.activeSelf, 2000);
-        if (!started)
+        if (!RunUntilFloorStarts())
         {
             Console.WriteLine("the floor did not start");
             return 1;
@@ -38,10 +36,27 @@ public static class DungeonRun
         return EngineHost.LastException == null ? 0 : 1;
     }
 
+    // The floor has started once LevelLoader has switched the initial room on.
+    public static bool RunUntilFloorStarts() => EngineHost.RunUntil(() => LevelGenerator.InitialRoom != null
+        && LevelGenerator.InitialRoom.GetComponent<RoomInitializer>()._scenario.activeSelf, 2000);
+
+    // The floor's edges as its doors hold them: the minimum spanning tree first, then the loops.
+    public static List<Edge> FloorEdges()
+    {
+        var edges = new List<Edge>();
+        foreach (Door door in UnityEngine.Object.FindObjectsOfType<Door>())
+        {
+            edges.AddRange(door.ConnectedEdges.FindAll(e => !edges.Contains(e)));
+        }
+        List<Edge> loops = KruskalMST.Instance.LoopGraph;
+        edges.Sort((a, b) => loops.Contains(a) != loops.Contains(b) ? loops.Contains(a).CompareTo(loops.Contains(b))
+            : a.Origin.vertexID != b.Origin.vertexID ? a.Origin.vertexID.CompareTo(b.Origin.vertexID) : a.Destiny.vertexID.CompareTo(b.Destiny.vertexID));
+        return edges;
+    }
+
     public static void PrintFloor()
     {
         Console.WriteLine("Floor " + LevelLoader.CurrentLevel);
-        var edges = new List<Edge>();
         foreach (RoomManager room in UnityEngine.Object.FindObjectsOfType<RoomManager>())
         {
             Vector3 p = room.transform.position;
@@ -55,20 +70,12 @@ public static class DungeonRun
                     Console.Write(" " + door.DoorDirection + "#" + door.DoorID + "->"
                         + string.Join("/", door.DoorsConnected.ConvertAll(d => d.GetComponent<Door>().OwnerRoom.name)));
                 }
-                foreach (Edge e in door.ConnectedEdges)
-                {
-                    if (!edges.Contains(e))
-                    {
-                        edges.Add(e);
-                    }
-                }
             }
             Console.WriteLine();
         }
         List<Edge> loops = KruskalMST.Instance.LoopGraph;
-        edges.Sort((a, b) => loops.Contains(a).CompareTo(loops.Contains(b)));
         Console.WriteLine("Edges (minimum spanning tree, then loops):");
-        foreach (Edge e in edges)
+        foreach (Edge e in FloorEdges())
         {
             Console.WriteLine($"  {e.Origin.name} - {e.Destiny.name}  length {e.Length:0.0}" + (loops.Contains(e) ? "  loop" : ""));
         }
@@ -117,11 +124,16 @@ public static class DungeonRun
 
         var player = new GameObject("Player") { tag = "Player", layer = 10 };
         player.transform.position = new Vector3(0f, 20f, 0f);
-        PlayerManager playerManager = player.AddComponent<PlayerManager>();
-        playerManager.EntityStats = ScriptableObject.CreateInstance<PlayerStats>();
+        var stats = ScriptableObject.CreateInstance<PlayerStats>();
+        stats.DashCooldown = 2f;
+        player.AddComponent<PlayerManager>().EntityStats = stats;
+        player.AddComponent<BoxCollider>();
         player.AddComponent<EntityMovement>();
         player.AddComponent<PlayerHealthPoints>();
+        player.AddComponent<PlayerMana>();
+        player.AddComponent<PlayerDashManager>();
         player.AddComponent<InputHandler>();
+        new GameObject("PlayerTransition").AddComponent<PlayerTransition>();
         PlayerHeightCorrection height = player.AddComponent<PlayerHeightCorrection>();
         height.enabled = false;
         PlayerAppearance appearance = player.AddComponent<PlayerAppearance>();
@@ -139,7 +151,11 @@ public static class DungeonRun
         particle.AddComponent<PathParticleBehaviour>();
         pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = particle, Amount = 20 });
 
-        new GameObject("MusicManager").AddComponent<MusicManager>();
+        MusicManager music = new GameObject("MusicManager").AddComponent<MusicManager>();
+        music.DefaultMusic = new AudioClip { name = "Default" };
+        music.CalmMusic = new AudioClip { name = "Calm" };
+        music.BattleMusic = new AudioClip { name = "Battle" };
+        music.FinalRoomMusic = new AudioClip { name = "FinalRoom" };
         RankHandler rank = new GameObject("RankHandler").AddComponent<RankHandler>();
         rank.RankEvaluationObjects = Child("RankEvaluation", rank.gameObject);
         rank.RankText = rank.RankEvaluationObjects.AddComponent<TextMeshProUGUI>();
@@ -152,6 +168,9 @@ public static class DungeonRun
         uiManager._hp = Ui("HP", canvas);
         uiManager._mana = Ui("Mana", canvas);
         uiManager._mana2 = Ui("Mana2", canvas);
+        uiManager.GameplayMana = Ui("GameplayMana", canvas);
+        uiManager.DashIcon = new GameObject[0];
+        uiManager.DashIconGameplayCanvas = new GameObject[0];
         uiManager.LoadingText = Child("LoadingText", canvas);
 
         MapUI map = new GameObject("MapUI").AddComponent<MapUI>();
@@ -202,9 +221,16 @@ public static class DungeonRun
         generator.KeyRRoom = data(10);
         generator.PortalRoom = data(11);
         generator.LevelOne_FinalLevelRoom = data(12);
+        // Floors 2 and 3 draw from the same rooms; floor 3 ends in a boss room.
+        generator.LevelTwo_EasyRooms = generator.LevelThree_EasyRooms = generator.LevelOne_EasyRooms;
+        generator.LevelTwo_MediumRooms = generator.LevelThree_MediumRooms = generator.LevelOne_MediumRooms;
+        generator.LevelTwo_HardRooms = generator.LevelThree_HardRooms = generator.LevelOne_HardRooms;
+        generator.LevelTwo_FinalLevelRoom = generator.BossRooms = generator.LevelOne_FinalLevelRoom;
 
         // Made after LevelGenerator, whose Start hides the inventory until the floor fades in.
-        new GameObject("InventoryManager").AddComponent<InventoryManager>();
+        var inventory = new GameObject("InventoryManager").AddComponent<InventoryManager>();
+        inventory._iconsManager = inventory.gameObject.AddComponent<IconsManager>();
+        inventory._iconsManager.StaffIcons = new[] { Child("BasicStaffIcon", inventory.gameObject) };
     }
 
     // Room data assets share their room prefab's name, which is how LevelGenerator finds the prefab.

@@ -15,6 +15,7 @@ public class KruskalMST : Singleton<KruskalMST>
     public List<Edge> GenerateMST(List<Edge> allEdges)
     {
         LoopGraph.Clear();
+        _minimumGraph.Clear();
 
         for (int i = 0; i < allEdges.Count; i++)
         {
@@ -22,8 +23,6 @@ public class KruskalMST : Singleton<KruskalMST>
             _visitedEdges.Clear();
             if (!VerifyCycle(allEdges[i].Origin, allEdges[i].Destiny))
             {
-                // _minimumGraph is never cleared, so a second call adds to the edges kept from the
-                // first.
                 _minimumGraph.Add(allEdges[i]);
             }
             else

@@ -73,9 +73,8 @@ public class RoomInitializer : MonoBehaviour
 
     private void ToggleEnemies(bool state)
     {
-        // A non-empty list means the enemies are already out; this also skips the despawn branch,
-        // so enemies stay parented to the room until RoomManager clears this list.
-        if (_enemies.Count > 0)
+        // A non-empty list means the enemies are already out, so switching on again spawns none.
+        if (state && _enemies.Count > 0)
         {
             return;
         }
@@ -123,6 +122,7 @@ public class RoomInitializer : MonoBehaviour
             {
                 _enemies[i].SetActive(false);
                 _enemies[i].transform.parent = Singleton<ObjectPool>.Instance.transform;
+                _roomManager.Enemies.Remove(_enemies[i]);
             }
             _enemies.Clear();
         }

@@ -48,13 +48,11 @@ namespace DelaunayTriangulation
 
                     foreach (Vertex vertex in vertexList)
                     {
-                        // This reads the stored box, not the local being built, so the result
-                        // depends on what m_BoundingBox held before.
-                        boundingBox.x = Mathf.Min(this.boundingBox.x, vertex.position.x);
-                        boundingBox.y = Mathf.Min(this.boundingBox.y, vertex.position.y);
+                        boundingBox.x = Mathf.Min(boundingBox.x, vertex.position.x);
+                        boundingBox.y = Mathf.Min(boundingBox.y, vertex.position.y);
 
-                        boundingBox.width = Mathf.Max(this.boundingBox.width, vertex.position.x);
-                        boundingBox.height = Mathf.Max(this.boundingBox.height, vertex.position.y);
+                        boundingBox.width = Mathf.Max(boundingBox.width, vertex.position.x);
+                        boundingBox.height = Mathf.Max(boundingBox.height, vertex.position.y);
                     }
                 }
                 this.boundingBox = boundingBox;
@@ -83,11 +81,11 @@ namespace DelaunayTriangulation
 
             foreach (Vertex vertex in points)
             {
-                boundingBox.x = Mathf.Min(this.boundingBox.x, vertex.position.x);
-                boundingBox.y = Mathf.Min(this.boundingBox.y, vertex.position.y);
+                boundingBox.x = Mathf.Min(boundingBox.x, vertex.position.x);
+                boundingBox.y = Mathf.Min(boundingBox.y, vertex.position.y);
 
-                boundingBox.width = Mathf.Max(this.boundingBox.width, vertex.position.x);
-                boundingBox.height = Mathf.Max(this.boundingBox.height, vertex.position.y);
+                boundingBox.width = Mathf.Max(boundingBox.width, vertex.position.x);
+                boundingBox.height = Mathf.Max(boundingBox.height, vertex.position.y);
             }
             this.boundingBox = boundingBox;
 

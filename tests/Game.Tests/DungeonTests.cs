@@ -1,0 +1,241 @@
+using System.Collections.Generic;
+using System.Linq;
+using DelaunayTriangulation;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class DungeonTests : EngineTest
+{
+    private static RoomManager[] Rooms() => Object.FindObjectsOfType<RoomManager>();
+
+    private static void StartFloor(int previousLevel)
+    {
+        LevelLoader.CurrentLevel = previousLevel;
+        DungeonRun.RegisterScenes();
+        SceneManager.LoadScene(1);
+        Assert.True(DungeonRun.RunUntilFloorStarts());
+    }
+
+    [Fact]
+    public void BeginBuildsAndStartsFloorOne()
+    {
+        DungeonRun.RegisterScenes();
+        SceneManager.LoadScene(0);
+        BeginScreenUI title = Object.FindObjectOfType<BeginScreenUI>();
+        title.OnBeginButton();
+        EngineHost.RunFrames(5);
+        Assert.Equal(0, EngineHost.ActiveSceneIndex);
+        Assert.True(EngineHost.RunUntil(() => { title.OnBeginButton(); return EngineHost.ActiveSceneIndex == 1; }, 2000));
+        Assert.True(DungeonRun.RunUntilFloorStarts());
+
+        Assert.Equal(1, LevelLoader.CurrentLevel);
+        RoomManager[] graph = Rooms().Where(r => r != LevelGenerator.FinalRoomManager).ToArray();
+        Assert.Equal(15, graph.Length);
+        foreach (RoomManager a in graph)
+        {
+            foreach (RoomManager b in graph.Where(b => b != a))
+            {
+                Vector3 d = a.transform.position - b.transform.position;
+                Assert.False(Mathf.Abs(d.x) < a.Xextents + b.Xextents && Mathf.Abs(d.z) < a.Zextents + b.Zextents, a.name + " overlaps " + b.name);
+            }
+        }
+        List<Edge> edges = DungeonRun.FloorEdges();
+        List<Edge> loops = edges.FindAll(e => KruskalMST.Instance.LoopGraph.Contains(e));
+        Assert.Equal(graph.Length - 1, edges.Count - loops.Count);
+        Assert.InRange(loops.Count, 0, 2);
+        foreach (Edge e in edges)
+        {
+            Assert.Contains(e.DestinyDoor.transform, e.OriginDoor.GetComponent<Door>().DoorsConnected);
+            Assert.Contains(e.OriginDoor.transform, e.DestinyDoor.GetComponent<Door>().DoorsConnected);
+            Assert.Same(e.OriginDoor.GetComponent<Door>().OwnerRoom, e.Origin);
+            Assert.NotNull(e.Path);
+        }
+        RoomManager start = LevelGenerator.InitialRoom.GetComponent<RoomManager>();
+        Assert.True(start.IsCleared && start.IsRevealed);
+        Assert.True(Object.FindObjectOfType<PlayerAppearance>().enabled);
+        Assert.Null(EngineHost.LastException);
+    }
+
+    [Fact]
+    public void LoadingTheSceneAgainBuildsTheNextFloor()
+    {
+        StartFloor(1);
+        Assert.Equal(2, LevelLoader.CurrentLevel);
+        Assert.Equal(18, Rooms().Length - 1);
+        SceneManager.LoadScene(1);
+        Assert.True(DungeonRun.RunUntilFloorStarts());
+        Assert.Equal(3, LevelLoader.CurrentLevel);
+        Assert.Equal(18, Rooms().Length - 1);
+        Assert.Equal("Final", LevelGenerator.FinalRoomManager.GetComponent<RoomInformation>().RoomData.name);
+    }
+
+    [Fact]
+    public void RegeneratedFloorKeepsOnlyItsOwnEdges()
+    {
+        StartFloor(0);
+        Object.FindObjectOfType<LevelGenerator>().ReloadLevel();
+        Assert.True(DungeonRun.RunUntilFloorStarts());
+        RoomManager[] rooms = Rooms();
+        List<Edge> edges = DungeonRun.FloorEdges();
+        Assert.All(edges, e => Assert.Contains(e.Origin, rooms));
+        Assert.Equal(rooms.Length - 2, edges.Count(e => !KruskalMST.Instance.LoopGraph.Contains(e)));
+    }
+
+    private static RoomManager Room(string name, float x)
+    {
+        var room = new GameObject(name).AddComponent<RoomManager>();
+        room.transform.position = new Vector3(x, 0f, 0f);
+        return room;
+    }
+
+    [Fact]
+    public void SpanningTreeKeepsShortEdgesAndStartsAfreshEachCall()
+    {
+        KruskalMST mst = new GameObject("KruskalMST").AddComponent<KruskalMST>();
+        RoomManager a = Room("A", 0f), b = Room("B", 10f), c = Room("C", 15f);
+        var all = new List<Edge> { new Edge(a, c), new Edge(a, b), new Edge(b, c) };
+        List<Edge> ordered = mst.OrderEdges(all);
+        Assert.Equal(new[] { all[2], all[1], all[0] }, ordered);
+
+        List<Edge> tree = mst.GenerateMST(ordered);
+        Assert.Equal(new[] { all[2], all[1] }, tree);
+        Assert.Equal(new[] { all[0] }, mst.LoopGraph);
+        Assert.Single(mst.GenerateMST(new List<Edge> { new Edge(Room("D", 0f), Room("E", 5f)) }));
+    }
+
+    [Fact]
+    public void TriangulationCoversPointsBeyondTheLastOne()
+    {
+        float[] xy = { 200, 200, 0, 10, 10, 0, 0, 0 };
+        var points = new List<Vertex>();
+        for (int i = 0; i < xy.Length / 2; i++)
+        {
+            points.Add(new Vertex(new Vector2(xy[2 * i], xy[2 * i + 1]), i));
+        }
+        List<Triangle> triangles = new Triangulation(points).triangles;
+        Assert.Equal(2, triangles.Count);
+        Assert.All(points, p => Assert.Contains(triangles, t => t.Contains(p)));
+    }
+
+    private static GameObject Scenario(RoomManager room) => room.GetComponent<RoomInitializer>()._scenario;
+
+    private static Door DoorTo(RoomManager from, out RoomManager to)
+    {
+        Door door = from.Exits.Select(e => e.GetComponent<Door>()).First(d => d.DoorsConnected.Count == 1);
+        to = door.DoorsConnected[0].GetComponent<Door>().OwnerRoom;
+        return door;
+    }
+
+    [Fact]
+    public void MapShowsWhileHeldAndRevealsReachedRooms()
+    {
+        StartFloor(0);
+        MapUI map = MapUI.Instance;
+        List<GameObject> uiRooms = map.MapContainer.GetComponentsInChildren<RectTransform>(true)
+            .Select(t => t.gameObject).Where(g => g.name == "UI Room").ToList();
+        Assert.Equal(Rooms().Length, uiRooms.Count);
+        Assert.Single(uiRooms, g => g.activeSelf);
+        Assert.True(map.MinimapMask.gameObject.activeSelf && map.MapContainer.activeSelf);
+
+        EngineHost.Press(KeyCode.M);
+        EngineHost.Frame();
+        Assert.True(map.MapMask.gameObject.activeSelf);
+        Assert.False(map.MinimapMask.gameObject.activeSelf);
+        Assert.Equal(Vector3.one, map.MapContainer.transform.localScale);
+        EngineHost.Release(KeyCode.M);
+        EngineHost.Frame();
+        Assert.False(map.MapMask.gameObject.activeSelf);
+        Assert.True(map.MinimapMask.gameObject.activeSelf);
+
+        DoorTo(LevelGenerator.InitialRoom.GetComponent<RoomManager>(), out RoomManager next);
+        next.PlayerArrival();
+        Assert.True(next.IsRevealed);
+        Assert.Equal(2, uiRooms.Count(g => g.activeSelf));
+    }
+
+    [Fact]
+    public void RoomsNearThePlayerAreOnAndFarOnesOff()
+    {
+        StartFloor(0);
+        LevelLoader loader = LevelLoader.Instance;
+        Vector3 player = GameObject.FindGameObjectWithTag("Player").transform.position;
+        foreach (RoomManager room in Rooms())
+        {
+            float near = Vector3.Distance(room.transform.position, player) - Mathf.Max(room.Xextents, room.Zextents);
+            Assert.Equal(near < loader.DistanceToActivate, Scenario(room).activeSelf);
+        }
+        Assert.False(Scenario(LevelGenerator.FinalRoomManager).activeSelf);
+        Assert.Contains(Rooms(), r => Scenario(r).activeSelf && !r.IsInitialRoom);
+    }
+
+    [Fact]
+    public void RoomTurnedOffReturnsItsEnemiesToThePool()
+    {
+        GameObject prefab = DungeonRun.RoomPrefab("Guarded", 8f, 8f);
+        NodeStaticData data = prefab.GetComponent<RoomInformation>().RoomData;
+        data.AddMob("Goblins");
+        data.AddObjectInformation("Goblins", "Goblin", new Vector3(3f, 0f, 0f), Vector3.zero, Vector3.one);
+        RoomManager room = null;
+        EngineHost.RegisterScene("Room", 2, () =>
+        {
+            new GameObject("ObjectPool").AddComponent<ObjectPool>().ItemsToPool.Add(new ObjectPoolItem { Prefab = EngineHost.NewPrefab("Goblin"), Amount = 1 });
+            room = Object.Instantiate(prefab, new Vector3(50f, 0f, 0f), Quaternion.identity).GetComponent<RoomManager>();
+        });
+        SceneManager.LoadScene(2);
+
+        room.ToggleRoom(true);
+        GameObject goblin = Assert.Single(room.Enemies);
+        Assert.Equal(new Vector3(53f, 0f, 0f), goblin.transform.position);
+        Assert.Same(room.transform, goblin.transform.parent);
+        room.ToggleRoom(false);
+        Assert.False(goblin.activeSelf);
+        Assert.Same(ObjectPool.Instance.transform, goblin.transform.parent);
+        Assert.Empty(room.Enemies);
+        room.ToggleRoom(true);
+        Assert.Same(goblin, Assert.Single(room.Enemies));
+    }
+
+    [Fact]
+    public void DoorSendsThePlayerAlongThePathToTheNextRoom()
+    {
+        StartFloor(0);
+        EngineHost.RunUntil(() => !GameplayManager.IsTransiting, 1000);
+        Door door = DoorTo(LevelGenerator.InitialRoom.GetComponent<RoomManager>(), out RoomManager next);
+        GameObject player = GameObject.FindGameObjectWithTag("Player");
+        PlayerMana.Instance.FirstManaValue = 10f;
+        player.transform.position = door.transform.position;
+        EngineHost.RunUntil(() => PlayerTransition.Instance.IsTransiting, 10);
+
+        Assert.True(GameplayManager.IsTransiting);
+        Assert.Equal(100f, PlayerMana.Instance.FirstManaValue);
+        Assert.True(player.GetComponent<PlayerHealthPoints>()._Invulnerable);
+        Assert.True(EngineHost.RunUntil(() => LevelGenerator.CurrentRoom == next, 600));
+        Assert.False(PlayerTransition.Instance.IsTransiting || GameplayManager.IsTransiting);
+        Assert.False(player.GetComponent<PlayerHealthPoints>()._Invulnerable);
+        Assert.True(next.IsCleared);
+    }
+
+    [Fact]
+    public void BattleLocksTheDoorsUntilTheRoomIsCleared()
+    {
+        StartFloor(0);
+        DoorTo(LevelGenerator.InitialRoom.GetComponent<RoomManager>(), out RoomManager room);
+        var enemy = new GameObject("Enemy");
+        room.Enemies.Add(enemy);
+        room.PlayerArrival();
+        Collider[] doors = room.Exits.Select(e => e.GetComponent<Collider>()).ToArray();
+        Assert.All(doors, c => Assert.False(c.enabled));
+        Assert.False(MapUI.Instance.MapContainer.activeSelf);
+        Assert.Equal("Battle", MusicManager.Instance.GetComponent<AudioSource>().clip.name);
+
+        EngineHost.RunFrames(30);
+        Assert.False(room.IsCleared);
+        enemy.SetActive(false);
+        EngineHost.RunSeconds(1.1f);
+        Assert.True(room.IsCleared);
+        Assert.All(doors.Where(c => c.gameObject.activeSelf), c => Assert.True(c.enabled));
+        Assert.True(MapUI.Instance.MapContainer.activeSelf);
+        Assert.Equal("Calm", MusicManager.Instance.GetComponent<AudioSource>().clip.name);
+    }
+}
