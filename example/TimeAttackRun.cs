@@ -188,13 +188,19 @@ public static class TimeAttackRun
         levelManager.TimeToDoom = 20f;
         level.AddComponent<TA_SpawnerManager>();
         level.AddComponent<EnemiesOutOfBattle>();
-        MapInfo map = New("Forest", New("MapManager")).AddComponent<MapInfo>();
+        GameObject maps = New("MapManager");
+        MapInfo map = New("Forest", maps).AddComponent<MapInfo>();
         map.Avaliable = true;
         map.LevelDefinition = Definition(Stage(10f, 2f, 3), Stage(10f, 1.5f, 4));
         map.LevelDefinitionDoom = Definition(Stage(30f, 1f, 6));
         levelManager.LevelDefinition = map.LevelDefinition;
         levelManager.LevelDefinitionDoom = map.LevelDefinitionDoom;
-        map.transform.parent.gameObject.AddComponent<MapManager>();
+        MapInfo desert = Off(New("Desert", maps)).AddComponent<MapInfo>();
+        desert.index = 1;
+        desert.Price = 100;
+        desert.LevelDefinition = Definition(Stage(10f, 1f, 5));
+        desert.LevelDefinitionDoom = map.LevelDefinitionDoom;
+        maps.AddComponent<MapManager>();
 
         New("SteamLeaderboards").AddComponent<SteamLeaderboards>();
     }
@@ -322,7 +328,7 @@ public static class TimeAttackRun
         screen.InitialScreenUI = New("InitialScreenUI", initial);
         screen.GameplayScreenUI = gameplayUI;
         screen.MapName = Text("MapName", screen.InitialScreenUI, "");
-        screen.Leaderboards = new[] { New("Leaderboard1", screen.InitialScreenUI) };
+        screen.Leaderboards = new[] { New("Leaderboard1", screen.InitialScreenUI), Off(New("Leaderboard2", screen.InitialScreenUI)) };
         screen.MoneyText = Text("Money", screen.InitialScreenUI, "");
         screen.StoreUI = New("StoreUI", canvas);
         screen.StoreButtonAnimator = screen.InitialScreenUI.AddComponent<Animator>();
