@@ -320,6 +320,7 @@ public static class TimeAttackRun
         ui.PointsIndicator = Text("Points", gameplayUI, "").gameObject.AddComponent<FloatingPointsBehaviour>();
         ui.PointsIndicator.Texts = new[] { Hidden(Text("+Points", gameplayUI, "")) };
 
+        canvas.AddComponent<TimeAttackTutorial>().TutorialUI = Off(New("TutorialUI", canvas));
         GameObject timer = New("MatchTime", gameplayUI);
         timer.AddComponent<MatchTimeBehaviour>().TimerText = Text("TimerText", gameplayUI, "");
 
