@@ -73,6 +73,8 @@ namespace TimeAttack {
         {
             Won = false;
             TimeAttackBegan = true;
+            // EnemyManager.OnEnable reads this static; only the dungeon manager's Awake resets it.
+            global::GameplayManager.GameOver = false;
             
             _punctuationManager.ResetPoints();
             // Hidden at game start; it only reappears through LateEnablePortal after InitMayhem.

@@ -1,4 +1,5 @@
 using System.Globalization;
+using TMPro;
 using Steamworks;
 using UnityEngine;
 using UnityEngine.UI;
@@ -139,5 +140,171 @@ public class TimeAttackTests : TimeAttackTest
 
         Assert.True(Gameplay.Won);
         Assert.False(TimeAttack.GameplayManager.TimeAttackBegan);
+    }
+
+    [Fact]
+    public void SpawnsLieOnTheScreenEdgeAndFavourTheWayThePlayerMoves()
+    {
+        TA_SpawnerManager spawner = Object.FindObjectOfType<TA_SpawnerManager>();
+        EngineHost.Press(KeyCode.D);
+        int right = 0;
+        for (int i = 0; i < 40; i++)
+        {
+            Vector3 viewport = Camera.main.WorldToViewportPoint(spawner.GetSpawnPosition());
+            Assert.True(Edge(viewport.x) || Edge(viewport.y), viewport.ToString());
+            right += Mathf.Abs(viewport.x - 1f) < 0.01f && viewport.y >= 0.25f && viewport.y <= 0.75f ? 1 : 0;
+        }
+        Assert.InRange(right, 16, 40);
+    }
+
+    private static bool Edge(float v) => Mathf.Abs(v) < 0.01f || Mathf.Abs(v - 1f) < 0.01f;
+
+    [Fact]
+    public void EnemiesFarOffScreenAreCulled()
+    {
+        GameObject far = Goblin(new Vector3(300f, 0f, 300f));
+        GameObject near = Goblin(new Vector3(2f, 0f, 2f));
+
+        EngineHost.RunSeconds(2.1f);
+
+        Assert.False(far.activeSelf);
+        Assert.DoesNotContain(far, Level.Enemies);
+        Assert.Contains(near, Level.Enemies);
+    }
+
+    // 4. Score and combo
+
+    [Fact]
+    public void KillsScoreByEnemyNameTimesTheComboMultiplier()
+    {
+        EngineHost.Tap(KeyCode.Return);
+        ComboManager combo = Gameplay.GetComponent<ComboManager>();
+
+        Kills(7);
+        // The sixth kill starts the combo and its count over, so 2x and 3x need 11 and 16 more.
+        Assert.Equal(75f, Score.Points);
+        Assert.Equal("1.5x Combo!", combo.ComboText.text);
+        Kills(10);
+        Assert.Equal(2f, ComboManager.ComboModifier);
+        Kills(5);
+        Assert.Equal("3x Combo!!!", combo.ComboText.text);
+        Assert.True(combo.ComboEffects[2].activeSelf);
+        Assert.False(combo.ComboEffects[1].activeSelf);
+        Kills(1);
+        Assert.Equal(355f, Score.Points);
+
+        EngineHost.RunSeconds(0.6f);
+        Assert.Equal("355 points", UI.PointsIndicator.GetComponent<TextMeshProUGUI>().text);
+        Assert.Equal("+355", UI.PointsIndicator.Texts[0].text);
+    }
+
+    [Fact]
+    public void TheComboBarDrainsAndThenTheComboBreaks()
+    {
+        EngineHost.Tap(KeyCode.Return);
+        ComboManager combo = Gameplay.GetComponent<ComboManager>();
+        Kills(6);
+
+        EngineHost.RunSeconds(0.5f);
+        Assert.Equal(1.5f, ComboManager.ComboModifier);
+        EngineHost.RunSeconds(0.6f);
+
+        Assert.Equal(1f, ComboManager.ComboModifier);
+        Assert.False(combo.ComboText.gameObject.activeSelf);
+    }
+
+    private static void Kills(int count)
+    {
+        for (int i = 0; i < count; i++)
+        {
+            Kill(Goblin(Vector3.zero));
+        }
+    }
+
+    [Fact]
+    public void AtGameOverThePointsGoToTheScreenTheStatAndTheMapsLeaderboard()
+    {
+        SteamStandIn.AddLeaderboardEntry("1", "Ana", 15);
+        EngineHost.Tap(KeyCode.Return);
+        Kills(2);
+
+        LoseRound();
+
+        Assert.Equal("20", Score.LoseScreenPoints.text);
+        SteamUserStats.GetStat("BestScore0", out int best);
+        Assert.Equal(20, best);
+        Assert.Equal(20, BoardScore("Player"));
+        Assert.Equal(15, BoardScore("Ana"));
+    }
+
+    // 5. End of the round
+
+    [Fact]
+    public void GameOverFadesCollectsThePoolAndAnyKeyGoesBackToTheInitialScreen()
+    {
+        EngineHost.Tap(KeyCode.Return);
+        GameObject goblin = Goblin(new Vector3(3f, 0f, 3f));
+        Kills(1);
+
+        LoseRound();
+        Assert.False(TimeAttack.GameplayManager.TimeAttackBegan);
+        Assert.True(UI.BlackFade.color.a >= 1f);
+        Assert.False(goblin.activeSelf);
+        Assert.False(UI.WinGameUI.activeSelf);
+        Assert.False(UI.GameplayUI.activeSelf);
+        EngineHost.RunFrames(30);
+        Assert.True(UI.LoseGameUI.activeSelf);
+
+        EngineHost.Tap(KeyCode.Space);
+        EngineHost.RunFrames(30);
+        Assert.False(UI.LoseGameUI.activeSelf);
+        Assert.True(Initial.InitialScreenUI.activeSelf);
+        Assert.True(UI.BlackFade.color.a <= 0f);
+        Assert.Equal(0f, Score.Points);
+        Assert.Equal(Vector3.zero, Player.transform.position);
+
+        EngineHost.Tap(KeyCode.Return);
+        Assert.Equal(100, Player.EntityHealthPoints._HealthPoints);
+        Assert.False(Player.EntityHealthPoints.IsDead);
+    }
+
+    [Fact]
+    public void EnemiesOfASecondRoundActAgain()
+    {
+        new GameObject("DungeonFlags").AddComponent<GameplayManager>();
+        EngineHost.Tap(KeyCode.Return);
+        EngineHost.RunSeconds(2.5f);
+        GameObject first = Level.Enemies[0];
+        LoseRound();
+        EngineHost.Tap(KeyCode.Space);
+        EngineHost.RunFrames(30);
+
+        EngineHost.Tap(KeyCode.Return);
+        EngineHost.RunSeconds(2.5f);
+
+        Assert.Same(first, Level.Enemies[0]);
+        Assert.True(first.GetComponent<StateMachine>().enabled);
+    }
+
+    [Fact]
+    public void RetryOnTheGameOverPanelStartsANewRound()
+    {
+        GameOverUI panel = new GameObject("GameOverUI").AddComponent<GameOverUI>();
+        panel.FadeScreen = new GameObject("Fade").AddComponent<Image>();
+        panel.FadeSpeed = 2f;
+        panel.GameOverContainer = new GameObject("Buttons");
+        panel.GameOverContainer.SetActive(false);
+        EngineHost.Tap(KeyCode.Return);
+        GameObject goblin = Goblin(new Vector3(3f, 0f, 3f));
+        Kill(Player.gameObject);
+        EngineHost.RunUntil(() => panel.GameOverContainer.activeSelf, 120);
+
+        panel.OnRetryButton();
+        EngineHost.RunUntil(() => TimeAttack.GameplayManager.TimeAttackBegan, 120);
+
+        Assert.True(TimeAttack.GameplayManager.TimeAttackBegan);
+        Assert.False(goblin.activeSelf);
+        Assert.Empty(Level.Enemies);
+        Assert.Equal(100, Player.EntityHealthPoints._HealthPoints);
     }
 }
