@@ -1,0 +1,310 @@
+using System.Globalization;
+using TMPro;
+using Steamworks;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class TimeAttackTests : TimeAttackTest
+{
+    // 1. Initial screen
+
+    [Fact]
+    public void ReturnStartsARoundAndTheScreenShowsTheMoney()
+    {
+        SteamUserStats.SetStat("Money", 250);
+        new GameObject("MoneyManager").AddComponent<MoneyManager>();
+        EngineHost.RunSeconds(2.1f);
+        Assert.Equal("250", Initial.MoneyText.text);
+
+        EngineHost.Tap(KeyCode.Return);
+
+        Assert.True(TimeAttack.GameplayManager.TimeAttackBegan);
+        Assert.False(Initial.InitialScreenUI.activeSelf);
+        Assert.True(UI.GameplayUI.activeSelf);
+    }
+
+    [Fact]
+    public void ALockedMapIsRefusedAndTheLeaderboardFollowsTheMap()
+    {
+        Object.FindObjectOfType<MapManager>().NextMap();
+        Initial.ChangeMapNameText();
+        EngineHost.Frame();
+
+        Assert.Equal("Desert", Initial.MapName.text);
+        Assert.False(Initial.Leaderboards[0].activeSelf);
+        Assert.True(Initial.Leaderboards[1].activeSelf);
+
+        EngineHost.Tap(KeyCode.Return);
+        Initial.OnStartButton();
+        Assert.False(TimeAttack.GameplayManager.TimeAttackBegan);
+        Assert.True(Initial.InitialScreenUI.activeSelf);
+    }
+
+    // 2. Maps and buying one
+
+    [Fact]
+    public void TheMapCarouselClampsAndEachMapSetsTheLevels()
+    {
+        MapManager maps = Object.FindObjectOfType<MapManager>();
+        MapInfo desert = Find<Transform>("MapManager").GetChild(1).GetComponent<MapInfo>();
+
+        maps.PreviousMap();
+        Assert.Equal(0, MapManager._currentMapIndex);
+        maps.NextMap();
+        maps.NextMap();
+
+        Assert.Equal(1, MapManager._currentMapIndex);
+        Assert.Equal("Desert", MapManager.MapName);
+        Assert.Equal(1, Gameplay.CurrentMap);
+        Assert.False(Gameplay.MapAvaliable);
+        Assert.Same(desert.LevelDefinition, Level.LevelDefinition);
+        Assert.False(Find<Transform>("MapManager").GetChild(0).gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void BuyingAMapSpendsItsCatalogPriceAndUnlocksIt()
+    {
+        MapStoreRecorder item = DesertStoreItem();
+        Object.FindObjectOfType<MapManager>().NextMap();
+        MoneyManager.Money = 60;
+
+        item.OnBuyButton();
+        Assert.False(item.Map.Avaliable);
+        Assert.Equal(60, MoneyManager.Money);
+
+        MoneyManager.Money = 150;
+        item.OnBuyButton();
+
+        Assert.Equal(50, MoneyManager.Money);
+        Assert.True(item.Map.Avaliable);
+        Assert.False(item.BuyButton.interactable);
+        SteamUserStats.GetStat("MapDesert", out int bought);
+        Assert.Equal(1, bought);
+        EngineHost.Tap(KeyCode.Return);
+        Assert.True(TimeAttack.GameplayManager.TimeAttackBegan);
+        Assert.Same(item.Map.LevelDefinition.Levels[0], Level._currentLevel);
+    }
+
+    [Fact]
+    public void TheStoreRestoresAPastPurchaseFromTheSteamStat()
+    {
+        SteamUserStats.SetStat("MapDesert", 1);
+        MapStoreRecorder item = DesertStoreItem();
+
+        EngineHost.RunSeconds(1.1f);
+
+        Assert.True(item.Map.Avaliable);
+        Assert.False(item.BuyButton.interactable);
+    }
+
+    private static MapStoreRecorder DesertStoreItem()
+    {
+        StoreCatalog catalog = new StoreCatalog();
+        catalog.Itens = new[] { new StoreCatalog.CatalogItem { Stat = "MapDesert", Price = 100 } };
+        new GameObject("Store").AddComponent<StoreManager>().Catalog = catalog;
+        MapStoreRecorder item = new GameObject("DesertItem").AddComponent<MapStoreRecorder>();
+        item.StatName = "MapDesert";
+        item.BuyButton = item.gameObject.AddComponent<Button>();
+        item.Map = Find<Transform>("MapManager").GetChild(1).GetComponent<MapInfo>();
+        return item;
+    }
+
+    // 3. The round
+
+    [Fact]
+    public void ARoundSpawnsByStageCountsDownAndIsWonThroughTheMayhemPortal()
+    {
+        LevelDefinition normal = Level.LevelDefinition;
+        EngineHost.Tap(KeyCode.Return);
+        EngineHost.RunSeconds(1f);
+        Assert.True(Find<TimeAttackTutorial>("Canvas").TutorialUI.activeSelf);
+
+        EngineHost.RunSeconds(8f);
+        Assert.Equal(3, Level.Enemies.Count);
+        Assert.InRange(float.Parse(Find<MatchTimeBehaviour>("MatchTime").TimerText.text, CultureInfo.InvariantCulture), 10.9f, 11.1f);
+        Assert.False(Find<TimeAttackTutorial>("Canvas").TutorialUI.activeSelf);
+
+        EngineHost.RunSeconds(2f);
+        Assert.Same(normal.Levels[1], Level._currentLevel);
+
+        EngineHost.RunSeconds(9.1f);
+        Assert.Same(Level.LevelDefinitionDoom.Levels[0], Level._currentLevel);
+        Assert.True(UI.MayhemIndicator.activeSelf);
+        Assert.False(Find<MatchTimeBehaviour>("MatchTime").TimerText.gameObject.activeSelf);
+        Assert.False(Gameplay.MayhemPortal.activeSelf);
+
+        EngineHost.RunSeconds(5f);
+        Assert.True(Gameplay.MayhemPortal.activeSelf);
+        TimeAttackRun.PlayRound(1200);
+
+        Assert.True(Gameplay.Won);
+        Assert.False(TimeAttack.GameplayManager.TimeAttackBegan);
+    }
+
+    [Fact]
+    public void SpawnsLieOnTheScreenEdgeAndFavourTheWayThePlayerMoves()
+    {
+        TA_SpawnerManager spawner = Object.FindObjectOfType<TA_SpawnerManager>();
+        EngineHost.Press(KeyCode.D);
+        int right = 0;
+        for (int i = 0; i < 40; i++)
+        {
+            Vector3 viewport = Camera.main.WorldToViewportPoint(spawner.GetSpawnPosition());
+            Assert.True(Edge(viewport.x) || Edge(viewport.y), viewport.ToString());
+            right += Mathf.Abs(viewport.x - 1f) < 0.01f && viewport.y >= 0.25f && viewport.y <= 0.75f ? 1 : 0;
+        }
+        Assert.InRange(right, 16, 40);
+    }
+
+    private static bool Edge(float v) => Mathf.Abs(v) < 0.01f || Mathf.Abs(v - 1f) < 0.01f;
+
+    [Fact]
+    public void EnemiesFarOffScreenAreCulled()
+    {
+        GameObject far = Goblin(new Vector3(300f, 0f, 300f));
+        GameObject near = Goblin(new Vector3(2f, 0f, 2f));
+
+        EngineHost.RunSeconds(2.1f);
+
+        Assert.False(far.activeSelf);
+        Assert.DoesNotContain(far, Level.Enemies);
+        Assert.Contains(near, Level.Enemies);
+    }
+
+    // 4. Score and combo
+
+    [Fact]
+    public void KillsScoreByEnemyNameTimesTheComboMultiplier()
+    {
+        EngineHost.Tap(KeyCode.Return);
+        ComboManager combo = Gameplay.GetComponent<ComboManager>();
+
+        Kills(7);
+        // The sixth kill starts the combo and its count over, so 2x and 3x need 11 and 16 more.
+        Assert.Equal(75f, Score.Points);
+        Assert.Equal("1.5x Combo!", combo.ComboText.text);
+        Kills(10);
+        Assert.Equal(2f, ComboManager.ComboModifier);
+        Kills(5);
+        Assert.Equal("3x Combo!!!", combo.ComboText.text);
+        Assert.True(combo.ComboEffects[2].activeSelf);
+        Assert.False(combo.ComboEffects[1].activeSelf);
+        Kills(1);
+        Assert.Equal(355f, Score.Points);
+
+        EngineHost.RunSeconds(0.6f);
+        Assert.Equal("355 points", UI.PointsIndicator.GetComponent<TextMeshProUGUI>().text);
+        Assert.Equal("+355", UI.PointsIndicator.Texts[0].text);
+    }
+
+    [Fact]
+    public void TheComboBarDrainsAndThenTheComboBreaks()
+    {
+        EngineHost.Tap(KeyCode.Return);
+        ComboManager combo = Gameplay.GetComponent<ComboManager>();
+        Kills(6);
+
+        EngineHost.RunSeconds(0.5f);
+        Assert.Equal(1.5f, ComboManager.ComboModifier);
+        EngineHost.RunSeconds(0.6f);
+
+        Assert.Equal(1f, ComboManager.ComboModifier);
+        Assert.False(combo.ComboText.gameObject.activeSelf);
+    }
+
+    private static void Kills(int count)
+    {
+        for (int i = 0; i < count; i++)
+        {
+            Kill(Goblin(Vector3.zero));
+        }
+    }
+
+    [Fact]
+    public void AtGameOverThePointsGoToTheScreenTheStatAndTheMapsLeaderboard()
+    {
+        SteamStandIn.AddLeaderboardEntry("1", "Ana", 15);
+        EngineHost.Tap(KeyCode.Return);
+        Kills(2);
+
+        LoseRound();
+
+        Assert.Equal("20", Score.LoseScreenPoints.text);
+        SteamUserStats.GetStat("BestScore0", out int best);
+        Assert.Equal(20, best);
+        Assert.Equal(20, BoardScore("Player"));
+        Assert.Equal(15, BoardScore("Ana"));
+    }
+
+    // 5. End of the round
+
+    [Fact]
+    public void GameOverFadesCollectsThePoolAndAnyKeyGoesBackToTheInitialScreen()
+    {
+        EngineHost.Tap(KeyCode.Return);
+        GameObject goblin = Goblin(new Vector3(3f, 0f, 3f));
+        Kills(1);
+
+        LoseRound();
+        Assert.False(TimeAttack.GameplayManager.TimeAttackBegan);
+        Assert.True(UI.BlackFade.color.a >= 1f);
+        Assert.False(goblin.activeSelf);
+        Assert.False(UI.WinGameUI.activeSelf);
+        Assert.False(UI.GameplayUI.activeSelf);
+        EngineHost.RunFrames(30);
+        Assert.True(UI.LoseGameUI.activeSelf);
+
+        EngineHost.Tap(KeyCode.Space);
+        EngineHost.RunFrames(30);
+        Assert.False(UI.LoseGameUI.activeSelf);
+        Assert.True(Initial.InitialScreenUI.activeSelf);
+        Assert.True(UI.BlackFade.color.a <= 0f);
+        Assert.Equal(0f, Score.Points);
+        Assert.Equal(Vector3.zero, Player.transform.position);
+
+        EngineHost.Tap(KeyCode.Return);
+        Assert.Equal(100, Player.EntityHealthPoints._HealthPoints);
+        Assert.False(Player.EntityHealthPoints.IsDead);
+    }
+
+    [Fact]
+    public void EnemiesOfASecondRoundActAgain()
+    {
+        new GameObject("DungeonFlags").AddComponent<GameplayManager>();
+        EngineHost.Tap(KeyCode.Return);
+        EngineHost.RunSeconds(2.5f);
+        GameObject first = Level.Enemies[0];
+        LoseRound();
+        EngineHost.Tap(KeyCode.Space);
+        EngineHost.RunFrames(30);
+
+        EngineHost.Tap(KeyCode.Return);
+        EngineHost.RunSeconds(2.5f);
+
+        Assert.Same(first, Level.Enemies[0]);
+        Assert.True(first.GetComponent<StateMachine>().enabled);
+    }
+
+    [Fact]
+    public void RetryOnTheGameOverPanelStartsANewRound()
+    {
+        GameOverUI panel = new GameObject("GameOverUI").AddComponent<GameOverUI>();
+        panel.FadeScreen = new GameObject("Fade").AddComponent<Image>();
+        panel.FadeSpeed = 2f;
+        panel.GameOverContainer = new GameObject("Buttons");
+        panel.GameOverContainer.SetActive(false);
+        EngineHost.Tap(KeyCode.Return);
+        GameObject goblin = Goblin(new Vector3(3f, 0f, 3f));
+        Kill(Player.gameObject);
+        EngineHost.RunUntil(() => panel.GameOverContainer.activeSelf, 120);
+
+        panel.OnRetryButton();
+        EngineHost.RunUntil(() => TimeAttack.GameplayManager.TimeAttackBegan, 120);
+
+        Assert.True(TimeAttack.GameplayManager.TimeAttackBegan);
+        Assert.False(goblin.activeSelf);
+        Assert.Empty(Level.Enemies);
+        Assert.Equal(100, Player.EntityHealthPoints._HealthPoints);
+    }
+}
