@@ -98,6 +98,12 @@ namespace Luminosity.IO
             PlayerPrefs.Save();
         }
 
+        // Host-facing: what the package's rebind buttons on the settings screens do to player one's scheme.
+        public static void Rebind(string action, int index, string binding)
+        {
+            Bindings(action, PlayerID.One)[index] = InputBinding.Parse(binding);
+        }
+
         public static bool GetButton(string buttonName, PlayerID playerID = PlayerID.One)
         {
             return Bindings(buttonName, playerID).Exists(b => b.Held);

@@ -1,0 +1,107 @@
+using System;
+using System.IO;
+using Luminosity.IO;
+using Steamworks;
+using TMPro;
+using UnityEngine;
+using Xunit;
+
+public class MenuTests : EngineTest, IDisposable
+{
+    public MenuTests()
+    {
+        // PlayerPrefs go to a file: one folder per test process, emptied before and after each test.
+        Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "menu-tests-" + Environment.ProcessId));
+        PlayerPrefs.DeleteAll();
+    }
+
+    public void Dispose()
+    {
+        PlayerPrefs.DeleteAll();
+    }
+
+    // 1. Title screen
+
+    [Fact]
+    public void TitleIntroGatesTheButtonsThenOpensTheSettingsAndQuits()
+    {
+        BeginScreenUI._firstLoad = true;
+        BeginScreenUI title = MenuScene.Title();
+        EngineHost.RunSeconds(1f);
+        Assert.True(title.NormedorLogo.color.a > 0f);
+        title.OnConfigurationsButton();
+        title.OnQuitButton();
+        Assert.False(title.ConfigurationsScreen.activeSelf);
+        Assert.False(EngineHost.QuitRequested);
+
+        EngineHost.RunSeconds(3f);
+        Assert.Equal(0f, title.FadeScreen.color.a);
+        title.OnConfigurationsButton();
+        Assert.True(title.ConfigurationsScreen.activeSelf);
+        Assert.False(title.ButtonsParent.activeSelf);
+        title.OnConfigurationsBackButton();
+        Assert.True(title.ButtonsParent.activeSelf);
+        title.OnQuitButton();
+        Assert.True(EngineHost.QuitRequested);
+    }
+
+    [Theory]
+    [InlineData("OnBeginButton", "GameplayScene")]
+    [InlineData("OnTutorialButton", "TutorialScene")]
+    [InlineData("OnCreditsButton", "CreditsScreen_BeginScreen")]
+    public void TitleButtonsFadeOutThenLoadTheirScene(string handler, string scene)
+    {
+        BeginScreenUI._firstLoad = false;
+        BeginScreenUI title = MenuScene.Title();
+        EngineHost.RunSeconds(2f);
+        typeof(BeginScreenUI).GetMethod(handler).Invoke(title, null);
+        EngineHost.RunSeconds(1f);
+        Assert.Equal("BeginScreen", EngineHost.ActiveSceneName);
+        Assert.Equal(1f, title.FadeScreen.color.a, 1);
+        EngineHost.RunSeconds(1f);
+        Assert.Equal(scene, EngineHost.ActiveSceneName);
+    }
+
+    [Fact]
+    public void KeyBindingsSavedOnTheTitleAreReadBackInANewRunUntilLoadDefault()
+    {
+        BeginScreenUI title = MenuScene.Title();
+        InputManager.Rebind("Dash", 0, "LeftShift");
+        title.OnBackButton(title.KeyboardConfigurationsScreen);
+
+        EngineHost.Reset();
+        title = MenuScene.Title();
+        EngineHost.Press(KeyCode.LeftShift);
+        Assert.True(InputManager.GetButton("Dash"));
+        title.OnLoadDefaultConfigDown();
+        Assert.False(InputManager.GetButton("Dash"));
+        EngineHost.Press(KeyCode.Space);
+        Assert.True(InputManager.GetButton("Dash"));
+    }
+
+    // 2. Best score screen
+
+    [Theory]
+    [InlineData(true, 1200, "1200", "Acolyte")]
+    [InlineData(true, 5000, "5000", "Divine")]
+    [InlineData(false, 1200, "0", "Frog")]
+    public void BestScoreScreenShowsTheSteamStatAndItsRankTitle(bool steam, int best, string score, string rank)
+    {
+        SteamStandIn.Reset();
+        BestScoreInitialScreenUI screen = null;
+        MenuScene.Load("InitialScreen", 0, () =>
+        {
+            if (steam)
+            {
+                MenuScene.Add<SteamManager>("SteamManager");
+            }
+            screen = MenuScene.Add<BestScoreInitialScreenUI>("BestScore");
+            screen.ScoreText = MenuScene.Add<TextMeshProUGUI>("Score");
+            screen.TitleText = MenuScene.Add<TextMeshProUGUI>("Title");
+        });
+        SteamUserStats.SetStat("BestScore", best);
+        EngineHost.Frame();
+        Assert.Equal(score, screen.ScoreText.text);
+        Assert.Equal(rank, screen.TitleText.text);
+    }
+}
