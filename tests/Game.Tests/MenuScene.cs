@@ -1,7 +1,10 @@
 using System;
+using System.Reflection;
 using Luminosity.IO;
 using UnityEngine;
+using UnityEngine.Audio;
 using UnityEngine.EventSystems;
+using UnityEngine.PostProcessing;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -62,5 +65,36 @@ public static class MenuScene
             title.SFXsource = Add<AudioSource>("SFX");
         });
         return title;
+    }
+
+    // ConfigurationUI or TA_ConfigurationUI: main camera with the profile, mixer as a resource, sliders in decibels.
+    public static T Settings<T>(PostProcessingProfile profile, AudioMixer mixer) where T : MonoBehaviour
+    {
+        T ui = null;
+        typeof(T).GetField("_storedOriginalValues", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+        EngineHost.RegisterResource("AudioMixers/GeneralMixer", mixer);
+        Load("Settings", 5, () =>
+        {
+            new GameObject("EventsManager").AddComponent<EventsManager>();
+            Camera camera = Add<Camera>("Main Camera");
+            camera.gameObject.tag = "MainCamera";
+            camera.gameObject.AddComponent<PostProcessingBehaviour>().profile = profile;
+            ui = Add<T>("Settings");
+            foreach (FieldInfo field in typeof(T).GetFields())
+            {
+                if (field.FieldType == typeof(Slider))
+                {
+                    Slider slider = Add<Slider>(field.Name);
+                    slider.minValue = -80f;
+                    slider.maxValue = 20f;
+                    field.SetValue(ui, slider);
+                }
+                else if (field.FieldType == typeof(Toggle))
+                {
+                    field.SetValue(ui, Add<Toggle>(field.Name));
+                }
+            }
+        });
+        return ui;
     }
 }

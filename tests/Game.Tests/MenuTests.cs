@@ -4,6 +4,8 @@ using Luminosity.IO;
 using Steamworks;
 using TMPro;
 using UnityEngine;
+using UnityEngine.Audio;
+using UnityEngine.PostProcessing;
 using Xunit;
 
 public class MenuTests : EngineTest, IDisposable
@@ -103,5 +105,67 @@ public class MenuTests : EngineTest, IDisposable
         EngineHost.Frame();
         Assert.Equal(score, screen.ScoreText.text);
         Assert.Equal(rank, screen.TitleText.text);
+    }
+
+    // 3. Settings
+
+    [Fact]
+    public void SettingsShowTheMixerAndProfileChangeThemAndRestoreTheProfileAtQuit()
+    {
+        var profile = ScriptableObject.CreateInstance<PostProcessingProfile>();
+        profile.bloom.enabled = true;
+        var mixer = new AudioMixer();
+        mixer.SetFloat("MasterVolume", -10f);
+        ConfigurationUI settings = MenuScene.Settings<ConfigurationUI>(profile, mixer);
+        Assert.Equal(-10f, settings.GeneralVolume.value);
+        Assert.True(settings.BloomToggle.isOn);
+        Assert.False(settings.AntiAliasingToggle.isOn);
+
+        settings.AntiAliasingToggle.isOn = true;
+        settings.ToggleAntiAliasing();
+        settings.MusicVolume.value = -20f;
+        settings.SetMusicVolume();
+        Assert.True(profile.antialiasing.enabled);
+        mixer.GetFloat("MusicVolume", out float music);
+        Assert.Equal(-20f, music);
+
+        Application.Quit();
+        EngineHost.Frame();
+        Assert.False(profile.antialiasing.enabled);
+        Assert.True(profile.bloom.enabled);
+    }
+
+    [Fact]
+    public void TimeAttackSettingsAreSavedReadBackOnTheNextStartAndReappliedOnChangePostProcessing()
+    {
+        var profile = ScriptableObject.CreateInstance<PostProcessingProfile>();
+        var mixer = new AudioMixer();
+        TA_ConfigurationUI settings = MenuScene.Settings<TA_ConfigurationUI>(profile, mixer);
+        EngineHost.Frame();
+        Assert.False(settings.BloomToggle.isOn);
+        Assert.Equal(0f, settings.GeneralVolume.value);
+        settings.BloomToggle.isOn = true;
+        settings.ToggleBloom();
+        settings.GeneralVolume.value = -15f;
+        settings.SetMasterVolume();
+        Assert.True(profile.bloom.enabled);
+        Application.Quit();
+        EngineHost.Frame();
+        Assert.False(profile.bloom.enabled);
+
+        EngineHost.Reset();
+        mixer = new AudioMixer();
+        settings = MenuScene.Settings<TA_ConfigurationUI>(profile, mixer);
+        EngineHost.Frame();
+        Assert.True(settings.BloomToggle.isOn);
+        Assert.False(settings.OcclusionToggle.isOn);
+        Assert.True(profile.bloom.enabled);
+        mixer.GetFloat("MasterVolume", out float master);
+        Assert.Equal(-15f, master);
+
+        var nextProfile = ScriptableObject.CreateInstance<PostProcessingProfile>();
+        Camera.main.GetComponent<PostProcessingBehaviour>().profile = nextProfile;
+        Singleton<EventsManager>.Instance.TriggerEvent(EventsTypes.ChangePostProcessing);
+        Assert.True(nextProfile.bloom.enabled);
     }
 }
