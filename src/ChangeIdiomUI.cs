@@ -7,6 +7,7 @@ public class ChangeIdiomUI : MonoBehaviour
 {
     public void ChangeIdiom(string folder)
     {
+        LocalizationManager.ChosenLanguage = folder.StartsWith("Portuguese") ? "PT" : folder.StartsWith("Spanish") ? "SPA" : "EN";
         Singleton<LocalizationManager>.Instance.LoadLocalizedText(folder);
     }
 }
