@@ -6,6 +6,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.Audio;
 using UnityEngine.PostProcessing;
+using UnityEngine.UI;
 using Xunit;
 
 public class MenuTests : EngineTest, IDisposable
@@ -167,5 +168,69 @@ public class MenuTests : EngineTest, IDisposable
         Camera.main.GetComponent<PostProcessingBehaviour>().profile = nextProfile;
         Singleton<EventsManager>.Instance.TriggerEvent(EventsTypes.ChangePostProcessing);
         Assert.True(nextProfile.bloom.enabled);
+    }
+
+    // 5. Credits
+
+    [Fact]
+    public void CreditsFadeInScrollFasterWhileAKeyIsHeldThenShowTheImagesAndReturnToTheTitle()
+    {
+        TextScroller scroller = null;
+        CreditImages images = null;
+        EngineHost.RegisterScene("BeginScreen", 0, () => { });
+        MenuScene.Load("CreditsScreen_BeginScreen", 3, () =>
+        {
+            scroller = MenuScene.Add<TextScroller>("CreditsText");
+            scroller.transform.position = new Vector3(0f, -10f, 0f);
+            scroller.TargetPosition = new GameObject("Target").transform;
+            scroller.FadeScreen = MenuScene.Add<Image>("FadeScreen");
+            scroller.ScrollSpeed = 2f;
+            scroller.FastScrollSpeed = 4f;
+            images = MenuScene.Add<CreditImages>("CreditImages");
+            images.enabled = false;
+            foreach (string name in new[] { "FirstImage", "SecondImage", "ThirdImage", "CreditsTextBackground", "FinalTextBackground", "FadeScreen", "BlackFadeScreen" })
+            {
+                typeof(CreditImages).GetField(name).SetValue(images, MenuScene.Add<Image>(name));
+            }
+            images.FinalTextA = MenuScene.Add<TextMeshProUGUI>("FinalTextA");
+            images.FinalTextB = MenuScene.Add<TextMeshProUGUI>("FinalTextB");
+        });
+        EngineHost.RunSeconds(.5f);
+        Assert.Equal(-10f, scroller.transform.position.y);
+        EngineHost.Press(KeyCode.Space);
+        EngineHost.RunSeconds(1.6f);
+        EngineHost.Release(KeyCode.Space);
+        Assert.True(scroller.transform.position.y > -7f);
+        Assert.False(images.enabled);
+
+        EngineHost.RunSeconds(3f);
+        Assert.Equal(0f, scroller.transform.position.y);
+        Assert.True(images.enabled);
+        Assert.True(EngineHost.RunUntil(() => EngineHost.ActiveSceneName == "BeginScreen", 60 * 60));
+    }
+
+    [Fact]
+    public void EscapeOnTheTitleCreditsReturnsToTheTitle()
+    {
+        EngineHost.RegisterScene("BeginScreen", 0, () => { });
+        MenuScene.Load("CreditsScreen_BeginScreen", 3, () => MenuScene.Add<CreditsBeginScreen>("CreditsBeginScreen"));
+        EngineHost.Frame();
+        EngineHost.Tap(KeyCode.Escape);
+        Assert.Equal("BeginScreen", EngineHost.ActiveSceneName);
+    }
+
+    [Fact]
+    public void FinishingTheGameShowsCongratulationsThenTheCredits()
+    {
+        CongratulationsUI ui = MenuScene.Add<CongratulationsUI>("CongratulationsUI");
+        ui.CongratulationsScreen = MenuScene.Hidden("Congratulations");
+        ui.CreditsScreen = MenuScene.Hidden("Credits");
+        Singleton<CongratulationsUI>.Instance.FinishGame();
+        EngineHost.RunSeconds(3.1f);
+        Assert.True(ui.CongratulationsScreen.activeSelf);
+        Assert.False(ui.CreditsScreen.activeSelf);
+        EngineHost.RunSeconds(5f);
+        Assert.False(ui.CongratulationsScreen.activeSelf);
+        Assert.True(ui.CreditsScreen.activeSelf);
     }
 }
