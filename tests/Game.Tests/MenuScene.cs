@@ -97,4 +97,28 @@ public static class MenuScene
         });
         return ui;
     }
+
+    // The time attack's pause menu (PauseUI) or the tutorial's (PauseTutorialUI), with the managers they call.
+    public static T Pause<T>() where T : MonoBehaviour
+    {
+        T pause = null;
+        EngineHost.RegisterScene("BeginScreen", 0, () => { });
+        Load("PauseScene", 6, () =>
+        {
+            new GameObject("EventsManager").AddComponent<EventsManager>();
+            new GameObject("InputManager").AddComponent<InputManager>();
+            new GameObject("ObjectPool").AddComponent<ObjectPool>();
+            pause = Add<T>("PauseUI");
+            foreach (FieldInfo field in typeof(T).GetFields())
+            {
+                if (field.FieldType == typeof(GameObject))
+                {
+                    field.SetValue(pause, Hidden(field.Name));
+                }
+            }
+            typeof(T).GetField("FadeScreen").SetValue(pause, Add<Image>("FadeScreen"));
+            typeof(T).GetField("FadeSpeed").SetValue(pause, 2f);
+        });
+        return pause;
+    }
 }

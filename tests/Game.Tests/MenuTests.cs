@@ -21,6 +21,9 @@ public class MenuTests : EngineTest, IDisposable
     public void Dispose()
     {
         PlayerPrefs.DeleteAll();
+        PauseUI.IsPaused = false;
+        PauseTutorialUI.IsPaused = false;
+        TimeAttack.GameplayManager.TimeAttackBegan = false;
     }
 
     // 1. Title screen
@@ -232,5 +235,86 @@ public class MenuTests : EngineTest, IDisposable
         EngineHost.RunSeconds(5f);
         Assert.False(ui.CongratulationsScreen.activeSelf);
         Assert.True(ui.CreditsScreen.activeSelf);
+    }
+
+    // 6. Pause
+
+    [Fact]
+    public void PauseKeyTogglesTimeAndEventsOpensTheSettingsAndQuitGoesToSceneZero()
+    {
+        TimeAttack.GameplayManager.TimeAttackBegan = true;
+        PauseUI pause = MenuScene.Pause<PauseUI>();
+        int paused = 0, unpaused = 0;
+        Singleton<EventsManager>.Instance.StartListening(EventsTypes.PauseGame, () => paused++);
+        Singleton<EventsManager>.Instance.StartListening(EventsTypes.UnpauseGame, () => unpaused++);
+        EngineHost.Frame();
+        EngineHost.Tap(KeyCode.Escape);
+        Assert.True(PauseUI.IsPaused && pause.pauseScreen.activeSelf);
+        Assert.Equal(0f, Time.timeScale);
+        EngineHost.Tap(KeyCode.Escape);
+        Assert.True(PauseUI.IsPaused);
+        EngineHost.RunSeconds(.5f);
+        EngineHost.Tap(KeyCode.Escape);
+        Assert.False(PauseUI.IsPaused || pause.pauseScreen.activeSelf);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Equal((1, 1), (paused, unpaused));
+
+        EngineHost.Tap(KeyCode.Escape);
+        pause.OnConfigurationsButtonDown();
+        Assert.True(pause.ConfigurationsScreen.activeSelf && !pause.pauseScreen.activeSelf);
+        EngineHost.RunSeconds(.5f);
+        EngineHost.Tap(KeyCode.Escape);
+        Assert.True(PauseUI.IsPaused && pause.pauseScreen.activeSelf && !pause.ConfigurationsScreen.activeSelf);
+
+        pause.OnQuitButtonDown();
+        Assert.False(PauseUI.IsPaused);
+        EngineHost.RunSeconds(1.2f);
+        Assert.Equal("BeginScreen", EngineHost.ActiveSceneName);
+        Assert.Equal(1f, Time.timeScale);
+    }
+
+    [Fact]
+    public void PauseKeyIsIgnoredBeforeTheTimeAttackBegins()
+    {
+        PauseUI pause = MenuScene.Pause<PauseUI>();
+        EngineHost.Frame();
+        EngineHost.Tap(KeyCode.Escape);
+        Assert.False(PauseUI.IsPaused || pause.pauseScreen.activeSelf);
+        Assert.Equal(1f, Time.timeScale);
+    }
+
+    [Fact]
+    public void RetryFromThePauseMenuUnpausesAndLoadsSceneZero()
+    {
+        TimeAttack.GameplayManager.TimeAttackBegan = true;
+        PauseUI pause = MenuScene.Pause<PauseUI>();
+        EngineHost.Frame();
+        EngineHost.Tap(KeyCode.Escape);
+        LevelLoader.CurrentLevel = 2;
+        pause.OnRetryButton();
+        Assert.False(PauseUI.IsPaused);
+        EngineHost.RunSeconds(1.2f);
+        Assert.Equal("BeginScreen", EngineHost.ActiveSceneName);
+        Assert.Equal(0, LevelLoader.CurrentLevel);
+        Assert.Equal(1f, Time.timeScale);
+    }
+
+    [Fact]
+    public void TutorialPauseKeyPausesAndResumeAndQuitLeaveIt()
+    {
+        PauseTutorialUI pause = MenuScene.Pause<PauseTutorialUI>();
+        EngineHost.Frame();
+        EngineHost.Tap(KeyCode.Escape);
+        Assert.True(PauseTutorialUI.IsPaused && pause.pauseScreen.activeSelf);
+        Assert.Equal(0f, Time.timeScale);
+        pause.OnResumeButtonDown();
+        Assert.False(PauseTutorialUI.IsPaused || pause.pauseScreen.activeSelf);
+        Assert.Equal(1f, Time.timeScale);
+
+        EngineHost.Tap(KeyCode.Escape);
+        pause.OnQuitButtonDown();
+        Assert.False(PauseTutorialUI.IsPaused);
+        EngineHost.RunSeconds(1.2f);
+        Assert.Equal("BeginScreen", EngineHost.ActiveSceneName);
     }
 }
