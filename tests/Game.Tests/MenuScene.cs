@@ -1,6 +1,7 @@
 using System;
 using System.Reflection;
 using Luminosity.IO;
+using TMPro;
 using UnityEngine;
 using UnityEngine.Audio;
 using UnityEngine.EventSystems;
@@ -120,5 +121,49 @@ public static class MenuScene
             typeof(T).GetField("FadeSpeed").SetValue(pause, 2f);
         });
         return pause;
+    }
+
+    // A time-attack round's game-over overlay with the managers a retry restarts: player, gameplay, score and HUD.
+    public static GameOverUI GameOver()
+    {
+        GameOverUI over = null;
+        EngineHost.RegisterScene("BeginScreen", 0, () => { });
+        Load("TimeAttack", 7, () =>
+        {
+            new GameObject("EventsManager").AddComponent<EventsManager>();
+            new GameObject("ObjectPool").AddComponent<ObjectPool>();
+            new GameObject("UICamera").AddComponent<Camera>();
+            var player = new GameObject("Player");
+            player.tag = "Player";
+            new GameObject("Model").AddComponent<Animator>().transform.SetParent(player.transform);
+            PlayerAnimation animation = player.AddComponent<PlayerAnimation>();
+            animation.enabled = false;
+            animation.spine = new GameObject("Spine");
+            animation.spineRotationController = new GameObject("SpineController");
+            player.AddComponent<PlayerManager>().EntityStats = ScriptableObject.CreateInstance<PlayerStats>();
+            player.AddComponent<EntityMovement>().enabled = false;
+            UIManager hud = Add<UIManager>("HUD");
+            hud.gameObject.AddComponent<Canvas>();
+            hud._hp = Add<Image>("HP");
+            hud._mana = Add<Image>("Mana");
+            hud._mana2 = Add<Image>("Mana2");
+            hud.BlackFade = Add<Image>("BlackFade");
+            hud.BlackFade.color = new Color(0f, 0f, 0f, 0f);
+            hud.MayhemIndicator = Hidden("MayhemIndicator");
+            hud.GameplayUI = Hidden("GameplayUI");
+            hud.WinGameUI = Hidden("WinGameUI");
+            hud.LoseGameUI = Hidden("LoseGameUI");
+            hud.PointsIndicator = Add<TextMeshProUGUI>("Points").gameObject.AddComponent<FloatingPointsBehaviour>();
+            hud.PointsIndicator.Texts = new TextMeshProUGUI[0];
+            var gameplay = new GameObject("GameplayManager");
+            gameplay.AddComponent<PunctuationManager>().enabled = false;
+            gameplay.AddComponent<TimeAttack.GameplayManager>().MayhemPortal = new GameObject("MayhemPortal");
+            over = Add<GameOverUI>("GameOverUI");
+            over.FadeScreen = Add<Image>("FadeScreen");
+            over.FadeScreen.color = new Color(0f, 0f, 0f, 0f);
+            over.FadeSpeed = 1f;
+            over.GameOverContainer = Hidden("GameOverContainer");
+        });
+        return over;
     }
 }

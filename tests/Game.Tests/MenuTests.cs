@@ -317,4 +317,45 @@ public class MenuTests : EngineTest, IDisposable
         EngineHost.RunSeconds(1.2f);
         Assert.Equal("BeginScreen", EngineHost.ActiveSceneName);
     }
+
+    // 7. Game over
+
+    [Fact]
+    public void GameOverFadesInTheButtonsAndRetryRestartsTheRound()
+    {
+        GameOverUI over = MenuScene.GameOver();
+        EngineHost.Frame();
+        Singleton<EventsManager>.Instance.TriggerEvent(EventsTypes.GameBegin_TimeAttack);
+        GameObject portal = Singleton<TimeAttack.GameplayManager>.Instance.MayhemPortal;
+        portal.SetActive(true);
+        Singleton<EventsManager>.Instance.TriggerEvent(EventsTypes.GameOver);
+        Assert.False(TimeAttack.GameplayManager.TimeAttackBegan);
+        EngineHost.RunSeconds(.2f);
+        Assert.False(over.GameOverContainer.activeSelf);
+        EngineHost.RunSeconds(.5f);
+        Assert.True(over.GameOverContainer.activeSelf);
+        Assert.Equal(.5f, over.FadeScreen.color.a, 1);
+
+        over.OnRetryButton();
+        Assert.False(over.GameOverContainer.activeSelf);
+        EngineHost.RunSeconds(.5f);
+        Assert.True(TimeAttack.GameplayManager.TimeAttackBegan);
+        Assert.False(portal.activeSelf);
+        Assert.True(over.FadeScreen.color.a <= 0f);
+        Assert.Equal("TimeAttack", EngineHost.ActiveSceneName);
+    }
+
+    [Fact]
+    public void GameOverMenuButtonFadesOutAndLoadsSceneZero()
+    {
+        GameOverUI over = MenuScene.GameOver();
+        EngineHost.Frame();
+        LevelLoader.CurrentLevel = 1;
+        over.OnBackToMenuButton();
+        EngineHost.RunSeconds(.9f);
+        Assert.Equal("TimeAttack", EngineHost.ActiveSceneName);
+        EngineHost.RunSeconds(.7f);
+        Assert.Equal("BeginScreen", EngineHost.ActiveSceneName);
+        Assert.Equal(0, LevelLoader.CurrentLevel);
+    }
 }
