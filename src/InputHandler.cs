@@ -185,15 +185,26 @@ public class InputHandler : Singleton<InputHandler>
                 ButtonFire1Down = false;
         }
 
-        // The release event and the state reset run on every call, whether or not a button was let
-        // go.
-        Singleton<EventsManager>.Instance.TriggerEvent(EventsTypes.SimpleAttackInputUP);
+        if (InputManager.GetButtonUp("Fire1"))
+        {
+            Singleton<EventsManager>.Instance.TriggerEvent(EventsTypes.SimpleAttackInputUP);
 
-        ButtonFire1Down = false;
-        _isHolding = false;
-        _timeHolding = 0;
+            ButtonFire1Down = false;
+            _isHolding = false;
+            _timeHolding = 0;
+        }
 
         #region Special Attack Input
+
+        // A gamepad that reads Fire2 as an axis presses it past 0.3; _fire2Up marks a press whose
+        // release is still to come.
+        bool fire2Axis = IsJoystickConnected && _currentJoystickName != "Wireless Controller";
+        if ((fire2Axis ? InputManager.GetAxisRaw("Fire2") >= 0.3f && !_fire2Up : InputManager.GetButtonDown("Fire2"))
+            && Singleton<PlayerMana>.Instance.VerifyIfHasMana(false) && !_playerManager.PlayerAttackDelay.IsOnDelay)
+        {
+            Singleton<EventsManager>.Instance.TriggerEvent(EventsTypes.SpecialAttackInput);
+            _fire2Up = true;
+        }
 
         if(!IsJoystickConnected)
         {
@@ -223,8 +234,6 @@ public class InputHandler : Singleton<InputHandler>
                 stopShoot = true;
             }
 
-            // _fire2Up is never set back to true in the shown code, so this branch fires the
-            // release event at most once.
             if (stopShoot && _fire2Up)
             {
                 Singleton<EventsManager>.Instance.TriggerEvent(EventsTypes.SpecialAttackInputUP);

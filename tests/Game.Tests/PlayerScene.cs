@@ -1,0 +1,145 @@
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+
+// The smallest time attack scene around the player: managers, HUD, cameras, ground and the player
+// built inactive with all its components, then activated so their Awakes find each other.
+public class PlayerScene
+{
+    public PlayerManager Player;
+    public InputHandler Input;
+    public UIManager UI;
+    public PlayerStats Stats;
+    public ProjectileAttackSpec Basic;
+    public BasicSpecialAttackSpec Special;
+    public GameObject Projectile;
+    public GameObject DashCollider;
+
+    public PlayerScene(bool timeAttackBegan = true)
+    {
+        TimeAttack.GameplayManager.TimeAttackBegan = false;
+        GameplayManager.IsTransiting = false;
+        PauseUI.IsPaused = false;
+
+        var managers = new GameObject("Managers");
+        managers.AddComponent<EventsManager>();
+        managers.AddComponent<Luminosity.IO.InputManager>();
+        managers.AddComponent<FloatingCombatText>();
+        Projectile = EngineHost.NewPrefab("BasicProjectile");
+        var special = EngineHost.NewPrefab("BasicSpecial");
+        var pool = managers.AddComponent<ObjectPool>();
+        pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = Projectile, Amount = 1 });
+        pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = special, Amount = 1 });
+
+        new GameObject("UICamera").AddComponent<Camera>();
+        var mainCamera = new GameObject("Main Camera");
+        mainCamera.tag = "MainCamera";
+        mainCamera.AddComponent<Camera>();
+        mainCamera.transform.position = new Vector3(0, 20, 0);
+        mainCamera.transform.rotation = Quaternion.Euler(90, 0, 0);
+        var ground = new GameObject("Ground");
+        ground.layer = LayerMask.NameToLayer("Ground");
+        ground.AddComponent<BoxCollider>().size = new Vector3(100, 1, 100);
+        ground.transform.position = new Vector3(0, -0.5f, 0);
+
+        BuildUI();
+
+        Stats = ScriptableObject.CreateInstance<PlayerStats>();
+        Stats.HealthPoints = 100;
+        Stats.MovementSpeed = 11;
+        Stats.AttackDelay = 0.5f;
+        Stats.DashCooldown = 1;
+        Basic = ScriptableObject.CreateInstance<ProjectileAttackSpec>();
+        Basic.name = "ProjectileAttackSpec";
+        Basic._manaCost = 10;
+        Basic._projectilePrefab = Projectile;
+        Special = ScriptableObject.CreateInstance<BasicSpecialAttackSpec>();
+        Special._manaCost = 40;
+
+        var go = new GameObject("Player");
+        go.SetActive(false);
+        go.tag = "Player";
+        go.layer = 10;
+        go.AddComponent<Rigidbody>();
+        go.AddComponent<BoxCollider>();
+        Player = go.AddComponent<PlayerManager>();
+        Player.EntityStats = Stats;
+        var movement = go.AddComponent<PlayerMovement>();
+        movement._dashSpeed = 10;
+        movement._dashTime = 0.3f;
+        go.AddComponent<PlayerHealthPoints>();
+        var model = Child(go, "Model");
+        model.AddComponent<Animator>();
+        model.AddComponent<EntityAnimationEvents>();
+        var animation = go.AddComponent<PlayerAnimation>();
+        animation.spine = Child(model, "Spine");
+        animation.spineRotationController = Child(model, "SpineController");
+        animation._mesh = model;
+        var attacks = Child(go, "Attacks");
+        attacks.AddComponent<ProjectileAttack>();
+        attacks.AddComponent<BasicSpecialAttack>().SpecialPrefab = special;
+        var dash = Child(go, "Dash");
+        dash.AddComponent<DashAttack>();
+        DashCollider = Child(dash, "DashCollider");
+        var playerAttacks = go.AddComponent<PlayerAttacks>();
+        playerAttacks.EntityDashAttackSpec = ScriptableObject.CreateInstance<DashAttackSpec>();
+        go.AddComponent<PlayerAttackDelay>();
+        go.AddComponent<PlayerDashManager>();
+        go.AddComponent<PlayerMana>();
+        var spells = go.AddComponent<PlayerSpellsManager>();
+        spells._spellsStaffs = new PlayerSpellsManager.SpellAndStaff[0];
+        spells._emptyAttack = ScriptableObject.CreateInstance<EmptyAttackSpec>();
+        spells._projectileAttack = Basic;
+        spells._basicSpecialAttack = Special;
+        Input = go.AddComponent<InputHandlerTimeAttack>();
+        go.SetActive(true);
+        // Mana is filled 0.1 s after Start, before the round begins.
+        EngineHost.RunSeconds(0.2f);
+        TimeAttack.GameplayManager.TimeAttackBegan = timeAttackBegan;
+    }
+
+    public static GameObject Child(GameObject parent, string name)
+    {
+        var child = new GameObject(name);
+        child.transform.SetParent(parent.transform, false);
+        return child;
+    }
+
+    // What an animation clip's event does: Unity calls the named method on the animated object.
+    public void AnimationEvent(string method)
+    {
+        var events = Player.GetComponentInChildren<EntityAnimationEvents>();
+        typeof(EntityAnimationEvents).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(events, null);
+    }
+
+    private void BuildUI()
+    {
+        var canvas = new GameObject("Canvas");
+        canvas.SetActive(false);
+        canvas.AddComponent<Canvas>();
+        UI = canvas.AddComponent<UIManager>();
+        UI._hp = Bar(canvas, "HP");
+        UI.GameplayHP = Bar(canvas, "GameplayHP");
+        UI._mana = Bar(canvas, "Mana");
+        UI._mana2 = Bar(canvas, "Mana2");
+        UI.GameplayMana = Bar(canvas, "GameplayMana");
+        UI.Blood = Bar(canvas, "Blood");
+        UI.BlackFade = Bar(canvas, "BlackFade");
+        UI.HPText = Child(canvas, "HPText").AddComponent<TMPro.TextMeshProUGUI>();
+        UI.DashIcon = new[] { Child(canvas, "Dash1"), Child(canvas, "Dash2"), Child(canvas, "Dash3") };
+        UI.DashIconGameplayCanvas = new[] { Child(canvas, "GDash1"), Child(canvas, "GDash2"), Child(canvas, "GDash3") };
+        UI.GameplayUI = Child(canvas, "GameplayUI");
+        UI.MayhemIndicator = Child(canvas, "Mayhem");
+        UI.WinGameUI = Child(canvas, "Win");
+        UI.LoseGameUI = Child(canvas, "Lose");
+        canvas.SetActive(true);
+    }
+
+    // Each bar sits in a frame that shakes when its pool runs out.
+    private static Image Bar(GameObject canvas, string name)
+    {
+        var frame = Child(canvas, name + "Frame");
+        frame.AddComponent<ObjectShake>();
+        return Child(frame, name).AddComponent<Image>();
+    }
+}
