@@ -105,6 +105,14 @@ public class PlayerScene
         return child;
     }
 
+    // Sets a private serialized field, as the inspector would.
+    public static void Set(object target, string field, object value)
+    {
+        target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
+    }
+
+    public Animator Animator => Player.GetComponentInChildren<Animator>();
+
     // What an animation clip's event does: Unity calls the named method on the animated object.
     public void AnimationEvent(string method)
     {

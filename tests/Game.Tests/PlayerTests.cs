@@ -116,4 +116,69 @@ public class PlayerTests : EngineTest
         Assert.False(scene.Input.IsJoystickConnected);
         Assert.True(scene.Input.LookDir.x > 10);
     }
+
+    // 2. Movement and aim
+
+    [Fact]
+    public void KeysMoveThePlayerAimFollowsTheMouseAndTheCameraFollowsAndShakes()
+    {
+        var scene = new PlayerScene();
+        var aim = PlayerScene.Child(scene.Player.gameObject, "Aim");
+        aim.AddComponent<AimRotation>();
+        var spine = scene.Player.gameObject.AddComponent<SpineRotation>();
+        spine._targetObject = PlayerScene.Child(scene.Player.gameObject, "LookTarget").transform;
+        var camera = Camera.main;
+        var rig = new GameObject("CameraRig");
+        rig.AddComponent<ObjectShake>();
+        camera.transform.SetParent(rig.transform, false);
+        camera.gameObject.SetActive(false);
+        var follow = camera.gameObject.AddComponent<CameraBahaviour>();
+        PlayerScene.Set(follow, "_speed", 10f);
+        PlayerScene.Set(follow, "_distanceReductor", 1f);
+        camera.gameObject.SetActive(true);
+
+        EngineHost.SetMousePosition(new Vector3(Screen.width / 2f, Screen.height, 0));
+        EngineHost.Press(KeyCode.D);
+        EngineHost.RunSeconds(1);
+        var body = scene.Player.GetComponent<Rigidbody>();
+        // MovementSpeed 11 plus the shared -6 modifier.
+        Assert.Equal(5f, body.velocity.x, 3);
+        Assert.InRange(scene.Player.transform.position.x, 4.5f, 5.5f);
+        Assert.Equal(1f, scene.Animator.GetFloat("Speed"));
+        Assert.Equal(1f, scene.Animator.GetFloat("Angle"), 3);
+        Assert.True(Vector3.Angle(aim.transform.forward, Vector3.forward) < 1);
+        Assert.True(Vector3.Angle(spine._targetObject.forward, scene.Input.LookDir) < 1);
+        EngineHost.RunSeconds(1);
+        Assert.InRange(camera.transform.position.x - scene.Player.transform.position.x, -1f, 1f);
+
+        EngineHost.Release(KeyCode.D);
+        EngineHost.RunFrames(5);
+        Assert.Equal(Vector3.zero, body.velocity);
+        Assert.True(body.isKinematic);
+        Assert.Equal(0f, scene.Animator.GetFloat("Speed"));
+
+        EventsManager.Instance.TriggerEvent(EventsTypes.CameraShake);
+        EngineHost.Frame();
+        Assert.NotEqual(Vector3.zero, rig.transform.localPosition);
+    }
+
+    [Fact]
+    public void MovementIsNormalizedAddsTheDashSpeedAndWalksBackwardsAwayFromTheFacing()
+    {
+        var scene = new PlayerScene();
+        var movement = scene.Player.EntityMovement;
+        var body = scene.Player.GetComponent<Rigidbody>();
+        movement.Move(1, 1);
+        Assert.Equal(5f, body.velocity.magnitude, 3);
+        movement._onDash = true;
+        movement.Move(0, -1);
+        Assert.Equal(new Vector3(0, 0, -15), body.velocity);
+        movement._onDash = false;
+
+        scene.Player.PlayerAnimation.MovementAnimation(0, -1);
+        Assert.Equal(-1f, scene.Animator.GetFloat("Speed"));
+        TimeAttack.GameplayManager.TimeAttackBegan = false;
+        scene.Player.PlayerAnimation.MovementAnimation(1, 0);
+        Assert.Equal(0f, scene.Animator.GetFloat("Speed"));
+    }
 }

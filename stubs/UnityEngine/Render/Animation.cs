@@ -72,6 +72,11 @@ namespace UnityEngine
             (_floats ??= new Dictionary<string, float>())[name] = value;
         }
 
+        public float GetFloat(string name)
+        {
+            return _floats != null && _floats.TryGetValue(name, out float value) ? value : 0f;
+        }
+
         public void SetTrigger(string name)
         {
             (_triggers ??= new HashSet<string>()).Add(name);
