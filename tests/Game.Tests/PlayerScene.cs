@@ -48,7 +48,7 @@ public class PlayerScene
         Stats.HealthPoints = 100;
         Stats.MovementSpeed = 11;
         Stats.AttackDelay = 0.5f;
-        Stats.DashCooldown = 1;
+        Stats.DashCooldown = 2;
         Basic = ScriptableObject.CreateInstance<ProjectileAttackSpec>();
         Basic.name = "ProjectileAttackSpec";
         Basic._manaCost = 10;

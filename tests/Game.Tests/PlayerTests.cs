@@ -181,4 +181,45 @@ public class PlayerTests : EngineTest
         scene.Player.PlayerAnimation.MovementAnimation(1, 0);
         Assert.Equal(0f, scene.Animator.GetFloat("Speed"));
     }
+
+    // 3. Dash
+
+    [Fact]
+    public void DashSpendsOneOfThreeChargesIsUntouchableForItsTimeAndRecharges()
+    {
+        var scene = new PlayerScene();
+        Record(EventsTypes.Dash, EventsTypes.DashEnd, EventsTypes.DashInput);
+        var go = scene.Player.gameObject;
+        EngineHost.Press(KeyCode.D);
+        EngineHost.Tap(KeyCode.Space);
+        EngineHost.Frame();
+        Assert.Equal(2, scene.Player.PlayerDashManager.DashCount);
+        Assert.Equal(LayerMask.NameToLayer("Untouchable"), go.layer);
+        Assert.True(scene.Player.EntityHealthPoints._Invulnerable);
+        Assert.True(scene.DashCollider.activeSelf);
+        Assert.Equal(15f, go.GetComponent<Rigidbody>().velocity.x, 3);
+        Assert.Equal(1, Count(EventsTypes.Dash));
+        Assert.False(scene.UI.DashIcon[2].activeSelf);
+
+        EngineHost.RunSeconds(0.35f);
+        Assert.Equal(10, go.layer);
+        Assert.False(scene.Player.EntityMovement._onDash);
+        Assert.False(scene.Player.EntityHealthPoints._Invulnerable);
+        Assert.False(scene.DashCollider.activeSelf);
+        Assert.Equal(1, Count(EventsTypes.DashEnd));
+
+        for (int i = 0; i < 3; i++)
+        {
+            EngineHost.Tap(KeyCode.Space);
+            EngineHost.RunSeconds(0.35f);
+        }
+        Assert.Equal(0, scene.Player.PlayerDashManager.DashCount);
+        Assert.Equal(3, Count(EventsTypes.DashInput));
+        Assert.False(scene.UI.DashIcon[0].activeSelf);
+
+        // One charge comes back per DashCooldown (2 s), counted from the first dash.
+        EngineHost.RunSeconds(1);
+        Assert.Equal(1, scene.Player.PlayerDashManager.DashCount);
+        Assert.True(scene.UI.DashIcon[0].activeSelf);
+    }
 }
