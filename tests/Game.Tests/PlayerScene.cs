@@ -22,6 +22,7 @@ public class PlayerScene
         PauseUI.IsPaused = false;
 
         var managers = new GameObject("Managers");
+        managers.SetActive(false);
         managers.AddComponent<EventsManager>();
         managers.AddComponent<Luminosity.IO.InputManager>();
         managers.AddComponent<FloatingCombatText>();
@@ -30,6 +31,7 @@ public class PlayerScene
         var pool = managers.AddComponent<ObjectPool>();
         pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = Projectile, Amount = 1 });
         pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = special, Amount = 1 });
+        managers.SetActive(true);
 
         new GameObject("UICamera").AddComponent<Camera>();
         var mainCamera = new GameObject("Main Camera");
@@ -49,6 +51,7 @@ public class PlayerScene
         Stats.MovementSpeed = 11;
         Stats.AttackDelay = 0.5f;
         Stats.DashCooldown = 2;
+        Stats.ManaRegenerationPerSecond = 0;
         Basic = ScriptableObject.CreateInstance<ProjectileAttackSpec>();
         Basic.name = "ProjectileAttackSpec";
         Basic._manaCost = 10;

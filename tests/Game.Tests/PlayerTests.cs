@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -221,5 +222,73 @@ public class PlayerTests : EngineTest
         EngineHost.RunSeconds(1);
         Assert.Equal(1, scene.Player.PlayerDashManager.DashCount);
         Assert.True(scene.UI.DashIcon[0].activeSelf);
+    }
+
+    // 4. Attacks, spells and mana
+
+    private static int ActiveCopies(string prefab)
+    {
+        return ObjectPool.Instance.transform.Cast<Transform>().Count(t => t.name.StartsWith(prefab + "-") && t.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void HeldFire1ShootsTheStaffsProjectileEachAttackDelayAndFire2CastsItsSpecial()
+    {
+        var scene = new PlayerScene();
+        Record(EventsTypes.BasicSpecial);
+        var mana = scene.Player.PlayerMana;
+
+        EngineHost.SetMouseButton(0, true);
+        EngineHost.Frame();
+        scene.AnimationEvent("BeginAttack");
+        Assert.Equal(1, ActiveCopies("BasicProjectile"));
+        Assert.Equal(90f, mana.FirstManaValue);
+        EngineHost.RunSeconds(1.1f);
+        Assert.Equal(3, ActiveCopies("BasicProjectile"));
+        Assert.Equal(70f, mana.FirstManaValue);
+        Assert.Equal(0.7f, scene.UI._mana.fillAmount, 3);
+
+        EngineHost.SetMouseButton(0, false);
+        EngineHost.RunSeconds(1);
+        Assert.Equal(70f, mana.FirstManaValue);
+        Assert.False(scene.Player.EntityAttacks.ProjectileAttack.IsActive);
+
+        EngineHost.SetMouseButton(1, true);
+        EngineHost.Frame();
+        EngineHost.SetMouseButton(1, false);
+        Assert.Same(scene.Special, scene.Player.EntityAttackSpec);
+        scene.AnimationEvent("BeginAttack");
+        Assert.Equal(30f, mana.FirstManaValue);
+        Assert.Equal(1, Count(EventsTypes.BasicSpecial));
+        Assert.Equal(1, ActiveCopies("BasicSpecial"));
+    }
+
+    [Fact]
+    public void TwoManaPoolsSwitchWithTheStaffRegenerateToTheirCapAndWarnOncePerSecond()
+    {
+        var scene = new PlayerScene();
+        Record(EventsTypes.OutOfMana);
+        var mana = scene.Player.PlayerMana;
+
+        mana.DecreaseMana(150);
+        Assert.Equal(0f, mana.FirstManaValue);
+        EventsManager.Instance.TriggerEvent(EventsTypes.OnChangeStaff);
+        Assert.Equal(2, mana.ActiveManaID);
+        mana.DecreaseMana(70);
+        Assert.Equal(30f, mana.SecondManaValue);
+        Assert.False(mana.VerifyIfHasMana(false));
+        Assert.False(mana.VerifyIfHasMana(false));
+        Assert.Equal(1, Count(EventsTypes.OutOfMana));
+        EngineHost.RunSeconds(1.1f);
+        Assert.False(mana.VerifyIfHasMana(false));
+        Assert.Equal(2, Count(EventsTypes.OutOfMana));
+
+        mana.IncreaseManaRegen(50);
+        EngineHost.RunSeconds(1);
+        Assert.InRange(mana.SecondManaValue, 79f, 81.5f);
+        Assert.InRange(mana.FirstManaValue, 49f, 51.5f);
+        EngineHost.RunSeconds(2);
+        Assert.InRange(mana.FirstManaValue, 100f, 101f);
+        Assert.InRange(mana.SecondManaValue, 100f, 101f);
     }
 }
