@@ -45,6 +45,9 @@ public class PlayerScene
         ground.transform.position = new Vector3(0, -0.5f, 0);
 
         BuildUI();
+        var basicStaff = EngineHost.NewPrefab("BasicStaff");
+        basicStaff.AddComponent<Staff>()._staffType = SpellsTypes.Basic;
+        EngineHost.RegisterResource("Staffs/BasicStaff", basicStaff);
 
         Stats = ScriptableObject.CreateInstance<PlayerStats>();
         Stats.HealthPoints = 100;
@@ -81,6 +84,8 @@ public class PlayerScene
         var attacks = Child(go, "Attacks");
         attacks.AddComponent<ProjectileAttack>();
         attacks.AddComponent<BasicSpecialAttack>().SpecialPrefab = special;
+        attacks.AddComponent<ThunderAttack>();
+        attacks.AddComponent<RockAttack>();
         var dash = Child(go, "Dash");
         dash.AddComponent<DashAttack>();
         DashCollider = Child(dash, "DashCollider");
@@ -94,11 +99,66 @@ public class PlayerScene
         spells._emptyAttack = ScriptableObject.CreateInstance<EmptyAttackSpec>();
         spells._projectileAttack = Basic;
         spells._basicSpecialAttack = Special;
+        spells._thunderAttack = ScriptableObject.CreateInstance<ThunderAttackSpec>();
+        spells._thunderCloneAttack = ScriptableObject.CreateInstance<CloneAttackSpec>();
+        spells._rockAttack = ScriptableObject.CreateInstance<RockAttackSpec>();
         Input = go.AddComponent<InputHandlerTimeAttack>();
         go.SetActive(true);
         // Mana is filled 0.1 s after Start, before the round begins.
         EngineHost.RunSeconds(0.2f);
         TimeAttack.GameplayManager.TimeAttackBegan = timeAttackBegan;
+    }
+
+    // The inventory HUD: a staff icon per spell (named as the staffs' StaffName), two slots, a potion
+    // icon and the essence panel. Staff1 and Staff2 hold the scene's icons as the scene assigns them.
+    public InventoryManager AddInventory()
+    {
+        var hud = new GameObject("Inventory");
+        hud.SetActive(false);
+        var icons = hud.AddComponent<IconsManager>();
+        var names = new[] { "Basic", "Thunder", "Rock" };
+        icons.StaffIcons = new GameObject[names.Length];
+        for (int i = 0; i < names.Length; i++)
+        {
+            icons.StaffIcons[i] = Child(hud, names[i]);
+            icons.StaffIcons[i].AddComponent<PickableStaff>().SpellType = (SpellsTypes)System.Enum.Parse(typeof(SpellsTypes), names[i]);
+        }
+        icons.ItensIcons = new[] { Child(hud, "HealthPotion") };
+        var inventory = hud.AddComponent<InventoryManager>();
+        inventory._iconsManager = icons;
+        inventory.StaffSlot1 = Child(hud, "Slot1");
+        inventory.StaffSlot2 = Child(hud, "Slot2");
+        inventory.StaffSlot2.transform.position = new Vector3(1, 0, 0);
+        inventory.StaffIndicator = Child(hud, "Indicator");
+        inventory.PotionBackground = Child(hud, "PotionBackground");
+        inventory.ManaBarUI1 = Child(hud, "ManaBar1");
+        inventory.ManaBarUI2 = Child(hud, "ManaBar2");
+        inventory.ManaBarUI2.SetActive(false);
+        inventory.Staff1 = icons.StaffIcons[0];
+        inventory.Staff2 = Child(hud, "NoStaff");
+        var essences = Child(hud, "Essences");
+        var essencesUI = essences.AddComponent<CollectiblesUI>();
+        essencesUI.UItransform = essences.AddComponent<RectTransform>();
+        essencesUI.UIText = essences.AddComponent<TMPro.TextMeshProUGUI>();
+        Set(inventory, "_essencesUI", essencesUI);
+        hud.SetActive(true);
+        EngineHost.Frame();
+        return inventory;
+    }
+
+    // A pickable staff lying at the given spot, with the trigger the player walks into.
+    public static Staff StaffOnGround(SpellsTypes type, Vector3 position)
+    {
+        var go = new GameObject(type + "Staff");
+        go.SetActive(false);
+        go.transform.position = position;
+        go.AddComponent<BoxCollider>().isTrigger = true;
+        var staff = go.AddComponent<Staff>();
+        staff._staffType = type;
+        staff.StaffName = type.ToString();
+        staff.AchievementOnCollect = AchievementType.CollectThunderStaff;
+        go.SetActive(true);
+        return staff;
     }
 
     public static GameObject Child(GameObject parent, string name)

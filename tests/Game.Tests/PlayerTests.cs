@@ -291,4 +291,45 @@ public class PlayerTests : EngineTest
         Assert.InRange(mana.FirstManaValue, 100f, 101f);
         Assert.InRange(mana.SecondManaValue, 100f, 101f);
     }
+
+    // 5. Staffs
+
+    [Fact]
+    public void WalkingOverAStaffTakesItChangeSwitchesAndAThirdDropsTheHeldOne()
+    {
+        var scene = new PlayerScene();
+        var inventory = scene.AddInventory();
+        Record(EventsTypes.OnTakeStaff, EventsTypes.OnChangeStaff);
+        var achievements = new List<AchievementType>();
+        EventsManager.Instance.StartListening(AchievementType.CollectThunderStaff, () => achievements.Add(AchievementType.CollectThunderStaff));
+        var spells = scene.Player.PlayerSpellsManager;
+        scene.Player.PlayerMana.DecreaseMana(50);
+
+        var thunder = PlayerScene.StaffOnGround(SpellsTypes.Thunder, Vector3.zero);
+        EngineHost.RunFrames(3);
+        Assert.True(thunder == null);
+        Assert.Equal(new[] { SpellsTypes.Thunder, SpellsTypes.Basic }, spells.ContainedSpells);
+        Assert.IsType<ThunderAttackSpec>(scene.Player.PlayerAttacks.CurrentSimpleAttackSpec);
+        Assert.Equal(100f, scene.Player.PlayerMana.FirstManaValue);
+        Assert.Equal(1, Count(EventsTypes.OnTakeStaff));
+        Assert.Single(achievements);
+        Assert.True(inventory.ManaBarUI2.activeSelf);
+
+        EngineHost.Tap(KeyCode.Tab);
+        Assert.Same(scene.Basic, scene.Player.PlayerAttacks.CurrentSimpleAttackSpec);
+        Assert.Equal(2, scene.Player.PlayerMana.ActiveManaID);
+        Assert.Equal(inventory.StaffSlot2.transform.position, inventory.StaffIndicator.transform.position);
+
+        EngineHost.RunSeconds(0.5f);
+        // Holding two, a third staff takes the held one's slot and drops the held one where it lay.
+        var rock = PlayerScene.StaffOnGround(SpellsTypes.Rock, new Vector3(0, 0, 0.2f));
+        EngineHost.RunFrames(3);
+        Assert.True(rock == null);
+        Assert.Equal(new[] { SpellsTypes.Thunder, SpellsTypes.Rock }, spells.ContainedSpells);
+        Assert.IsType<RockAttackSpec>(scene.Player.PlayerAttacks.CurrentSimpleAttackSpec);
+        var onGround = Object.FindObjectsOfType<Staff>();
+        Assert.Single(onGround);
+        Assert.Equal(SpellsTypes.Basic, onGround[0]._staffType);
+        Assert.Equal(new Vector3(0, 0, 0.2f), onGround[0].transform.position);
+    }
 }
