@@ -1,0 +1,335 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class PlayerTests : EngineTest
+{
+    private readonly List<EventsTypes> _events = new List<EventsTypes>();
+
+    private void Record(params EventsTypes[] types)
+    {
+        foreach (EventsTypes type in types)
+        {
+            EventsManager.Instance.StartListening(type, () => _events.Add(type));
+        }
+    }
+
+    private int Count(EventsTypes type) => _events.FindAll(e => e == type).Count;
+
+    // 1. Input
+
+    [Fact]
+    public void Fire1AndFire2RaiseTheAttackInputsAndTheirReleasesOnlyWhenLetGo()
+    {
+        var scene = new PlayerScene();
+        Record(EventsTypes.SimpleAttackInput, EventsTypes.SimpleAttackInputUP, EventsTypes.SpecialAttackInput, EventsTypes.SpecialAttackInputUP);
+
+        EngineHost.SetMouseButton(0, true);
+        EngineHost.RunFrames(5);
+        Assert.True(scene.Input.ButtonFire1Down);
+        Assert.True(scene.Player.PlayerAttackDelay.IsOnDelay);
+        Assert.Equal(0, Count(EventsTypes.SimpleAttackInputUP));
+        EngineHost.SetMouseButton(0, false);
+        EngineHost.Frame();
+        Assert.False(scene.Input.ButtonFire1Down);
+        Assert.Equal(1, Count(EventsTypes.SimpleAttackInputUP));
+
+        // Fire2 during the attack delay does nothing; after it, it raises the special attack.
+        EngineHost.SetMouseButton(1, true);
+        EngineHost.Frame();
+        Assert.Equal(0, Count(EventsTypes.SpecialAttackInput));
+        EngineHost.SetMouseButton(1, false);
+        EngineHost.RunSeconds(0.6f);
+        EngineHost.SetMouseButton(1, true);
+        EngineHost.Frame();
+        EngineHost.SetMouseButton(1, false);
+        EngineHost.Frame();
+        Assert.Equal(1, Count(EventsTypes.SimpleAttackInput));
+        Assert.Equal(1, Count(EventsTypes.SpecialAttackInput));
+        Assert.True(scene.Player.PlayerAttackDelay.IsOnDelay);
+    }
+
+    [Fact]
+    public void AttackInputsNeedTheSpecsManaAndNoInputIsReadBeforeTheRoundBegins()
+    {
+        var scene = new PlayerScene();
+        Record(EventsTypes.SimpleAttackInput, EventsTypes.SpecialAttackInput, EventsTypes.OutOfMana, EventsTypes.DashInput);
+        scene.Player.PlayerMana.FirstManaValue = 30;
+
+        EngineHost.SetMouseButton(1, true);
+        EngineHost.Frame();
+        EngineHost.SetMouseButton(1, false);
+        EngineHost.Frame();
+        Assert.Equal(0, Count(EventsTypes.SpecialAttackInput));
+        Assert.Equal(1, Count(EventsTypes.OutOfMana));
+        EngineHost.SetMouseButton(0, true);
+        EngineHost.Frame();
+        Assert.Equal(1, Count(EventsTypes.SimpleAttackInput));
+        EngineHost.SetMouseButton(0, false);
+
+        TimeAttack.GameplayManager.TimeAttackBegan = false;
+        EngineHost.RunSeconds(1);
+        EngineHost.SetMouseButton(0, true);
+        EngineHost.Press(KeyCode.Space);
+        EngineHost.Press(KeyCode.D);
+        EngineHost.RunFrames(3);
+        Assert.Equal(1, Count(EventsTypes.SimpleAttackInput));
+        Assert.Equal(0, Count(EventsTypes.DashInput));
+        Assert.Equal(0f, scene.Input.Horizontal);
+    }
+
+    [Fact]
+    public void MoveAxesHaveADeadZoneAndTheRightStickSwitchesToTheGamepad()
+    {
+        var scene = new PlayerScene();
+        EngineHost.SetAxis("Horizontal", 0.25f);
+        EngineHost.SetAxis("Vertical", -0.35f);
+        EngineHost.RunFrames(2);
+        Assert.Equal(0f, scene.Input.Horizontal);
+        Assert.Equal(-0.35f, scene.Input.Vertical, 3);
+
+        var inputManager = Object.FindObjectOfType<Luminosity.IO.InputManager>();
+        EngineHost.SetAxis("HorizontalR", 0.8f);
+        EngineHost.Frame();
+        Assert.True(scene.Input.IsJoystickConnected);
+        Assert.Equal("fff7d837547044b68b20f00997ab546a", inputManager.PlayerOneDefault);
+        // With the right stick pushed, aim follows it.
+        EngineHost.Frame();
+        Assert.True(scene.Input.JoystickAim);
+        Assert.Equal(new Vector3(0.8f, 0, 0), scene.Input.LookDir);
+        // The gamepad's Fire2 trigger is an axis: each pull raises the special attack, each let-go its release.
+        Record(EventsTypes.SpecialAttackInput, EventsTypes.SpecialAttackInputUP);
+        for (int i = 0; i < 2; i++)
+        {
+            EngineHost.SetAxis("Fire2", 1f);
+            EngineHost.RunFrames(3);
+            EngineHost.SetAxis("Fire2", 0f);
+            EngineHost.RunSeconds(0.6f);
+        }
+        Assert.Equal(2, Count(EventsTypes.SpecialAttackInput));
+        Assert.Equal(2, Count(EventsTypes.SpecialAttackInputUP));
+
+        // Moving the mouse goes back to keyboard and mouse; aim then follows the mouse ray on the ground.
+        EngineHost.SetAxis("HorizontalR", 0f);
+        EngineHost.SetMousePosition(new Vector3(Screen.width, Screen.height / 2f, 0));
+        EngineHost.Frame();
+        Assert.False(scene.Input.IsJoystickConnected);
+        Assert.True(scene.Input.LookDir.x > 10);
+    }
+
+    // 2. Movement and aim
+
+    [Fact]
+    public void KeysMoveThePlayerAimFollowsTheMouseAndTheCameraFollowsAndShakes()
+    {
+        var scene = new PlayerScene();
+        var aim = PlayerScene.Child(scene.Player.gameObject, "Aim");
+        aim.AddComponent<AimRotation>();
+        var spine = scene.Player.gameObject.AddComponent<SpineRotation>();
+        spine._targetObject = PlayerScene.Child(scene.Player.gameObject, "LookTarget").transform;
+        var camera = Camera.main;
+        var rig = new GameObject("CameraRig");
+        rig.AddComponent<ObjectShake>();
+        camera.transform.SetParent(rig.transform, false);
+        camera.gameObject.SetActive(false);
+        var follow = camera.gameObject.AddComponent<CameraBahaviour>();
+        PlayerScene.Set(follow, "_speed", 10f);
+        PlayerScene.Set(follow, "_distanceReductor", 1f);
+        camera.gameObject.SetActive(true);
+
+        EngineHost.SetMousePosition(new Vector3(Screen.width / 2f, Screen.height, 0));
+        EngineHost.Press(KeyCode.D);
+        EngineHost.RunSeconds(1);
+        var body = scene.Player.GetComponent<Rigidbody>();
+        // MovementSpeed 11 plus the shared -6 modifier.
+        Assert.Equal(5f, body.velocity.x, 3);
+        Assert.InRange(scene.Player.transform.position.x, 4.5f, 5.5f);
+        Assert.Equal(1f, scene.Animator.GetFloat("Speed"));
+        Assert.Equal(1f, scene.Animator.GetFloat("Angle"), 3);
+        Assert.True(Vector3.Angle(aim.transform.forward, Vector3.forward) < 1);
+        Assert.True(Vector3.Angle(spine._targetObject.forward, scene.Input.LookDir) < 1);
+        EngineHost.RunSeconds(1);
+        Assert.InRange(camera.transform.position.x - scene.Player.transform.position.x, -1f, 1f);
+
+        EngineHost.Release(KeyCode.D);
+        EngineHost.RunFrames(5);
+        Assert.Equal(Vector3.zero, body.velocity);
+        Assert.True(body.isKinematic);
+        Assert.Equal(0f, scene.Animator.GetFloat("Speed"));
+
+        EventsManager.Instance.TriggerEvent(EventsTypes.CameraShake);
+        EngineHost.Frame();
+        Assert.NotEqual(Vector3.zero, rig.transform.localPosition);
+    }
+
+    [Fact]
+    public void MovementIsNormalizedAddsTheDashSpeedAndWalksBackwardsAwayFromTheFacing()
+    {
+        var scene = new PlayerScene();
+        var movement = scene.Player.EntityMovement;
+        var body = scene.Player.GetComponent<Rigidbody>();
+        movement.Move(1, 1);
+        Assert.Equal(5f, body.velocity.magnitude, 3);
+        movement._onDash = true;
+        movement.Move(0, -1);
+        Assert.Equal(new Vector3(0, 0, -15), body.velocity);
+        movement._onDash = false;
+
+        scene.Player.PlayerAnimation.MovementAnimation(0, -1);
+        Assert.Equal(-1f, scene.Animator.GetFloat("Speed"));
+        TimeAttack.GameplayManager.TimeAttackBegan = false;
+        scene.Player.PlayerAnimation.MovementAnimation(1, 0);
+        Assert.Equal(0f, scene.Animator.GetFloat("Speed"));
+    }
+
+    // 3. Dash
+
+    [Fact]
+    public void DashSpendsOneOfThreeChargesIsUntouchableForItsTimeAndRecharges()
+    {
+        var scene = new PlayerScene();
+        Record(EventsTypes.Dash, EventsTypes.DashEnd, EventsTypes.DashInput);
+        var go = scene.Player.gameObject;
+        EngineHost.Press(KeyCode.D);
+        EngineHost.Tap(KeyCode.Space);
+        EngineHost.Frame();
+        Assert.Equal(2, scene.Player.PlayerDashManager.DashCount);
+        Assert.Equal(LayerMask.NameToLayer("Untouchable"), go.layer);
+        Assert.True(scene.Player.EntityHealthPoints._Invulnerable);
+        Assert.True(scene.DashCollider.activeSelf);
+        Assert.Equal(15f, go.GetComponent<Rigidbody>().velocity.x, 3);
+        Assert.Equal(1, Count(EventsTypes.Dash));
+        Assert.False(scene.UI.DashIcon[2].activeSelf);
+
+        EngineHost.RunSeconds(0.35f);
+        Assert.Equal(10, go.layer);
+        Assert.False(scene.Player.EntityMovement._onDash);
+        Assert.False(scene.Player.EntityHealthPoints._Invulnerable);
+        Assert.False(scene.DashCollider.activeSelf);
+        Assert.Equal(1, Count(EventsTypes.DashEnd));
+
+        for (int i = 0; i < 3; i++)
+        {
+            EngineHost.Tap(KeyCode.Space);
+            EngineHost.RunSeconds(0.35f);
+        }
+        Assert.Equal(0, scene.Player.PlayerDashManager.DashCount);
+        Assert.Equal(3, Count(EventsTypes.DashInput));
+        Assert.False(scene.UI.DashIcon[0].activeSelf);
+
+        // One charge comes back per DashCooldown (2 s), counted from the first dash.
+        EngineHost.RunSeconds(1);
+        Assert.Equal(1, scene.Player.PlayerDashManager.DashCount);
+        Assert.True(scene.UI.DashIcon[0].activeSelf);
+    }
+
+    // 4. Attacks, spells and mana
+
+    private static int ActiveCopies(string prefab)
+    {
+        return ObjectPool.Instance.transform.Cast<Transform>().Count(t => t.name.StartsWith(prefab + "-") && t.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void HeldFire1ShootsTheStaffsProjectileEachAttackDelayAndFire2CastsItsSpecial()
+    {
+        var scene = new PlayerScene();
+        Record(EventsTypes.BasicSpecial);
+        var mana = scene.Player.PlayerMana;
+
+        EngineHost.SetMouseButton(0, true);
+        EngineHost.Frame();
+        scene.AnimationEvent("BeginAttack");
+        Assert.Equal(1, ActiveCopies("BasicProjectile"));
+        Assert.Equal(90f, mana.FirstManaValue);
+        EngineHost.RunSeconds(1.1f);
+        Assert.Equal(3, ActiveCopies("BasicProjectile"));
+        Assert.Equal(70f, mana.FirstManaValue);
+        Assert.Equal(0.7f, scene.UI._mana.fillAmount, 3);
+
+        EngineHost.SetMouseButton(0, false);
+        EngineHost.RunSeconds(1);
+        Assert.Equal(70f, mana.FirstManaValue);
+        Assert.False(scene.Player.EntityAttacks.ProjectileAttack.IsActive);
+
+        EngineHost.SetMouseButton(1, true);
+        EngineHost.Frame();
+        EngineHost.SetMouseButton(1, false);
+        Assert.Same(scene.Special, scene.Player.EntityAttackSpec);
+        scene.AnimationEvent("BeginAttack");
+        Assert.Equal(30f, mana.FirstManaValue);
+        Assert.Equal(1, Count(EventsTypes.BasicSpecial));
+        Assert.Equal(1, ActiveCopies("BasicSpecial"));
+    }
+
+    [Fact]
+    public void TwoManaPoolsSwitchWithTheStaffRegenerateToTheirCapAndWarnOncePerSecond()
+    {
+        var scene = new PlayerScene();
+        Record(EventsTypes.OutOfMana);
+        var mana = scene.Player.PlayerMana;
+
+        mana.DecreaseMana(150);
+        Assert.Equal(0f, mana.FirstManaValue);
+        EventsManager.Instance.TriggerEvent(EventsTypes.OnChangeStaff);
+        Assert.Equal(2, mana.ActiveManaID);
+        mana.DecreaseMana(70);
+        Assert.Equal(30f, mana.SecondManaValue);
+        Assert.False(mana.VerifyIfHasMana(false));
+        Assert.False(mana.VerifyIfHasMana(false));
+        Assert.Equal(1, Count(EventsTypes.OutOfMana));
+        EngineHost.RunSeconds(1.1f);
+        Assert.False(mana.VerifyIfHasMana(false));
+        Assert.Equal(2, Count(EventsTypes.OutOfMana));
+
+        mana.IncreaseManaRegen(50);
+        EngineHost.RunSeconds(1);
+        Assert.InRange(mana.SecondManaValue, 79f, 81.5f);
+        Assert.InRange(mana.FirstManaValue, 49f, 51.5f);
+        EngineHost.RunSeconds(2);
+        Assert.InRange(mana.FirstManaValue, 100f, 101f);
+        Assert.InRange(mana.SecondManaValue, 100f, 101f);
+    }
+
+    // 5. Staffs
+
+    [Fact]
+    public void WalkingOverAStaffTakesItChangeSwitchesAndAThirdDropsTheHeldOne()
+    {
+        var scene = new PlayerScene();
+        var inventory = scene.AddInventory();
+        Record(EventsTypes.OnTakeStaff, EventsTypes.OnChangeStaff);
+        var achievements = new List<AchievementType>();
+        EventsManager.Instance.StartListening(AchievementType.CollectThunderStaff, () => achievements.Add(AchievementType.CollectThunderStaff));
+        var spells = scene.Player.PlayerSpellsManager;
+        scene.Player.PlayerMana.DecreaseMana(50);
+
+        var thunder = PlayerScene.StaffOnGround(SpellsTypes.Thunder, Vector3.zero);
+        EngineHost.RunFrames(3);
+        Assert.True(thunder == null);
+        Assert.Equal(new[] { SpellsTypes.Thunder, SpellsTypes.Basic }, spells.ContainedSpells);
+        Assert.IsType<ThunderAttackSpec>(scene.Player.PlayerAttacks.CurrentSimpleAttackSpec);
+        Assert.Equal(100f, scene.Player.PlayerMana.FirstManaValue);
+        Assert.Equal(1, Count(EventsTypes.OnTakeStaff));
+        Assert.Single(achievements);
+        Assert.True(inventory.ManaBarUI2.activeSelf);
+
+        EngineHost.Tap(KeyCode.Tab);
+        Assert.Same(scene.Basic, scene.Player.PlayerAttacks.CurrentSimpleAttackSpec);
+        Assert.Equal(2, scene.Player.PlayerMana.ActiveManaID);
+        Assert.Equal(inventory.StaffSlot2.transform.position, inventory.StaffIndicator.transform.position);
+
+        EngineHost.RunSeconds(0.5f);
+        // Holding two, a third staff takes the held one's slot and drops the held one where it lay.
+        var rock = PlayerScene.StaffOnGround(SpellsTypes.Rock, new Vector3(0, 0, 0.2f));
+        EngineHost.RunFrames(3);
+        Assert.True(rock == null);
+        Assert.Equal(new[] { SpellsTypes.Thunder, SpellsTypes.Rock }, spells.ContainedSpells);
+        Assert.IsType<RockAttackSpec>(scene.Player.PlayerAttacks.CurrentSimpleAttackSpec);
+        var onGround = Object.FindObjectsOfType<Staff>();
+        Assert.Single(onGround);
+        Assert.Equal(SpellsTypes.Basic, onGround[0]._staffType);
+        Assert.Equal(new Vector3(0, 0, 0.2f), onGround[0].transform.position);
+    }
+}
