@@ -1,0 +1,77 @@
+using System;
+using UnityEngine;
+using UnityEngine.AI;
+
+// The smallest enemy world: the managers enemies look up, a player and enemies built as a prefab would be.
+public static class EnemyScene
+{
+    public static GameObject Player;
+    public static GameObject Managers;
+
+    public static void World(Vector3 playerPosition)
+    {
+        GameplayManager.IsTransiting = false;
+        GameplayManager.GameOver = false;
+        TimeAttack.GameplayManager.TimeAttackBegan = true;
+        PlayerAttacks.AdditionalDamage = 0;
+        Player = new GameObject("Player");
+        Player.tag = "Player";
+        Player.layer = LayerMask.NameToLayer("Player");
+        Player.AddComponent<BoxCollider>();
+        Player.transform.position = playerPosition;
+        Managers = Build("Managers", null, typeof(EventsManager), typeof(TargetManager), typeof(RaycastUtility), typeof(ObjectPool));
+    }
+
+    public static GameObject Build(string name, Action<GameObject> setup, params Type[] components)
+    {
+        var go = new GameObject(name);
+        go.SetActive(false);
+        foreach (Type type in components)
+        {
+            go.AddComponent(type);
+        }
+        setup?.Invoke(go);
+        go.SetActive(true);
+        return go;
+    }
+
+    public static T Asset<T>(Action<T> setup = null) where T : ScriptableObject
+    {
+        T asset = ScriptableObject.CreateInstance<T>();
+        setup?.Invoke(asset);
+        return asset;
+    }
+
+    public static State State(EnemyAI.Action[] actions, params Transition[] transitions)
+    {
+        return Asset<State>(s => { s.actions = actions; s.transitions = transitions; });
+    }
+
+    public static Transition To(State trueState, State falseState, params Decision[] decisions)
+    {
+        return new Transition { decisions = decisions, trueState = trueState, falseState = falseState };
+    }
+
+    public static readonly State Remain = ScriptableObject.CreateInstance<State>();
+
+    public static EnemyManager Enemy(State initial, Vector3 position, Action<GameObject> setup = null, EnemyStats stats = null, Type manager = null)
+    {
+        GameObject go = Build("Goblin", g =>
+        {
+            g.tag = "Enemy";
+            g.layer = LayerMask.NameToLayer("Enemy");
+            g.transform.position = position;
+            var em = (EnemyManager)g.GetComponent(typeof(EnemyManager));
+            em.EntityStats = stats ?? Asset<EnemyStats>(s => { s.MovementSpeed = 10f; s.HealthPoints = 50; });
+            StateMachine sm = g.GetComponent<StateMachine>();
+            sm._currentState = initial;
+            sm._remainState = Remain;
+            setup?.Invoke(g);
+        }, manager ?? typeof(EnemyManager), typeof(StateMachine), typeof(RuntimeAIInformation), typeof(EnemyHealthPoints),
+           typeof(EnemyAnimation), typeof(EntityMovement), typeof(NavMeshAgent), typeof(EntityNavMeshManager), typeof(EnemyRotation),
+           typeof(EntityMeshEffects), typeof(EntityAttacks), typeof(BoxCollider));
+        return go.GetComponent<EnemyManager>();
+    }
+
+    public static RuntimeAIInformation Info(this EnemyManager enemy) => enemy._RuntimeAIInformation;
+}
