@@ -73,5 +73,17 @@ public static class EnemyScene
         return go.GetComponent<EnemyManager>();
     }
 
+    public static GameObject Box(string name, Vector3 position, string layer, string tag = "Untagged")
+    {
+        var go = new GameObject(name);
+        go.layer = LayerMask.NameToLayer(layer);
+        go.tag = tag;
+        go.transform.position = position;
+        go.AddComponent<BoxCollider>();
+        return go;
+    }
+
+    public static State Idle() => State(new EnemyAI.Action[0]);
+
     public static RuntimeAIInformation Info(this EnemyManager enemy) => enemy._RuntimeAIInformation;
 }

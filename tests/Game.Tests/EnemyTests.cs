@@ -68,4 +68,108 @@ public class EnemyTests : EngineTest
         EngineHost.RunSeconds(0.3f);
         Assert.Same(start, sm._currentState);
     }
+
+    // 2. Decisions
+
+    [Fact]
+    public void DistanceDecisionsCompareTheTargetDistanceWithTheirOwnStat()
+    {
+        World(new Vector3(0, 0, 5));
+        EnemyStats stats = Asset<EnemyStats>(s =>
+        {
+            s.ReachDistance = 6; s.RangedDistance = 6; s.DistanceToEscape = 6; s.InRangeDistance = 4; s.DistanceToCharge = 4;
+        });
+        EnemyManager enemy = Enemy(Idle(), Vector3.zero, stats: stats);
+        StateMachine sm = enemy._StateMachine;
+
+        Assert.True(Asset<ReachDecision>().Decide(sm));
+        Assert.True(Asset<InRangedDistanceDecision>().Decide(sm));
+        Assert.True(Asset<EscapeDecision>().Decide(sm));
+        Assert.False(Asset<InRangeDecision>().Decide(sm));
+        Assert.True(Asset<OutOfRangeDecision>().Decide(sm));
+        Assert.False(Asset<InChargeRangeDecision>().Decide(sm));
+        enemy.Info()._target = null;
+        Assert.False(Asset<ReachDecision>().Decide(sm));
+    }
+
+    [Fact]
+    public void TimerDecisionsPassAfterTheirDelayAndTheCountingOnesOnlyOnce()
+    {
+        World(new Vector3(0, 0, 5));
+        EnemyStats stats = Asset<EnemyStats>(s => { s.AttackDelay = 0.2f; s.AttackSpecialDelay = 0.4f; s.Timer3Delay = 0.3f; });
+        StateMachine sm = Enemy(Idle(), Vector3.zero, stats: stats)._StateMachine;
+        Decision delay = Asset<DelayDecision>(), special = Asset<SpecialDelayDecision>(), timer3 = Asset<Timer3Decision>();
+        Decision time = Asset<TimeDecision>(d => d._timeToWait = 0.2f);
+        sm._runtimeInfo.ResetTimer3();
+        foreach (Decision d in new[] { delay, special, timer3, time })
+        {
+            d.OnEnterDecision(sm);
+        }
+
+        EngineHost.RunSeconds(0.1f);
+        Assert.False(delay.Decide(sm) || special.Decide(sm) || timer3.Decide(sm) || time.Decide(sm));
+        EngineHost.RunSeconds(0.15f);
+        Assert.True(delay.Decide(sm));
+        Assert.True(time.Decide(sm));
+        Assert.False(delay.Decide(sm));
+        Assert.True(time.Decide(sm));
+        EngineHost.RunSeconds(0.2f);
+        Assert.True(special.Decide(sm));
+        Assert.True(timer3.Decide(sm));
+        EngineHost.RunSeconds(0.5f);
+        Assert.False(delay.Decide(sm) || special.Decide(sm) || timer3.Decide(sm));
+    }
+
+    [Fact]
+    public void SightAndSurroundingDecisionsReadTheColliders()
+    {
+        World(new Vector3(0, 0, 3));
+        EnemyManager enemy = Enemy(Idle(), Vector3.zero);
+        StateMachine sm = enemy._StateMachine;
+        Decision sight = Asset<InSightDecision>(), bumped = Asset<BumpedDecision>();
+
+        Assert.True(sight.Decide(sm));
+        Assert.False(bumped.Decide(sm));
+        Assert.False(Asset<OutOfWayDecision>(d => d._angleToOut = 30).Decide(sm));
+        enemy.transform.rotation = Quaternion.LookRotation(Vector3.right);
+        Assert.True(Asset<OutOfWayDecision>(d => d._angleToOut = 30).Decide(sm));
+        Assert.False(sight.Decide(sm));
+        GameObject wall = Box("Wall", new Vector3(3, 1, 0), "Default", "Wall");
+        Assert.True(bumped.Decide(sm));
+        wall.tag = "Untagged";
+        Assert.False(bumped.Decide(sm));
+        wall.name = "RoomBorder";
+        Assert.True(bumped.Decide(sm));
+
+        enemy.transform.rotation = Quaternion.identity;
+        Box("Rock", new Vector3(0, 0, 2), "Collider");
+        Assert.False(sight.Decide(sm));
+
+        Decision clone = Asset<DetectCloneDecision>(d => d.Radius = 5);
+        Assert.False(clone.Decide(sm));
+        Box("ArcaneClone", new Vector3(-2, 0, 0), "Player");
+        Assert.True(clone.Decide(sm));
+
+        Decision fewEnemies = Asset<EnemiesCountDecision>(d => { d.Amount = 1; d.Range = 5; });
+        Box("Other", new Vector3(-3, 0, 0), "Enemy");
+        Assert.True(fewEnemies.Decide(sm));
+        Box("Another", new Vector3(3, 0, 0), "Enemy");
+        Assert.False(fewEnemies.Decide(sm));
+    }
+
+    [Fact]
+    public void ChanceProvocationAndTrueDecisions()
+    {
+        World(new Vector3(0, 0, 3));
+        StateMachine sm = Enemy(Idle(), Vector3.zero)._StateMachine;
+
+        Assert.True(Asset<TrueDecision>().Decide(sm));
+        Assert.False(Asset<PercentageDecision>(d => d.PercentageChance = 0).Decide(sm));
+        Assert.True(Asset<PercentageDecision>(d => d.PercentageChance = 101).Decide(sm));
+        Decision provoked = Asset<ProvokedDecision>();
+        Assert.False(provoked.Decide(sm));
+        sm._runtimeInfo.Provoked = true;
+        Assert.True(provoked.Decide(sm));
+        Assert.False(provoked.Decide(sm));
+    }
 }
