@@ -18,8 +18,7 @@ public class EnemyRotation : EntityRotation
     public void SlowlyLookAt()
     {
         Vector3 direction = _entityManager._RuntimeAIInformation._target.position - transform.position;
-        // The y component is set to this object's height rather than zeroed.
-        direction.y = transform.position.y;
+        direction.y = 0;
 
         // SlowlyLookSpeed is in radians per second.
         float maxRadiansDelta = _slowlyLookSpeed * Time.deltaTime;

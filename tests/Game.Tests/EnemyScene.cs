@@ -8,7 +8,7 @@ public static class EnemyScene
     public static GameObject Player;
     public static GameObject Managers;
 
-    public static void World(Vector3 playerPosition)
+    public static void World(Vector3 playerPosition, params GameObject[] pooled)
     {
         GameplayManager.IsTransiting = false;
         GameplayManager.GameOver = false;
@@ -19,7 +19,19 @@ public static class EnemyScene
         Player.layer = LayerMask.NameToLayer("Player");
         Player.AddComponent<BoxCollider>();
         Player.transform.position = playerPosition;
-        Managers = Build("Managers", null, typeof(EventsManager), typeof(TargetManager), typeof(RaycastUtility), typeof(ObjectPool));
+        var items = new System.Collections.Generic.List<ObjectPoolItem>();
+        foreach (string effect in new[] { "BurningMesh", "StunnedMesh", "FrozenMesh" })
+        {
+            GameObject prefab = EngineHost.NewPrefab(effect);
+            EngineHost.RegisterResource("MeshEffects/" + effect, prefab);
+            items.Add(new ObjectPoolItem { Prefab = prefab, Amount = 1 });
+        }
+        foreach (GameObject prefab in pooled)
+        {
+            items.Add(new ObjectPoolItem { Prefab = prefab, Amount = 1 });
+        }
+        Managers = Build("Managers", g => g.GetComponent<ObjectPool>().ItemsToPool = items, typeof(EventsManager), typeof(TargetManager),
+            typeof(RaycastUtility), typeof(ObjectPool), typeof(MeshEffectsManager));
     }
 
     public static GameObject Build(string name, Action<GameObject> setup, params Type[] components)
@@ -69,7 +81,7 @@ public static class EnemyScene
             setup?.Invoke(g);
         }, manager ?? typeof(EnemyManager), typeof(StateMachine), typeof(RuntimeAIInformation), typeof(EnemyHealthPoints),
            typeof(EnemyAnimation), typeof(EntityMovement), typeof(NavMeshAgent), typeof(EntityNavMeshManager), typeof(EnemyRotation),
-           typeof(EntityMeshEffects), typeof(EntityAttacks), typeof(BoxCollider));
+           typeof(EntityMeshEffects), typeof(EntityAttacks), typeof(BoxCollider), typeof(Animator));
         return go.GetComponent<EnemyManager>();
     }
 
@@ -81,6 +93,17 @@ public static class EnemyScene
         go.transform.position = position;
         go.AddComponent<BoxCollider>();
         return go;
+    }
+
+    // A skinned model under MaterialParent, as EntityMaterialManager needs; the editor sets the private field.
+    public static void Flashable(GameObject go)
+    {
+        var model = new GameObject("Model");
+        model.transform.SetParent(go.transform, false);
+        model.AddComponent<SkinnedMeshRenderer>();
+        EntityMaterialManager materials = go.AddComponent<EntityMaterialManager>();
+        typeof(EntityMaterialManager).GetField("MaterialParent", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+            .SetValue(materials, new[] { model });
     }
 
     public static State Idle() => State(new EnemyAI.Action[0]);

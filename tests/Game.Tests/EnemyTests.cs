@@ -172,4 +172,80 @@ public class EnemyTests : EngineTest
         Assert.True(provoked.Decide(sm));
         Assert.False(provoked.Decide(sm));
     }
+
+    // 2. Actions
+
+    static State Doing(EnemyAI.Action action, params Transition[] transitions) => State(new[] { action }, transitions);
+
+    // The initial state is never entered, so actions start from the state after it.
+    static State Entering(EnemyAI.Action action, params Transition[] transitions) =>
+        State(new EnemyAI.Action[0], To(Doing(action, transitions), Remain, Asset<TrueDecision>()));
+
+    [Fact]
+    public void MovementActionsRunByTheStateMachineMoveAndTurnTheEnemy()
+    {
+        World(Vector3.zero);
+        EnemyStats stats = Asset<EnemyStats>(s => { s.MovementSpeed = 10f; s.ChargeSpeed = 5f; s.SlowlyLookSpeed = 10f; });
+        EnemyManager escaper = Enemy(Entering(Asset<EscapeAction>()), new Vector3(0, 0, 3), stats: stats);
+        EnemyManager charger = Enemy(Entering(Asset<ChargeAction>()), new Vector3(0, 0, -3), stats: stats);
+        EnemyManager looker = Enemy(Entering(Asset<LookAction>()), new Vector3(3, 0, 0), stats: stats);
+        EnemyManager slowLooker = Enemy(Entering(Asset<SlowlyLookAction>()), new Vector3(-3, 1, 0), stats: stats);
+        EnemyManager seeker = Enemy(Entering(Asset<InSightFollowAction>()), new Vector3(9, 0, 0), stats: stats);
+        EnemyManager flyer = Enemy(Entering(Asset<FlyFollowAction>(a => a.Speed = 5f)), new Vector3(0, 2, 9), g =>
+        {
+            Flashable(g);
+            var body = new GameObject("Body");
+            body.transform.SetParent(g.transform, false);
+            body.AddComponent<PlayerHeightCorrection>();
+            body.SetActive(false);
+        }, stats);
+        State jump = Doing(Asset<JumpFlyAction>(a => a.ClimbVelocity = 5f));
+        EnemyManager jumper = Enemy(Entering(Asset<WaitAction>(), To(jump, Remain, Asset<TimeDecision>(d => d._timeToWait = 0.3f))),
+            new Vector3(-9, 0, 0), stats: stats);
+
+        EngineHost.RunSeconds(2f);
+
+        Assert.True(escaper.transform.position.z > 5f);
+        Assert.True(charger.transform.position.z > 3f);
+        Assert.Equal(-1f, looker.transform.forward.x, 3);
+        Assert.Equal(1f, slowLooker.transform.forward.x, 3);
+        Assert.Equal(0f, slowLooker.transform.forward.y, 3);
+        Assert.InRange(seeker.transform.position.x, 3f, 5.5f);
+        Assert.True(seeker.GetComponent<NavMeshAgent>().isStopped);
+        Assert.InRange(flyer.transform.position.z, -0.5f, 0.5f);
+        Assert.Equal(2f, flyer.transform.position.y);
+        Assert.True(flyer.GetComponentInChildren<PlayerHeightCorrection>().gameObject.activeSelf);
+        Assert.False(flyer.EntityAnimation.enabled);
+        Assert.True(jumper.transform.position.y > 10f);
+        Assert.False(jumper.GetComponent<NavMeshAgent>().enabled);
+    }
+
+    [Fact]
+    public void StunAndLoadActionsHoldTheEnemyUntilTheStateEnds()
+    {
+        World(Vector3.zero);
+        State idle = Idle();
+        State stun = Doing(Asset<StunAction>(), To(idle, Remain, Asset<TimeDecision>(d => d._timeToWait = 0.5f)));
+        State load = Entering(Asset<LoadAttackAction>(), To(Idle(), Remain, Asset<TimeDecision>(d => d._timeToWait = 0.5f)));
+        EnemyManager stunned = Enemy(idle, new Vector3(5, 0, 0));
+        EnemyManager loader = Enemy(load, new Vector3(-5, 0, 0));
+        stunned._StateMachine.StunState = stun;
+        EngineHost.RunSeconds(0.3f);
+
+        stunned._StateMachine.OnStun();
+        EngineHost.RunSeconds(0.1f);
+        Assert.False(stunned.EntityNavMesh.enabled);
+        GameObject effect = GameObject.Find("StunnedMesh-0");
+        Assert.True(effect.activeSelf);
+        Assert.True(loader.GetComponent<Animator>().GetBool("LoadAttack"));
+        EngineHost.RunSeconds(0.6f);
+        Assert.Same(idle, stunned._StateMachine._currentState);
+        Assert.True(stunned.EntityNavMesh.enabled);
+        Assert.False(effect.activeSelf);
+        Assert.False(loader.GetComponent<Animator>().GetBool("LoadAttack"));
+
+        stunned.EntityHealthPoints.IsDead = true;
+        stunned._StateMachine.OnStun();
+        Assert.Same(idle, stunned._StateMachine._currentState);
+    }
 }
