@@ -20,7 +20,7 @@ public class BurstShotsAttackSpec : EntityAttackSpec
         
         if (entityManager.EntityAttacks.BurstShotsAttack != null)
         {
-            entityManager.EntityAttacks.BurstShotsAttack.BeginAttack(entityManager, ProjectileFirePrefab, ProjectilePrefab, "Enemey", Angle,Delay);
+            entityManager.EntityAttacks.BurstShotsAttack.BeginAttack(entityManager, ProjectileFirePrefab, ProjectilePrefab, "Enemy", Angle,Delay);
         }
         else
         {

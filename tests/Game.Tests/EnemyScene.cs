@@ -12,13 +12,20 @@ public static class EnemyScene
     {
         GameplayManager.IsTransiting = false;
         GameplayManager.GameOver = false;
-        TimeAttack.GameplayManager.TimeAttackBegan = true;
+        TimeAttack.GameplayManager.TimeAttackBegan = false;
         PlayerAttacks.AdditionalDamage = 0;
-        Player = new GameObject("Player");
-        Player.tag = "Player";
-        Player.layer = LayerMask.NameToLayer("Player");
-        Player.AddComponent<BoxCollider>();
-        Player.transform.position = playerPosition;
+        var camera = new GameObject("Main Camera");
+        camera.tag = "MainCamera";
+        camera.AddComponent<Camera>();
+        camera.transform.position = new Vector3(0, 25, -25);
+        camera.transform.rotation = Quaternion.LookRotation(new Vector3(0, -1, 1));
+        Player = Build("Player", g =>
+        {
+            g.tag = "Player";
+            g.layer = LayerMask.NameToLayer("Player");
+            g.transform.position = playerPosition;
+            g.GetComponent<EntityManager>().EntityStats = Asset<EntityStats>(st => st.HealthPoints = 1000);
+        }, typeof(EntityManager), typeof(EntityHealthPoints), typeof(Rigidbody), typeof(BoxCollider));
         var items = new System.Collections.Generic.List<ObjectPoolItem>();
         foreach (string effect in new[] { "BurningMesh", "StunnedMesh", "FrozenMesh" })
         {
@@ -32,6 +39,30 @@ public static class EnemyScene
         }
         Managers = Build("Managers", g => g.GetComponent<ObjectPool>().ItemsToPool = items, typeof(EventsManager), typeof(TargetManager),
             typeof(RaycastUtility), typeof(ObjectPool), typeof(MeshEffectsManager));
+    }
+
+    public static int PlayerHealth => Player.GetComponent<EntityHealthPoints>()._HealthPoints;
+
+    // What an enemy's death reaches in a time-attack round: score, level list and the UI they update.
+    public static PunctuationManager TimeAttackRound()
+    {
+        new GameObject("UICamera").AddComponent<Camera>();
+        GameObject points = Build("Points", null, typeof(TMPro.TextMeshProUGUI), typeof(FloatingPointsBehaviour));
+        Build("UI", g =>
+        {
+            UIManager ui = g.GetComponent<UIManager>();
+            ui._hp = new GameObject("Hp").AddComponent<UnityEngine.UI.Image>();
+            ui._mana = new GameObject("Mana").AddComponent<UnityEngine.UI.Image>();
+            ui._mana2 = new GameObject("Mana2").AddComponent<UnityEngine.UI.Image>();
+            ui.PointsIndicator = points.GetComponent<FloatingPointsBehaviour>();
+        }, typeof(Canvas), typeof(UIManager));
+        GameObject round = Build("Gameplay", g =>
+        {
+            g.GetComponent<PunctuationManager>().EnemiesRatePoints = Asset<EnemiesRate>();
+            g.GetComponent<LevelManager>().LevelDefinition = Asset<LevelDefinition>(d => d.Levels = new[] { Asset<Level>() });
+        }, typeof(PunctuationManager), typeof(TimeAttack.GameplayManager), typeof(LevelManager));
+        EngineHost.Frame();
+        return round.GetComponent<PunctuationManager>();
     }
 
     public static GameObject Build(string name, Action<GameObject> setup, params Type[] components)
@@ -104,6 +135,46 @@ public static class EnemyScene
         EntityMaterialManager materials = go.AddComponent<EntityMaterialManager>();
         typeof(EntityMaterialManager).GetField("MaterialParent", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
             .SetValue(materials, new[] { model });
+    }
+
+    public static GameObject Child(GameObject parent, string name, params Type[] components)
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent.transform, false);
+        foreach (Type type in components)
+        {
+            go.AddComponent(type);
+        }
+        return go;
+    }
+
+    // A damaging trigger box, as enemy weapons carry.
+    public static T Weapon<T>(GameObject parent, string name, float size) where T : Component
+    {
+        GameObject go = Child(parent, name, typeof(BoxCollider), typeof(T));
+        go.GetComponent<BoxCollider>().isTrigger = true;
+        go.GetComponent<BoxCollider>().size = Vector3.one * size;
+        return go.GetComponent<T>();
+    }
+
+    public static BeamVFX Beam(GameObject parent)
+    {
+        GameObject go = Child(parent, "Beam", typeof(LineRenderer), typeof(BeamVFX));
+        go.GetComponent<LineRenderer>().sharedMaterial = new Material((Shader)null);
+        BeamVFX beam = go.GetComponent<BeamVFX>();
+        beam.beamStart = Child(go, "Start");
+        beam.beamEnd = Child(go, "End");
+        go.SetActive(false);
+        return beam;
+    }
+
+    public static GameObject Bullet()
+    {
+        GameObject bullet = EngineHost.NewPrefab("Bullet");
+        bullet.AddComponent<Rigidbody>();
+        bullet.AddComponent<BoxCollider>().isTrigger = true;
+        bullet.AddComponent<SimpleProjectile>();
+        return bullet;
     }
 
     public static State Idle() => State(new EnemyAI.Action[0]);

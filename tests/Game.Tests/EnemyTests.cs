@@ -248,4 +248,69 @@ public class EnemyTests : EngineTest
         stunned._StateMachine.OnStun();
         Assert.Same(idle, stunned._StateMachine._currentState);
     }
+
+    // 3. Enemy attacks
+
+    // Enters an attack state once: the AttackAction begins the spec, then the state waits its exit time.
+    static EnemyManager Attacker(EntityAttackSpec spec, Vector3 position, Vector3 facing, System.Action<GameObject> setup)
+    {
+        State attack = Doing(Asset<AttackAction>(a => { a.attackToPerform = spec; a.AnimationToPerform = AttackAnimationType.None; }),
+            To(Idle(), Remain, Asset<TrueDecision>()));
+        attack.ExitTime = 5f;
+        State start = State(new EnemyAI.Action[0], To(attack, Remain, Asset<TrueDecision>()));
+        EnemyStats stats = Asset<EnemyStats>(s => { s.Damage = 15; s.MovementSpeed = 10f; });
+        return Enemy(start, position, g => { g.transform.rotation = Quaternion.LookRotation(facing); setup?.Invoke(g); }, stats);
+    }
+
+    [Fact]
+    public void AreaMeleeAttackBegunByTheAttackActionHitsThePlayerThroughTheWeaponCollider()
+    {
+        World(new Vector3(0, 0, 1.5f));
+        AreaMeleeAttackSpec spec = Asset<AreaMeleeAttackSpec>();
+        GameObject indicator = null;
+        Attacker(spec, Vector3.zero, Vector3.forward, g =>
+        {
+            GameObject melee = Child(g, "AreaMelee");
+            Weapon<EnemyWeaponCollision>(melee, "Hit", 3f);
+            Child(melee, "VFX");
+            indicator = Child(melee, "Indicator");
+            melee.AddComponent<AreaMeleeAttack>();
+        });
+        Attacker(spec, new Vector3(20, 0, 20), Vector3.forward, null);
+
+        EngineHost.RunSeconds(0.5f);
+
+        Assert.Equal(1000 - 15, PlayerHealth);
+        Assert.True(indicator.activeSelf);
+    }
+
+    [Fact]
+    public void ProjectileAttacksShootPooledShotsThatPassEnemiesAndHitThePlayer()
+    {
+        GameObject bullet = Bullet();
+        GameObject shotgun = EngineHost.NewPrefab("Shotgun");
+        Shotgun spread = shotgun.AddComponent<Shotgun>();
+        spread.BulletPrefab = bullet;
+        spread.Amount = 4;
+        spread.Interval = 0.1f;
+        World(new Vector3(0, 0, 8), bullet, shotgun);
+        EnemyManager burst = Attacker(Asset<BurstShotsAttackSpec>(s => { s.ProjectilePrefab = bullet; s.Delay = 0.1f; }), Vector3.zero,
+            Vector3.forward, g => g.AddComponent<BurstShotsAttack>());
+        EnemyManager bystander = Enemy(Idle(), new Vector3(0, 0, 4));
+        Attacker(Asset<ConeRandomAttackSpec>(), new Vector3(8, 0, 8), Vector3.left, g =>
+        {
+            ConeRandomAttack cone = g.AddComponent<ConeRandomAttack>();
+            cone.ProjectilePrefab = bullet;
+            cone.Amount = 3;
+            cone.Angle = 0;
+        });
+        Attacker(Asset<BombAttackSpec>(s => s._projectilePrefab = bullet), new Vector3(-8, 0, 0), Vector3.back, g => g.AddComponent<BombAttack>());
+        Attacker(Asset<ProjectileAttackSpec>(s => s._projectilePrefab = shotgun), new Vector3(0, 0, 16), Vector3.back,
+            g => g.AddComponent<ProjectileAttack>());
+
+        EngineHost.RunSeconds(1.5f);
+
+        Assert.Equal((100, 50), (burst.EntityHealthPoints._HealthPoints, bystander.EntityHealthPoints._HealthPoints));
+        Assert.Equal(1000 - 20 * (3 + 3 + 1 + 4), PlayerHealth);
+    }
 }
