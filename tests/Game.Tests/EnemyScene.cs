@@ -19,13 +19,7 @@ public static class EnemyScene
         camera.AddComponent<Camera>();
         camera.transform.position = new Vector3(0, 25, -25);
         camera.transform.rotation = Quaternion.LookRotation(new Vector3(0, -1, 1));
-        Player = Build("Player", g =>
-        {
-            g.tag = "Player";
-            g.layer = LayerMask.NameToLayer("Player");
-            g.transform.position = playerPosition;
-            g.GetComponent<EntityManager>().EntityStats = Asset<EntityStats>(st => st.HealthPoints = 1000);
-        }, typeof(EntityManager), typeof(EntityHealthPoints), typeof(Rigidbody), typeof(BoxCollider));
+        Player = Target("Player", playerPosition);
         var items = new System.Collections.Generic.List<ObjectPoolItem>();
         foreach (string effect in new[] { "BurningMesh", "StunnedMesh", "FrozenMesh" })
         {
@@ -40,6 +34,20 @@ public static class EnemyScene
         Managers = Build("Managers", g => g.GetComponent<ObjectPool>().ItemsToPool = items, typeof(EventsManager), typeof(TargetManager),
             typeof(RaycastUtility), typeof(ObjectPool), typeof(MeshEffectsManager));
     }
+
+    // Something on the player's side with health, as the player and its clones are.
+    public static GameObject Target(string name, Vector3 position)
+    {
+        return Build(name, g =>
+        {
+            g.tag = "Player";
+            g.layer = LayerMask.NameToLayer("Player");
+            g.transform.position = position;
+            g.GetComponent<EntityManager>().EntityStats = Asset<EntityStats>(st => st.HealthPoints = 1000);
+        }, typeof(EntityManager), typeof(EntityHealthPoints), typeof(Rigidbody), typeof(BoxCollider));
+    }
+
+    public static int Health(this GameObject target) => target.GetComponent<EntityHealthPoints>()._HealthPoints;
 
     public static int PlayerHealth => Player.GetComponent<EntityHealthPoints>()._HealthPoints;
 

@@ -252,11 +252,11 @@ public class EnemyTests : EngineTest
     // 3. Enemy attacks
 
     // Enters an attack state once: the AttackAction begins the spec, then the state waits its exit time.
-    static EnemyManager Attacker(EntityAttackSpec spec, Vector3 position, Vector3 facing, System.Action<GameObject> setup)
+    static EnemyManager Attacker(EntityAttackSpec spec, Vector3 position, Vector3 facing, System.Action<GameObject> setup, float stopAfter = 0f)
     {
         State attack = Doing(Asset<AttackAction>(a => { a.attackToPerform = spec; a.AnimationToPerform = AttackAnimationType.None; }),
-            To(Idle(), Remain, Asset<TrueDecision>()));
-        attack.ExitTime = 5f;
+            To(stopAfter > 0 ? Doing(Asset<StopAttackAction>()) : Idle(), Remain, Asset<TrueDecision>()));
+        attack.ExitTime = stopAfter > 0 ? stopAfter : 5f;
         State start = State(new EnemyAI.Action[0], To(attack, Remain, Asset<TrueDecision>()));
         EnemyStats stats = Asset<EnemyStats>(s => { s.Damage = 15; s.MovementSpeed = 10f; });
         return Enemy(start, position, g => { g.transform.rotation = Quaternion.LookRotation(facing); setup?.Invoke(g); }, stats);
@@ -312,5 +312,87 @@ public class EnemyTests : EngineTest
 
         Assert.Equal((100, 50), (burst.EntityHealthPoints._HealthPoints, bystander.EntityHealthPoints._HealthPoints));
         Assert.Equal(1000 - 20 * (3 + 3 + 1 + 4), PlayerHealth);
+    }
+
+    [Fact]
+    public void BeamAndBladeAttacksHurtWhileOnAndStopWithTheirState()
+    {
+        World(new Vector3(0, 0, -20));
+        GameObject laserTarget = Target("A", new Vector3(0, 0, 6));
+        GameObject hellTarget = Target("B", new Vector3(20, 0, 6));
+        GameObject swordTarget = Target("C", new Vector3(-20, 0, 1.5f));
+        BeamVFX laserBeam = null, hellBeam = null;
+        State hold = Doing(Asset<HoldAttackAction>(a => { a.attackToPerform = Asset<LaserAttackSpec>(); a.AnimationToPerform = AttackAnimationType.None; }),
+            To(Idle(), Remain, Asset<TimeDecision>(d => d._timeToWait = 0.5f)));
+        Enemy(State(new EnemyAI.Action[0], To(hold, Remain, Asset<TrueDecision>())), Vector3.zero, g =>
+        {
+            laserBeam = Beam(g);
+            g.AddComponent<LaserAttack>();
+        });
+        Attacker(Asset<LaserHellAttackSpec>(), new Vector3(20, 0, 0), Vector3.forward, g =>
+        {
+            foreach (Vector3 facing in new[] { Vector3.forward, Vector3.right })
+            {
+                GameObject laser = Child(g, "Hell");
+                laser.transform.rotation = Quaternion.LookRotation(facing);
+                hellBeam = Beam(laser);
+                laser.AddComponent<LaserHellAttack>();
+            }
+        }, 0.7f);
+        DoubleLaserSwordAttack swords = null;
+        Attacker(Asset<DoubleLaserSwordAttackSpec>(), new Vector3(-20, 0, 0), Vector3.forward, g =>
+        {
+            swords = g.AddComponent<DoubleLaserSwordAttack>();
+            swords.Swords = new[] { Weapon<EnemyDamageCollision>(g, "Blade", 3f).gameObject, Weapon<EnemyDamageCollision>(g, "Blade", 3f).gameObject };
+            System.Array.ForEach(swords.Swords, b => b.GetComponent<EnemyDamageCollision>().Damage = 7);
+        }, 0.5f);
+
+        EngineHost.RunSeconds(0.3f);
+        Assert.InRange(laserTarget.Health(), 985, 995);
+        Assert.Equal(990, hellTarget.Health());
+        Assert.Equal(1000 - 14, swordTarget.Health());
+        Assert.True(laserBeam.gameObject.activeSelf && swords.Swords[1].activeSelf);
+        EngineHost.RunSeconds(0.6f);
+        int[] after = { laserTarget.Health(), hellTarget.Health() };
+        EngineHost.RunSeconds(0.6f);
+        Assert.Equal(after, new[] { laserTarget.Health(), hellTarget.Health() });
+        Assert.True(after[0] < 990 && after[1] == 980);
+        Assert.False(laserBeam.gameObject.activeSelf || hellBeam.gameObject.activeSelf || swords.Swords[0].activeSelf);
+    }
+
+    [Fact]
+    public void AreaAttacksSlamLeaveFrostAndDestroyNearClones()
+    {
+        GameObject frost = EngineHost.NewPrefab("Frost");
+        World(new Vector3(0, 0, -20), frost);
+        Box("Ground", new Vector3(0, -0.5f, 0), "WalkableGround").transform.localScale = new Vector3(100, 1, 100);
+        GameObject slamTarget = Target("A", new Vector3(0, 0, 1));
+        GameObject impact = null, body = null;
+        EnemyManager flyer = Attacker(Asset<FlyImpactAttackSpec>(), new Vector3(0, 5, 0), Vector3.forward, g =>
+        {
+            FlyImpactAttack fly = g.AddComponent<FlyImpactAttack>();
+            fly.ImpactCollider = impact = Weapon<EnemyDamageCollision>(g, "Impact", 4f).gameObject;
+            impact.GetComponent<EnemyDamageCollision>().Damage = 25;
+            body = Child(g, "Body", typeof(PlayerHeightCorrection));
+        }, 0.3f);
+        Attacker(Asset<FrostTrailAttackSpec>(), new Vector3(20, 0, 0), Vector3.forward, g =>
+        {
+            FrostTrailAttack trail = g.AddComponent<FrostTrailAttack>();
+            trail.TrailPrefab = frost;
+            trail.SpawnInterval = 0.2f;
+        }, 0.5f);
+        GameObject nearClone = Box("ArcaneClone", new Vector3(-20, 0, 3), "Player");
+        GameObject farClone = Box("ArcaneClone", new Vector3(-20, 0, 30), "Player");
+        Attacker(Asset<DestroyCloneAttackSpec>(), new Vector3(-20, 0, 0), Vector3.forward, g => g.AddComponent<DestroyCloneAttack>());
+
+        EngineHost.RunSeconds(0.2f);
+        Assert.Equal(0f, flyer.transform.position.y);
+        Assert.Equal(975, slamTarget.Health());
+        Assert.False(nearClone.activeSelf);
+        Assert.True(farClone.activeSelf);
+        EngineHost.RunSeconds(1f);
+        Assert.False(impact.activeSelf || body.activeSelf);
+        Assert.NotNull(GameObject.Find("Frost-2"));
+        Assert.Null(GameObject.Find("Frost-3"));
     }
 }
