@@ -1,0 +1,191 @@
+using System;
+using UnityEngine;
+using UnityEngine.AI;
+
+// The smallest enemy world: the managers enemies look up, a player and enemies built as a prefab would be.
+public static class EnemyScene
+{
+    public static GameObject Player;
+    public static GameObject Managers;
+
+    public static void World(Vector3 playerPosition, params GameObject[] pooled)
+    {
+        GameplayManager.IsTransiting = false;
+        GameplayManager.GameOver = false;
+        TimeAttack.GameplayManager.TimeAttackBegan = false;
+        PlayerAttacks.AdditionalDamage = 0;
+        var camera = new GameObject("Main Camera");
+        camera.tag = "MainCamera";
+        camera.AddComponent<Camera>();
+        camera.transform.position = new Vector3(0, 25, -25);
+        camera.transform.rotation = Quaternion.LookRotation(new Vector3(0, -1, 1));
+        Player = Target("Player", playerPosition);
+        var items = new System.Collections.Generic.List<ObjectPoolItem>();
+        foreach (string effect in new[] { "BurningMesh", "StunnedMesh", "FrozenMesh" })
+        {
+            GameObject prefab = EngineHost.NewPrefab(effect);
+            EngineHost.RegisterResource("MeshEffects/" + effect, prefab);
+            items.Add(new ObjectPoolItem { Prefab = prefab, Amount = 1 });
+        }
+        foreach (GameObject prefab in pooled)
+        {
+            items.Add(new ObjectPoolItem { Prefab = prefab, Amount = 1 });
+        }
+        Managers = Build("Managers", g => g.GetComponent<ObjectPool>().ItemsToPool = items, typeof(EventsManager), typeof(TargetManager),
+            typeof(RaycastUtility), typeof(ObjectPool), typeof(MeshEffectsManager));
+    }
+
+    // Something on the player's side with health, as the player and its clones are.
+    public static GameObject Target(string name, Vector3 position)
+    {
+        return Build(name, g =>
+        {
+            g.tag = "Player";
+            g.layer = LayerMask.NameToLayer("Player");
+            g.transform.position = position;
+            g.GetComponent<EntityManager>().EntityStats = Asset<EntityStats>(st => st.HealthPoints = 1000);
+        }, typeof(EntityManager), typeof(EntityHealthPoints), typeof(Rigidbody), typeof(BoxCollider));
+    }
+
+    public static int Health(this GameObject target) => target.GetComponent<EntityHealthPoints>()._HealthPoints;
+
+    public static int PlayerHealth => Player.GetComponent<EntityHealthPoints>()._HealthPoints;
+
+    // What an enemy's death reaches in a time-attack round: score, level list and the UI they update.
+    public static PunctuationManager TimeAttackRound()
+    {
+        new GameObject("UICamera").AddComponent<Camera>();
+        GameObject points = Build("Points", null, typeof(TMPro.TextMeshProUGUI), typeof(FloatingPointsBehaviour));
+        Build("UI", g =>
+        {
+            UIManager ui = g.GetComponent<UIManager>();
+            ui._hp = new GameObject("Hp").AddComponent<UnityEngine.UI.Image>();
+            ui._mana = new GameObject("Mana").AddComponent<UnityEngine.UI.Image>();
+            ui._mana2 = new GameObject("Mana2").AddComponent<UnityEngine.UI.Image>();
+            ui.PointsIndicator = points.GetComponent<FloatingPointsBehaviour>();
+        }, typeof(Canvas), typeof(UIManager));
+        GameObject round = Build("Gameplay", g =>
+        {
+            g.GetComponent<PunctuationManager>().EnemiesRatePoints = Asset<EnemiesRate>();
+            g.GetComponent<LevelManager>().LevelDefinition = Asset<LevelDefinition>(d => d.Levels = new[] { Asset<Level>() });
+        }, typeof(PunctuationManager), typeof(TimeAttack.GameplayManager), typeof(LevelManager));
+        EngineHost.Frame();
+        return round.GetComponent<PunctuationManager>();
+    }
+
+    public static GameObject Build(string name, Action<GameObject> setup, params Type[] components)
+    {
+        var go = new GameObject(name);
+        go.SetActive(false);
+        foreach (Type type in components)
+        {
+            go.AddComponent(type);
+        }
+        setup?.Invoke(go);
+        go.SetActive(true);
+        return go;
+    }
+
+    public static T Asset<T>(Action<T> setup = null) where T : ScriptableObject
+    {
+        T asset = ScriptableObject.CreateInstance<T>();
+        setup?.Invoke(asset);
+        return asset;
+    }
+
+    public static State State(EnemyAI.Action[] actions, params Transition[] transitions)
+    {
+        return Asset<State>(s => { s.actions = actions; s.transitions = transitions; });
+    }
+
+    public static Transition To(State trueState, State falseState, params Decision[] decisions)
+    {
+        return new Transition { decisions = decisions, trueState = trueState, falseState = falseState };
+    }
+
+    public static readonly State Remain = ScriptableObject.CreateInstance<State>();
+
+    public static EnemyManager Enemy(State initial, Vector3 position, Action<GameObject> setup = null, EnemyStats stats = null, Type manager = null)
+    {
+        GameObject go = Build("Goblin", g =>
+        {
+            g.tag = "Enemy";
+            g.layer = LayerMask.NameToLayer("Enemy");
+            g.transform.position = position;
+            var em = (EnemyManager)g.GetComponent(typeof(EnemyManager));
+            em.EntityStats = stats ?? Asset<EnemyStats>(s => { s.MovementSpeed = 10f; s.HealthPoints = 50; });
+            StateMachine sm = g.GetComponent<StateMachine>();
+            sm._currentState = initial;
+            sm._remainState = Remain;
+            setup?.Invoke(g);
+        }, manager ?? typeof(EnemyManager), typeof(StateMachine), typeof(RuntimeAIInformation), typeof(EnemyHealthPoints),
+           typeof(EnemyAnimation), typeof(EntityMovement), typeof(NavMeshAgent), typeof(EntityNavMeshManager), typeof(EnemyRotation),
+           typeof(EntityMeshEffects), typeof(EntityAttacks), typeof(BoxCollider), typeof(Animator));
+        return go.GetComponent<EnemyManager>();
+    }
+
+    public static GameObject Box(string name, Vector3 position, string layer, string tag = "Untagged")
+    {
+        var go = new GameObject(name);
+        go.layer = LayerMask.NameToLayer(layer);
+        go.tag = tag;
+        go.transform.position = position;
+        go.AddComponent<BoxCollider>();
+        return go;
+    }
+
+    // A skinned model under MaterialParent, as EntityMaterialManager needs; the editor sets the private field.
+    public static void Flashable(GameObject go)
+    {
+        var model = new GameObject("Model");
+        model.transform.SetParent(go.transform, false);
+        model.AddComponent<SkinnedMeshRenderer>();
+        EntityMaterialManager materials = go.AddComponent<EntityMaterialManager>();
+        typeof(EntityMaterialManager).GetField("MaterialParent", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+            .SetValue(materials, new[] { model });
+    }
+
+    public static GameObject Child(GameObject parent, string name, params Type[] components)
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent.transform, false);
+        foreach (Type type in components)
+        {
+            go.AddComponent(type);
+        }
+        return go;
+    }
+
+    // A damaging trigger box, as enemy weapons carry.
+    public static T Weapon<T>(GameObject parent, string name, float size) where T : Component
+    {
+        GameObject go = Child(parent, name, typeof(BoxCollider), typeof(T));
+        go.GetComponent<BoxCollider>().isTrigger = true;
+        go.GetComponent<BoxCollider>().size = Vector3.one * size;
+        return go.GetComponent<T>();
+    }
+
+    public static BeamVFX Beam(GameObject parent)
+    {
+        GameObject go = Child(parent, "Beam", typeof(LineRenderer), typeof(BeamVFX));
+        go.GetComponent<LineRenderer>().sharedMaterial = new Material((Shader)null);
+        BeamVFX beam = go.GetComponent<BeamVFX>();
+        beam.beamStart = Child(go, "Start");
+        beam.beamEnd = Child(go, "End");
+        go.SetActive(false);
+        return beam;
+    }
+
+    public static GameObject Bullet()
+    {
+        GameObject bullet = EngineHost.NewPrefab("Bullet");
+        bullet.AddComponent<Rigidbody>();
+        bullet.AddComponent<BoxCollider>().isTrigger = true;
+        bullet.AddComponent<SimpleProjectile>();
+        return bullet;
+    }
+
+    public static State Idle() => State(new EnemyAI.Action[0]);
+
+    public static RuntimeAIInformation Info(this EnemyManager enemy) => enemy._RuntimeAIInformation;
+}

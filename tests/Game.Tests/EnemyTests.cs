@@ -1,0 +1,398 @@
+using UnityEngine;
+using UnityEngine.AI;
+using Xunit;
+using static EnemyScene;
+
+public class EnemyTests : EngineTest
+{
+    // 1. The AI state machine
+
+    [Fact]
+    public void EnemyFollowsThePlayerUntilInReachThenChangesStateAndStops()
+    {
+        World(new Vector3(10, 0, 0));
+        State attack = State(new EnemyAI.Action[] { Asset<WaitAction>() });
+        State chase = State(new EnemyAI.Action[] { Asset<FollowAction>() }, To(attack, Remain, Asset<ReachDecision>()));
+        EnemyManager enemy = Enemy(chase, Vector3.zero);
+
+        EngineHost.RunSeconds(0.2f);
+        Assert.Equal(0f, enemy.transform.position.x);
+        EngineHost.RunSeconds(2f);
+
+        Assert.Same(attack, enemy._StateMachine._currentState);
+        Assert.InRange(enemy.transform.position.x, 7f, 10f);
+        Assert.True(enemy.GetComponent<NavMeshAgent>().isStopped);
+    }
+
+    [Fact]
+    public void FirstTransitionThatChangesStateWinsAfterExitTimeAndNotWhileTransiting()
+    {
+        World(new Vector3(10, 0, 0));
+        State b = State(new EnemyAI.Action[0]);
+        State c = State(new EnemyAI.Action[0]);
+        State a = State(new EnemyAI.Action[0], To(Remain, Remain, Asset<TrueDecision>()), To(b, Remain, Asset<TrueDecision>()),
+            To(c, Remain, Asset<TrueDecision>()));
+        a.ExitTime = 0.1f;
+        StateMachine sm = Enemy(a, Vector3.zero)._StateMachine;
+
+        GameplayManager.IsTransiting = true;
+        EngineHost.RunSeconds(0.5f);
+        Assert.Same(a, sm._currentState);
+        GameplayManager.IsTransiting = false;
+        EngineHost.RunSeconds(0.06f);
+        Assert.Same(a, sm._currentState);
+        EngineHost.RunSeconds(0.1f);
+        Assert.Same(b, sm._currentState);
+
+        sm.ChangeState(Remain);
+        Assert.Same(b, sm._currentState);
+    }
+
+    [Fact]
+    public void EnteringAStateStartsItsDecisionsAndReturnToInitialStateGoesBack()
+    {
+        World(new Vector3(10, 0, 0));
+        State back = State(new EnemyAI.Action[] { Asset<ReturnToInitialStateAction>() });
+        State wait = State(new EnemyAI.Action[0], To(back, Remain, Asset<TimeDecision>(d => d._timeToWait = 0.5f)));
+        State start = State(new EnemyAI.Action[0], To(wait, Remain, Asset<ProvokedDecision>()));
+        EnemyManager enemy = Enemy(start, Vector3.zero);
+        StateMachine sm = enemy._StateMachine;
+
+        EngineHost.RunSeconds(0.2f);
+        enemy.Info().Provoked = true;
+        EngineHost.RunSeconds(0.1f);
+        Assert.Same(wait, sm._currentState);
+        Assert.False(enemy.Info().Provoked);
+        EngineHost.RunSeconds(0.3f);
+        Assert.Same(wait, sm._currentState);
+        EngineHost.RunSeconds(0.3f);
+        Assert.Same(start, sm._currentState);
+    }
+
+    // 2. Decisions
+
+    [Fact]
+    public void DistanceDecisionsCompareTheTargetDistanceWithTheirOwnStat()
+    {
+        World(new Vector3(0, 0, 5));
+        EnemyStats stats = Asset<EnemyStats>(s =>
+        {
+            s.ReachDistance = 6; s.RangedDistance = 6; s.DistanceToEscape = 6; s.InRangeDistance = 4; s.DistanceToCharge = 4;
+        });
+        EnemyManager enemy = Enemy(Idle(), Vector3.zero, stats: stats);
+        StateMachine sm = enemy._StateMachine;
+
+        Assert.True(Asset<ReachDecision>().Decide(sm));
+        Assert.True(Asset<InRangedDistanceDecision>().Decide(sm));
+        Assert.True(Asset<EscapeDecision>().Decide(sm));
+        Assert.False(Asset<InRangeDecision>().Decide(sm));
+        Assert.True(Asset<OutOfRangeDecision>().Decide(sm));
+        Assert.False(Asset<InChargeRangeDecision>().Decide(sm));
+        enemy.Info()._target = null;
+        Assert.False(Asset<ReachDecision>().Decide(sm));
+    }
+
+    [Fact]
+    public void TimerDecisionsPassAfterTheirDelayAndTheCountingOnesOnlyOnce()
+    {
+        World(new Vector3(0, 0, 5));
+        EnemyStats stats = Asset<EnemyStats>(s => { s.AttackDelay = 0.2f; s.AttackSpecialDelay = 0.4f; s.Timer3Delay = 0.3f; });
+        StateMachine sm = Enemy(Idle(), Vector3.zero, stats: stats)._StateMachine;
+        Decision delay = Asset<DelayDecision>(), special = Asset<SpecialDelayDecision>(), timer3 = Asset<Timer3Decision>();
+        Decision time = Asset<TimeDecision>(d => d._timeToWait = 0.2f);
+        sm._runtimeInfo.ResetTimer3();
+        foreach (Decision d in new[] { delay, special, timer3, time })
+        {
+            d.OnEnterDecision(sm);
+        }
+
+        EngineHost.RunSeconds(0.1f);
+        Assert.False(delay.Decide(sm) || special.Decide(sm) || timer3.Decide(sm) || time.Decide(sm));
+        EngineHost.RunSeconds(0.15f);
+        Assert.True(delay.Decide(sm));
+        Assert.True(time.Decide(sm));
+        Assert.False(delay.Decide(sm));
+        Assert.True(time.Decide(sm));
+        EngineHost.RunSeconds(0.2f);
+        Assert.True(special.Decide(sm));
+        Assert.True(timer3.Decide(sm));
+        EngineHost.RunSeconds(0.5f);
+        Assert.False(delay.Decide(sm) || special.Decide(sm) || timer3.Decide(sm));
+    }
+
+    [Fact]
+    public void SightAndSurroundingDecisionsReadTheColliders()
+    {
+        World(new Vector3(0, 0, 3));
+        EnemyManager enemy = Enemy(Idle(), Vector3.zero);
+        StateMachine sm = enemy._StateMachine;
+        Decision sight = Asset<InSightDecision>(), bumped = Asset<BumpedDecision>();
+
+        Assert.True(sight.Decide(sm));
+        Assert.False(bumped.Decide(sm));
+        Assert.False(Asset<OutOfWayDecision>(d => d._angleToOut = 30).Decide(sm));
+        enemy.transform.rotation = Quaternion.LookRotation(Vector3.right);
+        Assert.True(Asset<OutOfWayDecision>(d => d._angleToOut = 30).Decide(sm));
+        Assert.False(sight.Decide(sm));
+        GameObject wall = Box("Wall", new Vector3(3, 1, 0), "Default", "Wall");
+        Assert.True(bumped.Decide(sm));
+        wall.tag = "Untagged";
+        Assert.False(bumped.Decide(sm));
+        wall.name = "RoomBorder";
+        Assert.True(bumped.Decide(sm));
+
+        enemy.transform.rotation = Quaternion.identity;
+        Box("Rock", new Vector3(0, 0, 2), "Collider");
+        Assert.False(sight.Decide(sm));
+
+        Decision clone = Asset<DetectCloneDecision>(d => d.Radius = 5);
+        Assert.False(clone.Decide(sm));
+        Box("ArcaneClone", new Vector3(-2, 0, 0), "Player");
+        Assert.True(clone.Decide(sm));
+
+        Decision fewEnemies = Asset<EnemiesCountDecision>(d => { d.Amount = 1; d.Range = 5; });
+        Box("Other", new Vector3(-3, 0, 0), "Enemy");
+        Assert.True(fewEnemies.Decide(sm));
+        Box("Another", new Vector3(3, 0, 0), "Enemy");
+        Assert.False(fewEnemies.Decide(sm));
+    }
+
+    [Fact]
+    public void ChanceProvocationAndTrueDecisions()
+    {
+        World(new Vector3(0, 0, 3));
+        StateMachine sm = Enemy(Idle(), Vector3.zero)._StateMachine;
+
+        Assert.True(Asset<TrueDecision>().Decide(sm));
+        Assert.False(Asset<PercentageDecision>(d => d.PercentageChance = 0).Decide(sm));
+        Assert.True(Asset<PercentageDecision>(d => d.PercentageChance = 101).Decide(sm));
+        Decision provoked = Asset<ProvokedDecision>();
+        Assert.False(provoked.Decide(sm));
+        sm._runtimeInfo.Provoked = true;
+        Assert.True(provoked.Decide(sm));
+        Assert.False(provoked.Decide(sm));
+    }
+
+    // 2. Actions
+
+    static State Doing(EnemyAI.Action action, params Transition[] transitions) => State(new[] { action }, transitions);
+
+    // The initial state is never entered, so actions start from the state after it.
+    static State Entering(EnemyAI.Action action, params Transition[] transitions) =>
+        State(new EnemyAI.Action[0], To(Doing(action, transitions), Remain, Asset<TrueDecision>()));
+
+    [Fact]
+    public void MovementActionsRunByTheStateMachineMoveAndTurnTheEnemy()
+    {
+        World(Vector3.zero);
+        EnemyStats stats = Asset<EnemyStats>(s => { s.MovementSpeed = 10f; s.ChargeSpeed = 5f; s.SlowlyLookSpeed = 10f; });
+        EnemyManager escaper = Enemy(Entering(Asset<EscapeAction>()), new Vector3(0, 0, 3), stats: stats);
+        EnemyManager charger = Enemy(Entering(Asset<ChargeAction>()), new Vector3(0, 0, -3), stats: stats);
+        EnemyManager looker = Enemy(Entering(Asset<LookAction>()), new Vector3(3, 0, 0), stats: stats);
+        EnemyManager slowLooker = Enemy(Entering(Asset<SlowlyLookAction>()), new Vector3(-3, 1, 0), stats: stats);
+        EnemyManager seeker = Enemy(Entering(Asset<InSightFollowAction>()), new Vector3(9, 0, 0), stats: stats);
+        EnemyManager flyer = Enemy(Entering(Asset<FlyFollowAction>(a => a.Speed = 5f)), new Vector3(0, 2, 9), g =>
+        {
+            Flashable(g);
+            var body = new GameObject("Body");
+            body.transform.SetParent(g.transform, false);
+            body.AddComponent<PlayerHeightCorrection>();
+            body.SetActive(false);
+        }, stats);
+        State jump = Doing(Asset<JumpFlyAction>(a => a.ClimbVelocity = 5f));
+        EnemyManager jumper = Enemy(Entering(Asset<WaitAction>(), To(jump, Remain, Asset<TimeDecision>(d => d._timeToWait = 0.3f))),
+            new Vector3(-9, 0, 0), stats: stats);
+
+        EngineHost.RunSeconds(2f);
+
+        Assert.True(escaper.transform.position.z > 5f);
+        Assert.True(charger.transform.position.z > 3f);
+        Assert.Equal(-1f, looker.transform.forward.x, 3);
+        Assert.Equal(1f, slowLooker.transform.forward.x, 3);
+        Assert.Equal(0f, slowLooker.transform.forward.y, 3);
+        Assert.InRange(seeker.transform.position.x, 3f, 5.5f);
+        Assert.True(seeker.GetComponent<NavMeshAgent>().isStopped);
+        Assert.InRange(flyer.transform.position.z, -0.5f, 0.5f);
+        Assert.Equal(2f, flyer.transform.position.y);
+        Assert.True(flyer.GetComponentInChildren<PlayerHeightCorrection>().gameObject.activeSelf);
+        Assert.False(flyer.EntityAnimation.enabled);
+        Assert.True(jumper.transform.position.y > 10f);
+        Assert.False(jumper.GetComponent<NavMeshAgent>().enabled);
+    }
+
+    [Fact]
+    public void StunAndLoadActionsHoldTheEnemyUntilTheStateEnds()
+    {
+        World(Vector3.zero);
+        State idle = Idle();
+        State stun = Doing(Asset<StunAction>(), To(idle, Remain, Asset<TimeDecision>(d => d._timeToWait = 0.5f)));
+        State load = Entering(Asset<LoadAttackAction>(), To(Idle(), Remain, Asset<TimeDecision>(d => d._timeToWait = 0.5f)));
+        EnemyManager stunned = Enemy(idle, new Vector3(5, 0, 0));
+        EnemyManager loader = Enemy(load, new Vector3(-5, 0, 0));
+        stunned._StateMachine.StunState = stun;
+        EngineHost.RunSeconds(0.3f);
+
+        stunned._StateMachine.OnStun();
+        EngineHost.RunSeconds(0.1f);
+        Assert.False(stunned.EntityNavMesh.enabled);
+        GameObject effect = GameObject.Find("StunnedMesh-0");
+        Assert.True(effect.activeSelf);
+        Assert.True(loader.GetComponent<Animator>().GetBool("LoadAttack"));
+        EngineHost.RunSeconds(0.6f);
+        Assert.Same(idle, stunned._StateMachine._currentState);
+        Assert.True(stunned.EntityNavMesh.enabled);
+        Assert.False(effect.activeSelf);
+        Assert.False(loader.GetComponent<Animator>().GetBool("LoadAttack"));
+
+        stunned.EntityHealthPoints.IsDead = true;
+        stunned._StateMachine.OnStun();
+        Assert.Same(idle, stunned._StateMachine._currentState);
+    }
+
+    // 3. Enemy attacks
+
+    // Enters an attack state once: the AttackAction begins the spec, then the state waits its exit time.
+    static EnemyManager Attacker(EntityAttackSpec spec, Vector3 position, Vector3 facing, System.Action<GameObject> setup, float stopAfter = 0f)
+    {
+        State attack = Doing(Asset<AttackAction>(a => { a.attackToPerform = spec; a.AnimationToPerform = AttackAnimationType.None; }),
+            To(stopAfter > 0 ? Doing(Asset<StopAttackAction>()) : Idle(), Remain, Asset<TrueDecision>()));
+        attack.ExitTime = stopAfter > 0 ? stopAfter : 5f;
+        State start = State(new EnemyAI.Action[0], To(attack, Remain, Asset<TrueDecision>()));
+        EnemyStats stats = Asset<EnemyStats>(s => { s.Damage = 15; s.MovementSpeed = 10f; });
+        return Enemy(start, position, g => { g.transform.rotation = Quaternion.LookRotation(facing); setup?.Invoke(g); }, stats);
+    }
+
+    [Fact]
+    public void AreaMeleeAttackBegunByTheAttackActionHitsThePlayerThroughTheWeaponCollider()
+    {
+        World(new Vector3(0, 0, 1.5f));
+        AreaMeleeAttackSpec spec = Asset<AreaMeleeAttackSpec>();
+        GameObject indicator = null;
+        Attacker(spec, Vector3.zero, Vector3.forward, g =>
+        {
+            GameObject melee = Child(g, "AreaMelee");
+            Weapon<EnemyWeaponCollision>(melee, "Hit", 3f);
+            Child(melee, "VFX");
+            indicator = Child(melee, "Indicator");
+            melee.AddComponent<AreaMeleeAttack>();
+        });
+        Attacker(spec, new Vector3(20, 0, 20), Vector3.forward, null);
+
+        EngineHost.RunSeconds(0.5f);
+
+        Assert.Equal(1000 - 15, PlayerHealth);
+        Assert.True(indicator.activeSelf);
+    }
+
+    [Fact]
+    public void ProjectileAttacksShootPooledShotsThatPassEnemiesAndHitThePlayer()
+    {
+        GameObject bullet = Bullet();
+        GameObject shotgun = EngineHost.NewPrefab("Shotgun");
+        Shotgun spread = shotgun.AddComponent<Shotgun>();
+        spread.BulletPrefab = bullet;
+        spread.Amount = 4;
+        spread.Interval = 0.1f;
+        World(new Vector3(0, 0, 8), bullet, shotgun);
+        EnemyManager burst = Attacker(Asset<BurstShotsAttackSpec>(s => { s.ProjectilePrefab = bullet; s.Delay = 0.1f; }), Vector3.zero,
+            Vector3.forward, g => g.AddComponent<BurstShotsAttack>());
+        EnemyManager bystander = Enemy(Idle(), new Vector3(0, 0, 4));
+        Attacker(Asset<ConeRandomAttackSpec>(), new Vector3(8, 0, 8), Vector3.left, g =>
+        {
+            ConeRandomAttack cone = g.AddComponent<ConeRandomAttack>();
+            cone.ProjectilePrefab = bullet;
+            cone.Amount = 3;
+            cone.Angle = 0;
+        });
+        Attacker(Asset<BombAttackSpec>(s => s._projectilePrefab = bullet), new Vector3(-8, 0, 0), Vector3.back, g => g.AddComponent<BombAttack>());
+        Attacker(Asset<ProjectileAttackSpec>(s => s._projectilePrefab = shotgun), new Vector3(0, 0, 16), Vector3.back,
+            g => g.AddComponent<ProjectileAttack>());
+
+        EngineHost.RunSeconds(1.5f);
+
+        Assert.Equal((100, 50), (burst.EntityHealthPoints._HealthPoints, bystander.EntityHealthPoints._HealthPoints));
+        Assert.Equal(1000 - 20 * (3 + 3 + 1 + 4), PlayerHealth);
+    }
+
+    [Fact]
+    public void BeamAndBladeAttacksHurtWhileOnAndStopWithTheirState()
+    {
+        World(new Vector3(0, 0, -20));
+        GameObject laserTarget = Target("A", new Vector3(0, 0, 6));
+        GameObject hellTarget = Target("B", new Vector3(20, 0, 6));
+        GameObject swordTarget = Target("C", new Vector3(-20, 0, 1.5f));
+        BeamVFX laserBeam = null, hellBeam = null;
+        State hold = Doing(Asset<HoldAttackAction>(a => { a.attackToPerform = Asset<LaserAttackSpec>(); a.AnimationToPerform = AttackAnimationType.None; }),
+            To(Idle(), Remain, Asset<TimeDecision>(d => d._timeToWait = 0.5f)));
+        Enemy(State(new EnemyAI.Action[0], To(hold, Remain, Asset<TrueDecision>())), Vector3.zero, g =>
+        {
+            laserBeam = Beam(g);
+            g.AddComponent<LaserAttack>();
+        });
+        Attacker(Asset<LaserHellAttackSpec>(), new Vector3(20, 0, 0), Vector3.forward, g =>
+        {
+            foreach (Vector3 facing in new[] { Vector3.forward, Vector3.right })
+            {
+                GameObject laser = Child(g, "Hell");
+                laser.transform.rotation = Quaternion.LookRotation(facing);
+                hellBeam = Beam(laser);
+                laser.AddComponent<LaserHellAttack>();
+            }
+        }, 0.7f);
+        DoubleLaserSwordAttack swords = null;
+        Attacker(Asset<DoubleLaserSwordAttackSpec>(), new Vector3(-20, 0, 0), Vector3.forward, g =>
+        {
+            swords = g.AddComponent<DoubleLaserSwordAttack>();
+            swords.Swords = new[] { Weapon<EnemyDamageCollision>(g, "Blade", 3f).gameObject, Weapon<EnemyDamageCollision>(g, "Blade", 3f).gameObject };
+            System.Array.ForEach(swords.Swords, b => b.GetComponent<EnemyDamageCollision>().Damage = 7);
+        }, 0.5f);
+
+        EngineHost.RunSeconds(0.3f);
+        Assert.InRange(laserTarget.Health(), 985, 995);
+        Assert.Equal(990, hellTarget.Health());
+        Assert.Equal(1000 - 14, swordTarget.Health());
+        Assert.True(laserBeam.gameObject.activeSelf && swords.Swords[1].activeSelf);
+        EngineHost.RunSeconds(0.6f);
+        int[] after = { laserTarget.Health(), hellTarget.Health() };
+        EngineHost.RunSeconds(0.6f);
+        Assert.Equal(after, new[] { laserTarget.Health(), hellTarget.Health() });
+        Assert.True(after[0] < 990 && after[1] == 980);
+        Assert.False(laserBeam.gameObject.activeSelf || hellBeam.gameObject.activeSelf || swords.Swords[0].activeSelf);
+    }
+
+    [Fact]
+    public void AreaAttacksSlamLeaveFrostAndDestroyNearClones()
+    {
+        GameObject frost = EngineHost.NewPrefab("Frost");
+        World(new Vector3(0, 0, -20), frost);
+        Box("Ground", new Vector3(0, -0.5f, 0), "WalkableGround").transform.localScale = new Vector3(100, 1, 100);
+        GameObject slamTarget = Target("A", new Vector3(0, 0, 1));
+        GameObject impact = null, body = null;
+        EnemyManager flyer = Attacker(Asset<FlyImpactAttackSpec>(), new Vector3(0, 5, 0), Vector3.forward, g =>
+        {
+            FlyImpactAttack fly = g.AddComponent<FlyImpactAttack>();
+            fly.ImpactCollider = impact = Weapon<EnemyDamageCollision>(g, "Impact", 4f).gameObject;
+            impact.GetComponent<EnemyDamageCollision>().Damage = 25;
+            body = Child(g, "Body", typeof(PlayerHeightCorrection));
+        }, 0.3f);
+        Attacker(Asset<FrostTrailAttackSpec>(), new Vector3(20, 0, 0), Vector3.forward, g =>
+        {
+            FrostTrailAttack trail = g.AddComponent<FrostTrailAttack>();
+            trail.TrailPrefab = frost;
+            trail.SpawnInterval = 0.2f;
+        }, 0.5f);
+        GameObject nearClone = Box("ArcaneClone", new Vector3(-20, 0, 3), "Player");
+        GameObject farClone = Box("ArcaneClone", new Vector3(-20, 0, 30), "Player");
+        Attacker(Asset<DestroyCloneAttackSpec>(), new Vector3(-20, 0, 0), Vector3.forward, g => g.AddComponent<DestroyCloneAttack>());
+
+        EngineHost.RunSeconds(0.2f);
+        Assert.Equal(0f, flyer.transform.position.y);
+        Assert.Equal(975, slamTarget.Health());
+        Assert.False(nearClone.activeSelf);
+        Assert.True(farClone.activeSelf);
+        EngineHost.RunSeconds(1f);
+        Assert.False(impact.activeSelf || body.activeSelf);
+        Assert.NotNull(GameObject.Find("Frost-2"));
+        Assert.Null(GameObject.Find("Frost-3"));
+    }
+}
