@@ -24,8 +24,8 @@ public abstract class StoreRecorder : MonoBehaviour {
     public virtual bool OnBuy()
     {
         int price = Singleton<StoreManager>.Instance.GetItemPrice(StatName);
-        // With a missing catalog price of -1 this check always passes.
-        if(price > MoneyManager.Money)
+        // A price missing from the catalog (-1) does not buy.
+        if(price < 0 || price > MoneyManager.Money)
         {
             Debug.Log("Sem money");
             return false;

@@ -2,6 +2,7 @@ using System.Linq;
 using Steamworks;
 using TMPro;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 using static SteamScene;
 
@@ -101,5 +102,193 @@ public class SteamTests : EngineTest
 
         Assert.True(Achieved(AchievementType.FlawlessKillOrc));
         Assert.False(Achieved(AchievementType.FlawlessKillEnt));
+    }
+
+    // Missions
+
+    private static string[] Rows(GameObject container) =>
+        Enumerable.Range(0, container.transform.childCount).Select(i => container.transform.GetChild(i).GetComponentInChildren<TextMeshProUGUI>().text).ToArray();
+
+    [Fact]
+    public void AMissionCompletedInPlayIsStoredPaidUnlockedAndNotOfferedAgain()
+    {
+        Start();
+        SteamUserStats.SetStat("Missions_1to30", 1 << 1);
+        SteamUserStats.SetStat("Money", 10);
+        SteamUserStats.SetStat("PortalEnterAmount", 1);
+        Mission<ManyPortalsMissionInfo>(3, "Portals3", 50).PortalsAmount = 2;
+        Mission<KillManyMissionInfo>(1, "Kill1");
+        Mission<KillManyTargetMissionInfo>(2, "Target2").TargetName = "Nobody";
+        Add<MoneyManager>();
+        EngineHost.RunSeconds(2.1f);
+        MissionSystem missions = Missions(2);
+        GameObject list = missions.MissionInfoContainer;
+        Assert.Equal(new[] { "Target2 text", "Portals3 text" }, Rows(list));
+        Assert.Equal("1/2", list.transform.GetChild(1).GetChild(1).GetComponent<TextMeshProUGUI>().text);
+
+        Fire(EventsTypes.EnterMayhemPortal);
+        Assert.Equal(0b1010, Stat("Missions_1to30"));
+        Assert.Equal(60, Stat("Money"));
+        Assert.Equal(0, Stat("PortalEnterAmount"));
+        Assert.True(Achieved("Portals3"));
+
+        Fire(EventsTypes.ActiveInitialScreen);
+        EngineHost.Frame();
+        Assert.Equal(new[] { "Target2 text" }, Rows(list));
+        Assert.Single(missions.CurrentMissionsComponents);
+    }
+
+    [Fact]
+    public void MissionsAbove30UseTheSecondStatAndAnIdGapEndsTheOffer()
+    {
+        Start();
+        SteamUserStats.SetStat("Missions_1to30", 0x7FFFFFFE);
+        SteamUserStats.SetStat("Missions_31to60", 1 << 1);
+        for (int id = 1; id <= 32; id++)
+        {
+            Mission<ManyPortalsMissionInfo>(id, "Portals" + id).PortalsAmount = 1;
+        }
+        Mission<ManyPortalsMissionInfo>(34, "Portals34");
+        MissionSystem missions = Missions(3);
+        Assert.Equal(new[] { "Portals32" }, missions.ActiveMissions.Select(m => m.Name));
+
+        Fire(EventsTypes.EnterMayhemPortal);
+        Assert.Equal(0b110, Stat("Missions_31to60"));
+        Assert.Equal(0x7FFFFFFE, Stat("Missions_1to30"));
+    }
+
+    [Fact]
+    public void InPlayProgressRowsStackDownAndClearOnTheTitleScreen()
+    {
+        Start();
+        GameObject row = EngineHost.NewPrefab("ProgressRow");
+        row.AddComponent<RectTransform>();
+        EngineHost.NewPrefab("Text", row).AddComponent<TextMeshProUGUI>();
+        GameObject container = new GameObject("Progress");
+        Add<GameplayMissionsProgressManager>(p => { p.ProgressContainer = container; p.ProgressPrefab = row; });
+        KillManyTargetMissionInfo target = Mission<KillManyTargetMissionInfo>(1, "Target1");
+        target.TargetName = "Nobody";
+        target.Amount = 3;
+        Mission<KillTargetWithComboMissionInfo>(2, "Combo2").TargetName = "Nobody";
+        Missions(2);
+        EngineHost.Frame();
+
+        Fire(EventsTypes.GameBegin_TimeAttack);
+        Assert.Equal(new[] { "Nobody defeated: 0/3", "Nobody defeated with combo" }, Rows(container));
+        Assert.Equal(-40f, container.transform.GetChild(1).GetComponent<RectTransform>().anchoredPosition.y);
+
+        Fire(EventsTypes.ActiveInitialScreen);
+        EngineHost.Frame();
+        Assert.Equal(0, container.transform.childCount);
+    }
+
+    // Money
+
+    [Fact]
+    public void MoneyIsReadFromSteamAndSpendingStopsAtZero()
+    {
+        Start();
+        SteamUserStats.SetStat("Money", 30);
+        MoneyManager.Money = 999;
+        Add<MoneyManager>();
+        EngineHost.RunSeconds(2.1f);
+        Assert.Equal(30, MoneyManager.Money);
+
+        MoneyManager.SpendMoney(50);
+        Assert.Equal(0, Stat("Money"));
+        MoneyManager.IncrementMoney(5);
+        Assert.Equal(5, Stat("Money"));
+    }
+
+    [Fact]
+    public void MoneyWaitsForASteamThatStartsLate()
+    {
+        SteamStandIn.Reset();
+        MoneyManager.Money = 999;
+        Add<MoneyManager>();
+        EngineHost.RunSeconds(2.5f);
+        Assert.Equal(999, MoneyManager.Money);
+
+        Start();
+        SteamUserStats.SetStat("Money", 7);
+        EngineHost.Frame();
+        Assert.Equal(7, MoneyManager.Money);
+    }
+
+    // Store
+
+    private static T Recorder<T>(string stat) where T : StoreRecorder
+    {
+        T recorder = Add<T>(r => r.StatName = stat);
+        recorder.gameObject.AddComponent<Button>();
+        return recorder;
+    }
+
+    private static StoreManager Store(int money)
+    {
+        SteamUserStats.SetStat("Money", money);
+        StoreCatalog catalog = ScriptableObject.CreateInstance<StoreCatalog>();
+        catalog.Itens = new[]
+        {
+            new StoreCatalog.CatalogItem { Stat = "Rune1", Price = 60 },
+            new StoreCatalog.CatalogItem { Stat = "Staff1", Price = 40 },
+            new StoreCatalog.CatalogItem { Stat = "Map1", Price = 30 }
+        };
+        Add<MoneyManager>();
+        return Add<StoreManager>(s => s.Catalog = catalog);
+    }
+
+    [Fact]
+    public void TheStoreRestoresPastPurchasesAndBuysWhatTheMoneyCovers()
+    {
+        Start();
+        SteamUserStats.SetStat("Staff1", 1);
+        RuneStoreRecorder rune = Recorder<RuneStoreRecorder>("Rune1");
+        rune.Rune = rune.gameObject.AddComponent<PickableRune>();
+        StaffStoreRecorder staff = Recorder<StaffStoreRecorder>("Staff1");
+        staff.Staff = staff.gameObject.AddComponent<PickableStaff>();
+        MapStoreRecorder map = Recorder<MapStoreRecorder>("Map1");
+        GameObject mapObject = new GameObject("Map");
+        mapObject.SetActive(false);
+        map.Map = mapObject.AddComponent<MapInfo>();
+        Store(70);
+        EngineHost.RunSeconds(2.1f);
+        Assert.True(staff.Staff.Avaliable);
+        Assert.False(staff.BuyButton.interactable);
+        Assert.False(rune.Rune.Avaliable);
+
+        rune.OnBuyButton();
+        map.OnBuyButton();
+
+        Assert.True(rune.Rune.Avaliable);
+        Assert.False(rune.BuyButton.interactable);
+        Assert.Equal(1, Stat("Rune1"));
+        Assert.Equal(10, Stat("Money"));
+        Assert.False(map.Map.Avaliable);
+        Assert.Equal(0, Stat("Map1"));
+        Assert.True(map.GetComponent<Button>().interactable);
+
+        GameObject title = new GameObject("InitialScreen");
+        title.SetActive(false);
+        UIStore panel = Add<UIStore>(u => u.InitialScreen = title);
+        panel.OnCloseButton();
+        Assert.True(title.activeSelf);
+        Assert.False(panel.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void AnItemMissingFromTheCatalogIsNotSold()
+    {
+        Start();
+        RuneStoreRecorder rune = Recorder<RuneStoreRecorder>("NotInCatalog");
+        rune.Rune = rune.gameObject.AddComponent<PickableRune>();
+        Store(70);
+        EngineHost.RunSeconds(2.1f);
+
+        rune.OnBuyButton();
+
+        Assert.False(rune.Rune.Avaliable);
+        Assert.Equal(0, Stat("NotInCatalog"));
+        Assert.Equal(70, Stat("Money"));
     }
 }
