@@ -82,6 +82,7 @@ public class SteamLeaderboards : Singleton<SteamLeaderboards> {
         if (!SteamManager.Initialized) {
             yield return null;
             Init();
+            yield break;
         }
 
         // Two finds for the same name, one per handle field. Whichever completes first sets

@@ -291,4 +291,86 @@ public class SteamTests : EngineTest
         Assert.Equal(0, Stat("NotInCatalog"));
         Assert.Equal(70, Stat("Money"));
     }
+
+    // Leaderboards
+
+    private static string[] Column(TextMeshProUGUI[] texts, int count) => texts.Take(count).Select(t => t.text).ToArray();
+
+    [Fact]
+    public void TheBestScoreIsUploadedKeptBestAndShownAroundTheUserAndInTheTopThree()
+    {
+        Start();
+        SteamStandIn.PersonaName = "Me";
+        SteamStandIn.AddLeaderboardEntry("1", "Ana", 900);
+        SteamStandIn.AddLeaderboardEntry("1", "Bob", 700);
+        SteamStandIn.AddLeaderboardEntry("1", "Cid", 400);
+        SteamUserStats.SetStat("BestScore0", 500);
+        Add<SteamLeaderboards>();
+        Transform ui = new GameObject("Leaderboard").transform;
+        LeaderBoardManager board = Add<LeaderBoardManager>(b =>
+        {
+            b.RankPositions = Texts(10, ui);
+            b.RankNames = Texts(10, ui);
+            b.RankPoints = Texts(10, ui);
+            b.TopRankPositions = Texts(3, ui);
+            b.TopRankNames = Texts(3, ui);
+            b.TopRankPoints = Texts(3, ui);
+        });
+        EngineHost.RunSeconds(4.5f);
+        Assert.Equal(new[] { "1", "2", "3", "4" }, Column(board.RankPositions, 4));
+        Assert.Equal(new[] { "Ana", "Bob", "Me", "Cid" }, Column(board.RankNames, 4));
+        Assert.Equal(new[] { "900", "700", "500", "400" }, Column(board.RankPoints, 4));
+        Assert.Equal(new[] { "Ana", "Bob", "Me" }, Column(board.TopRankNames, 3));
+
+        SteamLeaderboards.UpdateScore(300);
+        EngineHost.RunSeconds(6f);
+        Assert.Equal(new[] { "900", "700", "500", "400" }, Column(board.RankPoints, 4));
+    }
+
+    [Fact]
+    public void TheThirdBoardFillsItsRowsThroughGambiFix()
+    {
+        Start();
+        SteamStandIn.AddLeaderboardEntry("3", "Ana", 90);
+        SteamUserStats.SetStat("BestScore2", 250);
+        Add<SteamLeaderboards>();
+        Add<SteamLeaderboards3>();
+        EngineHost.RunFrames(2);
+        GameObject panel = new GameObject("Leaderboard3");
+        panel.SetActive(false);
+        Transform rows = new GameObject("Rows").transform;
+        rows.SetParent(panel.transform, false);
+        Text("Title", rows);
+        for (int i = 0; i < 10; i++)
+        {
+            Transform row = new GameObject("Ranking" + i).transform;
+            row.SetParent(rows, false);
+            Texts(3, row);
+        }
+        LeaderBoardManager3 board = panel.AddComponent<LeaderBoardManager3>();
+        board.TopRankPositions = Texts(3, panel.transform);
+        board.TopRankNames = Texts(3, panel.transform);
+        board.TopRankPoints = Texts(3, panel.transform);
+        panel.AddComponent<GambiFix>();
+        panel.SetActive(true);
+        EngineHost.RunSeconds(4.5f);
+
+        Assert.Equal("Player", rows.GetChild(1).GetChild(1).GetComponent<TextMeshProUGUI>().text);
+        Assert.Equal("250", rows.GetChild(1).GetChild(2).GetComponent<TextMeshProUGUI>().text);
+        Assert.Equal("2", rows.GetChild(2).GetChild(0).GetComponent<TextMeshProUGUI>().text);
+        Assert.Equal("Ana", rows.GetChild(2).GetChild(1).GetComponent<TextMeshProUGUI>().text);
+    }
+
+    [Fact]
+    public void ALeaderboardWaitingForSteamStartsOneTimer()
+    {
+        new GameObject("EventsManager").AddComponent<EventsManager>();
+        long timers = System.Threading.Timer.ActiveCount;
+        Add<SteamLeaderboards>();
+        EngineHost.RunFrames(30);
+        Start();
+        EngineHost.RunFrames(2);
+        Assert.InRange(System.Threading.Timer.ActiveCount - timers, 0, 2);
+        Assert.True(SteamLeaderboards.Instance.Initialized);
+    }
 }
