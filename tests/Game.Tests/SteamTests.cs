@@ -296,35 +296,43 @@ public class SteamTests : EngineTest
 
     private static string[] Column(TextMeshProUGUI[] texts, int count) => texts.Take(count).Select(t => t.text).ToArray();
 
-    [Fact]
-    public void TheBestScoreIsUploadedKeptBestAndShownAroundTheUserAndInTheTopThree()
+    private static TextMeshProUGUI[] Field(Component board, string name) => (TextMeshProUGUI[])board.GetType().GetField(name).GetValue(board);
+
+    [Theory]
+    [InlineData(typeof(SteamLeaderboards), typeof(LeaderBoardManager), "1", "BestScore0")]
+    [InlineData(typeof(SteamLeaderboards2), typeof(LeaderBoardManager2), "2", "BestScore1")]
+    [InlineData(typeof(SteamLeaderboards3), typeof(LeaderBoardManager3), "3", "BestScore2")]
+    public void TheBestScoreIsUploadedKeptBestAndShownAroundTheUserAndInTheTopThree(System.Type leaderboard, System.Type manager, string name, string stat)
     {
         Start();
         SteamStandIn.PersonaName = "Me";
-        SteamStandIn.AddLeaderboardEntry("1", "Ana", 900);
-        SteamStandIn.AddLeaderboardEntry("1", "Bob", 700);
-        SteamStandIn.AddLeaderboardEntry("1", "Cid", 400);
-        SteamUserStats.SetStat("BestScore0", 500);
+        SteamStandIn.AddLeaderboardEntry(name, "Ana", 900);
+        SteamStandIn.AddLeaderboardEntry(name, "Bob", 700);
+        SteamStandIn.AddLeaderboardEntry(name, "Cid", 400);
+        SteamUserStats.SetStat(stat, 500);
         Add<SteamLeaderboards>();
-        Transform ui = new GameObject("Leaderboard").transform;
-        LeaderBoardManager board = Add<LeaderBoardManager>(b =>
+        if (leaderboard != typeof(SteamLeaderboards))
         {
-            b.RankPositions = Texts(10, ui);
-            b.RankNames = Texts(10, ui);
-            b.RankPoints = Texts(10, ui);
-            b.TopRankPositions = Texts(3, ui);
-            b.TopRankNames = Texts(3, ui);
-            b.TopRankPoints = Texts(3, ui);
+            Add(leaderboard);
+        }
+        EngineHost.RunFrames(2);
+        Transform ui = new GameObject("Leaderboard").transform;
+        Component board = Add(manager, b =>
+        {
+            foreach (string field in new[] { "RankPositions", "RankNames", "RankPoints", "TopRankPositions", "TopRankNames", "TopRankPoints" })
+            {
+                b.GetType().GetField(field).SetValue(b, Texts(field.StartsWith("Top") ? 3 : 10, ui));
+            }
         });
         EngineHost.RunSeconds(4.5f);
-        Assert.Equal(new[] { "1", "2", "3", "4" }, Column(board.RankPositions, 4));
-        Assert.Equal(new[] { "Ana", "Bob", "Me", "Cid" }, Column(board.RankNames, 4));
-        Assert.Equal(new[] { "900", "700", "500", "400" }, Column(board.RankPoints, 4));
-        Assert.Equal(new[] { "Ana", "Bob", "Me" }, Column(board.TopRankNames, 3));
+        Assert.Equal(new[] { "1", "2", "3", "4" }, Column(Field(board, "RankPositions"), 4));
+        Assert.Equal(new[] { "Ana", "Bob", "Me", "Cid" }, Column(Field(board, "RankNames"), 4));
+        Assert.Equal(new[] { "900", "700", "500", "400" }, Column(Field(board, "RankPoints"), 4));
+        Assert.Equal(new[] { "Ana", "Bob", "Me" }, Column(Field(board, "TopRankNames"), 3));
 
-        SteamLeaderboards.UpdateScore(300);
+        leaderboard.GetMethod("UpdateScore").Invoke(null, new object[] { 300 });
         EngineHost.RunSeconds(6f);
-        Assert.Equal(new[] { "900", "700", "500", "400" }, Column(board.RankPoints, 4));
+        Assert.Equal(new[] { "900", "700", "500", "400" }, Column(Field(board, "RankPoints"), 4));
     }
 
     [Fact]
@@ -372,5 +380,24 @@ public class SteamTests : EngineTest
         EngineHost.RunFrames(2);
         Assert.InRange(System.Threading.Timer.ActiveCount - timers, 0, 2);
         Assert.True(SteamLeaderboards.Instance.Initialized);
+    }
+
+    // SteamScript
+
+    [Fact]
+    public void SteamScriptShowsThePersonaNameAndOnSpaceTheNumberOfCurrentPlayers()
+    {
+        Start();
+        SteamStandIn.PersonaName = "Me";
+        SteamStandIn.CurrentPlayers = 42;
+        string log = Log(() =>
+        {
+            Add<SteamScript>();
+            EngineHost.Frame();
+            EngineHost.Tap(KeyCode.Space);
+            EngineHost.Frame();
+        });
+        Assert.Contains("Me" + System.Environment.NewLine, log);
+        Assert.Contains("The number of players playing your game: 42", log);
     }
 }
