@@ -1,0 +1,74 @@
+using UnityEngine;
+using Xunit;
+
+public class TutorialTests : EngineTest
+{
+    [Fact]
+    public void StageButtonFadesInTheStageAtItsStart()
+    {
+        TutorialScene s = TutorialScene.Build();
+        EngineHost.Frame();
+        Assert.True(s.Home.activeSelf);
+        Assert.False(Singleton<InputHandler>.Instance.enabled);
+
+        s.Manager.DashTutorialButton();
+        EngineHost.RunSeconds(0.5f);
+        Assert.False(s.Home.activeSelf);
+        Assert.True(s.Fade.color.a > 0.4f);
+        Assert.Null(Object.FindObjectOfType<DashTutorial>());
+        EngineHost.RunSeconds(2f);
+
+        Assert.NotNull(Object.FindObjectOfType<DashTutorial>());
+        Assert.Equal(new Vector3(50, 0, 0), s.Player.transform.position);
+        Assert.True(s.Fade.color.a <= 0f);
+    }
+
+    [Fact]
+    public void DashStageEndsAfterBothCheckpointsAndBringsThePlayerHome()
+    {
+        TutorialScene s = TutorialScene.Build();
+        EngineHost.Frame();
+        s.Manager.DashTutorialButton();
+        EngineHost.RunSeconds(2f);
+        TutorialScene.NextPage();
+        Assert.True(Singleton<InputHandler>.Instance.enabled);
+        Assert.False(Singleton<InputHandler>.Instance.CanShoot);
+
+        s.Player.transform.position = new Vector3(70, 0, 0);
+        EngineHost.RunFrames(3);
+        Assert.False(Object.FindObjectOfType<DashTutorial>().SecondCheckpoint.Checked);
+        s.Player.transform.position = new Vector3(60, 0, 0);
+        EngineHost.RunFrames(3);
+        s.Player.transform.position = new Vector3(70, 0, 0);
+        EngineHost.RunFrames(3);
+        Assert.False(Singleton<InputHandler>.Instance.enabled);
+
+        TutorialScene.NextPage();
+        EngineHost.RunSeconds(2.5f);
+        Assert.Null(Object.FindObjectOfType<DashTutorial>());
+        Assert.True(s.Home.activeSelf);
+        Assert.Equal(new Vector3(0, 0, -10), s.Player.transform.position);
+        Assert.True(Singleton<InputHandler>.Instance.CanShoot);
+    }
+
+    [Fact]
+    public void TutorialHitTakesNoHealthButSendsThePlayerBackToTheStageStart()
+    {
+        TutorialScene s = TutorialScene.Build();
+        EngineHost.Frame();
+        s.Manager.DashTutorialButton();
+        EngineHost.RunSeconds(2f);
+        TutorialScene.NextPage();
+        s.Player.transform.position = new Vector3(60, 0, 0);
+        EngineHost.RunFrames(3);
+        EntityHealthPoints health = s.Player.GetComponent<EntityHealthPoints>();
+        int before = health._HealthPoints;
+
+        health.ReceiveDamage(30);
+        EngineHost.RunSeconds(0.6f);
+
+        Assert.Equal(before, health._HealthPoints);
+        Assert.Equal(new Vector3(50, 0, 0), s.Player.transform.position);
+        Assert.False(Object.FindObjectOfType<DashTutorial>().FirstCheckpoint.Checked);
+    }
+}
