@@ -71,4 +71,47 @@ public class TutorialTests : EngineTest
         Assert.Equal(new Vector3(50, 0, 0), s.Player.transform.position);
         Assert.False(Object.FindObjectOfType<DashTutorial>().FirstCheckpoint.Checked);
     }
+
+    [Fact]
+    public void SpellsStageAsksForProjectilesClonesAndStaffChangesInTurn()
+    {
+        TutorialScene s = TutorialScene.Build();
+        EngineHost.Frame();
+        s.Manager.SpellsTutorialButton();
+        EngineHost.RunSeconds(2f);
+        TutorialScene.NextPage();
+        SpellsTutorial stage = Object.FindObjectOfType<SpellsTutorial>();
+        var projectile = new GameObject("Projectile");
+        projectile.SetActive(false);
+        projectile.AddComponent<SimpleProjectile>().HasShootAudio = true;
+        for (int i = 0; i < 5; i++)
+        {
+            projectile.SetActive(true);
+            projectile.SetActive(false);
+        }
+        EngineHost.Frame();
+        Assert.True(stage.Staff.activeSelf);
+        Assert.False(Singleton<InputHandler>.Instance.enabled);
+
+        TutorialScene.NextPage();
+        var clone = ScriptableObject.CreateInstance<CloneAttackSpec>();
+        for (int i = 0; i < 3; i++)
+        {
+            clone.Preactivate(s.Player.GetComponent<PlayerManager>());
+        }
+        EngineHost.Frame();
+        TutorialScene.NextPage();
+        for (int i = 0; i < 3; i++)
+        {
+            // What PlayerSpellsManager raises on the Change key.
+            Singleton<EventsManager>.Instance.TriggerEvent(EventsTypes.OnChangeStaff);
+        }
+        EngineHost.Frame();
+        Assert.NotNull(Object.FindObjectOfType<SpellsTutorial>());
+
+        TutorialScene.NextPage();
+        EngineHost.RunSeconds(2.5f);
+        Assert.Null(Object.FindObjectOfType<SpellsTutorial>());
+        Assert.True(s.Home.activeSelf);
+    }
 }
