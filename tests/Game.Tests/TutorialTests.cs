@@ -114,4 +114,36 @@ public class TutorialTests : EngineTest
         Assert.Null(Object.FindObjectOfType<SpellsTutorial>());
         Assert.True(s.Home.activeSelf);
     }
+
+    [Fact]
+    public void PauseKeyStopsTimeAndQuitLeavesForTheTitle()
+    {
+        bool titleBuilt = false;
+        EngineHost.RegisterScene("Title", 0, () => titleBuilt = true);
+        TutorialScene s = TutorialScene.Build();
+        var pause = new GameObject("PauseUI").AddComponent<PauseTutorialUI>();
+        pause.pauseScreen = new GameObject("PauseScreen");
+        pause.pauseScreen.SetActive(false);
+        pause.FadeScreen = s.Fade;
+        pause.FadeSpeed = 2f;
+        LevelLoader.CurrentLevel = 2;
+
+        EngineHost.Tap(KeyCode.Escape);
+        Assert.True(pause.pauseScreen.activeSelf);
+        Assert.Equal(0f, Time.timeScale);
+        EngineHost.Tap(KeyCode.Escape);
+        Assert.True(PauseTutorialUI.IsPaused);
+        EngineHost.RunSeconds(0.6f);
+        EngineHost.Tap(KeyCode.Escape);
+        Assert.False(PauseTutorialUI.IsPaused);
+        Assert.Equal(1f, Time.timeScale);
+
+        EngineHost.Tap(KeyCode.Escape);
+        pause.OnQuitButtonDown();
+        EngineHost.RunSeconds(1.5f);
+        Assert.True(titleBuilt);
+        Assert.Equal(0, LevelLoader.CurrentLevel);
+        Assert.False(PauseTutorialUI.IsPaused);
+        Assert.Equal(1f, Time.timeScale);
+    }
 }
