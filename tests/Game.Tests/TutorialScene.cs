@@ -108,6 +108,58 @@ public class TutorialScene
         return point.AddComponent<TutorialCheckpoint>();
     }
 
+    // The spawner stage is a room: it also needs the dungeon's level loader, map, music and transition effect.
+    public static GameObject SpawnerStage()
+    {
+        Camera.main.gameObject.AddComponent<UnityEngine.PostProcessing.PostProcessingBehaviour>();
+        var loader = new GameObject("LevelLoader");
+        loader.SetActive(false);
+        LevelLoader levels = loader.AddComponent<LevelLoader>();
+        levels.InitialLevel = 2;
+        levels.LevelTwoColors = new System.Collections.Generic.List<Color> { Color.white, Color.white, Color.white };
+        levels.LevelOneLights = levels.LevelTwoLights = levels.LevelThreeLights = new GameObject("Lights");
+        levels.LevelOneFog = levels.LevelTwoFog = levels.LevelThreeFog = new GameObject("Fog");
+        loader.SetActive(true);
+        new GameObject("Music").AddComponent<MusicManager>();
+        var vfx = new GameObject("TransitionVFX").AddComponent<PlayerTransitionVFX>();
+        vfx.EntityMesh = vfx.EntityHand = new GameObject("Mesh");
+        vfx.DashVisual = vfx.gameObject.AddComponent<ParticleSystem>();
+        var map = new GameObject("Map");
+        map.SetActive(false);
+        MapUI mapUI = map.AddComponent<MapUI>();
+        mapUI.PlayerIcon = new GameObject("PlayerIcon", typeof(RectTransform));
+        mapUI.MapContainer = new GameObject("MapContainer", typeof(RectTransform));
+        mapUI.MapMask = new GameObject("MapMask").AddComponent<RectTransform>();
+        mapUI.MinimapMask = new GameObject("MinimapMask").AddComponent<RectTransform>();
+        mapUI.TutorialContainer = new GameObject("MapTutorial");
+        map.SetActive(true);
+
+        var stage = EngineHost.NewPrefab("SpawnerTutorial");
+        Point(stage, "Model", Vector3.zero);
+        stage.AddComponent<RoomInformation>().RoomData = ScriptableObject.CreateInstance<NodeStaticData>();
+        stage.AddComponent<RoomInitializer>();
+        RoomManager room = stage.AddComponent<RoomManager>();
+        typeof(RoomManager).GetField("_exits", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+            .SetValue(room, new System.Collections.Generic.List<GameObject>());
+        var spawner = Point(stage, "Spawner", new Vector3(0, 0, 10)).gameObject;
+        spawner.AddComponent<EntityManager>();
+        spawner.AddComponent<EntityMeshEffects>();
+        SpawnerHealthPoints health = spawner.AddComponent<SpawnerHealthPoints>();
+        Point(spawner, "Shake", Vector3.zero).gameObject.AddComponent<ObjectShake>();
+        health.FullModel = Point(spawner, "Full", Vector3.zero).gameObject;
+        health.HalfModel = Point(spawner, "Half", Vector3.zero).gameObject;
+        health.QuarterModel = Point(spawner, "Quarter", Vector3.zero).gameObject;
+        health.Stone = Point(spawner, "Stone", Vector3.zero).gameObject;
+        health.DamageParticles = spawner.AddComponent<ParticleSystem>();
+        health.SpawnActiveIcon = spawner.AddComponent<SpawnActive>();
+        health.SpawnActiveIcon.SpawnIcon = Point(spawner, "Icon", Vector3.zero).gameObject;
+        room.Enemies.Add(spawner);
+        SpawnerTutorial tutorial = stage.AddComponent<SpawnerTutorial>();
+        tutorial.PlayerInitialPosition = Point(stage, "Start", new Vector3(0, 0, -5));
+        tutorial.SpawnerHealth = health;
+        return stage;
+    }
+
     // The pages wait half a second, then close on any key.
     public static void NextPage()
     {

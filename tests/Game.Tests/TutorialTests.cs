@@ -146,4 +146,28 @@ public class TutorialTests : EngineTest
         Assert.False(PauseTutorialUI.IsPaused);
         Assert.Equal(1f, Time.timeScale);
     }
+
+    [Fact]
+    public void SpawnerStageEndsOnceTheSpawnerIsDestroyedAndTheRoomCleared()
+    {
+        TutorialScene s = TutorialScene.Build();
+        s.Manager.SpawnerTutorialPrefab = TutorialScene.SpawnerStage();
+        EngineHost.Frame();
+        s.Manager.SpawnerTutorialButton();
+        EngineHost.RunSeconds(2f);
+        TutorialScene.NextPage();
+        SpawnerTutorial stage = Object.FindObjectOfType<SpawnerTutorial>();
+        Assert.Same(stage.GetComponent<RoomManager>(), LevelGenerator.CurrentRoom);
+        Assert.True(Singleton<InputHandler>.Instance.enabled);
+
+        stage.SpawnerHealth.ReceiveDamage(500);
+        EngineHost.RunSeconds(1.2f);
+        Assert.True(stage.GetComponent<RoomManager>().IsCleared);
+        Assert.False(Singleton<InputHandler>.Instance.enabled);
+
+        TutorialScene.NextPage();
+        EngineHost.RunSeconds(2.5f);
+        Assert.Null(Object.FindObjectOfType<SpawnerTutorial>());
+        Assert.True(s.Home.activeSelf);
+    }
 }
