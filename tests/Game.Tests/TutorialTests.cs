@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.PostProcessing;
 using Xunit;
 
 public class TutorialTests : EngineTest
@@ -169,5 +171,90 @@ public class TutorialTests : EngineTest
         EngineHost.RunSeconds(2.5f);
         Assert.Null(Object.FindObjectOfType<SpawnerTutorial>());
         Assert.True(s.Home.activeSelf);
+    }
+
+    [Fact]
+    public void PerformanceHotkeysToggleThePostProcessingAndCamera()
+    {
+        var camera = new GameObject("Camera").AddComponent<Camera>();
+        var post = camera.gameObject.AddComponent<PostProcessingBehaviour>();
+        post.profile = ScriptableObject.CreateInstance<PostProcessingProfile>();
+        new GameObject("Performance").AddComponent<PerformanceManager>()._camera = camera.gameObject;
+        EngineHost.Frame();
+        bool hdr = camera.allowHDR;
+
+        foreach (KeyCode key in new[] { KeyCode.P, KeyCode.F, KeyCode.B, KeyCode.R, KeyCode.H })
+        {
+            EngineHost.Tap(key);
+        }
+
+        Assert.False(post.enabled);
+        Assert.True(post.profile.fog.enabled);
+        Assert.True(post.profile.bloom.enabled);
+        Assert.False(post.profile.vignette.enabled);
+        Assert.Equal(RenderingPath.DeferredShading, camera.renderingPath);
+        Assert.NotEqual(hdr, camera.allowHDR);
+    }
+
+    [Fact]
+    public void SampleSceneKeyLoadsItsScene()
+    {
+        bool loaded = false;
+        EngineHost.RegisterScene("OrcSample", 7, () => loaded = true);
+        new GameObject("Samples").AddComponent<EnemiesScenesManager>();
+        EngineHost.Frame();
+
+        EngineHost.Tap(KeyCode.B);
+
+        Assert.True(loaded);
+        Assert.Equal("OrcSample", EngineHost.ActiveSceneName);
+    }
+
+    [Fact]
+    public void TriangulationTestMeshesItsPoints()
+    {
+        var test = new GameObject("Triangulation");
+        test.AddComponent<MeshFilter>();
+        var points = new List<GameObject>();
+        foreach (Vector3 p in new[] { Vector3.zero, new Vector3(10, 0, 0), new Vector3(0, 0, 10), new Vector3(10, 0, 10), new Vector3(5, 2, 4) })
+        {
+            points.Add(new GameObject("Point"));
+            points[points.Count - 1].transform.position = p;
+        }
+        test.AddComponent<TriangulationTest>().points = points.ToArray();
+
+        EngineHost.RunFrames(2);
+
+        Mesh mesh = test.GetComponent<MeshFilter>().mesh;
+        Assert.Equal(new Vector3(5, 2, 4), mesh.vertices[4]);
+        Assert.Equal(12, mesh.triangles.Length);
+        for (int i = 0; i < 12; i += 3)
+        {
+            Assert.Contains(4, new[] { mesh.triangles[i], mesh.triangles[i + 1], mesh.triangles[i + 2] });
+        }
+    }
+
+    [Fact]
+    public void GoblinsSpawnProvokedAtEachPointOnTheirTimer()
+    {
+        new GameObject("Player").tag = "Player";
+        new GameObject("EventsManager").AddComponent<EventsManager>();
+        new GameObject("TargetManager").AddComponent<TargetManager>();
+        GameObject goblin = EngineHost.NewPrefab("Goblin");
+        goblin.AddComponent<RuntimeAIInformation>();
+        var spawners = new GameObject("Spawners").AddComponent<GoblinsSpawnersMaanger>();
+        spawners.GoblinPrefab = goblin;
+        spawners.SpawnPoints = new List<Transform> { new GameObject("A").transform, new GameObject("B").transform };
+        spawners.SpawnPoints[1].position = new Vector3(4, 0, 4);
+
+        EngineHost.RunSeconds(2.9f);
+        Assert.Empty(Object.FindObjectsOfType<RuntimeAIInformation>());
+        EngineHost.RunSeconds(0.2f);
+        RuntimeAIInformation[] spawned = Object.FindObjectsOfType<RuntimeAIInformation>();
+        Assert.Equal(2, spawned.Length);
+        Assert.All(spawned, g => Assert.True(g.Provoked));
+        Assert.Contains(spawned, g => g.transform.position == new Vector3(4, 0, 4));
+        EngineHost.RunSeconds(1.5f);
+        Assert.Equal(4, Object.FindObjectsOfType<RuntimeAIInformation>().Length);
     }
 }

@@ -90,6 +90,7 @@ namespace UnityEngine
                 Coroutine.RunFrame();
                 Invoker.RunFrame();
                 ForEachReady(mb => mb.RunLateUpdate());
+                ForEachReady(mb => mb.RunOnGUI());
                 FlushDestroys();
                 SceneManager.LoadPending();
                 Input.EndFrame();

@@ -18,6 +18,7 @@ namespace UnityEngine
         private Action _update;
         private Action _lateUpdate;
         private Action _fixedUpdate;
+        private Action _onGUI;
 
         internal static MonoBehaviour[] All => _snapshot ??= _all.ToArray();
 
@@ -115,6 +116,8 @@ namespace UnityEngine
         internal void RunLateUpdate() => RunCached(ref _lateUpdate, "LateUpdate");
 
         internal void RunFixedUpdate() => RunCached(ref _fixedUpdate, "FixedUpdate");
+
+        internal void RunOnGUI() => RunCached(ref _onGUI, "OnGUI");
 
         private void RunCached(ref Action action, string method)
         {
