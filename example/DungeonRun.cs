@@ -231,6 +231,14 @@ public static class DungeonRun
         var inventory = new GameObject("InventoryManager").AddComponent<InventoryManager>();
         inventory._iconsManager = inventory.gameObject.AddComponent<IconsManager>();
         inventory._iconsManager.StaffIcons = new[] { Child("BasicStaffIcon", inventory.gameObject) };
+        CollectiblesUI keysUI = Child("KeysUI", inventory.gameObject).AddComponent<CollectiblesUI>();
+        keysUI.UItransform = keysUI.gameObject.AddComponent<RectTransform>();
+        keysUI.KeysImages = new[] { Ui("KeyZ", keysUI.gameObject), Ui("KeyD", keysUI.gameObject), Ui("KeyR", keysUI.gameObject) };
+        keysUI.KeysActivatedSprite = new[] { new Sprite(), new Sprite(), new Sprite() };
+        SetField(inventory, "_keysUI", keysUI);
+
+        new GameObject("Clouds").AddComponent<CloudsManager>();
+        new GameObject("PlayerPositionBroker").AddComponent<PlayerPositionBroker>();
     }
 
     // Room data assets share their room prefab's name, which is how LevelGenerator finds the prefab.
@@ -286,9 +294,50 @@ public static class DungeonRun
             DoorPrefab("West", room, new Vector3(-xExtents, 0f, 0f), 270f),
             DoorPrefab("East", room, new Vector3(xExtents, 0f, 0f), 90f)
         };
-        typeof(RoomManager).GetField("_exits", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(room.GetComponent<RoomManager>(), exits);
+        SetField(room.GetComponent<RoomManager>(), "_exits", exits);
+        if (roomName.StartsWith("Key "))
+        {
+            GameObject key = Prefab("Key", room);
+            key.AddComponent<Key>().ID = Array.IndexOf(new[] { "Key Z", "Key D", "Key R" }, roomName);
+            key.AddComponent<BoxCollider>().isTrigger = true;
+        }
+        if (roomName == "Portal" || roomName == "Final")
+        {
+            Portal portal = PortalPrefab(roomName == "Portal" ? "PortalToLastRoom" : "PortalToNormalRooms", room);
+            portal.IsLastRoom = roomName == "Final";
+            room.GetComponent<RoomManager>().CurrentLevelPortal = portal.IsLastRoom ? portal.gameObject : null;
+            room.GetComponent<RoomManager>().IsFinalLevelRoom = portal.IsLastRoom;
+        }
         return room;
     }
+
+    // Three locks in key order, the opening effect, and the colliders that take keys and let the
+    // mage through.
+    private static Portal PortalPrefab(string name, GameObject room)
+    {
+        GameObject go = Prefab(name, room);
+        go.transform.localPosition = new Vector3(0f, 0f, 4f);
+        for (int i = 0; i < 3; i++)
+        {
+            Prefab("Lock " + i, go).transform.localPosition = new Vector3(i - 1f, 2f, 0f);
+        }
+        Portal portal = go.AddComponent<Portal>();
+        portal.ActivationVFX = Prefab("ActivationVFX", go);
+        portal.ActivationVFX.SetActive(false);
+        portal.KeysCollider = go.AddComponent<BoxCollider>();
+        portal.MageCollider = go.AddComponent<BoxCollider>();
+        portal.KeysCollider.isTrigger = portal.MageCollider.isTrigger = true;
+        portal.KeysPrefabs = new GameObject[3];
+        for (int i = 0; i < 3; i++)
+        {
+            portal.KeysPrefabs[i] = Prefab("KeyModel " + i);
+            portal.KeysPrefabs[i].AddComponent<Key>().ID = i;
+        }
+        return portal;
+    }
+
+    private static void SetField(object target, string field, object value) =>
+        target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
 
     private static GameObject DoorPrefab(string side, GameObject room, Vector3 position, float yaw)
     {

@@ -238,4 +238,64 @@ public class DungeonTests : EngineTest
         Assert.True(MapUI.Instance.MapContainer.activeSelf);
         Assert.Equal("Calm", MusicManager.Instance.GetComponent<AudioSource>().clip.name);
     }
+
+    private static void Touch(GameObject player, Vector3 position)
+    {
+        player.transform.position = new Vector3(0f, 0f, -3000f);
+        EngineHost.RunFrames(2);
+        player.transform.position = position;
+        EngineHost.RunFrames(2);
+    }
+
+    [Fact]
+    public void ThreeKeysOpenThePortalToTheFinalRoomAndBack()
+    {
+        StartFloor(0);
+        EngineHost.RunUntil(() => !GameplayManager.IsTransiting, 1000);
+        GameObject player = GameObject.FindGameObjectWithTag("Player");
+        Key[] keys = Object.FindObjectsOfType<Key>().OrderBy(k => k.ID).ToArray();
+        Portal portal = GameObject.Find("PortalToLastRoom").GetComponent<Portal>();
+        Assert.Equal(3, keys.Length);
+
+        Touch(player, keys[0].transform.position);
+        Touch(player, keys[1].transform.position);
+        Assert.Single(Object.FindObjectsOfType<Key>());
+        Touch(player, portal.transform.position);
+        EngineHost.RunSeconds(5f);
+        Assert.False(portal.MageCollider.enabled);
+
+        Touch(player, keys[2].transform.position);
+        Touch(player, portal.transform.position);
+        Assert.True(EngineHost.RunUntil(() => portal.MageCollider.enabled, 600));
+        Assert.True(portal.ActivationVFX.activeSelf);
+
+        Touch(player, portal.transform.position);
+        Assert.True(EngineHost.RunUntil(() => LevelGenerator.CurrentRoom == LevelGenerator.FinalRoomManager, 600));
+        Portal back = GameObject.Find("PortalToNormalRooms").GetComponent<Portal>();
+        Assert.True(back.MageCollider.enabled);
+        Touch(player, back.transform.position);
+        Assert.True(EngineHost.RunUntil(() => !GameplayManager.IsTransiting && player.transform.position.x < 1000f, 600));
+        Assert.Equal(portal.transform.position - portal.transform.up * 4f, player.transform.position);
+    }
+
+    [Fact]
+    public void PlayerDropsInAndIsPutBackAfterFalling()
+    {
+        StartFloor(0);
+        GameObject player = GameObject.FindGameObjectWithTag("Player");
+        Assert.True(GameplayManager.IsTransiting);
+        Assert.True(EngineHost.RunUntil(() => !GameplayManager.IsTransiting, 1000));
+        Assert.InRange(player.transform.position.y, 0f, 0.5f);
+        Assert.True(Camera.main.GetComponent<CameraBahaviour>().enabled);
+        Assert.True(player.GetComponent<PlayerHeightCorrection>().enabled);
+
+        DoorTo(LevelGenerator.InitialRoom.GetComponent<RoomManager>(), out RoomManager room);
+        room.PlayerArrival();
+        player.transform.position = new Vector3(3000f, -60f, 0f);
+        EngineHost.RunSeconds(1.5f);
+        Assert.Equal(-60f, player.transform.position.y);
+        player.transform.position = new Vector3(3000f, -80f, 0f);
+        Assert.True(EngineHost.RunUntil(() => player.transform.position.y > -70f, 120));
+        Assert.Equal(room.SouthExit.transform.position, player.transform.position);
+    }
 }
