@@ -150,6 +150,13 @@ public static class DungeonRun
         GameObject particle = Prefab("PathParticle");
         particle.AddComponent<PathParticleBehaviour>();
         pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = particle, Amount = 20 });
+        GameObject spawner = Prefab("GoblinSpawner");
+        SpawnActive spawnActive = spawner.AddComponent<SpawnActive>();
+        spawnActive.SpawnVFX = Prefab("SpawnVFX", spawner);
+        spawnActive.SpawnIcon = Prefab("SpawnIcon", spawner);
+        pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = spawner, Amount = 1 });
+        pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = Prefab("Goblin"), Amount = 3 });
+        pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = SpawnVFX, Amount = 3 });
 
         MusicManager music = new GameObject("MusicManager").AddComponent<MusicManager>();
         music.DefaultMusic = new AudioClip { name = "Default" };
@@ -256,6 +263,8 @@ public static class DungeonRun
 
     public static void RegisterPrefabs()
     {
+        SpawnVFX = Prefab("SpawnVFX");
+        Prefab("Particles", SpawnVFX).AddComponent<ParticleSystem>();
         GameObject doorModel = Prefab("DoorModel");
         EngineHost.RegisterResource("Doors/DoorModel", doorModel);
         GameObject staff = Prefab("BasicStaff");
@@ -267,6 +276,8 @@ public static class DungeonRun
             EngineHost.RegisterResource("Rooms/" + RoomNames[i], room);
         }
     }
+
+    private static GameObject SpawnVFX;
 
     // A room: a floor whose mesh gives its extents, a scenario model, and four exits in the order
     // RotateRoom reads them (north, south, west, east).
@@ -295,6 +306,15 @@ public static class DungeonRun
             DoorPrefab("East", room, new Vector3(xExtents, 0f, 0f), 90f)
         };
         SetField(room.GetComponent<RoomManager>(), "_exits", exits);
+        Prefab("Rank", room).AddComponent<MobRankManager>();
+        RoomSpawnsManager spawns = room.AddComponent<RoomSpawnsManager>();
+        spawns.SpawnDelay = 2f;
+        spawns.SpawnVFX = SpawnVFX;
+        MobDefinition mob = Prefab("Mob", room).AddComponent<MobDefinition>();
+        mob.InitialEnemies = mob.EnemiesToSpawn = new[] { "Goblin" };
+        mob.EnemiesLimit = 3;
+        Prefab("Spawn 0", mob.gameObject).transform.localPosition = new Vector3(-3f, 0f, 0f);
+        Prefab("Spawn 1", mob.gameObject).transform.localPosition = new Vector3(3f, 0f, 0f);
         if (roomName.StartsWith("Key "))
         {
             GameObject key = Prefab("Key", room);

@@ -12,6 +12,8 @@ public class DungeonTests : EngineTest
     private static void StartFloor(int previousLevel)
     {
         LevelLoader.CurrentLevel = previousLevel;
+        Steamworks.SteamStandIn.Reset();
+        new GameObject("SteamManager").AddComponent<SteamManager>();
         DungeonRun.RegisterScenes();
         SceneManager.LoadScene(1);
         Assert.True(DungeonRun.RunUntilFloorStarts());
@@ -217,26 +219,39 @@ public class DungeonTests : EngineTest
     }
 
     [Fact]
-    public void BattleLocksTheDoorsUntilTheRoomIsCleared()
+    public void BattleLocksTheRoomSpawnsWavesAndScoresTheRank()
     {
         StartFloor(0);
         DoorTo(LevelGenerator.InitialRoom.GetComponent<RoomManager>(), out RoomManager room);
-        var enemy = new GameObject("Enemy");
-        room.Enemies.Add(enemy);
+        GameObject spawner = ObjectPool.Instance.GetPooledGameObject("GoblinSpawner");
+        room.Enemies.Add(spawner);
+        room.GetComponentInChildren<MobRankManager>(true).TimeDecreaseRate = 1f;
         room.PlayerArrival();
         Collider[] doors = room.Exits.Select(e => e.GetComponent<Collider>()).ToArray();
         Assert.All(doors, c => Assert.False(c.enabled));
         Assert.False(MapUI.Instance.MapContainer.activeSelf);
         Assert.Equal("Battle", MusicManager.Instance.GetComponent<AudioSource>().clip.name);
+        Assert.Equal("S", RankHandler.Instance.RankText.text);
 
-        EngineHost.RunFrames(30);
+        EngineHost.Tap(KeyCode.M);
+        EngineHost.RunSeconds(1.5f);
+        Assert.False(MapUI.Instance.MapMask.gameObject.activeSelf);
+        Assert.Equal("A", RankHandler.Instance.RankText.text);
+        Assert.Equal(3, room.Enemies.Count);
+        Assert.All(room.Enemies.Skip(1), g => Assert.StartsWith("Goblin-", g.name));
         Assert.False(room.IsCleared);
-        enemy.SetActive(false);
+
+        room.Enemies.ToList().ForEach(g => g.SetActive(false));
         EngineHost.RunSeconds(1.1f);
         Assert.True(room.IsCleared);
         Assert.All(doors.Where(c => c.gameObject.activeSelf), c => Assert.True(c.enabled));
         Assert.True(MapUI.Instance.MapContainer.activeSelf);
         Assert.Equal("Calm", MusicManager.Instance.GetComponent<AudioSource>().clip.name);
+        Assert.Equal(80, RankHandler.Instance.RankPoints);
+        Steamworks.SteamUserStats.GetStat("BestScore", out int best);
+        Assert.Equal(80, best);
+        EngineHost.RunSeconds(2.5f);
+        Assert.DoesNotContain(room.Enemies, g => g.activeSelf);
     }
 
     private static void Touch(GameObject player, Vector3 position)
