@@ -313,4 +313,66 @@ public class DungeonTests : EngineTest
         Assert.True(EngineHost.RunUntil(() => player.transform.position.y > -70f, 120));
         Assert.Equal(room.SouthExit.transform.position, player.transform.position);
     }
+
+    [Fact]
+    public void DecorationFollowsThePlayer()
+    {
+        GameObject rock = EngineHost.NewPrefab("Rock");
+        EngineHost.RegisterResource("BorderEnvironment/Rock", rock);
+        GameObject pine = EngineHost.NewPrefab("Pine"), oak = EngineHost.NewPrefab("Oak"), thuja = EngineHost.NewPrefab("Thuja");
+        pine.transform.position = new Vector3(0f, 2f, 0f);
+        var material = new Material((Shader)null);
+        GameObject player = null, clouds = null, trees = null;
+        RoomBorderGenerator border = null;
+        EngineHost.RegisterScene("Decoration", 2, () =>
+        {
+            new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>().transform.position = new Vector3(0f, 30f, -10f);
+            player = new GameObject("Player") { tag = "Player" };
+            new GameObject("ObjectPool").AddComponent<ObjectPool>().ItemsToPool.Add(new ObjectPoolItem { Prefab = rock, Amount = 1 });
+            CloudsManager cloudsManager = (clouds = new GameObject("Clouds")).AddComponent<CloudsManager>();
+            cloudsManager.TopCloudsActivationDistance = cloudsManager.BottomCloudsActivationDistance = 50f;
+            new GameObject("Near").transform.SetParent(clouds.transform, false);
+            new GameObject("Far").transform.SetParent(clouds.transform, false);
+            clouds.transform.GetChild(1).position = new Vector3(0f, 0f, 100f);
+            TreesGenerator generator = (trees = new GameObject("Trees")).AddComponent<TreesGenerator>();
+            generator.coverTrees = new GameObject("Cover");
+            generator.largeTrees = new GameObject("Large");
+            generator.smallTrees = new GameObject("Small");
+            generator.pineTrees = new[] { pine };
+            generator.oakTrees = generator.birchTrees = generator.appleTrees = new[] { oak };
+            generator.thujaTrees = generator.simpleTrees = new[] { thuja };
+            new GameObject("Spot").transform.SetParent(generator.coverTrees.transform, false);
+            generator.coverTrees.transform.GetChild(0).position = new Vector3(10f, 0f, 10f);
+            SetCloudsColor color = new GameObject("CloudsColor").AddComponent<SetCloudsColor>();
+            color.CloudsColor = Color.red;
+            color.CloudsMaterial = material;
+            GameObject floor = new GameObject("Floor");
+            floor.AddComponent<MeshFilter>().sharedMesh = new Mesh { bounds = new Bounds(Vector3.zero, new Vector3(20f, 0f, 20f)) };
+            border = floor.AddComponent<RoomBorderGenerator>();
+        });
+        SceneManager.LoadScene(2);
+        EngineHost.RunFrames(2);
+
+        Assert.True(clouds.transform.GetChild(0).gameObject.activeSelf);
+        Assert.False(clouds.transform.GetChild(1).gameObject.activeSelf);
+        clouds.GetComponent<CloudsManager>().StopEvaluationByTime(1f);
+        player.transform.position = new Vector3(0f, 0f, 100f);
+        EngineHost.RunSeconds(0.5f);
+        Assert.False(clouds.transform.GetChild(1).gameObject.activeSelf);
+        EngineHost.RunSeconds(0.6f);
+        Assert.True(clouds.transform.GetChild(1).gameObject.activeSelf);
+        Assert.False(clouds.transform.GetChild(0).gameObject.activeSelf);
+
+        GameObject tree = GameObject.Find("Pine(Clone)");
+        Assert.Equal(new Vector3(10f, 2f, 10f), tree.transform.position);
+        Assert.False(trees.GetComponent<TreesGenerator>().coverTrees.transform.GetChild(0).gameObject.activeSelf);
+        Assert.Equal(Color.red, material.color);
+
+        border.ToggleBorder(true);
+        GameObject[] props = ObjectPool.Instance.GetComponentsInChildren<Transform>().Select(t => t.gameObject).Where(g => g.name.StartsWith("Rock-")).ToArray();
+        Assert.True(props.Length > 8);
+        Assert.All(props, p => Assert.True(Mathf.Abs(p.transform.position.x) > 8f || Mathf.Abs(p.transform.position.z) > 8f, p.transform.position.ToString()));
+        border.ToggleBorder(false);
+        Assert.All(props, p => Assert.False(p.activeSelf));
+    }
 }
