@@ -150,6 +150,13 @@ public static class DungeonRun
         GameObject particle = Prefab("PathParticle");
         particle.AddComponent<PathParticleBehaviour>();
         pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = particle, Amount = 20 });
+        GameObject spawner = Prefab("GoblinSpawner");
+        SpawnActive spawnActive = spawner.AddComponent<SpawnActive>();
+        spawnActive.SpawnVFX = Prefab("SpawnVFX", spawner);
+        spawnActive.SpawnIcon = Prefab("SpawnIcon", spawner);
+        pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = spawner, Amount = 1 });
+        pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = Prefab("Goblin"), Amount = 3 });
+        pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = SpawnVFX, Amount = 3 });
 
         MusicManager music = new GameObject("MusicManager").AddComponent<MusicManager>();
         music.DefaultMusic = new AudioClip { name = "Default" };
@@ -231,6 +238,14 @@ public static class DungeonRun
         var inventory = new GameObject("InventoryManager").AddComponent<InventoryManager>();
         inventory._iconsManager = inventory.gameObject.AddComponent<IconsManager>();
         inventory._iconsManager.StaffIcons = new[] { Child("BasicStaffIcon", inventory.gameObject) };
+        CollectiblesUI keysUI = Child("KeysUI", inventory.gameObject).AddComponent<CollectiblesUI>();
+        keysUI.UItransform = keysUI.gameObject.AddComponent<RectTransform>();
+        keysUI.KeysImages = new[] { Ui("KeyZ", keysUI.gameObject), Ui("KeyD", keysUI.gameObject), Ui("KeyR", keysUI.gameObject) };
+        keysUI.KeysActivatedSprite = new[] { new Sprite(), new Sprite(), new Sprite() };
+        SetField(inventory, "_keysUI", keysUI);
+
+        new GameObject("Clouds").AddComponent<CloudsManager>();
+        new GameObject("PlayerPositionBroker").AddComponent<PlayerPositionBroker>();
     }
 
     // Room data assets share their room prefab's name, which is how LevelGenerator finds the prefab.
@@ -248,6 +263,8 @@ public static class DungeonRun
 
     public static void RegisterPrefabs()
     {
+        SpawnVFX = Prefab("SpawnVFX");
+        Prefab("Particles", SpawnVFX).AddComponent<ParticleSystem>();
         GameObject doorModel = Prefab("DoorModel");
         EngineHost.RegisterResource("Doors/DoorModel", doorModel);
         GameObject staff = Prefab("BasicStaff");
@@ -259,6 +276,8 @@ public static class DungeonRun
             EngineHost.RegisterResource("Rooms/" + RoomNames[i], room);
         }
     }
+
+    private static GameObject SpawnVFX;
 
     // A room: a floor whose mesh gives its extents, a scenario model, and four exits in the order
     // RotateRoom reads them (north, south, west, east).
@@ -286,9 +305,59 @@ public static class DungeonRun
             DoorPrefab("West", room, new Vector3(-xExtents, 0f, 0f), 270f),
             DoorPrefab("East", room, new Vector3(xExtents, 0f, 0f), 90f)
         };
-        typeof(RoomManager).GetField("_exits", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(room.GetComponent<RoomManager>(), exits);
+        SetField(room.GetComponent<RoomManager>(), "_exits", exits);
+        Prefab("Rank", room).AddComponent<MobRankManager>();
+        RoomSpawnsManager spawns = room.AddComponent<RoomSpawnsManager>();
+        spawns.SpawnDelay = 2f;
+        spawns.SpawnVFX = SpawnVFX;
+        MobDefinition mob = Prefab("Mob", room).AddComponent<MobDefinition>();
+        mob.InitialEnemies = mob.EnemiesToSpawn = new[] { "Goblin" };
+        mob.EnemiesLimit = 3;
+        Prefab("Spawn 0", mob.gameObject).transform.localPosition = new Vector3(-3f, 0f, 0f);
+        Prefab("Spawn 1", mob.gameObject).transform.localPosition = new Vector3(3f, 0f, 0f);
+        if (roomName.StartsWith("Key "))
+        {
+            GameObject key = Prefab("Key", room);
+            key.AddComponent<Key>().ID = Array.IndexOf(new[] { "Key Z", "Key D", "Key R" }, roomName);
+            key.AddComponent<BoxCollider>().isTrigger = true;
+        }
+        if (roomName == "Portal" || roomName == "Final")
+        {
+            Portal portal = PortalPrefab(roomName == "Portal" ? "PortalToLastRoom" : "PortalToNormalRooms", room);
+            portal.IsLastRoom = roomName == "Final";
+            room.GetComponent<RoomManager>().CurrentLevelPortal = portal.IsLastRoom ? portal.gameObject : null;
+            room.GetComponent<RoomManager>().IsFinalLevelRoom = portal.IsLastRoom;
+        }
         return room;
     }
+
+    // Three locks in key order, the opening effect, and the colliders that take keys and let the
+    // mage through.
+    private static Portal PortalPrefab(string name, GameObject room)
+    {
+        GameObject go = Prefab(name, room);
+        go.transform.localPosition = new Vector3(0f, 0f, 4f);
+        for (int i = 0; i < 3; i++)
+        {
+            Prefab("Lock " + i, go).transform.localPosition = new Vector3(i - 1f, 2f, 0f);
+        }
+        Portal portal = go.AddComponent<Portal>();
+        portal.ActivationVFX = Prefab("ActivationVFX", go);
+        portal.ActivationVFX.SetActive(false);
+        portal.KeysCollider = go.AddComponent<BoxCollider>();
+        portal.MageCollider = go.AddComponent<BoxCollider>();
+        portal.KeysCollider.isTrigger = portal.MageCollider.isTrigger = true;
+        portal.KeysPrefabs = new GameObject[3];
+        for (int i = 0; i < 3; i++)
+        {
+            portal.KeysPrefabs[i] = Prefab("KeyModel " + i);
+            portal.KeysPrefabs[i].AddComponent<Key>().ID = i;
+        }
+        return portal;
+    }
+
+    private static void SetField(object target, string field, object value) =>
+        target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
 
     private static GameObject DoorPrefab(string side, GameObject room, Vector3 position, float yaw)
     {

@@ -12,6 +12,8 @@ public class DungeonTests : EngineTest
     private static void StartFloor(int previousLevel)
     {
         LevelLoader.CurrentLevel = previousLevel;
+        Steamworks.SteamStandIn.Reset();
+        new GameObject("SteamManager").AddComponent<SteamManager>();
         DungeonRun.RegisterScenes();
         SceneManager.LoadScene(1);
         Assert.True(DungeonRun.RunUntilFloorStarts());
@@ -217,25 +219,160 @@ public class DungeonTests : EngineTest
     }
 
     [Fact]
-    public void BattleLocksTheDoorsUntilTheRoomIsCleared()
+    public void BattleLocksTheRoomSpawnsWavesAndScoresTheRank()
     {
         StartFloor(0);
         DoorTo(LevelGenerator.InitialRoom.GetComponent<RoomManager>(), out RoomManager room);
-        var enemy = new GameObject("Enemy");
-        room.Enemies.Add(enemy);
+        GameObject spawner = ObjectPool.Instance.GetPooledGameObject("GoblinSpawner");
+        room.Enemies.Add(spawner);
+        room.GetComponentInChildren<MobRankManager>(true).TimeDecreaseRate = 1f;
         room.PlayerArrival();
         Collider[] doors = room.Exits.Select(e => e.GetComponent<Collider>()).ToArray();
         Assert.All(doors, c => Assert.False(c.enabled));
         Assert.False(MapUI.Instance.MapContainer.activeSelf);
         Assert.Equal("Battle", MusicManager.Instance.GetComponent<AudioSource>().clip.name);
+        Assert.Equal("S", RankHandler.Instance.RankText.text);
 
-        EngineHost.RunFrames(30);
+        EngineHost.Tap(KeyCode.M);
+        EngineHost.RunSeconds(1.5f);
+        Assert.False(MapUI.Instance.MapMask.gameObject.activeSelf);
+        Assert.Equal("A", RankHandler.Instance.RankText.text);
+        Assert.Equal(3, room.Enemies.Count);
+        Assert.All(room.Enemies.Skip(1), g => Assert.StartsWith("Goblin-", g.name));
         Assert.False(room.IsCleared);
-        enemy.SetActive(false);
+
+        room.Enemies.ToList().ForEach(g => g.SetActive(false));
         EngineHost.RunSeconds(1.1f);
         Assert.True(room.IsCleared);
         Assert.All(doors.Where(c => c.gameObject.activeSelf), c => Assert.True(c.enabled));
         Assert.True(MapUI.Instance.MapContainer.activeSelf);
         Assert.Equal("Calm", MusicManager.Instance.GetComponent<AudioSource>().clip.name);
+        Assert.Equal(80, RankHandler.Instance.RankPoints);
+        Steamworks.SteamUserStats.GetStat("BestScore", out int best);
+        Assert.Equal(80, best);
+        EngineHost.RunSeconds(2.5f);
+        Assert.DoesNotContain(room.Enemies, g => g.activeSelf);
+    }
+
+    private static void Touch(GameObject player, Vector3 position)
+    {
+        player.transform.position = new Vector3(0f, 0f, -3000f);
+        EngineHost.RunFrames(2);
+        player.transform.position = position;
+        EngineHost.RunFrames(2);
+    }
+
+    [Fact]
+    public void ThreeKeysOpenThePortalToTheFinalRoomAndBack()
+    {
+        StartFloor(0);
+        EngineHost.RunUntil(() => !GameplayManager.IsTransiting, 1000);
+        GameObject player = GameObject.FindGameObjectWithTag("Player");
+        Key[] keys = Object.FindObjectsOfType<Key>().OrderBy(k => k.ID).ToArray();
+        Portal portal = GameObject.Find("PortalToLastRoom").GetComponent<Portal>();
+        Assert.Equal(3, keys.Length);
+
+        Touch(player, keys[0].transform.position);
+        Touch(player, keys[1].transform.position);
+        Assert.Single(Object.FindObjectsOfType<Key>());
+        Touch(player, portal.transform.position);
+        EngineHost.RunSeconds(5f);
+        Assert.False(portal.MageCollider.enabled);
+
+        Touch(player, keys[2].transform.position);
+        Touch(player, portal.transform.position);
+        Assert.True(EngineHost.RunUntil(() => portal.MageCollider.enabled, 600));
+        Assert.True(portal.ActivationVFX.activeSelf);
+
+        Touch(player, portal.transform.position);
+        Assert.True(EngineHost.RunUntil(() => LevelGenerator.CurrentRoom == LevelGenerator.FinalRoomManager, 600));
+        Portal back = GameObject.Find("PortalToNormalRooms").GetComponent<Portal>();
+        Assert.True(back.MageCollider.enabled);
+        Touch(player, back.transform.position);
+        Assert.True(EngineHost.RunUntil(() => !GameplayManager.IsTransiting && player.transform.position.x < 1000f, 600));
+        Assert.Equal(portal.transform.position - portal.transform.up * 4f, player.transform.position);
+    }
+
+    [Fact]
+    public void PlayerDropsInAndIsPutBackAfterFalling()
+    {
+        StartFloor(0);
+        GameObject player = GameObject.FindGameObjectWithTag("Player");
+        Assert.True(GameplayManager.IsTransiting);
+        Assert.True(EngineHost.RunUntil(() => !GameplayManager.IsTransiting, 1000));
+        Assert.InRange(player.transform.position.y, 0f, 0.5f);
+        Assert.True(Camera.main.GetComponent<CameraBahaviour>().enabled);
+        Assert.True(player.GetComponent<PlayerHeightCorrection>().enabled);
+
+        DoorTo(LevelGenerator.InitialRoom.GetComponent<RoomManager>(), out RoomManager room);
+        room.PlayerArrival();
+        player.transform.position = new Vector3(3000f, -60f, 0f);
+        EngineHost.RunSeconds(1.5f);
+        Assert.Equal(-60f, player.transform.position.y);
+        player.transform.position = new Vector3(3000f, -80f, 0f);
+        Assert.True(EngineHost.RunUntil(() => player.transform.position.y > -70f, 120));
+        Assert.Equal(room.SouthExit.transform.position, player.transform.position);
+    }
+
+    [Fact]
+    public void DecorationFollowsThePlayer()
+    {
+        GameObject rock = EngineHost.NewPrefab("Rock");
+        EngineHost.RegisterResource("BorderEnvironment/Rock", rock);
+        GameObject pine = EngineHost.NewPrefab("Pine"), oak = EngineHost.NewPrefab("Oak"), thuja = EngineHost.NewPrefab("Thuja");
+        pine.transform.position = new Vector3(0f, 2f, 0f);
+        var material = new Material((Shader)null);
+        GameObject player = null, clouds = null, trees = null;
+        RoomBorderGenerator border = null;
+        EngineHost.RegisterScene("Decoration", 2, () =>
+        {
+            new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>().transform.position = new Vector3(0f, 30f, -10f);
+            player = new GameObject("Player") { tag = "Player" };
+            new GameObject("ObjectPool").AddComponent<ObjectPool>().ItemsToPool.Add(new ObjectPoolItem { Prefab = rock, Amount = 1 });
+            CloudsManager cloudsManager = (clouds = new GameObject("Clouds")).AddComponent<CloudsManager>();
+            cloudsManager.TopCloudsActivationDistance = cloudsManager.BottomCloudsActivationDistance = 50f;
+            new GameObject("Near").transform.SetParent(clouds.transform, false);
+            new GameObject("Far").transform.SetParent(clouds.transform, false);
+            clouds.transform.GetChild(1).position = new Vector3(0f, 0f, 100f);
+            TreesGenerator generator = (trees = new GameObject("Trees")).AddComponent<TreesGenerator>();
+            generator.coverTrees = new GameObject("Cover");
+            generator.largeTrees = new GameObject("Large");
+            generator.smallTrees = new GameObject("Small");
+            generator.pineTrees = new[] { pine };
+            generator.oakTrees = generator.birchTrees = generator.appleTrees = new[] { oak };
+            generator.thujaTrees = generator.simpleTrees = new[] { thuja };
+            new GameObject("Spot").transform.SetParent(generator.coverTrees.transform, false);
+            generator.coverTrees.transform.GetChild(0).position = new Vector3(10f, 0f, 10f);
+            SetCloudsColor color = new GameObject("CloudsColor").AddComponent<SetCloudsColor>();
+            color.CloudsColor = Color.red;
+            color.CloudsMaterial = material;
+            GameObject floor = new GameObject("Floor");
+            floor.AddComponent<MeshFilter>().sharedMesh = new Mesh { bounds = new Bounds(Vector3.zero, new Vector3(20f, 0f, 20f)) };
+            border = floor.AddComponent<RoomBorderGenerator>();
+        });
+        SceneManager.LoadScene(2);
+        EngineHost.RunFrames(2);
+
+        Assert.True(clouds.transform.GetChild(0).gameObject.activeSelf);
+        Assert.False(clouds.transform.GetChild(1).gameObject.activeSelf);
+        clouds.GetComponent<CloudsManager>().StopEvaluationByTime(1f);
+        player.transform.position = new Vector3(0f, 0f, 100f);
+        EngineHost.RunSeconds(0.5f);
+        Assert.False(clouds.transform.GetChild(1).gameObject.activeSelf);
+        EngineHost.RunSeconds(0.6f);
+        Assert.True(clouds.transform.GetChild(1).gameObject.activeSelf);
+        Assert.False(clouds.transform.GetChild(0).gameObject.activeSelf);
+
+        GameObject tree = GameObject.Find("Pine(Clone)");
+        Assert.Equal(new Vector3(10f, 2f, 10f), tree.transform.position);
+        Assert.False(trees.GetComponent<TreesGenerator>().coverTrees.transform.GetChild(0).gameObject.activeSelf);
+        Assert.Equal(Color.red, material.color);
+
+        border.ToggleBorder(true);
+        GameObject[] props = ObjectPool.Instance.GetComponentsInChildren<Transform>().Select(t => t.gameObject).Where(g => g.name.StartsWith("Rock-")).ToArray();
+        Assert.True(props.Length > 8);
+        Assert.All(props, p => Assert.True(Mathf.Abs(p.transform.position.x) > 8f || Mathf.Abs(p.transform.position.z) > 8f, p.transform.position.ToString()));
+        border.ToggleBorder(false);
+        Assert.All(props, p => Assert.False(p.activeSelf));
     }
 }
