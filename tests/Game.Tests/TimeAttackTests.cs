@@ -172,6 +172,23 @@ public class TimeAttackTests : TimeAttackTest
         Assert.Contains(near, Level.Enemies);
     }
 
+    [Fact]
+    public void AimingAtAnEnemyAndFiringShootsItDown()
+    {
+        EngineHost.Tap(KeyCode.Return);
+        GameObject goblin = Goblin(new Vector3(0f, 0f, 8f));
+
+        for (int i = 0; i < 90 && goblin.activeSelf; i++)
+        {
+            EngineHost.SetMousePosition(Camera.main.WorldToScreenPoint(goblin.transform.position));
+            EngineHost.SetMouseButton(0, i % 30 == 0);
+            TimeAttackRun.Frame();
+        }
+
+        Assert.False(goblin.activeSelf);
+        Assert.Equal(10f, Score.Points);
+    }
+
     // 4. Score and combo
 
     [Fact]
@@ -235,6 +252,25 @@ public class TimeAttackTests : TimeAttackTest
         Assert.Equal(20, best);
         Assert.Equal(20, BoardScore("Player"));
         Assert.Equal(15, BoardScore("Ana"));
+    }
+
+    [Fact]
+    public void OnTheSecondMapTheScoreGoesToItsOwnStatAndLeaderboard()
+    {
+        new GameObject("SteamLeaderboards2").AddComponent<SteamLeaderboards2>();
+        Find<Transform>("MapManager").GetChild(1).GetComponent<MapInfo>().Avaliable = true;
+        Object.FindObjectOfType<MapManager>().NextMap();
+        EngineHost.RunFrames(5);
+        EngineHost.Tap(KeyCode.Return);
+        Kills(1);
+
+        LoseRound();
+
+        SteamUserStats.GetStat("BestScore1", out int best);
+        Assert.Equal(10, best);
+        LeaderboardEntry_t[] rows = SteamLeaderboards2.M_hSteamLeaderboardEntries;
+        EngineHost.RunFrames(2);
+        Assert.Equal(10, SteamLeaderboards2.M_hSteamLeaderboardEntries[0].m_nScore);
     }
 
     // 5. End of the round
@@ -306,5 +342,113 @@ public class TimeAttackTests : TimeAttackTest
         Assert.False(goblin.activeSelf);
         Assert.Empty(Level.Enemies);
         Assert.Equal(100, Player.EntityHealthPoints._HealthPoints);
+    }
+
+    // 6. Loadout
+
+    [Fact]
+    public void StaffChoosersSkipLockedStaffsAndTheOneTheOtherSlotHolds()
+    {
+        GameObject[] icons = { Staff("Basic", SpellsTypes.Basic, true), Staff("Thunder", SpellsTypes.Thunder, true), Staff("Frost", SpellsTypes.Frost, true) };
+        GameObject ui = Inactive("Inventory");
+        ui.AddComponent<IconsManager>().StaffIcons = icons;
+        InventoryManager inventory = ui.AddComponent<InventoryManager>();
+        inventory._iconsManager = ui.GetComponent<IconsManager>();
+        inventory.StaffSlot1 = new GameObject("Slot1");
+        inventory.StaffSlot2 = new GameObject("Slot2");
+        inventory.StaffSlot2.transform.position = Vector3.right;
+        inventory.ManaBarUI2 = new GameObject("ManaBar2");
+        ui.SetActive(true);
+        StaffChooser first = StaffChooser(0, "Basic");
+        StaffChooser second = StaffChooser(1, "Thunder");
+        first.OtherStaffChooser = second;
+        second.OtherStaffChooser = first;
+        EngineHost.RunFrames(2);
+
+        first.NextItem();
+
+        Assert.Equal("Frost", first.ChosenItem.name);
+        PlayerSpellsManager spells = Player.GetComponent<PlayerSpellsManager>();
+        Assert.Equal(new[] { SpellsTypes.Frost, SpellsTypes.Thunder }, spells.ContainedSpells);
+        Assert.Equal(SpellsTypes.Frost, spells._currentSpell);
+        Assert.True(icons[2].activeSelf);
+        Assert.Equal(inventory.StaffSlot1.transform.position, icons[2].transform.position);
+    }
+
+    private static StaffChooser StaffChooser(int slot, string chosen)
+    {
+        GameObject chooser = Inactive("StaffChooser" + slot);
+        GameObject items = new GameObject("Items");
+        items.transform.SetParent(chooser.transform);
+        foreach (GameObject staff in new[] { Staff("Basic", SpellsTypes.Basic, true), Staff("Fire", SpellsTypes.Fire, false), Staff("Thunder", SpellsTypes.Thunder, true), Staff("Frost", SpellsTypes.Frost, true) })
+        {
+            staff.transform.SetParent(items.transform);
+            staff.SetActive(staff.name == chosen);
+        }
+        StaffChooser component = chooser.AddComponent<StaffChooser>();
+        component.StaffID = slot;
+        chooser.SetActive(true);
+        return component;
+    }
+
+    private static GameObject Staff(string name, SpellsTypes spell, bool available)
+    {
+        GameObject staff = new GameObject(name);
+        staff.transform.position = Vector3.back;
+        PickableStaff pickable = staff.AddComponent<PickableStaff>();
+        pickable.SpellType = spell;
+        pickable.Avaliable = available;
+        return staff;
+    }
+
+    private static GameObject Inactive(string name)
+    {
+        GameObject go = new GameObject(name);
+        go.SetActive(false);
+        return go;
+    }
+
+    [Fact]
+    public void TheChosenRuneSkipsLockedOnesAndRunsOnlyDuringARound()
+    {
+        Transform container = new GameObject("PlayerRunes").transform;
+        container.SetParent(Player.transform);
+        GameObject chooser = Inactive("RuneChooser");
+        GameObject items = new GameObject("Items");
+        items.transform.SetParent(chooser.transform);
+        GameObject runes = Inactive("Runes");
+        RuneData[] data = new RuneData[3];
+        for (int i = 0; i < 3; i++)
+        {
+            data[i] = new RuneData();
+            data[i].Description = "rune " + i;
+            PickableRune pickable = new GameObject("Rune" + i).AddComponent<PickableRune>();
+            pickable.RuneData = data[i];
+            pickable.Avaliable = i != 1;
+            pickable.transform.SetParent(items.transform);
+            pickable.gameObject.SetActive(i == 0);
+            AdditionalManaRegen rune = new GameObject("Regen" + i).AddComponent<AdditionalManaRegen>();
+            rune.RuneData = data[i];
+            rune.transform.SetParent(runes.transform);
+        }
+        RuneChooser runeChooser = chooser.AddComponent<RuneChooser>();
+        runeChooser.RuneDescriptionText = new GameObject("Description").AddComponent<TextMeshProUGUI>();
+        RunesManager manager = runes.AddComponent<RunesManager>();
+        manager.RunesChooser = runeChooser;
+        manager.PlayerRunesContainer = container;
+        chooser.SetActive(true);
+        runes.SetActive(true);
+        EngineHost.RunFrames(2);
+
+        runeChooser.NextItem();
+
+        Assert.Equal("rune 2", runeChooser.RuneDescriptionText.text);
+        Assert.Equal("Regen2", container.GetChild(0).name);
+        Assert.False(container.GetChild(0).gameObject.activeSelf);
+        EngineHost.Tap(KeyCode.Return);
+        Assert.True(container.GetChild(0).gameObject.activeSelf);
+        LoseRound();
+        Assert.Equal(0, container.childCount);
+        Assert.False(runes.transform.GetChild(2).gameObject.activeSelf);
     }
 }
