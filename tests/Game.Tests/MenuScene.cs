@@ -166,4 +166,34 @@ public static class MenuScene
         });
         return over;
     }
+
+    // The gameplay HUD's button prompts and a crafter prompt, with the player's InputHandler watching for a stick.
+    public static UIButtonsIconsManager Prompts(out UIItemCrafterIcon crafter)
+    {
+        UIButtonsIconsManager icons = null;
+        UIItemCrafterIcon crafterIcon = null;
+        Load("GameplayScene", 1, () =>
+        {
+            new GameObject("EventsManager").AddComponent<EventsManager>();
+            new GameObject("InputManager").AddComponent<InputManager>();
+            icons = Add<UIButtonsIconsManager>("ButtonsIcons");
+            icons.AtGameplayScene = true;
+            foreach (string name in new[] { "KeyboardControls", "PS4_JoystickControls", "XBOX_JoystickControls", "KeyboardMapButton", "PS4_JoystickMapButton", "XBOX_JoystickMapButton" })
+            {
+                typeof(UIButtonsIconsManager).GetField(name).SetValue(icons, Hidden(name));
+            }
+            crafterIcon = Add<UIItemCrafterIcon>("CrafterIcon");
+            crafterIcon.KeyboardButton = Hidden("KeyboardButton");
+            crafterIcon.PS4Button = Hidden("PS4Button");
+            crafterIcon.XBOXButton = Hidden("XBOXButton");
+            var player = new GameObject("Player");
+            player.AddComponent<PlayerManager>().EntityStats = ScriptableObject.CreateInstance<PlayerStats>();
+            player.AddComponent<Rigidbody>();
+            player.AddComponent<EntityMovement>().enabled = false;
+            player.AddComponent<EntityHealthPoints>();
+            player.AddComponent<InputHandler>();
+        });
+        crafter = crafterIcon;
+        return icons;
+    }
 }

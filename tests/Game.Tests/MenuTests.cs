@@ -6,6 +6,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.Audio;
 using UnityEngine.PostProcessing;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -24,6 +25,7 @@ public class MenuTests : EngineTest, IDisposable
         PauseUI.IsPaused = false;
         PauseTutorialUI.IsPaused = false;
         TimeAttack.GameplayManager.TimeAttackBegan = false;
+        Cursor.visible = true;
     }
 
     // 1. Title screen
@@ -357,5 +359,71 @@ public class MenuTests : EngineTest, IDisposable
         EngineHost.RunSeconds(.7f);
         Assert.Equal("BeginScreen", EngineHost.ActiveSceneName);
         Assert.Equal(0, LevelLoader.CurrentLevel);
+    }
+
+    // 8. Cursor and prompts
+
+    [Theory]
+    [InlineData("Wireless Controller", "PS4")]
+    [InlineData("Controller (XBOX 360 For Windows)", "XBOX")]
+    public void PromptsAndCursorFollowTheStickAndGoBackWhenTheMouseMoves(string joystick, string shown)
+    {
+        UIButtonsIconsManager icons = MenuScene.Prompts(out UIItemCrafterIcon crafter);
+        EngineHost.SetJoystickNames("", joystick);
+        EngineHost.Frame();
+        Assert.True(crafter.KeyboardButton.activeSelf);
+
+        EngineHost.SetAxis("HorizontalR", 1f);
+        EngineHost.RunFrames(2);
+        Assert.False(Cursor.visible);
+        Assert.Equal(shown == "PS4", icons.PS4_JoystickControls.activeSelf && icons.PS4_JoystickMapButton.activeSelf && crafter.PS4Button.activeSelf);
+        Assert.Equal(shown == "XBOX", icons.XBOX_JoystickControls.activeSelf && icons.XBOX_JoystickMapButton.activeSelf && crafter.XBOXButton.activeSelf);
+        Assert.False(icons.KeyboardControls.activeSelf || crafter.KeyboardButton.activeSelf);
+
+        EngineHost.SetAxis("HorizontalR", 0f);
+        EngineHost.SetMousePosition(new Vector3(100f, 100f, 0f));
+        EngineHost.RunFrames(2);
+        Assert.True(Cursor.visible);
+        Assert.True(icons.KeyboardControls.activeSelf && icons.KeyboardMapButton.activeSelf && crafter.KeyboardButton.activeSelf);
+        Assert.False(icons.PS4_JoystickControls.activeSelf || icons.XBOX_JoystickControls.activeSelf || crafter.PS4Button.activeSelf);
+    }
+
+    [Fact]
+    public void ButtonHoverFillsInRealTimeWhilePausedEmptiesOnExitAndResetsWhenHidden()
+    {
+        Time.timeScale = 0f;
+        Image image = MenuScene.Add<Image>("ResumeButton");
+        UIbutton button = image.gameObject.AddComponent<UIbutton>();
+        Assert.Equal(0f, image.fillAmount);
+        button.OnPointerEnter(null);
+        EngineHost.RunSeconds(.05f);
+        Assert.InRange(image.fillAmount, .3f, .7f);
+        EngineHost.RunSeconds(.1f);
+        Assert.Equal(1f, image.fillAmount);
+        button.OnPointerExit(null);
+        EngineHost.RunSeconds(.15f);
+        Assert.Equal(0f, image.fillAmount);
+
+        button.OnPointerEnter(null);
+        EngineHost.RunSeconds(.05f);
+        image.gameObject.SetActive(false);
+        Assert.Equal(0f, image.fillAmount);
+    }
+
+    // 9. GameCloser
+
+    [Fact]
+    public void GameCloserQuitsAfterSixHundredSecondsOfPlayAcrossSceneLoads()
+    {
+        typeof(GameCloser).GetField("TimeCounter", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, 0f);
+        EngineHost.FrameTime = .5f;
+        MenuScene.RegisterTargets();
+        MenuScene.Load("BeginScreen", 0, () => MenuScene.Add<GameCloser>("GameCloser"));
+        EngineHost.RunSeconds(300f);
+        SceneManager.LoadScene("GameplayScene");
+        EngineHost.RunSeconds(299f);
+        Assert.False(EngineHost.QuitRequested);
+        EngineHost.RunSeconds(2f);
+        Assert.True(EngineHost.QuitRequested);
     }
 }

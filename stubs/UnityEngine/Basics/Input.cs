@@ -21,6 +21,8 @@ namespace UnityEngine
             { "Fire3", new[] { KeyCode.LeftShift, KeyCode.Mouse2 } },
         };
 
+        private static string[] _joystickNames = Array.Empty<string>();
+
         public static Vector3 mousePosition { get; private set; }
 
         public static bool anyKey => _held.Count > 0;
@@ -52,6 +54,11 @@ namespace UnityEngine
             mousePosition = position;
         }
 
+        internal static void SetJoystickNames(string[] names)
+        {
+            _joystickNames = names;
+        }
+
         internal static void SetAxis(string axisName, float value)
         {
             _axes[axisName] = value;
@@ -70,6 +77,7 @@ namespace UnityEngine
             _up.Clear();
             _axes.Clear();
             mousePosition = Vector3.zero;
+            _joystickNames = Array.Empty<string>();
         }
 
         public static bool GetKey(KeyCode key) => _held.Contains(key);
@@ -102,7 +110,7 @@ namespace UnityEngine
         public static bool GetButtonDown(string buttonName) => AnyOf(buttonName, _down);
         public static bool GetButtonUp(string buttonName) => AnyOf(buttonName, _up);
 
-        public static string[] GetJoystickNames() => Array.Empty<string>();
+        public static string[] GetJoystickNames() => (string[])_joystickNames.Clone();
 
         private static float KeyAxis(KeyCode first, KeyCode second)
         {

@@ -199,6 +199,9 @@ namespace UnityEngine
 
         public static void SetAxis(string axis, float value) => Input.SetAxis(axis, value);
 
+        // The names of the plugged-in controllers, as Input.GetJoystickNames lists them.
+        public static void SetJoystickNames(params string[] names) => Input.SetJoystickNames(names);
+
         public static void Reset()
         {
             _resetting = true;
