@@ -26,6 +26,13 @@ public class MenuTests : EngineTest, IDisposable
         PauseTutorialUI.IsPaused = false;
         TimeAttack.GameplayManager.TimeAttackBegan = false;
         Cursor.visible = true;
+        ResetGameCloser();
+    }
+
+    // GameCloser's counter is static, kept across scene loads and, here, across tests.
+    private static void ResetGameCloser()
+    {
+        typeof(GameCloser).GetField("TimeCounter", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, 0f);
     }
 
     // 1. Title screen
@@ -415,7 +422,7 @@ public class MenuTests : EngineTest, IDisposable
     [Fact]
     public void GameCloserQuitsAfterSixHundredSecondsOfPlayAcrossSceneLoads()
     {
-        typeof(GameCloser).GetField("TimeCounter", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, 0f);
+        ResetGameCloser();
         EngineHost.FrameTime = .5f;
         MenuScene.RegisterTargets();
         MenuScene.Load("BeginScreen", 0, () => MenuScene.Add<GameCloser>("GameCloser"));
