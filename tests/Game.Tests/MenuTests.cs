@@ -22,6 +22,7 @@ public class MenuTests : EngineTest, IDisposable
     public void Dispose()
     {
         PlayerPrefs.DeleteAll();
+        Directory.Delete(Application.persistentDataPath);
         PauseUI.IsPaused = false;
         PauseTutorialUI.IsPaused = false;
         TimeAttack.GameplayManager.TimeAttackBegan = false;
