@@ -397,6 +397,24 @@ public class MenuTests : EngineTest, IDisposable
     }
 
     [Fact]
+    public void TutorialPromptsSwitchAllFourActionsTogether()
+    {
+        UIButtonsIconsManager icons = MenuScene.Add<UIButtonsIconsManager>("ButtonsIcons");
+        foreach (System.Reflection.FieldInfo field in typeof(UIButtonsIconsManager).GetFields())
+        {
+            if (field.FieldType == typeof(GameObject) && !field.Name.Contains("Controls") && !field.Name.Contains("MapButton"))
+            {
+                field.SetValue(icons, MenuScene.Hidden(field.Name));
+            }
+        }
+        icons.ChangeButtonsIcons(false, "Wireless Controller");
+        Assert.True(icons.PS4_BasicSpell.activeSelf && icons.PS4_SpecialSpell.activeSelf && icons.PS4_ChangeStaff.activeSelf && icons.PS4_Dash.activeSelf);
+        icons.ChangeButtonsIcons(true);
+        Assert.True(icons.KeyboardBasicSpell.activeSelf && icons.KeyboardSpecialSpell.activeSelf && icons.KeyboardChangeStaff.activeSelf && icons.KeyboardDash.activeSelf);
+        Assert.False(icons.PS4_BasicSpell.activeSelf || icons.XBOX_BasicSpell.activeSelf || icons.PS4_Dash.activeSelf);
+    }
+
+    [Fact]
     public void ButtonHoverFillsInRealTimeWhilePausedEmptiesOnExitAndResetsWhenHidden()
     {
         Time.timeScale = 0f;
