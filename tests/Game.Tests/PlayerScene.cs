@@ -73,7 +73,16 @@ public class PlayerScene
         var movement = go.AddComponent<PlayerMovement>();
         movement._dashSpeed = 10;
         movement._dashTime = 0.3f;
-        go.AddComponent<PlayerHealthPoints>();
+        var health = go.AddComponent<PlayerHealthPoints>();
+        var vfx = Child(go, "VFX").AddComponent<PlayerVFXActivator>();
+        var healthVFX = Child(vfx.gameObject, "IncreaseHealthVFX");
+        var manaVFX = Child(vfx.gameObject, "IncreaseManaVFX");
+        healthVFX.SetActive(false);
+        manaVFX.SetActive(false);
+        vfx.VFX_onActivate = new[] { healthVFX, manaVFX };
+        vfx.VFX_onPlay = new GameObject[0];
+        health.VFXParent = vfx;
+        health.IncreaseHealthVFX = healthVFX.AddComponent<ParticleSystem>();
         var model = Child(go, "Model");
         model.AddComponent<Animator>();
         model.AddComponent<EntityAnimationEvents>();
@@ -93,7 +102,9 @@ public class PlayerScene
         playerAttacks.EntityDashAttackSpec = ScriptableObject.CreateInstance<DashAttackSpec>();
         go.AddComponent<PlayerAttackDelay>();
         go.AddComponent<PlayerDashManager>();
-        go.AddComponent<PlayerMana>();
+        var mana = go.AddComponent<PlayerMana>();
+        mana.VFXParent = vfx;
+        mana.IncreaseManaVFX = manaVFX.AddComponent<ParticleSystem>();
         var spells = go.AddComponent<PlayerSpellsManager>();
         spells._spellsStaffs = new PlayerSpellsManager.SpellAndStaff[0];
         spells._emptyAttack = ScriptableObject.CreateInstance<EmptyAttackSpec>();

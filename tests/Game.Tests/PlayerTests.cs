@@ -332,4 +332,55 @@ public class PlayerTests : EngineTest
         Assert.Equal(SpellsTypes.Basic, onGround[0]._staffType);
         Assert.Equal(new Vector3(0, 0, 0.2f), onGround[0].transform.position);
     }
+
+    // 6. Health
+
+    [Fact]
+    public void HitsHurtWithAShortInvulnerabilityHealingIsCappedAndPastLifeResurrectsOnce()
+    {
+        var scene = new PlayerScene();
+        Record(EventsTypes.OnPlayerDamage, EventsTypes.OnPlayerDie, EventsTypes.GameOver, EventsTypes.Ressurrect);
+        var hp = (PlayerHealthPoints)scene.Player.EntityHealthPoints;
+        new GameObject("LevelManager").AddComponent<LevelManager>().enabled = false;
+        var gameplay = new GameObject("Gameplay");
+        gameplay.AddComponent<TimeAttack.SetupPlayerInformations>();
+        gameplay.AddComponent<TimeAttack.GameplayManager>();
+        var runeVFX = PlayerScene.Child(scene.Player.gameObject, "PastLifeVFX").AddComponent<PastLifeVFX>();
+        runeVFX.RuneAnimator = runeVFX.gameObject.AddComponent<Animator>();
+        runeVFX.Particles = runeVFX.gameObject.AddComponent<ParticleSystem>();
+        hp.RessurrectionVFX = runeVFX;
+        EngineHost.Frame();
+
+        hp.ReceiveDamage(20);
+        hp.ReceiveDamage(20);
+        Assert.Equal(80, hp._HealthPoints);
+        Assert.Equal(1, Count(EventsTypes.OnPlayerDamage));
+        Assert.Equal(0.8f, scene.UI._hp.fillAmount, 3);
+        Assert.Equal("80", scene.UI.HPText.text);
+        EngineHost.RunSeconds(0.3f);
+        hp.ReceiveDamage(30);
+        hp.IncreaseHealth(70);
+        Assert.Equal(100, hp._HealthPoints);
+        Assert.True(hp.VFXParent.VFX_onActivate[0].activeSelf);
+
+        new GameObject("PastLife").AddComponent<PastLife>().SetupRune();
+        EngineHost.RunSeconds(0.3f);
+        hp.ReceiveDamage(150);
+        Assert.True(hp.IsDead);
+        Assert.Equal(1, Count(EventsTypes.OnPlayerDie));
+        Assert.Equal(0, Count(EventsTypes.GameOver));
+        EngineHost.RunSeconds(3.6f);
+        Assert.Equal(1, Count(EventsTypes.Ressurrect));
+        Assert.True(runeVFX.Particles.isPlaying);
+        Assert.False(hp.IsDead);
+        Assert.Equal(1, hp._HealthPoints);
+        Assert.Equal(0, hp.ExtraLives);
+
+        EngineHost.RunSeconds(0.3f);
+        hp.ReceiveDamage(5);
+        Assert.Equal(2, Count(EventsTypes.OnPlayerDie));
+        Assert.Equal(1, Count(EventsTypes.GameOver));
+        EngineHost.RunSeconds(0.5f);
+        Assert.True(scene.UI.LoseGameUI.activeSelf);
+    }
 }
