@@ -14,6 +14,7 @@ public class PlayerScene
     public BasicSpecialAttackSpec Special;
     public GameObject Projectile;
     public GameObject DashCollider;
+    public GameObject NormedorClone;
 
     public PlayerScene(bool timeAttackBegan = true)
     {
@@ -28,7 +29,10 @@ public class PlayerScene
         managers.AddComponent<FloatingCombatText>();
         Projectile = EngineHost.NewPrefab("BasicProjectile");
         var special = EngineHost.NewPrefab("BasicSpecial");
+        NormedorClone = EngineHost.NewPrefab("NormedorClone");
+        NormedorClone.AddComponent<NormedorCloneHealthPoints>().Model = EngineHost.NewPrefab("Model", NormedorClone);
         var pool = managers.AddComponent<ObjectPool>();
+        pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = NormedorClone, Amount = 1 });
         pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = Projectile, Amount = 1 });
         pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = special, Amount = 1 });
         managers.SetActive(true);
@@ -95,6 +99,7 @@ public class PlayerScene
         attacks.AddComponent<BasicSpecialAttack>().SpecialPrefab = special;
         attacks.AddComponent<ThunderAttack>();
         attacks.AddComponent<RockAttack>();
+        attacks.AddComponent<CloneAttack>();
         var dash = Child(go, "Dash");
         dash.AddComponent<DashAttack>();
         DashCollider = Child(dash, "DashCollider");
@@ -113,6 +118,10 @@ public class PlayerScene
         spells._thunderAttack = ScriptableObject.CreateInstance<ThunderAttackSpec>();
         spells._thunderCloneAttack = ScriptableObject.CreateInstance<CloneAttackSpec>();
         spells._rockAttack = ScriptableObject.CreateInstance<RockAttackSpec>();
+        spells._normedorAttack = ScriptableObject.CreateInstance<NormedorAttackSpec>();
+        spells._normedorCloneAttack = ScriptableObject.CreateInstance<CloneAttackSpec>();
+        spells._normedorCloneAttack.ClonePrefab = NormedorClone;
+        spells._normedorCloneAttack._manaCost = 30;
         Input = go.AddComponent<InputHandlerTimeAttack>();
         go.SetActive(true);
         // Mana is filled 0.1 s after Start, before the round begins.

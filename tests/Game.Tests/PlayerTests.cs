@@ -383,4 +383,46 @@ public class PlayerTests : EngineTest
         EngineHost.RunSeconds(0.5f);
         Assert.True(scene.UI.LoseGameUI.activeSelf);
     }
+
+    // 7. Normedor rewind
+
+    private static void PressFire2()
+    {
+        EngineHost.SetMouseButton(1, true);
+        EngineHost.Frame();
+        EngineHost.SetMouseButton(1, false);
+    }
+
+    [Fact]
+    public void TheNormedorCloneRewindsThePlayersHealthAndPositionToTheOldestSample()
+    {
+        var scene = new PlayerScene();
+        var rewind = scene.Player.gameObject.AddComponent<NormedorSpellManager>();
+        rewind.TimeIndicator = PlayerScene.Child(scene.Player.gameObject, "TimeIndicator");
+        rewind.ActivationVFX = EngineHost.NewPrefab("RewindVFX");
+        scene.Player.PlayerSpellsManager.PickSpell(SpellsTypes.Normedor, Vector3.zero);
+        var hp = scene.Player.EntityHealthPoints;
+        Record(EventsTypes.BasicSpecial);
+
+        EngineHost.RunSeconds(1);
+        EngineHost.Press(KeyCode.D);
+        EngineHost.RunSeconds(1);
+        EngineHost.Release(KeyCode.D);
+        hp.ReceiveDamage(40);
+        // Less than three seconds kept: the cast has its effect but nothing to go back to.
+        PressFire2();
+        scene.AnimationEvent("BeginAttack");
+        Assert.Equal(1, Count(EventsTypes.BasicSpecial));
+        Assert.Equal(60, hp._HealthPoints);
+        Assert.Equal(70f, scene.Player.PlayerMana.FirstManaValue);
+
+        EngineHost.RunSeconds(1.2f);
+        ObjectPool.Instance.CollectAllPoolObjects();
+        Assert.True(rewind.TimeIndicator.activeSelf);
+        PressFire2();
+        scene.AnimationEvent("BeginAttack");
+        Assert.Equal(100, hp._HealthPoints);
+        Assert.True(scene.Player.transform.position.magnitude < 0.01f);
+        Assert.Equal("100", scene.UI.HPText.text);
+    }
 }
