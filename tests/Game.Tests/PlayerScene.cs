@@ -15,6 +15,8 @@ public class PlayerScene
     public GameObject Projectile;
     public GameObject DashCollider;
     public GameObject NormedorClone;
+    public GameObject Essence;
+    public GameObject LifeCrystal;
 
     public PlayerScene(bool timeAttackBegan = true)
     {
@@ -31,7 +33,19 @@ public class PlayerScene
         var special = EngineHost.NewPrefab("BasicSpecial");
         NormedorClone = EngineHost.NewPrefab("NormedorClone");
         NormedorClone.AddComponent<NormedorCloneHealthPoints>().Model = EngineHost.NewPrefab("Model", NormedorClone);
+        Essence = Pickup("Essence");
+        var essence = Essence.AddComponent<EssenceBehaviour>();
+        essence._manaAmount = 5;
+        essence._maxPosition = 1.5f;
+        essence._magneticObject = Essence.transform.GetChild(0).gameObject;
+        LifeCrystal = Pickup("LifeCrystal");
+        var crystal = LifeCrystal.AddComponent<LifeCrystalBehaviour>();
+        crystal.LifeAmount = 25;
+        crystal.MaxPosition = 1.5f;
+        crystal.MagneticObject = LifeCrystal.transform.GetChild(0).gameObject;
         var pool = managers.AddComponent<ObjectPool>();
+        pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = Essence, Amount = 3 });
+        pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = LifeCrystal, Amount = 1 });
         pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = NormedorClone, Amount = 1 });
         pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = Projectile, Amount = 1 });
         pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = special, Amount = 1 });
@@ -179,6 +193,18 @@ public class PlayerScene
         staff.AchievementOnCollect = AchievementType.CollectThunderStaff;
         go.SetActive(true);
         return staff;
+    }
+
+    // A collectible that rises, then a magnet child pulls it to the player.
+    private static GameObject Pickup(string name)
+    {
+        var prefab = EngineHost.NewPrefab(name);
+        prefab.AddComponent<BoxCollider>().isTrigger = true;
+        var magnet = EngineHost.NewPrefab("Magnet", prefab).AddComponent<MagneticBehaviour>();
+        magnet._speed = 10;
+        magnet.MagneticOnEnable = true;
+        magnet.gameObject.SetActive(false);
+        return prefab;
     }
 
     public static GameObject Child(GameObject parent, string name)

@@ -425,4 +425,76 @@ public class PlayerTests : EngineTest
         Assert.True(scene.Player.transform.position.magnitude < 0.01f);
         Assert.Equal("100", scene.UI.HPText.text);
     }
+
+    // 8. Items
+
+    [Fact]
+    public void AKilledEntityDropsAPotionThePlayerTakesItAndUseItemHeals()
+    {
+        var scene = new PlayerScene();
+        var inventory = scene.AddInventory();
+        Record(EventsTypes.OnTakePotion, EventsTypes.OnUsePotion);
+        var potion = EngineHost.NewPrefab("SmallHealthPotion");
+        potion.AddComponent<BoxCollider>().isTrigger = true;
+        var heal = ScriptableObject.CreateInstance<HealthPotionAction>();
+        heal._healthAmount = 30;
+        heal._potionUsageVFX = scene.Player.GetComponent<PlayerHealthPoints>().VFXParent.VFX_onActivate[0];
+        heal.ItemEvent = EventsTypes.OnUsePotion;
+        potion.AddComponent<PotionBehaviour>()._itemAction = heal;
+        var enemy = new GameObject("Enemy");
+        enemy.AddComponent<EntityManager>();
+        enemy.AddComponent<EntityHealthPoints>().SetHealthPoints(10);
+        var drop = enemy.AddComponent<PotionDrop>();
+        drop.SmallPotion = drop.MediumPotion = drop.LargePotion = potion;
+        enemy.transform.position = new Vector3(0, 0, 0.5f);
+        scene.Player.EntityHealthPoints.ReceiveDamage(50);
+
+        // Nothing held: UseItem does nothing.
+        EngineHost.Tap(KeyCode.Q);
+        Assert.Equal(0, Count(EventsTypes.OnUsePotion));
+        enemy.GetComponent<EntityHealthPoints>().ReceiveDamage(10);
+        EngineHost.RunFrames(3);
+        Assert.Equal(1, Count(EventsTypes.OnTakePotion));
+        Assert.Empty(Object.FindObjectsOfType<PotionBehaviour>());
+        Assert.True(inventory.PotionBackground.activeSelf);
+        Assert.True(inventory._iconsManager.ItensIcons[0].activeSelf);
+
+        EngineHost.Tap(KeyCode.Q);
+        Assert.Equal(1, Count(EventsTypes.OnUsePotion));
+        Assert.Equal(80, scene.Player.EntityHealthPoints._HealthPoints);
+        Assert.False(inventory.PotionBackground.activeSelf);
+        Assert.True(InventoryManager.UsedPotion);
+    }
+
+    [Fact]
+    public void DroppedEssencesAndLifeCrystalsRiseAreDrawnToThePlayerAndCollected()
+    {
+        var scene = new PlayerScene();
+        var inventory = scene.AddInventory();
+        var managers = new GameObject("DropManagers");
+        managers.AddComponent<EssencesManager>();
+        managers.AddComponent<LifeCrystalManager>();
+        var spawner = new GameObject("Spawner");
+        spawner.transform.position = new Vector3(3, 0, 0);
+        var essences = spawner.AddComponent<EssenceDrop>();
+        essences.EssencePrefab = scene.Essence;
+        essences.EssencesAmount = 3;
+        var crystal = spawner.AddComponent<LifeCrystalDrop>();
+        crystal.LifeCristalPrefab = scene.LifeCrystal;
+        crystal.LifeCrystalChance = 100;
+        scene.Player.EntityHealthPoints.ReceiveDamage(50);
+        Record(EventsTypes.CollectEssence, EventsTypes.OnCollectCrystalLife);
+
+        essences.Drop();
+        crystal.Drop();
+        EngineHost.Frame();
+        Assert.Equal(1, ActiveCopies("Essence"));
+        EngineHost.RunSeconds(3);
+        Assert.Equal(0, ActiveCopies("Essence"));
+        Assert.Equal(3, Count(EventsTypes.CollectEssence));
+        Assert.Equal(15, inventory.Essences);
+        Assert.Equal("15", inventory.GetComponentInChildren<CollectiblesUI>().UIText.text);
+        Assert.Equal(1, Count(EventsTypes.OnCollectCrystalLife));
+        Assert.Equal(75, scene.Player.EntityHealthPoints._HealthPoints);
+    }
 }
