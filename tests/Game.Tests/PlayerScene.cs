@@ -28,7 +28,9 @@ public class PlayerScene
         managers.SetActive(false);
         managers.AddComponent<EventsManager>();
         managers.AddComponent<Luminosity.IO.InputManager>();
-        managers.AddComponent<FloatingCombatText>();
+        var noMoney = EngineHost.NewPrefab("NoMoneyText");
+        EngineHost.NewPrefab("Text", noMoney).AddComponent<TMPro.TextMeshProUGUI>();
+        managers.AddComponent<FloatingCombatText>().TextPrefabs[(int)TextType.NoMoney] = noMoney;
         Projectile = EngineHost.NewPrefab("BasicProjectile");
         var special = EngineHost.NewPrefab("BasicSpecial");
         NormedorClone = EngineHost.NewPrefab("NormedorClone");
@@ -45,6 +47,7 @@ public class PlayerScene
         crystal.MagneticObject = LifeCrystal.transform.GetChild(0).gameObject;
         var pool = managers.AddComponent<ObjectPool>();
         pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = Essence, Amount = 3 });
+        pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = noMoney, Amount = 1 });
         pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = LifeCrystal, Amount = 1 });
         pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = NormedorClone, Amount = 1 });
         pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = Projectile, Amount = 1 });

@@ -497,4 +497,58 @@ public class PlayerTests : EngineTest
         Assert.Equal(1, Count(EventsTypes.OnCollectCrystalLife));
         Assert.Equal(75, scene.Player.EntityHealthPoints._HealthPoints);
     }
+
+    // 9. Crafting
+
+    [Fact]
+    public void TheCrafterSellsARandomStaffNotHeldForEssencesAndRaisesItsPrice()
+    {
+        LevelLoader.CurrentLevel = 1;
+        var scene = new PlayerScene();
+        var inventory = scene.AddInventory();
+        var thunder = EngineHost.NewPrefab("ThunderStaff");
+        thunder.AddComponent<Staff>()._staffType = SpellsTypes.Thunder;
+        EngineHost.RegisterResource("Staffs/ThunderStaff", thunder);
+        Record(EventsTypes.CraftingItem);
+
+        var crafter = new GameObject("ItemCrafter");
+        crafter.SetActive(false);
+        crafter.transform.position = new Vector3(10, 0, 0);
+        var behaviour = crafter.AddComponent<ItemCrafterBehaviour>();
+        PlayerScene.Child(crafter, "Model").AddComponent<Animator>();
+        behaviour.StaffMenu = PlayerScene.Child(crafter, "StaffMenu");
+        behaviour.PotionMenu = PlayerScene.Child(crafter, "PotionMenu");
+        behaviour.StaffMenu.SetActive(false);
+        behaviour.PotionMenu.SetActive(false);
+        behaviour.StaffPriceText = PlayerScene.Child(crafter, "StaffPrice").AddComponent<TMPro.TextMeshProUGUI>();
+        behaviour.PotionPriceText = PlayerScene.Child(crafter, "PotionPrice").AddComponent<TMPro.TextMeshProUGUI>();
+        behaviour.CraftingItemVFX = PlayerScene.Child(crafter, "CraftingVFX");
+        behaviour.StaffPosition = PlayerScene.Child(crafter, "StaffPosition").transform;
+        behaviour.PotionPosition = behaviour.StaffPosition;
+        var platform = PlayerScene.Child(crafter, "StaffPlatform");
+        platform.AddComponent<BoxCollider>().isTrigger = true;
+        platform.AddComponent<ItemCrafterPlaftorm>().IsStaffMenu = true;
+        crafter.SetActive(true);
+        Assert.Equal("60", behaviour.StaffPriceText.text);
+        inventory.CollectEssence(50);
+
+        scene.Player.transform.position = new Vector3(10, 0, 0);
+        EngineHost.RunFrames(2);
+        Assert.True(behaviour.StaffMenu.activeSelf);
+        EngineHost.Tap(KeyCode.E);
+        Assert.Equal(1, ActiveCopies("NoMoneyText"));
+        Assert.Equal(50, inventory.Essences);
+
+        inventory.CollectEssence(30);
+        EngineHost.Tap(KeyCode.E);
+        Assert.Equal(20, inventory.Essences);
+        Assert.Equal("80", behaviour.StaffPriceText.text);
+        Assert.Equal(1, Count(EventsTypes.CraftingItem));
+        Assert.False(behaviour.StaffMenu.activeSelf);
+        EngineHost.RunSeconds(5);
+        var crafted = Object.FindObjectsOfType<Staff>();
+        Assert.Single(crafted);
+        Assert.Equal(SpellsTypes.Thunder, crafted[0]._staffType);
+        Assert.Equal(behaviour.StaffPosition.position, crafted[0].transform.position);
+    }
 }
