@@ -48,6 +48,7 @@ public class PlayerScene
         var pool = managers.AddComponent<ObjectPool>();
         pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = Essence, Amount = 3 });
         pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = noMoney, Amount = 1 });
+        pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = EngineHost.NewPrefab("IsaVFX"), Amount = 1 });
         pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = LifeCrystal, Amount = 1 });
         pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = NormedorClone, Amount = 1 });
         pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = Projectile, Amount = 1 });

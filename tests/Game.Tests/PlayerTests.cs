@@ -551,4 +551,55 @@ public class PlayerTests : EngineTest
         Assert.Equal(SpellsTypes.Thunder, crafted[0]._staffType);
         Assert.Equal(behaviour.StaffPosition.position, crafted[0].transform.position);
     }
+
+    // 10. Runes
+
+    [Fact]
+    public void TheChosenRuneIsSetUpWhenTheRoundBeginsAndResetOnGameOver()
+    {
+        var scene = new PlayerScene();
+        scene.UI.BlackFade.color = new Color(0, 0, 0, 0);
+        var container = PlayerScene.Child(scene.Player.gameObject, "Runes").transform;
+        var chooser = new GameObject("RuneChooser").AddComponent<ItemChooser>();
+        var picks = PlayerScene.Child(chooser.gameObject, "Items");
+        var runes = new GameObject("Runes");
+        runes.SetActive(false);
+        var manager = runes.AddComponent<RunesManager>();
+        manager.RunesChooser = chooser;
+        manager.PlayerRunesContainer = container;
+        var isa = PlayerScene.Child(runes, "Isa").AddComponent<Isa>();
+        isa.VFX = EngineHost.NewPrefab("IsaVFX");
+        var goodHealth = PlayerScene.Child(runes, "GoodHealth").AddComponent<GoodHealth>();
+        foreach (BaseRune rune in new BaseRune[] { isa, goodHealth })
+        {
+            rune.RuneData = ScriptableObject.CreateInstance<RuneData>();
+            var pick = PlayerScene.Child(picks, rune.name).AddComponent<PickableRune>();
+            pick.RuneData = rune.RuneData;
+            pick.Avaliable = true;
+            pick.gameObject.SetActive(rune == isa);
+        }
+        runes.SetActive(true);
+        EngineHost.Frame();
+        Assert.Same(container, isa.transform.parent);
+
+        EventsManager.Instance.TriggerEvent(EventsTypes.GameBegin_TimeAttack);
+        Assert.True(isa.gameObject.activeSelf);
+        EngineHost.Tap(KeyCode.Space);
+        Assert.Equal(1, ActiveCopies("IsaVFX"));
+        EventsManager.Instance.TriggerEvent(EventsTypes.GameOver);
+        Assert.False(isa.gameObject.activeSelf);
+        Assert.Same(runes.transform, isa.transform.parent);
+        ObjectPool.Instance.CollectAllPoolObjects();
+        EngineHost.RunSeconds(0.5f);
+        EngineHost.Tap(KeyCode.Space);
+        Assert.Equal(0, ActiveCopies("IsaVFX"));
+
+        chooser.NextItem();
+        Assert.Same(container, goodHealth.transform.parent);
+        EventsManager.Instance.TriggerEvent(EventsTypes.GameBegin_TimeAttack);
+        Assert.Equal(120, scene.Player.EntityHealthPoints._HealthPoints);
+        Assert.Equal("120", scene.UI.HPText.text);
+        EventsManager.Instance.TriggerEvent(EventsTypes.GameOver);
+        Assert.Equal(100, scene.Player.EntityHealthPoints._HealthPoints);
+    }
 }
