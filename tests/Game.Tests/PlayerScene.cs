@@ -14,6 +14,9 @@ public class PlayerScene
     public BasicSpecialAttackSpec Special;
     public GameObject Projectile;
     public GameObject DashCollider;
+    public GameObject NormedorClone;
+    public GameObject Essence;
+    public GameObject LifeCrystal;
 
     public PlayerScene(bool timeAttackBegan = true)
     {
@@ -25,10 +28,29 @@ public class PlayerScene
         managers.SetActive(false);
         managers.AddComponent<EventsManager>();
         managers.AddComponent<Luminosity.IO.InputManager>();
-        managers.AddComponent<FloatingCombatText>();
+        var noMoney = EngineHost.NewPrefab("NoMoneyText");
+        EngineHost.NewPrefab("Text", noMoney).AddComponent<TMPro.TextMeshProUGUI>();
+        managers.AddComponent<FloatingCombatText>().TextPrefabs[(int)TextType.NoMoney] = noMoney;
         Projectile = EngineHost.NewPrefab("BasicProjectile");
         var special = EngineHost.NewPrefab("BasicSpecial");
+        NormedorClone = EngineHost.NewPrefab("NormedorClone");
+        NormedorClone.AddComponent<NormedorCloneHealthPoints>().Model = EngineHost.NewPrefab("Model", NormedorClone);
+        Essence = Pickup("Essence");
+        var essence = Essence.AddComponent<EssenceBehaviour>();
+        essence._manaAmount = 5;
+        essence._maxPosition = 1.5f;
+        essence._magneticObject = Essence.transform.GetChild(0).gameObject;
+        LifeCrystal = Pickup("LifeCrystal");
+        var crystal = LifeCrystal.AddComponent<LifeCrystalBehaviour>();
+        crystal.LifeAmount = 25;
+        crystal.MaxPosition = 1.5f;
+        crystal.MagneticObject = LifeCrystal.transform.GetChild(0).gameObject;
         var pool = managers.AddComponent<ObjectPool>();
+        pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = Essence, Amount = 3 });
+        pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = noMoney, Amount = 1 });
+        pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = EngineHost.NewPrefab("IsaVFX"), Amount = 1 });
+        pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = LifeCrystal, Amount = 1 });
+        pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = NormedorClone, Amount = 1 });
         pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = Projectile, Amount = 1 });
         pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = special, Amount = 1 });
         managers.SetActive(true);
@@ -73,7 +95,16 @@ public class PlayerScene
         var movement = go.AddComponent<PlayerMovement>();
         movement._dashSpeed = 10;
         movement._dashTime = 0.3f;
-        go.AddComponent<PlayerHealthPoints>();
+        var health = go.AddComponent<PlayerHealthPoints>();
+        var vfx = Child(go, "VFX").AddComponent<PlayerVFXActivator>();
+        var healthVFX = Child(vfx.gameObject, "IncreaseHealthVFX");
+        var manaVFX = Child(vfx.gameObject, "IncreaseManaVFX");
+        healthVFX.SetActive(false);
+        manaVFX.SetActive(false);
+        vfx.VFX_onActivate = new[] { healthVFX, manaVFX };
+        vfx.VFX_onPlay = new GameObject[0];
+        health.VFXParent = vfx;
+        health.IncreaseHealthVFX = healthVFX.AddComponent<ParticleSystem>();
         var model = Child(go, "Model");
         model.AddComponent<Animator>();
         model.AddComponent<EntityAnimationEvents>();
@@ -86,6 +117,7 @@ public class PlayerScene
         attacks.AddComponent<BasicSpecialAttack>().SpecialPrefab = special;
         attacks.AddComponent<ThunderAttack>();
         attacks.AddComponent<RockAttack>();
+        attacks.AddComponent<CloneAttack>();
         var dash = Child(go, "Dash");
         dash.AddComponent<DashAttack>();
         DashCollider = Child(dash, "DashCollider");
@@ -93,7 +125,9 @@ public class PlayerScene
         playerAttacks.EntityDashAttackSpec = ScriptableObject.CreateInstance<DashAttackSpec>();
         go.AddComponent<PlayerAttackDelay>();
         go.AddComponent<PlayerDashManager>();
-        go.AddComponent<PlayerMana>();
+        var mana = go.AddComponent<PlayerMana>();
+        mana.VFXParent = vfx;
+        mana.IncreaseManaVFX = manaVFX.AddComponent<ParticleSystem>();
         var spells = go.AddComponent<PlayerSpellsManager>();
         spells._spellsStaffs = new PlayerSpellsManager.SpellAndStaff[0];
         spells._emptyAttack = ScriptableObject.CreateInstance<EmptyAttackSpec>();
@@ -102,6 +136,10 @@ public class PlayerScene
         spells._thunderAttack = ScriptableObject.CreateInstance<ThunderAttackSpec>();
         spells._thunderCloneAttack = ScriptableObject.CreateInstance<CloneAttackSpec>();
         spells._rockAttack = ScriptableObject.CreateInstance<RockAttackSpec>();
+        spells._normedorAttack = ScriptableObject.CreateInstance<NormedorAttackSpec>();
+        spells._normedorCloneAttack = ScriptableObject.CreateInstance<CloneAttackSpec>();
+        spells._normedorCloneAttack.ClonePrefab = NormedorClone;
+        spells._normedorCloneAttack._manaCost = 30;
         Input = go.AddComponent<InputHandlerTimeAttack>();
         go.SetActive(true);
         // Mana is filled 0.1 s after Start, before the round begins.
@@ -159,6 +197,18 @@ public class PlayerScene
         staff.AchievementOnCollect = AchievementType.CollectThunderStaff;
         go.SetActive(true);
         return staff;
+    }
+
+    // A collectible that rises, then a magnet child pulls it to the player.
+    private static GameObject Pickup(string name)
+    {
+        var prefab = EngineHost.NewPrefab(name);
+        prefab.AddComponent<BoxCollider>().isTrigger = true;
+        var magnet = EngineHost.NewPrefab("Magnet", prefab).AddComponent<MagneticBehaviour>();
+        magnet._speed = 10;
+        magnet.MagneticOnEnable = true;
+        magnet.gameObject.SetActive(false);
+        return prefab;
     }
 
     public static GameObject Child(GameObject parent, string name)

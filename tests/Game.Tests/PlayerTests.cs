@@ -332,4 +332,274 @@ public class PlayerTests : EngineTest
         Assert.Equal(SpellsTypes.Basic, onGround[0]._staffType);
         Assert.Equal(new Vector3(0, 0, 0.2f), onGround[0].transform.position);
     }
+
+    // 6. Health
+
+    [Fact]
+    public void HitsHurtWithAShortInvulnerabilityHealingIsCappedAndPastLifeResurrectsOnce()
+    {
+        var scene = new PlayerScene();
+        Record(EventsTypes.OnPlayerDamage, EventsTypes.OnPlayerDie, EventsTypes.GameOver, EventsTypes.Ressurrect);
+        var hp = (PlayerHealthPoints)scene.Player.EntityHealthPoints;
+        new GameObject("LevelManager").AddComponent<LevelManager>().enabled = false;
+        var gameplay = new GameObject("Gameplay");
+        gameplay.AddComponent<TimeAttack.SetupPlayerInformations>();
+        gameplay.AddComponent<TimeAttack.GameplayManager>();
+        var runeVFX = PlayerScene.Child(scene.Player.gameObject, "PastLifeVFX").AddComponent<PastLifeVFX>();
+        runeVFX.RuneAnimator = runeVFX.gameObject.AddComponent<Animator>();
+        runeVFX.Particles = runeVFX.gameObject.AddComponent<ParticleSystem>();
+        hp.RessurrectionVFX = runeVFX;
+        EngineHost.Frame();
+
+        hp.ReceiveDamage(20);
+        hp.ReceiveDamage(20);
+        Assert.Equal(80, hp._HealthPoints);
+        Assert.Equal(1, Count(EventsTypes.OnPlayerDamage));
+        Assert.Equal(0.8f, scene.UI._hp.fillAmount, 3);
+        Assert.Equal("80", scene.UI.HPText.text);
+        EngineHost.RunSeconds(0.3f);
+        hp.ReceiveDamage(30);
+        hp.IncreaseHealth(70);
+        Assert.Equal(100, hp._HealthPoints);
+        Assert.True(hp.VFXParent.VFX_onActivate[0].activeSelf);
+
+        new GameObject("PastLife").AddComponent<PastLife>().SetupRune();
+        EngineHost.RunSeconds(0.3f);
+        hp.ReceiveDamage(150);
+        Assert.True(hp.IsDead);
+        Assert.Equal(1, Count(EventsTypes.OnPlayerDie));
+        Assert.Equal(0, Count(EventsTypes.GameOver));
+        EngineHost.RunSeconds(3.6f);
+        Assert.Equal(1, Count(EventsTypes.Ressurrect));
+        Assert.True(runeVFX.Particles.isPlaying);
+        Assert.False(hp.IsDead);
+        Assert.Equal(1, hp._HealthPoints);
+        Assert.Equal(0, hp.ExtraLives);
+
+        EngineHost.RunSeconds(0.3f);
+        hp.ReceiveDamage(5);
+        Assert.Equal(2, Count(EventsTypes.OnPlayerDie));
+        Assert.Equal(1, Count(EventsTypes.GameOver));
+        EngineHost.RunSeconds(0.5f);
+        Assert.True(scene.UI.LoseGameUI.activeSelf);
+    }
+
+    // 7. Normedor rewind
+
+    private static void PressFire2()
+    {
+        EngineHost.SetMouseButton(1, true);
+        EngineHost.Frame();
+        EngineHost.SetMouseButton(1, false);
+    }
+
+    [Fact]
+    public void TheNormedorCloneRewindsThePlayersHealthAndPositionToTheOldestSample()
+    {
+        var scene = new PlayerScene();
+        var rewind = scene.Player.gameObject.AddComponent<NormedorSpellManager>();
+        rewind.TimeIndicator = PlayerScene.Child(scene.Player.gameObject, "TimeIndicator");
+        rewind.ActivationVFX = EngineHost.NewPrefab("RewindVFX");
+        scene.Player.PlayerSpellsManager.PickSpell(SpellsTypes.Normedor, Vector3.zero);
+        var hp = scene.Player.EntityHealthPoints;
+        Record(EventsTypes.BasicSpecial);
+
+        EngineHost.RunSeconds(1);
+        EngineHost.Press(KeyCode.D);
+        EngineHost.RunSeconds(1);
+        EngineHost.Release(KeyCode.D);
+        hp.ReceiveDamage(40);
+        // Less than three seconds kept: the cast has its effect but nothing to go back to.
+        PressFire2();
+        scene.AnimationEvent("BeginAttack");
+        Assert.Equal(1, Count(EventsTypes.BasicSpecial));
+        Assert.Equal(60, hp._HealthPoints);
+        Assert.Equal(70f, scene.Player.PlayerMana.FirstManaValue);
+
+        EngineHost.RunSeconds(1.2f);
+        ObjectPool.Instance.CollectAllPoolObjects();
+        Assert.True(rewind.TimeIndicator.activeSelf);
+        PressFire2();
+        scene.AnimationEvent("BeginAttack");
+        Assert.Equal(100, hp._HealthPoints);
+        Assert.True(scene.Player.transform.position.magnitude < 0.01f);
+        Assert.Equal("100", scene.UI.HPText.text);
+    }
+
+    // 8. Items
+
+    [Fact]
+    public void AKilledEntityDropsAPotionThePlayerTakesItAndUseItemHeals()
+    {
+        var scene = new PlayerScene();
+        var inventory = scene.AddInventory();
+        Record(EventsTypes.OnTakePotion, EventsTypes.OnUsePotion);
+        var potion = EngineHost.NewPrefab("SmallHealthPotion");
+        potion.AddComponent<BoxCollider>().isTrigger = true;
+        var heal = ScriptableObject.CreateInstance<HealthPotionAction>();
+        heal._healthAmount = 30;
+        heal._potionUsageVFX = scene.Player.GetComponent<PlayerHealthPoints>().VFXParent.VFX_onActivate[0];
+        heal.ItemEvent = EventsTypes.OnUsePotion;
+        potion.AddComponent<PotionBehaviour>()._itemAction = heal;
+        var enemy = new GameObject("Enemy");
+        enemy.AddComponent<EntityManager>();
+        enemy.AddComponent<EntityHealthPoints>().SetHealthPoints(10);
+        var drop = enemy.AddComponent<PotionDrop>();
+        drop.SmallPotion = drop.MediumPotion = drop.LargePotion = potion;
+        enemy.transform.position = new Vector3(0, 0, 0.5f);
+        scene.Player.EntityHealthPoints.ReceiveDamage(50);
+
+        // Nothing held: UseItem does nothing.
+        EngineHost.Tap(KeyCode.Q);
+        Assert.Equal(0, Count(EventsTypes.OnUsePotion));
+        enemy.GetComponent<EntityHealthPoints>().ReceiveDamage(10);
+        EngineHost.RunFrames(3);
+        Assert.Equal(1, Count(EventsTypes.OnTakePotion));
+        Assert.Empty(Object.FindObjectsOfType<PotionBehaviour>());
+        Assert.True(inventory.PotionBackground.activeSelf);
+        Assert.True(inventory._iconsManager.ItensIcons[0].activeSelf);
+
+        EngineHost.Tap(KeyCode.Q);
+        Assert.Equal(1, Count(EventsTypes.OnUsePotion));
+        Assert.Equal(80, scene.Player.EntityHealthPoints._HealthPoints);
+        Assert.False(inventory.PotionBackground.activeSelf);
+        Assert.True(InventoryManager.UsedPotion);
+    }
+
+    [Fact]
+    public void DroppedEssencesAndLifeCrystalsRiseAreDrawnToThePlayerAndCollected()
+    {
+        var scene = new PlayerScene();
+        var inventory = scene.AddInventory();
+        var managers = new GameObject("DropManagers");
+        managers.AddComponent<EssencesManager>();
+        managers.AddComponent<LifeCrystalManager>();
+        var spawner = new GameObject("Spawner");
+        spawner.transform.position = new Vector3(3, 0, 0);
+        var essences = spawner.AddComponent<EssenceDrop>();
+        essences.EssencePrefab = scene.Essence;
+        essences.EssencesAmount = 3;
+        var crystal = spawner.AddComponent<LifeCrystalDrop>();
+        crystal.LifeCristalPrefab = scene.LifeCrystal;
+        crystal.LifeCrystalChance = 100;
+        scene.Player.EntityHealthPoints.ReceiveDamage(50);
+        Record(EventsTypes.CollectEssence, EventsTypes.OnCollectCrystalLife);
+
+        essences.Drop();
+        crystal.Drop();
+        EngineHost.Frame();
+        Assert.Equal(1, ActiveCopies("Essence"));
+        EngineHost.RunSeconds(3);
+        Assert.Equal(0, ActiveCopies("Essence"));
+        Assert.Equal(3, Count(EventsTypes.CollectEssence));
+        Assert.Equal(15, inventory.Essences);
+        Assert.Equal("15", inventory.GetComponentInChildren<CollectiblesUI>().UIText.text);
+        Assert.Equal(1, Count(EventsTypes.OnCollectCrystalLife));
+        Assert.Equal(75, scene.Player.EntityHealthPoints._HealthPoints);
+    }
+
+    // 9. Crafting
+
+    [Fact]
+    public void TheCrafterSellsARandomStaffNotHeldForEssencesAndRaisesItsPrice()
+    {
+        LevelLoader.CurrentLevel = 1;
+        var scene = new PlayerScene();
+        var inventory = scene.AddInventory();
+        var thunder = EngineHost.NewPrefab("ThunderStaff");
+        thunder.AddComponent<Staff>()._staffType = SpellsTypes.Thunder;
+        EngineHost.RegisterResource("Staffs/ThunderStaff", thunder);
+        Record(EventsTypes.CraftingItem);
+
+        var crafter = new GameObject("ItemCrafter");
+        crafter.SetActive(false);
+        crafter.transform.position = new Vector3(10, 0, 0);
+        var behaviour = crafter.AddComponent<ItemCrafterBehaviour>();
+        PlayerScene.Child(crafter, "Model").AddComponent<Animator>();
+        behaviour.StaffMenu = PlayerScene.Child(crafter, "StaffMenu");
+        behaviour.PotionMenu = PlayerScene.Child(crafter, "PotionMenu");
+        behaviour.StaffMenu.SetActive(false);
+        behaviour.PotionMenu.SetActive(false);
+        behaviour.StaffPriceText = PlayerScene.Child(crafter, "StaffPrice").AddComponent<TMPro.TextMeshProUGUI>();
+        behaviour.PotionPriceText = PlayerScene.Child(crafter, "PotionPrice").AddComponent<TMPro.TextMeshProUGUI>();
+        behaviour.CraftingItemVFX = PlayerScene.Child(crafter, "CraftingVFX");
+        behaviour.StaffPosition = PlayerScene.Child(crafter, "StaffPosition").transform;
+        behaviour.PotionPosition = behaviour.StaffPosition;
+        var platform = PlayerScene.Child(crafter, "StaffPlatform");
+        platform.AddComponent<BoxCollider>().isTrigger = true;
+        platform.AddComponent<ItemCrafterPlaftorm>().IsStaffMenu = true;
+        crafter.SetActive(true);
+        Assert.Equal("60", behaviour.StaffPriceText.text);
+        inventory.CollectEssence(50);
+
+        scene.Player.transform.position = new Vector3(10, 0, 0);
+        EngineHost.RunFrames(2);
+        Assert.True(behaviour.StaffMenu.activeSelf);
+        EngineHost.Tap(KeyCode.E);
+        Assert.Equal(1, ActiveCopies("NoMoneyText"));
+        Assert.Equal(50, inventory.Essences);
+
+        inventory.CollectEssence(30);
+        EngineHost.Tap(KeyCode.E);
+        Assert.Equal(20, inventory.Essences);
+        Assert.Equal("80", behaviour.StaffPriceText.text);
+        Assert.Equal(1, Count(EventsTypes.CraftingItem));
+        Assert.False(behaviour.StaffMenu.activeSelf);
+        EngineHost.RunSeconds(5);
+        var crafted = Object.FindObjectsOfType<Staff>();
+        Assert.Single(crafted);
+        Assert.Equal(SpellsTypes.Thunder, crafted[0]._staffType);
+        Assert.Equal(behaviour.StaffPosition.position, crafted[0].transform.position);
+    }
+
+    // 10. Runes
+
+    [Fact]
+    public void TheChosenRuneIsSetUpWhenTheRoundBeginsAndResetOnGameOver()
+    {
+        var scene = new PlayerScene();
+        scene.UI.BlackFade.color = new Color(0, 0, 0, 0);
+        var container = PlayerScene.Child(scene.Player.gameObject, "Runes").transform;
+        var chooser = new GameObject("RuneChooser").AddComponent<ItemChooser>();
+        var picks = PlayerScene.Child(chooser.gameObject, "Items");
+        var runes = new GameObject("Runes");
+        runes.SetActive(false);
+        var manager = runes.AddComponent<RunesManager>();
+        manager.RunesChooser = chooser;
+        manager.PlayerRunesContainer = container;
+        var isa = PlayerScene.Child(runes, "Isa").AddComponent<Isa>();
+        isa.VFX = EngineHost.NewPrefab("IsaVFX");
+        var goodHealth = PlayerScene.Child(runes, "GoodHealth").AddComponent<GoodHealth>();
+        foreach (BaseRune rune in new BaseRune[] { isa, goodHealth })
+        {
+            rune.RuneData = ScriptableObject.CreateInstance<RuneData>();
+            var pick = PlayerScene.Child(picks, rune.name).AddComponent<PickableRune>();
+            pick.RuneData = rune.RuneData;
+            pick.Avaliable = true;
+            pick.gameObject.SetActive(rune == isa);
+        }
+        runes.SetActive(true);
+        EngineHost.Frame();
+        Assert.Same(container, isa.transform.parent);
+
+        EventsManager.Instance.TriggerEvent(EventsTypes.GameBegin_TimeAttack);
+        Assert.True(isa.gameObject.activeSelf);
+        EngineHost.Tap(KeyCode.Space);
+        Assert.Equal(1, ActiveCopies("IsaVFX"));
+        EventsManager.Instance.TriggerEvent(EventsTypes.GameOver);
+        Assert.False(isa.gameObject.activeSelf);
+        Assert.Same(runes.transform, isa.transform.parent);
+        ObjectPool.Instance.CollectAllPoolObjects();
+        EngineHost.RunSeconds(0.5f);
+        EngineHost.Tap(KeyCode.Space);
+        Assert.Equal(0, ActiveCopies("IsaVFX"));
+
+        chooser.NextItem();
+        Assert.Same(container, goodHealth.transform.parent);
+        EventsManager.Instance.TriggerEvent(EventsTypes.GameBegin_TimeAttack);
+        Assert.Equal(120, scene.Player.EntityHealthPoints._HealthPoints);
+        Assert.Equal("120", scene.UI.HPText.text);
+        EventsManager.Instance.TriggerEvent(EventsTypes.GameOver);
+        Assert.Equal(100, scene.Player.EntityHealthPoints._HealthPoints);
+    }
 }
