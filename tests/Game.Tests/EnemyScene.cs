@@ -55,7 +55,8 @@ public static class EnemyScene
     public static PunctuationManager TimeAttackRound()
     {
         new GameObject("UICamera").AddComponent<Camera>();
-        GameObject points = Build("Points", null, typeof(TMPro.TextMeshProUGUI), typeof(FloatingPointsBehaviour));
+        GameObject points = Build("Points", g => g.GetComponent<FloatingPointsBehaviour>().Texts = new TMPro.TextMeshProUGUI[0],
+            typeof(TMPro.TextMeshProUGUI), typeof(FloatingPointsBehaviour));
         Build("UI", g =>
         {
             UIManager ui = g.GetComponent<UIManager>();
@@ -73,10 +74,12 @@ public static class EnemyScene
         return round.GetComponent<PunctuationManager>();
     }
 
+    // Builds inactive with all components, as a scene or prefab holds them, then activates (a prefab stays an asset).
     public static GameObject Build(string name, Action<GameObject> setup, params Type[] components)
     {
-        var go = new GameObject(name);
-        go.SetActive(false);
+        bool prefab = name.StartsWith("prefab:");
+        GameObject go = prefab ? EngineHost.NewPrefab(name.Substring(7)) : new GameObject(name);
+        go.SetActive(prefab);
         foreach (Type type in components)
         {
             go.AddComponent(type);
@@ -105,9 +108,10 @@ public static class EnemyScene
 
     public static readonly State Remain = ScriptableObject.CreateInstance<State>();
 
-    public static EnemyManager Enemy(State initial, Vector3 position, Action<GameObject> setup = null, EnemyStats stats = null, Type manager = null)
+    public static EnemyManager Enemy(State initial, Vector3 position, Action<GameObject> setup = null, EnemyStats stats = null, Type manager = null,
+        string name = "Goblin")
     {
-        GameObject go = Build("Goblin", g =>
+        GameObject go = Build(name, g =>
         {
             g.tag = "Enemy";
             g.layer = LayerMask.NameToLayer("Enemy");

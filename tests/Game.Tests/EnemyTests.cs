@@ -361,10 +361,14 @@ public class EnemyTests : EngineTest
     }
 
     [Fact]
-    public void AreaAttacksSlamLeaveFrostAndDestroyNearClones()
+    public void AreaAttacksSlamLeaveFrostDestroyNearClonesAndBlowUp()
     {
         GameObject frost = EngineHost.NewPrefab("Frost");
         World(new Vector3(0, 0, -20), frost);
+        TimeAttackRound();
+        GameObject blastTarget = Target("B", new Vector3(-40, 0, 2));
+        EnemyManager kamikaze = Attacker(Asset<KamikazeAttackSpec>(), new Vector3(-40, 0, 0), Vector3.forward,
+            g => g.AddComponent<KamikazeAttack>());
         Box("Ground", new Vector3(0, -0.5f, 0), "WalkableGround").transform.localScale = new Vector3(100, 1, 100);
         GameObject slamTarget = Target("A", new Vector3(0, 0, 1));
         GameObject impact = null, body = null;
@@ -390,9 +394,131 @@ public class EnemyTests : EngineTest
         Assert.Equal(975, slamTarget.Health());
         Assert.False(nearClone.activeSelf);
         Assert.True(farClone.activeSelf);
+        Assert.Equal(970, blastTarget.Health());
+        Assert.False(kamikaze.gameObject.activeSelf);
         EngineHost.RunSeconds(1f);
         Assert.False(impact.activeSelf || body.activeSelf);
         Assert.NotNull(GameObject.Find("Frost-2"));
         Assert.Null(GameObject.Find("Frost-3"));
+    }
+
+    // 4. Damage and death
+
+    [Fact]
+    public void PooledEnemyShotDeadInTheTimeAttackScoresDropsAndGoesBackToThePool()
+    {
+        GameObject bullet = Bullet(), potion = EngineHost.NewPrefab("Potion"), smoke = EngineHost.NewPrefab("Smoke");
+        State chase = State(new EnemyAI.Action[0]);
+        State start = State(new EnemyAI.Action[0], To(chase, Remain, Asset<TrueDecision>()));
+        GameObject goblin = Enemy(start, Vector3.zero, g =>
+        {
+            EnemyHealthPoints health = g.GetComponent<EnemyHealthPoints>();
+            health.DeathVFX = smoke;
+            health.DeathEvent = EventsTypes.OnEnemyDie;
+            g.AddComponent<EntityDrop>().DropAsset = Asset<DropAsset>(d => d.drops = new[] { new Drop { ToDrop = potion, Percentage = 100 } });
+        }, name: "prefab:Goblin").gameObject;
+        World(new Vector3(0, 0, -10), goblin, bullet, smoke);
+        PunctuationManager score = TimeAttackRound();
+        int deaths = 0;
+        Singleton<EventsManager>.Instance.StartListening(EventsTypes.OnEnemyDie, () => deaths++);
+        PlayerAttacks.AdditionalDamage = 25;
+        GameObject enemy = ObjectPool.Instance.GetPooledGameObject("Goblin");
+        enemy.transform.position = new Vector3(3, 0, 0);
+        LevelManager.Instance.Enemies.Add(enemy);
+        EngineHost.RunSeconds(0.1f);
+
+        for (int shot = 0; shot < 2; shot++)
+        {
+            ProjectileAttackBase.Spawn(bullet, new Vector3(3, 0, -5), Quaternion.identity, "Player");
+            EngineHost.RunSeconds(0.5f);
+        }
+
+        Assert.False(enemy.activeSelf);
+        Assert.Equal(1, deaths);
+        Assert.Equal(10f, score.Points);
+        Assert.Empty(LevelManager.Instance.Enemies);
+        Assert.Equal(new Vector3(3, 0, 0), GameObject.Find("Potion(Clone)").transform.position);
+        Assert.True(GameObject.Find("Smoke-0").activeSelf);
+        Assert.Same(enemy, ObjectPool.Instance.GetPooledGameObject("Goblin"));
+        EnemyManager again = enemy.GetComponent<EnemyManager>();
+        Assert.Equal(50, again.EntityHealthPoints._HealthPoints);
+        Assert.False(again.EntityHealthPoints.IsDead);
+        Assert.Same(start, again._StateMachine._currentState);
+    }
+
+    [Fact]
+    public void HealthRulesInvulnerabilityBonusDamageFlashAndBar()
+    {
+        World(new Vector3(0, 0, -10));
+        GameObject canvas = EngineHost.NewPrefab("EnemyCanvas");
+        Child(canvas, "Bar", typeof(UnityEngine.UI.Image));
+        var highlight = new Shader();
+        EnemyManager enemy = Enemy(Idle(), Vector3.zero, g =>
+        {
+            Flashable(g);
+            g.GetComponent<EntityMaterialManager>().HighLightShader = highlight;
+            g.AddComponent<EntityHealthBar>().EnemyCanvas = canvas;
+        });
+        EntityHealthPoints health = enemy.EntityHealthPoints;
+        var bar = enemy.GetComponentInChildren<UnityEngine.UI.Image>();
+        Material skin = enemy.GetComponentInChildren<SkinnedMeshRenderer>().material;
+        EngineHost.Frame();
+
+        health.SetInvulnerability(true);
+        health.ReceiveDamage(10);
+        Assert.Equal(50, health._HealthPoints);
+        health.SetInvulnerability(false);
+        health.SetInvulnerabilityPerTime(0.5f);
+        health.SetInvulnerabilityPerTime(0.1f);
+        health.SetInvulnerability(false);
+        EngineHost.RunSeconds(0.3f);
+        health.ReceiveDamage(10);
+        Assert.Equal(50, health._HealthPoints);
+        EngineHost.RunSeconds(0.3f);
+        PlayerAttacks.AdditionalDamage = 25;
+        health.ReceiveDamage(10);
+        Assert.Equal(50 - 12, health._HealthPoints);
+        Assert.Same(highlight, skin.shader);
+        EngineHost.Frame();
+        Assert.Equal(0.76f, bar.fillAmount, 3);
+        Assert.Equal(255f, bar.color.a);
+        EngineHost.RunSeconds(0.1f);
+        Assert.NotSame(highlight, skin.shader);
+        EngineHost.RunSeconds(3f);
+        Assert.Equal(0f, bar.color.a);
+    }
+
+    [Fact]
+    public void StatusEffectsSlowBurnAndExplodeIntoNeighbours()
+    {
+        World(new Vector3(0, 0, -10));
+        TimeAttackRound();
+        EnemyManager burning = Enemy(Idle(), Vector3.zero);
+        EnemyManager neighbour = Enemy(Idle(), new Vector3(2, 0, 0));
+        EngineHost.RunSeconds(0.3f);
+        NavMeshAgent agent = neighbour.EntityNavMesh;
+
+        neighbour.EntityMovement.DebuffSpeed(0.5f, 50);
+        neighbour.EntityMovement.DebuffSpeed(0.5f, 50);
+        neighbour.EntityMeshEffects.SetupEffect(MeshEffectType.Frost);
+        neighbour.EntityMeshEffects.SetupEffect(MeshEffectType.Frost);
+        Assert.Equal(2f, agent.speed);
+        GameObject frost = GameObject.Find("FrozenMesh-0");
+        Assert.True(frost.activeSelf);
+        Assert.Null(GameObject.Find("FrozenMesh-1"));
+        EngineHost.RunSeconds(0.6f);
+        Assert.Equal(4f, agent.speed);
+        Assert.False(frost.activeSelf);
+
+        Combustion fire = burning.gameObject.AddComponent<Combustion>();
+        fire.SetupCombustion(null, null);
+        fire.ModifyCombustionValue(1f);
+        GameObject flames = GameObject.Find("BurningMesh-0");
+        Assert.True(flames.activeSelf);
+        burning.EntityHealthPoints.ReceiveDamage(100);
+        EngineHost.Frame();
+        Assert.False(neighbour.gameObject.activeSelf);
+        Assert.False(flames.activeSelf);
+        Assert.Null(burning.GetComponent<Combustion>());
     }
 }
