@@ -521,4 +521,33 @@ public class EnemyTests : EngineTest
         Assert.False(flames.activeSelf);
         Assert.Null(burning.GetComponent<Combustion>());
     }
+
+    // 5. Navigation
+
+    [Fact]
+    public void NavigationStartsLateThrottlesFarPathsAndHeightAdjustSnapsOntoObstacles()
+    {
+        World(new Vector3(0, 0, 10));
+        Box("Rock", new Vector3(0, 1, 0), "Obstacle").transform.localScale = new Vector3(4, 2, 4);
+        EnemyStats stats = Asset<EnemyStats>(s => { s.MovementSpeed = 10f; s.HasVariableSpeed = true; });
+        EnemyManager enemy = Enemy(Idle(), new Vector3(0, 5, 0), g => g.AddComponent<HeightAdjust>().IsAdjusting = true, stats);
+        EntityNavMeshManager nav = enemy._EntityNavMeshManager;
+        NavMeshAgent agent = enemy.EntityNavMesh;
+
+        nav.SetEntityDestination(new Vector3(0, 0, 20));
+        EngineHost.RunSeconds(0.2f);
+        Assert.Equal(Vector3.zero, agent.destination);
+        EngineHost.RunSeconds(0.3f);
+        Assert.Equal(2f, enemy.transform.position.y);
+        Assert.InRange(agent.speed, 4f, 6f);
+        Assert.Equal(agent.speed, nav._MaxSpeed);
+
+        nav.SetEntityDestination(new Vector3(0, 0, 20));
+        nav.SetEntityDestination(new Vector3(20, 0, 0));
+        Assert.Equal(new Vector3(0, 0, 20), agent.destination);
+        nav.SetEntityDestination(new Vector3(0.5f, 2, 0));
+        Assert.Equal(new Vector3(0.5f, 2, 0), agent.destination);
+        nav.StopPathFinding();
+        Assert.True(agent.isStopped);
+    }
 }
