@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.AI;
+using System.Linq;
 using Xunit;
 using static EnemyScene;
 
@@ -549,5 +550,110 @@ public class EnemyTests : EngineTest
         Assert.Equal(new Vector3(0.5f, 2, 0), agent.destination);
         nav.StopPathFinding();
         Assert.True(agent.isStopped);
+    }
+
+    // 6. Spawners, danger zones, alarm and hazards
+
+    [Fact]
+    public void SpawnerBreaksInStagesCrumblesOutOfTheRoomAndComesBackWholeFromThePool()
+    {
+        GameObject imp = EngineHost.NewPrefab("Imp");
+        GameObject[] parts = null;
+        GameObject prefab = Build("prefab:Spawner", g =>
+        {
+            g.tag = "Enemy";
+            g.layer = LayerMask.NameToLayer("Enemy");
+            parts = new[] { Child(g, "Full"), Child(g, "Half"), Child(g, "Quarter"), Child(g, "Stone"), Child(g, "VFX"), Child(g, "Icon"),
+                Child(g, "Point", typeof(ObjectShake), typeof(ParticleSystem)) };
+            parts[1].SetActive(false);
+            parts[2].SetActive(false);
+            SpawnerHealthPoints health = g.GetComponent<SpawnerHealthPoints>();
+            (health.FullModel, health.HalfModel, health.QuarterModel, health.Stone) = (parts[0], parts[1], parts[2], parts[3]);
+            health.DamageParticles = parts[6].GetComponent<ParticleSystem>();
+            health.SpawnActiveIcon = g.GetComponent<SpawnActive>();
+            (health.SpawnActiveIcon.SpawnVFX, health.SpawnActiveIcon.SpawnIcon) = (parts[4], parts[5]);
+            SimpleSpawner spawner = g.GetComponent<SimpleSpawner>();
+            spawner._summonsPrefabs = new[] { imp };
+            spawner._respawnsPositions = new[] { parts[6].transform };
+        }, typeof(SpawnerManager), typeof(SpawnerHealthPoints), typeof(SpawnActive), typeof(SimpleSpawner), typeof(EntityMeshEffects),
+            typeof(BoxCollider));
+        World(new Vector3(0, 0, -20), prefab, imp);
+        LevelLoader.CurrentLevel = 1;
+        RoomManager room = new GameObject("Room").AddComponent<RoomManager>();
+        LevelGenerator.CurrentRoom = room;
+        GameObject spawnerObject = ObjectPool.Instance.GetPooledGameObject("Spawner");
+        spawnerObject.transform.position = new Vector3(5, 0, 5);
+        room.Enemies.Add(spawnerObject);
+        var spawn = spawnerObject.GetComponent<SimpleSpawner>();
+        var health = spawnerObject.GetComponent<SpawnerHealthPoints>();
+        var icon = spawnerObject.GetComponent<SpawnActive>().SpawnIcon;
+        int destroyed = 0;
+        EventsManager.Instance.StartListening(EventsTypes.SpawnerDestroyed, () => destroyed++);
+
+        spawnerObject.GetComponent<SpawnActive>().ActiveVFX();
+        spawn.Spawn();
+        spawn.Spawn();
+        Assert.Equal(new Vector3(5, 0, 5), spawn._summons[0].transform.position);
+        Assert.NotNull(spawn._summons[1]);
+        Assert.Null(spawn._summons[2]);
+        health.ReceiveDamage(60);
+        Assert.Equal(new[] { false, true, false, true }, new[] { parts[0], parts[1], parts[2], parts[3] }.Select(p => FindIn(spawnerObject, p.name).activeSelf));
+        health.ReceiveDamage(70);
+        health.ReceiveDamage(70);
+        Assert.Equal(2, destroyed);
+        Assert.True(FindIn(spawnerObject, "Quarter").activeSelf && !FindIn(spawnerObject, "Stone").activeSelf);
+        Assert.Equal("Untagged", spawnerObject.tag);
+        Assert.True(icon.activeSelf);
+        EngineHost.RunSeconds(1.1f);
+        Assert.Empty(room.Enemies);
+        Assert.False(icon.activeSelf);
+
+        ObjectPool.Instance.CollectAllPoolObjects();
+        Assert.Same(spawnerObject, ObjectPool.Instance.GetPooledGameObject("Spawner"));
+        Assert.Equal(("Enemy", 120), (spawnerObject.tag, health._HealthPoints));
+        Assert.True(FindIn(spawnerObject, "Full").activeSelf && !FindIn(spawnerObject, "Quarter").activeSelf);
+        Assert.Null(spawn._summons[0]);
+    }
+
+    static GameObject FindIn(GameObject parent, string name) =>
+        parent.GetComponentsInChildren<Transform>(true).First(t => t.name == name).gameObject;
+
+    [Fact]
+    public void DangerZoneAndAlarmProvokeTheEnemiesAroundAndCrushersHurtWhatIsNear()
+    {
+        GameObject alarm = EngineHost.NewPrefab("Alarm");
+        alarm.AddComponent<BoxCollider>().isTrigger = true;
+        alarm.GetComponent<BoxCollider>().size = Vector3.one * 10;
+        alarm.AddComponent<Alarm>();
+        World(new Vector3(0, 0, -20), alarm);
+        GameObject zone = Build("Zone", g =>
+        {
+            g.layer = LayerMask.NameToLayer("DangerZone");
+            g.transform.position = new Vector3(0, 0, 10);
+            g.transform.localScale = new Vector3(10, 2, 10);
+            g.AddComponent<BoxCollider>().isTrigger = true;
+        }, typeof(DangerZone));
+        State chase = Doing(Asset<FollowAction>());
+        EnemyManager sleeper = Enemy(Entering(Asset<WaitAction>(), To(chase, Remain, Asset<ProvokedDecision>())), new Vector3(2, 0, 10),
+            g => g.AddComponent<EntityEventsRegistor>());
+        EnemyManager outside = Enemy(Idle(), new Vector3(20, 0, 10), g => g.AddComponent<EntityEventsRegistor>());
+        EnemyManager caller = Enemy(Entering(Asset<AlarmAction>(a => a.AlarmPrefab = alarm)), new Vector3(-20, 0, 0));
+        EnemyManager called = Enemy(Entering(Asset<WaitAction>(), To(chase, Remain, Asset<ProvokedDecision>())), new Vector3(-17, 0, 0));
+        GameObject crushed = Target("Crushed", new Vector3(20, 0, -20));
+        Crusher crusher = Build("Crusher", null, typeof(Crusher)).GetComponent<Crusher>();
+        (crusher.Damage, crusher.DamageRadius, crusher.DamageInterval, crusher.RotationSpeed) = (5, 2, 0.5f, 90);
+        crusher.transform.position = new Vector3(20, 0, -19);
+        EngineHost.RunSeconds(0.5f);
+        Assert.Same(chase, called._StateMachine._currentState);
+        Assert.False(GameObject.Find("Alarm-0") != null);
+
+        Player.transform.position = new Vector3(0, 0, 8);
+        EngineHost.RunSeconds(0.2f);
+
+        Assert.Same(chase, sleeper._StateMachine._currentState);
+        Assert.False(outside.Info().Provoked);
+        Assert.True(zone == null);
+        Assert.Equal(1000 - 10, crushed.Health());
+        Assert.Equal(90f * 0.7f, crusher.transform.rotation.eulerAngles.y, 0);
     }
 }
