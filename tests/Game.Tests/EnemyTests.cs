@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.AI;
+using System.Linq;
 using Xunit;
 using static EnemyScene;
 
@@ -361,10 +362,14 @@ public class EnemyTests : EngineTest
     }
 
     [Fact]
-    public void AreaAttacksSlamLeaveFrostAndDestroyNearClones()
+    public void AreaAttacksSlamLeaveFrostDestroyNearClonesAndBlowUp()
     {
         GameObject frost = EngineHost.NewPrefab("Frost");
         World(new Vector3(0, 0, -20), frost);
+        TimeAttackRound();
+        GameObject blastTarget = Target("B", new Vector3(-40, 0, 2));
+        EnemyManager kamikaze = Attacker(Asset<KamikazeAttackSpec>(), new Vector3(-40, 0, 0), Vector3.forward,
+            g => g.AddComponent<KamikazeAttack>());
         Box("Ground", new Vector3(0, -0.5f, 0), "WalkableGround").transform.localScale = new Vector3(100, 1, 100);
         GameObject slamTarget = Target("A", new Vector3(0, 0, 1));
         GameObject impact = null, body = null;
@@ -390,9 +395,265 @@ public class EnemyTests : EngineTest
         Assert.Equal(975, slamTarget.Health());
         Assert.False(nearClone.activeSelf);
         Assert.True(farClone.activeSelf);
+        Assert.Equal(970, blastTarget.Health());
+        Assert.False(kamikaze.gameObject.activeSelf);
         EngineHost.RunSeconds(1f);
         Assert.False(impact.activeSelf || body.activeSelf);
         Assert.NotNull(GameObject.Find("Frost-2"));
         Assert.Null(GameObject.Find("Frost-3"));
+    }
+
+    // 4. Damage and death
+
+    [Fact]
+    public void PooledEnemyShotDeadInTheTimeAttackScoresDropsAndGoesBackToThePool()
+    {
+        GameObject bullet = Bullet(), potion = EngineHost.NewPrefab("Potion"), smoke = EngineHost.NewPrefab("Smoke");
+        State chase = State(new EnemyAI.Action[0]);
+        State start = State(new EnemyAI.Action[0], To(chase, Remain, Asset<TrueDecision>()));
+        GameObject goblin = Enemy(start, Vector3.zero, g =>
+        {
+            EnemyHealthPoints health = g.GetComponent<EnemyHealthPoints>();
+            health.DeathVFX = smoke;
+            health.DeathEvent = EventsTypes.OnEnemyDie;
+            g.AddComponent<EntityDrop>().DropAsset = Asset<DropAsset>(d => d.drops = new[] { new Drop { ToDrop = potion, Percentage = 100 } });
+        }, name: "prefab:Goblin").gameObject;
+        World(new Vector3(0, 0, -10), goblin, bullet, smoke);
+        PunctuationManager score = TimeAttackRound();
+        int deaths = 0;
+        Singleton<EventsManager>.Instance.StartListening(EventsTypes.OnEnemyDie, () => deaths++);
+        PlayerAttacks.AdditionalDamage = 25;
+        GameObject enemy = ObjectPool.Instance.GetPooledGameObject("Goblin");
+        enemy.transform.position = new Vector3(3, 0, 0);
+        LevelManager.Instance.Enemies.Add(enemy);
+        EngineHost.RunSeconds(0.1f);
+
+        for (int shot = 0; shot < 2; shot++)
+        {
+            ProjectileAttackBase.Spawn(bullet, new Vector3(3, 0, -5), Quaternion.identity, "Player");
+            EngineHost.RunSeconds(0.5f);
+        }
+
+        Assert.False(enemy.activeSelf);
+        Assert.Equal(1, deaths);
+        Assert.Equal(10f, score.Points);
+        Assert.Empty(LevelManager.Instance.Enemies);
+        Assert.Equal(new Vector3(3, 0, 0), GameObject.Find("Potion(Clone)").transform.position);
+        Assert.True(GameObject.Find("Smoke-0").activeSelf);
+        Assert.Same(enemy, ObjectPool.Instance.GetPooledGameObject("Goblin"));
+        EnemyManager again = enemy.GetComponent<EnemyManager>();
+        Assert.Equal(50, again.EntityHealthPoints._HealthPoints);
+        Assert.False(again.EntityHealthPoints.IsDead);
+        Assert.Same(start, again._StateMachine._currentState);
+    }
+
+    [Fact]
+    public void HealthRulesInvulnerabilityBonusDamageFlashAndBar()
+    {
+        World(new Vector3(0, 0, -10));
+        GameObject canvas = EngineHost.NewPrefab("EnemyCanvas");
+        Child(canvas, "Bar", typeof(UnityEngine.UI.Image));
+        var highlight = new Shader();
+        EnemyManager enemy = Enemy(Idle(), Vector3.zero, g =>
+        {
+            Flashable(g);
+            g.GetComponent<EntityMaterialManager>().HighLightShader = highlight;
+            g.AddComponent<EntityHealthBar>().EnemyCanvas = canvas;
+        });
+        EntityHealthPoints health = enemy.EntityHealthPoints;
+        var bar = enemy.GetComponentInChildren<UnityEngine.UI.Image>();
+        Material skin = enemy.GetComponentInChildren<SkinnedMeshRenderer>().material;
+        EngineHost.Frame();
+
+        health.SetInvulnerability(true);
+        health.ReceiveDamage(10);
+        Assert.Equal(50, health._HealthPoints);
+        health.SetInvulnerability(false);
+        health.SetInvulnerabilityPerTime(0.5f);
+        health.SetInvulnerabilityPerTime(0.1f);
+        health.SetInvulnerability(false);
+        EngineHost.RunSeconds(0.3f);
+        health.ReceiveDamage(10);
+        Assert.Equal(50, health._HealthPoints);
+        EngineHost.RunSeconds(0.3f);
+        PlayerAttacks.AdditionalDamage = 25;
+        health.ReceiveDamage(10);
+        Assert.Equal(50 - 12, health._HealthPoints);
+        Assert.Same(highlight, skin.shader);
+        EngineHost.Frame();
+        Assert.Equal(0.76f, bar.fillAmount, 3);
+        Assert.Equal(255f, bar.color.a);
+        EngineHost.RunSeconds(0.1f);
+        Assert.NotSame(highlight, skin.shader);
+        EngineHost.RunSeconds(3f);
+        Assert.Equal(0f, bar.color.a);
+    }
+
+    [Fact]
+    public void StatusEffectsSlowBurnAndExplodeIntoNeighbours()
+    {
+        World(new Vector3(0, 0, -10));
+        TimeAttackRound();
+        EnemyManager burning = Enemy(Idle(), Vector3.zero);
+        EnemyManager neighbour = Enemy(Idle(), new Vector3(2, 0, 0));
+        EngineHost.RunSeconds(0.3f);
+        NavMeshAgent agent = neighbour.EntityNavMesh;
+
+        neighbour.EntityMovement.DebuffSpeed(0.5f, 50);
+        neighbour.EntityMovement.DebuffSpeed(0.5f, 50);
+        neighbour.EntityMeshEffects.SetupEffect(MeshEffectType.Frost);
+        neighbour.EntityMeshEffects.SetupEffect(MeshEffectType.Frost);
+        Assert.Equal(2f, agent.speed);
+        GameObject frost = GameObject.Find("FrozenMesh-0");
+        Assert.True(frost.activeSelf);
+        Assert.Null(GameObject.Find("FrozenMesh-1"));
+        EngineHost.RunSeconds(0.6f);
+        Assert.Equal(4f, agent.speed);
+        Assert.False(frost.activeSelf);
+
+        Combustion fire = burning.gameObject.AddComponent<Combustion>();
+        fire.SetupCombustion(null, null);
+        fire.ModifyCombustionValue(1f);
+        GameObject flames = GameObject.Find("BurningMesh-0");
+        Assert.True(flames.activeSelf);
+        burning.EntityHealthPoints.ReceiveDamage(100);
+        EngineHost.Frame();
+        Assert.False(neighbour.gameObject.activeSelf);
+        Assert.False(flames.activeSelf);
+        Assert.Null(burning.GetComponent<Combustion>());
+    }
+
+    // 5. Navigation
+
+    [Fact]
+    public void NavigationStartsLateThrottlesFarPathsAndHeightAdjustSnapsOntoObstacles()
+    {
+        World(new Vector3(0, 0, 10));
+        Box("Rock", new Vector3(0, 1, 0), "Obstacle").transform.localScale = new Vector3(4, 2, 4);
+        EnemyStats stats = Asset<EnemyStats>(s => { s.MovementSpeed = 10f; s.HasVariableSpeed = true; });
+        EnemyManager enemy = Enemy(Idle(), new Vector3(0, 5, 0), g => g.AddComponent<HeightAdjust>().IsAdjusting = true, stats);
+        EntityNavMeshManager nav = enemy._EntityNavMeshManager;
+        NavMeshAgent agent = enemy.EntityNavMesh;
+
+        nav.SetEntityDestination(new Vector3(0, 0, 20));
+        EngineHost.RunSeconds(0.2f);
+        Assert.Equal(Vector3.zero, agent.destination);
+        EngineHost.RunSeconds(0.3f);
+        Assert.Equal(2f, enemy.transform.position.y);
+        Assert.InRange(agent.speed, 4f, 6f);
+        Assert.Equal(agent.speed, nav._MaxSpeed);
+
+        nav.SetEntityDestination(new Vector3(0, 0, 20));
+        nav.SetEntityDestination(new Vector3(20, 0, 0));
+        Assert.Equal(new Vector3(0, 0, 20), agent.destination);
+        nav.SetEntityDestination(new Vector3(0.5f, 2, 0));
+        Assert.Equal(new Vector3(0.5f, 2, 0), agent.destination);
+        nav.StopPathFinding();
+        Assert.True(agent.isStopped);
+    }
+
+    // 6. Spawners, danger zones, alarm and hazards
+
+    [Fact]
+    public void SpawnerBreaksInStagesCrumblesOutOfTheRoomAndComesBackWholeFromThePool()
+    {
+        GameObject imp = EngineHost.NewPrefab("Imp");
+        GameObject[] parts = null;
+        GameObject prefab = Build("prefab:Spawner", g =>
+        {
+            g.tag = "Enemy";
+            g.layer = LayerMask.NameToLayer("Enemy");
+            parts = new[] { Child(g, "Full"), Child(g, "Half"), Child(g, "Quarter"), Child(g, "Stone"), Child(g, "VFX"), Child(g, "Icon"),
+                Child(g, "Point", typeof(ObjectShake), typeof(ParticleSystem)) };
+            parts[1].SetActive(false);
+            parts[2].SetActive(false);
+            SpawnerHealthPoints health = g.GetComponent<SpawnerHealthPoints>();
+            (health.FullModel, health.HalfModel, health.QuarterModel, health.Stone) = (parts[0], parts[1], parts[2], parts[3]);
+            health.DamageParticles = parts[6].GetComponent<ParticleSystem>();
+            health.SpawnActiveIcon = g.GetComponent<SpawnActive>();
+            (health.SpawnActiveIcon.SpawnVFX, health.SpawnActiveIcon.SpawnIcon) = (parts[4], parts[5]);
+            SimpleSpawner spawner = g.GetComponent<SimpleSpawner>();
+            spawner._summonsPrefabs = new[] { imp };
+            spawner._respawnsPositions = new[] { parts[6].transform };
+        }, typeof(SpawnerManager), typeof(SpawnerHealthPoints), typeof(SpawnActive), typeof(SimpleSpawner), typeof(EntityMeshEffects),
+            typeof(BoxCollider));
+        World(new Vector3(0, 0, -20), prefab, imp);
+        LevelLoader.CurrentLevel = 1;
+        RoomManager room = new GameObject("Room").AddComponent<RoomManager>();
+        LevelGenerator.CurrentRoom = room;
+        GameObject spawnerObject = ObjectPool.Instance.GetPooledGameObject("Spawner");
+        spawnerObject.transform.position = new Vector3(5, 0, 5);
+        room.Enemies.Add(spawnerObject);
+        var spawn = spawnerObject.GetComponent<SimpleSpawner>();
+        var health = spawnerObject.GetComponent<SpawnerHealthPoints>();
+        var icon = spawnerObject.GetComponent<SpawnActive>().SpawnIcon;
+        int destroyed = 0;
+        EventsManager.Instance.StartListening(EventsTypes.SpawnerDestroyed, () => destroyed++);
+
+        spawnerObject.GetComponent<SpawnActive>().ActiveVFX();
+        spawn.Spawn();
+        spawn.Spawn();
+        Assert.Equal(new Vector3(5, 0, 5), spawn._summons[0].transform.position);
+        Assert.NotNull(spawn._summons[1]);
+        Assert.Null(spawn._summons[2]);
+        health.ReceiveDamage(60);
+        Assert.Equal(new[] { false, true, false, true }, new[] { parts[0], parts[1], parts[2], parts[3] }.Select(p => FindIn(spawnerObject, p.name).activeSelf));
+        health.ReceiveDamage(70);
+        health.ReceiveDamage(70);
+        Assert.Equal(2, destroyed);
+        Assert.True(FindIn(spawnerObject, "Quarter").activeSelf && !FindIn(spawnerObject, "Stone").activeSelf);
+        Assert.Equal("Untagged", spawnerObject.tag);
+        Assert.True(icon.activeSelf);
+        EngineHost.RunSeconds(1.1f);
+        Assert.Empty(room.Enemies);
+        Assert.False(icon.activeSelf);
+
+        ObjectPool.Instance.CollectAllPoolObjects();
+        Assert.Same(spawnerObject, ObjectPool.Instance.GetPooledGameObject("Spawner"));
+        Assert.Equal(("Enemy", 120), (spawnerObject.tag, health._HealthPoints));
+        Assert.True(FindIn(spawnerObject, "Full").activeSelf && !FindIn(spawnerObject, "Quarter").activeSelf);
+        Assert.Null(spawn._summons[0]);
+    }
+
+    static GameObject FindIn(GameObject parent, string name) =>
+        parent.GetComponentsInChildren<Transform>(true).First(t => t.name == name).gameObject;
+
+    [Fact]
+    public void DangerZoneAndAlarmProvokeTheEnemiesAroundAndCrushersHurtWhatIsNear()
+    {
+        GameObject alarm = EngineHost.NewPrefab("Alarm");
+        alarm.AddComponent<BoxCollider>().isTrigger = true;
+        alarm.GetComponent<BoxCollider>().size = Vector3.one * 10;
+        alarm.AddComponent<Alarm>();
+        World(new Vector3(0, 0, -20), alarm);
+        GameObject zone = Build("Zone", g =>
+        {
+            g.layer = LayerMask.NameToLayer("DangerZone");
+            g.transform.position = new Vector3(0, 0, 10);
+            g.transform.localScale = new Vector3(10, 2, 10);
+            g.AddComponent<BoxCollider>().isTrigger = true;
+        }, typeof(DangerZone));
+        State chase = Doing(Asset<FollowAction>());
+        EnemyManager sleeper = Enemy(Entering(Asset<WaitAction>(), To(chase, Remain, Asset<ProvokedDecision>())), new Vector3(2, 0, 10),
+            g => g.AddComponent<EntityEventsRegistor>());
+        EnemyManager outside = Enemy(Idle(), new Vector3(20, 0, 10), g => g.AddComponent<EntityEventsRegistor>());
+        EnemyManager caller = Enemy(Entering(Asset<AlarmAction>(a => a.AlarmPrefab = alarm)), new Vector3(-20, 0, 0));
+        EnemyManager called = Enemy(Entering(Asset<WaitAction>(), To(chase, Remain, Asset<ProvokedDecision>())), new Vector3(-17, 0, 0));
+        GameObject crushed = Target("Crushed", new Vector3(20, 0, -20));
+        Crusher crusher = Build("Crusher", null, typeof(Crusher)).GetComponent<Crusher>();
+        (crusher.Damage, crusher.DamageRadius, crusher.DamageInterval, crusher.RotationSpeed) = (5, 2, 0.5f, 90);
+        crusher.transform.position = new Vector3(20, 0, -19);
+        EngineHost.RunSeconds(0.5f);
+        Assert.Same(chase, called._StateMachine._currentState);
+        Assert.False(GameObject.Find("Alarm-0") != null);
+
+        Player.transform.position = new Vector3(0, 0, 8);
+        EngineHost.RunSeconds(0.2f);
+
+        Assert.Same(chase, sleeper._StateMachine._currentState);
+        Assert.False(outside.Info().Provoked);
+        Assert.True(zone == null);
+        Assert.Equal(1000 - 10, crushed.Health());
+        Assert.Equal(90f * 0.7f, crusher.transform.rotation.eulerAngles.y, 0);
     }
 }
