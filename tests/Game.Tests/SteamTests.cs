@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using Steamworks;
 using TMPro;
 using UnityEngine;
@@ -180,6 +181,36 @@ public class SteamTests : EngineTest
         Fire(EventsTypes.ActiveInitialScreen);
         EngineHost.Frame();
         Assert.Equal(0, container.transform.childCount);
+    }
+
+    // Raised as EnemyHealthPoints.OnDeath raises it.
+    private static void EnemyDies(string name) =>
+        ((System.Action<GameObject>)typeof(EnemyHealthPoints).GetField("EnemyDeath", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null))(new GameObject(name));
+
+    [Fact]
+    public void KillMissionsCountTheirTargetByNameAndTheComboKillNeedsTheFullCombo()
+    {
+        Start();
+        MoneyManager.Money = 0;
+        KillManyTargetMissionInfo knights = Mission<KillManyTargetMissionInfo>(1, "Knights", 10);
+        knights.TargetName = "Knight";
+        knights.Amount = 2;
+        Mission<KillTargetWithComboMissionInfo>(2, "ComboMage", 20).TargetName = "Mage";
+        Missions(2);
+        ComboManager.ComboModifier = 1f;
+
+        EnemyDies("Knight-3");
+        EnemyDies("Mage-1");
+        EnemyDies("Knightly-1");
+        Assert.Equal(0, Stat("Missions_1to30"));
+        EnemyDies("Knight");
+        Assert.Equal(0b10, Stat("Missions_1to30"));
+        ComboManager.ComboModifier = ComboManager.ComboModifierMaximumValue;
+        EnemyDies("Mage-2");
+        EnemyDies("Knight-1");
+        ComboManager.ComboModifier = 1f;
+        Assert.Equal(0b110, Stat("Missions_1to30"));
+        Assert.Equal(30, Stat("Money"));
     }
 
     // Money
