@@ -3,8 +3,16 @@ using UnityEngine;
 using UnityEngine.PostProcessing;
 using Xunit;
 
-public class TutorialTests : EngineTest
+public class TutorialTests : EngineTest, System.IDisposable
 {
+    // The stages set game statics that outlive a scene; other areas' tests start from their defaults.
+    public void Dispose()
+    {
+        LevelLoader.CurrentLevel = 0;
+        LevelGenerator.CurrentRoom = null;
+        PauseTutorialUI.IsPaused = false;
+    }
+
     [Fact]
     public void StageButtonFadesInTheStageAtItsStart()
     {
