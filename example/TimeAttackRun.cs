@@ -150,6 +150,10 @@ public static class TimeAttackRun
         camera.transform.rotation = Quaternion.Euler(60f, 0f, 0f);
         camera.AddComponent<Camera>();
         camera.AddComponent<PostProcessingBehaviour>();
+        CameraBahaviour follow = camera.AddComponent<CameraBahaviour>();
+        SetField(follow, "_offset", 23f);
+        SetField(follow, "_speed", 5f);
+        SetField(follow, "_distanceReductor", 1f);
         New("UICamera").AddComponent<Camera>();
 
         Box("Ground", "Ground", new Vector3(0f, -0.5f, 0f), new Vector3(200f, 1f, 200f));
@@ -287,9 +291,25 @@ public static class TimeAttackRun
         hands.AddComponent<BoxCollider>().isTrigger = true;
         hands.AddComponent<EnemyDamageCollision>().Damage = 10;
 
+        EntityStats treeStats = new EntityStats();
+        treeStats.HealthPoints = 20;
+        GameObject tree = EngineHost.NewPrefab("PowerupTreeFire");
+        tree.tag = "Enemy";
+        tree.layer = LayerMask.NameToLayer("Environment");
+        tree.AddComponent<BoxCollider>().center = new Vector3(0f, 1f, 0f);
+        tree.AddComponent<EntityManager>().EntityStats = treeStats;
+        PowerupTreeFire fire = tree.AddComponent<PowerupTreeFire>();
+        fire.Damage = 30;
+        fire.VFX = EngineHost.NewPrefab("TreeBlast");
+        PowerupTreeSpawner trees = New("PowerupTreeSpawner").AddComponent<PowerupTreeSpawner>();
+        trees.PowerupTrees = new[] { tree };
+        trees.SpawnDelay = 6f;
+
         ObjectPool pool = New("ObjectPool").AddComponent<ObjectPool>();
         pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = _goblin, Amount = 6 });
         pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = _projectile, Amount = 6 });
+        pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = tree, Amount = 2 });
+        pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = fire.VFX, Amount = 2 });
     }
 
     private static void BuildUI()
@@ -352,6 +372,12 @@ public static class TimeAttackRun
     {
         go.SetActive(false);
         return go;
+    }
+
+    // The inspector's value of a serialized private field.
+    private static void SetField(object target, string field, float value)
+    {
+        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
     }
 
     private static GameObject New(string name, GameObject parent = null)

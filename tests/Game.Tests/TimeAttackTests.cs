@@ -178,15 +178,20 @@ public class TimeAttackTests : TimeAttackTest
         EngineHost.Tap(KeyCode.Return);
         GameObject goblin = Goblin(new Vector3(0f, 0f, 8f));
 
-        for (int i = 0; i < 90 && goblin.activeSelf; i++)
-        {
-            EngineHost.SetMousePosition(Camera.main.WorldToScreenPoint(goblin.transform.position));
-            EngineHost.SetMouseButton(0, i % 30 == 0);
-            TimeAttackRun.Frame();
-        }
+        ShootDown(goblin);
 
         Assert.False(goblin.activeSelf);
         Assert.Equal(10f, Score.Points);
+    }
+
+    private static void ShootDown(GameObject target)
+    {
+        for (int i = 0; i < 150 && target.activeSelf; i++)
+        {
+            EngineHost.SetMousePosition(Camera.main.WorldToScreenPoint(target.transform.position));
+            EngineHost.SetMouseButton(0, i % 30 == 0);
+            TimeAttackRun.Frame();
+        }
     }
 
     // 4. Score and combo
@@ -450,5 +455,54 @@ public class TimeAttackTests : TimeAttackTest
         LoseRound();
         Assert.Equal(0, container.childCount);
         Assert.False(runes.transform.GetChild(2).gameObject.activeSelf);
+    }
+
+    // 7. Powerup trees
+
+    [Fact]
+    public void PowerupTreesGrowOnTheScreenEdgeAndAShotFireTreeBlastsTheEnemies()
+    {
+        EngineHost.Tap(KeyCode.Return);
+        EngineHost.RunSeconds(6.1f);
+        PowerupTreeFire tree = Object.FindObjectOfType<PowerupTreeFire>();
+        Vector3 viewport = Camera.main.WorldToViewportPoint(tree.transform.position);
+        Assert.True(Edge(viewport.x) || Edge(viewport.y), viewport.ToString());
+        GameObject goblin = Goblin(new Vector3(-3f, 0f, -2f));
+
+        ShootDown(tree.gameObject);
+
+        Assert.False(tree.gameObject.activeSelf);
+        Assert.Equal(10, goblin.GetComponent<EntityHealthPoints>()._HealthPoints);
+        LoseRound();
+        EngineHost.RunSeconds(7f);
+        Assert.Null(Object.FindObjectOfType<PowerupTreeFire>());
+    }
+
+    // 8. The legacy prototype
+
+    [Fact]
+    public void TheLegacySpawnerFillsToOneOverItsCapAndTheLegacyTimerTurnsOnDoom()
+    {
+        EnemiesRate rate = TimeAttackRun.Rate(100f);
+        GameObject legacy = Inactive("Legacy");
+        controladorSpawner spawner = legacy.AddComponent<controladorSpawner>();
+        spawner.enemiesRateNormal = rate;
+        spawner.enemiesRateDoom = rate;
+        spawner.enemiesPontosLoad = rate;
+        spawner.MaxEnemies = 3;
+        controlaorpartida timer = legacy.AddComponent<controlaorpartida>();
+        timer.tempoParaDoom = 1f;
+        timer.postProcessing = new UnityEngine.PostProcessing.PostProcessingProfile();
+        legacy.SetActive(true);
+
+        EngineHost.RunFrames(10);
+        Assert.Equal(4, Object.FindObjectsOfType<EnemyManager>().Length);
+        Assert.False(controladorSpawner.OnDoom);
+        EngineHost.RunSeconds(1f);
+
+        Assert.True(controladorSpawner.OnDoom);
+        Assert.Equal(30f, timer.postProcessing.colorGrading.settings.basic.hueShift);
+        legacy.SetActive(false);
+        Assert.Equal(0f, timer.postProcessing.colorGrading.settings.basic.hueShift);
     }
 }
