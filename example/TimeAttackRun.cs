@@ -204,6 +204,11 @@ public static class TimeAttackRun
         desert.Price = 100;
         desert.LevelDefinition = Definition(Stage(10f, 1f, 5));
         desert.LevelDefinitionDoom = map.LevelDefinitionDoom;
+        foreach (MapInfo info in new[] { map, desert })
+        {
+            SetField(info, "_postProcessingProfile", new PostProcessingProfile());
+            SetField(info, "_mapBlockedPostProcessingProfile", new PostProcessingProfile());
+        }
         maps.AddComponent<MapManager>();
 
         New("SteamLeaderboards").AddComponent<SteamLeaderboards>();
@@ -375,7 +380,7 @@ public static class TimeAttackRun
     }
 
     // The inspector's value of a serialized private field.
-    private static void SetField(object target, string field, float value)
+    private static void SetField(object target, string field, object value)
     {
         target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
     }

@@ -1,7 +1,9 @@
 using System.Globalization;
+using System.Reflection;
 using TMPro;
 using Steamworks;
 using UnityEngine;
+using UnityEngine.PostProcessing;
 using UnityEngine.UI;
 using Xunit;
 
@@ -68,6 +70,7 @@ public class TimeAttackTests : TimeAttackTest
         MapStoreRecorder item = DesertStoreItem();
         Object.FindObjectOfType<MapManager>().NextMap();
         MoneyManager.Money = 60;
+        Assert.Same(Profile(item.Map, "_mapBlockedPostProcessingProfile"), Camera.main.GetComponent<PostProcessingBehaviour>().profile);
 
         item.OnBuyButton();
         Assert.False(item.Map.Avaliable);
@@ -81,6 +84,7 @@ public class TimeAttackTests : TimeAttackTest
         Assert.False(item.BuyButton.interactable);
         SteamUserStats.GetStat("MapDesert", out int bought);
         Assert.Equal(1, bought);
+        Assert.Same(Profile(item.Map, "_postProcessingProfile"), Camera.main.GetComponent<PostProcessingBehaviour>().profile);
         EngineHost.Tap(KeyCode.Return);
         Assert.True(TimeAttack.GameplayManager.TimeAttackBegan);
         Assert.Same(item.Map.LevelDefinition.Levels[0], Level._currentLevel);
@@ -96,6 +100,11 @@ public class TimeAttackTests : TimeAttackTest
 
         Assert.True(item.Map.Avaliable);
         Assert.False(item.BuyButton.interactable);
+    }
+
+    private static object Profile(MapInfo map, string field)
+    {
+        return typeof(MapInfo).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(map);
     }
 
     private static MapStoreRecorder DesertStoreItem()
@@ -136,6 +145,8 @@ public class TimeAttackTests : TimeAttackTest
 
         EngineHost.RunSeconds(5f);
         Assert.True(Gameplay.MayhemPortal.activeSelf);
+        EngineHost.RunSeconds(1f);
+        Assert.InRange(Gameplay.MayhemPortal.transform.localScale.x, 1.5f, 1.8f);
         TimeAttackRun.PlayRound(1200);
 
         Assert.True(Gameplay.Won);
@@ -155,6 +166,17 @@ public class TimeAttackTests : TimeAttackTest
             right += Mathf.Abs(viewport.x - 1f) < 0.01f && viewport.y >= 0.25f && viewport.y <= 0.75f ? 1 : 0;
         }
         Assert.InRange(right, 16, 40);
+    }
+
+    [Fact]
+    public void AStageWhoseRatesLeaveAGapSpawnsNothingThere()
+    {
+        Level.LevelDefinition.Levels[0].EnemiesRate = new[] { TimeAttackRun.Rate(0f) };
+        EngineHost.Tap(KeyCode.Return);
+
+        EngineHost.RunSeconds(5f);
+
+        Assert.Empty(Level.Enemies);
     }
 
     private static bool Edge(float v) => Mathf.Abs(v) < 0.01f || Mathf.Abs(v - 1f) < 0.01f;
