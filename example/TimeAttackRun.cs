@@ -12,8 +12,6 @@ using UnityEngine.UI;
 // round played with the user's keys.
 public static class TimeAttackRun
 {
-    public static readonly Vector3 PortalPosition = new Vector3(8f, 0f, 6f);
-
     private static bool _attackClipPlaying;
 
     public static int Run()
@@ -40,9 +38,10 @@ public static class TimeAttackRun
         EngineHost.RunFrames(30);
         Console.WriteLine("back on the initial screen: " + UnityEngine.Object.FindObjectOfType<InitialScreen>().InitialScreenUI.activeSelf);
 
-        LeaderboardEntry_t[] rows = SteamLeaderboards.M_hSteamLeaderboardEntries;
+        // Each read starts a download; its rows arrive with the callbacks of the next frames.
+        _ = SteamLeaderboards.M_hSteamLeaderboardEntries;
         EngineHost.RunFrames(2);
-        rows = SteamLeaderboards.M_hSteamLeaderboardEntries;
+        LeaderboardEntry_t[] rows = SteamLeaderboards.M_hSteamLeaderboardEntries;
         Console.WriteLine("leaderboard 1:");
         foreach (LeaderboardEntry_t row in rows)
         {
@@ -134,6 +133,7 @@ public static class TimeAttackRun
         EngineHost.RegisterScene("TimeAttack", 0, BuildScene);
         SceneManager.LoadScene(0);
         EngineHost.Frame();
+        _attackClipPlaying = false;
         Singleton<EventsManager>.Instance.StartListening(EventsTypes.SimpleAttackInput, () => _attackClipPlaying = true);
     }
 
@@ -177,7 +177,7 @@ public static class TimeAttackRun
         combo.ComboBar = Image("ComboBar", ui.GameplayUI);
         combo.ComboEffects = new[] { Off(New("Combo1.5x", ui.GameplayUI)), Off(New("Combo2x", ui.GameplayUI)), Off(New("Combo3x", ui.GameplayUI)) };
         GameObject portal = New("MayhemPortal");
-        portal.transform.position = PortalPosition;
+        portal.transform.position = new Vector3(8f, 0f, 6f);
         MayhemPortalBehaviour portalBehaviour = portal.AddComponent<MayhemPortalBehaviour>();
         portalBehaviour.IncreaseSpeed = 0.5f;
         portalBehaviour.MaxPortalHight = 3f;
