@@ -151,6 +151,9 @@ public class TimeAttackTests : TimeAttackTest
 
         Assert.True(Gameplay.Won);
         Assert.False(TimeAttack.GameplayManager.TimeAttackBegan);
+        EngineHost.RunUntil(() => UI.WinGameUI.activeSelf, 120);
+        Assert.False(UI.LoseGameUI.activeSelf);
+        Assert.Equal(((int)Score.Points).ToString(), Score.WinScreenPoints.text);
     }
 
     [Fact]
@@ -400,6 +403,23 @@ public class TimeAttackTests : TimeAttackTest
         Assert.Equal(SpellsTypes.Frost, spells._currentSpell);
         Assert.True(icons[2].activeSelf);
         Assert.Equal(inventory.StaffSlot1.transform.position, icons[2].transform.position);
+
+        PickableStaff fire = first.transform.GetChild(0).GetChild(1).GetComponent<PickableStaff>();
+        fire.NexStaff = second.transform.GetChild(0).GetChild(1).GetComponent<PickableStaff>();
+        StoreCatalog catalog = new StoreCatalog();
+        catalog.Itens = new[] { new StoreCatalog.CatalogItem { Stat = "StaffFire", Price = 30 } };
+        new GameObject("Store").AddComponent<StoreManager>().Catalog = catalog;
+        StaffStoreRecorder item = new GameObject("FireItem").AddComponent<StaffStoreRecorder>();
+        item.StatName = "StaffFire";
+        item.BuyButton = item.gameObject.AddComponent<Button>();
+        item.Staff = fire;
+        MoneyManager.Money = 30;
+        item.OnBuyButton();
+        first.PreviousItem();
+
+        Assert.Equal("Fire", first.ChosenItem.name);
+        Assert.True(fire.NexStaff.Avaliable);
+        Assert.Equal(SpellsTypes.Fire, spells._currentSpell);
     }
 
     private static StaffChooser StaffChooser(int slot, string chosen)
