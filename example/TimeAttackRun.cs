@@ -292,29 +292,50 @@ public static class TimeAttackRun
         _goblin.AddComponent<EntityNavMeshManager>();
         _goblin.AddComponent<RuntimeAIInformation>();
         _goblin.AddComponent<StateMachine>()._currentState = follow;
+        _goblin.AddComponent<EntityMeshEffects>();
         GameObject hands = EngineHost.NewPrefab("Hands", _goblin);
         hands.AddComponent<BoxCollider>().isTrigger = true;
         hands.AddComponent<EnemyDamageCollision>().Damage = 10;
 
-        EntityStats treeStats = new EntityStats();
-        treeStats.HealthPoints = 20;
-        GameObject tree = EngineHost.NewPrefab("PowerupTreeFire");
-        tree.tag = "Enemy";
-        tree.layer = LayerMask.NameToLayer("Environment");
-        tree.AddComponent<BoxCollider>().center = new Vector3(0f, 1f, 0f);
-        tree.AddComponent<EntityManager>().EntityStats = treeStats;
-        PowerupTreeFire fire = tree.AddComponent<PowerupTreeFire>();
+        PowerupTreeFire fire = Tree("PowerupTreeFire").AddComponent<PowerupTreeFire>();
         fire.Damage = 30;
-        fire.VFX = EngineHost.NewPrefab("TreeBlast");
+        fire.VFX = EngineHost.NewPrefab("FireBlast");
+        PowerupTreeFrost frost = Tree("PowerupTreeFrost").AddComponent<PowerupTreeFrost>();
+        frost.SlowTime = 3f;
+        frost.SlowAmount = 50f;
+        frost.VFX = EngineHost.NewPrefab("FrostBlast");
+        PowerupTreeThunder thunder = Tree("PowerupTreeThunder").AddComponent<PowerupTreeThunder>();
+        thunder.VFX = EngineHost.NewPrefab("ThunderBlast");
         PowerupTreeSpawner trees = New("PowerupTreeSpawner").AddComponent<PowerupTreeSpawner>();
-        trees.PowerupTrees = new[] { tree };
+        trees.PowerupTrees = new[] { fire.gameObject, frost.gameObject, thunder.gameObject };
         trees.SpawnDelay = 6f;
 
         ObjectPool pool = New("ObjectPool").AddComponent<ObjectPool>();
         pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = _goblin, Amount = 6 });
         pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = _projectile, Amount = 6 });
-        pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = tree, Amount = 2 });
-        pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = fire.VFX, Amount = 2 });
+        foreach (GameObject prefab in new[] { fire.gameObject, frost.gameObject, thunder.gameObject, fire.VFX, frost.VFX, thunder.VFX })
+        {
+            pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = prefab, Amount = 1 });
+        }
+        foreach (string effect in new[] { "BurningMesh", "StunnedMesh", "FrozenMesh" })
+        {
+            GameObject prefab = EngineHost.NewPrefab(effect);
+            EngineHost.RegisterResource("MeshEffects/" + effect, prefab);
+            pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = prefab, Amount = 1 });
+        }
+        New("MeshEffectsManager").AddComponent<MeshEffectsManager>();
+    }
+
+    private static GameObject Tree(string name)
+    {
+        EntityStats stats = new EntityStats();
+        stats.HealthPoints = 20;
+        GameObject tree = EngineHost.NewPrefab(name);
+        tree.tag = "Enemy";
+        tree.layer = LayerMask.NameToLayer("Environment");
+        tree.AddComponent<BoxCollider>().center = new Vector3(0f, 1f, 0f);
+        tree.AddComponent<EntityManager>().EntityStats = stats;
+        return tree;
     }
 
     private static void BuildUI()

@@ -502,22 +502,43 @@ public class TimeAttackTests : TimeAttackTest
     // 7. Powerup trees
 
     [Fact]
-    public void PowerupTreesGrowOnTheScreenEdgeAndAShotFireTreeBlastsTheEnemies()
+    public void PowerupTreesGrowOnTheScreenEdgeAndStopAtGameOver()
     {
         EngineHost.Tap(KeyCode.Return);
         EngineHost.RunSeconds(6.1f);
-        PowerupTreeFire tree = Object.FindObjectOfType<PowerupTreeFire>();
-        Vector3 viewport = Camera.main.WorldToViewportPoint(tree.transform.position);
+
+        EntityHealthPoints[] trees = Trees();
+        Assert.Single(trees);
+        Vector3 viewport = Camera.main.WorldToViewportPoint(trees[0].transform.position);
         Assert.True(Edge(viewport.x) || Edge(viewport.y), viewport.ToString());
-        GameObject goblin = Goblin(new Vector3(-3f, 0f, -2f));
-
-        ShootDown(tree.gameObject);
-
-        Assert.False(tree.gameObject.activeSelf);
-        Assert.Equal(10, goblin.GetComponent<EntityHealthPoints>()._HealthPoints);
         LoseRound();
         EngineHost.RunSeconds(7f);
-        Assert.Null(Object.FindObjectOfType<PowerupTreeFire>());
+        Assert.Empty(Trees());
+    }
+
+    private static EntityHealthPoints[] Trees()
+    {
+        return System.Array.FindAll(Object.FindObjectsOfType<EntityHealthPoints>(), h => h.name.StartsWith("PowerupTree"));
+    }
+
+    [Fact]
+    public void AShotFireTreeBlastsTheEnemiesAndAFrostTreeSlowsThem()
+    {
+        EngineHost.Tap(KeyCode.Return);
+        GameObject goblin = Goblin(new Vector3(-3f, 0f, -2f));
+        GameObject fire = Singleton<ObjectPool>.Instance.GetPooledGameObject("PowerupTreeFire");
+        fire.transform.position = new Vector3(6f, 0f, 6f);
+        EngineHost.RunSeconds(0.3f);
+
+        ShootDown(fire);
+
+        Assert.False(fire.activeSelf);
+        Assert.Equal(10, goblin.GetComponent<EntityHealthPoints>()._HealthPoints);
+        float speed = goblin.GetComponent<UnityEngine.AI.NavMeshAgent>().speed;
+        Kill(Singleton<ObjectPool>.Instance.GetPooledGameObject("PowerupTreeFrost"));
+        Assert.Equal(speed / 2f, goblin.GetComponent<UnityEngine.AI.NavMeshAgent>().speed, 3);
+        EngineHost.RunSeconds(3.1f);
+        Assert.Equal(speed, goblin.GetComponent<UnityEngine.AI.NavMeshAgent>().speed, 3);
     }
 
     // 8. The legacy prototype
