@@ -41,7 +41,7 @@ public abstract class TimeAttackTest : EngineTest
 
     protected static int BoardScore(string personaName)
     {
-        LeaderboardEntry_t[] rows = SteamLeaderboards.M_hSteamLeaderboardEntries;
+        _ = SteamLeaderboards.M_hSteamLeaderboardEntries;
         EngineHost.RunFrames(2);
         foreach (LeaderboardEntry_t row in SteamLeaderboards.M_hSteamLeaderboardEntries)
         {

@@ -298,7 +298,7 @@ public class TimeAttackTests : TimeAttackTest
 
         SteamUserStats.GetStat("BestScore1", out int best);
         Assert.Equal(10, best);
-        LeaderboardEntry_t[] rows = SteamLeaderboards2.M_hSteamLeaderboardEntries;
+        _ = SteamLeaderboards2.M_hSteamLeaderboardEntries;
         EngineHost.RunFrames(2);
         Assert.Equal(10, SteamLeaderboards2.M_hSteamLeaderboardEntries[0].m_nScore);
     }
