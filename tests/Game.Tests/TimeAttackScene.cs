@@ -6,8 +6,12 @@ public abstract class TimeAttackTest : EngineTest
 {
     protected TimeAttackTest()
     {
+        // The game's statics as a fresh process has them.
         MapManager._currentMapIndex = 0;
         MoneyManager.Money = 0;
+        GameplayManager.IsTransiting = false;
+        PauseUI.IsPaused = false;
+        PlayerAttacks.AdditionalDamage = 0;
         SteamStandIn.Reset();
         Random.InitState(7);
         TimeAttackRun.LoadScene();
