@@ -25,11 +25,10 @@ public static class TimeAttackRun
         EngineHost.Tap(KeyCode.Return);
         Console.WriteLine("round started: " + TimeAttack.GameplayManager.TimeAttackBegan);
         PlayRound(3000);
+        Console.WriteLine("points at game over: " + (int)UnityEngine.Object.FindObjectOfType<PunctuationManager>().Points);
 
-        PunctuationManager punctuation = UnityEngine.Object.FindObjectOfType<PunctuationManager>();
         UIManager ui = Singleton<UIManager>.Instance;
         EngineHost.RunUntil(() => ui.WinGameUI.activeSelf || ui.LoseGameUI.activeSelf, 300);
-        Console.WriteLine("points: " + (int)punctuation.Points);
         Console.WriteLine("screen: " + ScreenText(ui));
         SteamUserStats.GetStat("BestScore0", out int best);
         Console.WriteLine("Steam stat BestScore0: " + best);
