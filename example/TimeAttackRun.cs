@@ -12,8 +12,6 @@ using UnityEngine.UI;
 // round played with the user's keys.
 public static class TimeAttackRun
 {
-    public static readonly Vector3 PortalPosition = new Vector3(8f, 0f, 6f);
-
     private static bool _attackClipPlaying;
 
     public static int Run()
@@ -27,11 +25,10 @@ public static class TimeAttackRun
         EngineHost.Tap(KeyCode.Return);
         Console.WriteLine("round started: " + TimeAttack.GameplayManager.TimeAttackBegan);
         PlayRound(3000);
+        Console.WriteLine("points at game over: " + (int)UnityEngine.Object.FindObjectOfType<PunctuationManager>().Points);
 
-        PunctuationManager punctuation = UnityEngine.Object.FindObjectOfType<PunctuationManager>();
         UIManager ui = Singleton<UIManager>.Instance;
         EngineHost.RunUntil(() => ui.WinGameUI.activeSelf || ui.LoseGameUI.activeSelf, 300);
-        Console.WriteLine("points: " + (int)punctuation.Points);
         Console.WriteLine("screen: " + ScreenText(ui));
         SteamUserStats.GetStat("BestScore0", out int best);
         Console.WriteLine("Steam stat BestScore0: " + best);
@@ -40,9 +37,10 @@ public static class TimeAttackRun
         EngineHost.RunFrames(30);
         Console.WriteLine("back on the initial screen: " + UnityEngine.Object.FindObjectOfType<InitialScreen>().InitialScreenUI.activeSelf);
 
-        LeaderboardEntry_t[] rows = SteamLeaderboards.M_hSteamLeaderboardEntries;
+        // Each read starts a download; its rows arrive with the callbacks of the next frames.
+        _ = SteamLeaderboards.M_hSteamLeaderboardEntries;
         EngineHost.RunFrames(2);
-        rows = SteamLeaderboards.M_hSteamLeaderboardEntries;
+        LeaderboardEntry_t[] rows = SteamLeaderboards.M_hSteamLeaderboardEntries;
         Console.WriteLine("leaderboard 1:");
         foreach (LeaderboardEntry_t row in rows)
         {
@@ -134,6 +132,7 @@ public static class TimeAttackRun
         EngineHost.RegisterScene("TimeAttack", 0, BuildScene);
         SceneManager.LoadScene(0);
         EngineHost.Frame();
+        _attackClipPlaying = false;
         Singleton<EventsManager>.Instance.StartListening(EventsTypes.SimpleAttackInput, () => _attackClipPlaying = true);
     }
 
@@ -150,6 +149,10 @@ public static class TimeAttackRun
         camera.transform.rotation = Quaternion.Euler(60f, 0f, 0f);
         camera.AddComponent<Camera>();
         camera.AddComponent<PostProcessingBehaviour>();
+        CameraBahaviour follow = camera.AddComponent<CameraBahaviour>();
+        SetField(follow, "_offset", 23f);
+        SetField(follow, "_speed", 5f);
+        SetField(follow, "_distanceReductor", 1f);
         New("UICamera").AddComponent<Camera>();
 
         Box("Ground", "Ground", new Vector3(0f, -0.5f, 0f), new Vector3(200f, 1f, 200f));
@@ -173,7 +176,7 @@ public static class TimeAttackRun
         combo.ComboBar = Image("ComboBar", ui.GameplayUI);
         combo.ComboEffects = new[] { Off(New("Combo1.5x", ui.GameplayUI)), Off(New("Combo2x", ui.GameplayUI)), Off(New("Combo3x", ui.GameplayUI)) };
         GameObject portal = New("MayhemPortal");
-        portal.transform.position = PortalPosition;
+        portal.transform.position = new Vector3(8f, 0f, 6f);
         MayhemPortalBehaviour portalBehaviour = portal.AddComponent<MayhemPortalBehaviour>();
         portalBehaviour.IncreaseSpeed = 0.5f;
         portalBehaviour.MaxPortalHight = 3f;
@@ -200,6 +203,11 @@ public static class TimeAttackRun
         desert.Price = 100;
         desert.LevelDefinition = Definition(Stage(10f, 1f, 5));
         desert.LevelDefinitionDoom = map.LevelDefinitionDoom;
+        foreach (MapInfo info in new[] { map, desert })
+        {
+            SetField(info, "_postProcessingProfile", new PostProcessingProfile());
+            SetField(info, "_mapBlockedPostProcessingProfile", new PostProcessingProfile());
+        }
         maps.AddComponent<MapManager>();
 
         New("SteamLeaderboards").AddComponent<SteamLeaderboards>();
@@ -283,13 +291,50 @@ public static class TimeAttackRun
         _goblin.AddComponent<EntityNavMeshManager>();
         _goblin.AddComponent<RuntimeAIInformation>();
         _goblin.AddComponent<StateMachine>()._currentState = follow;
+        _goblin.AddComponent<EntityMeshEffects>();
         GameObject hands = EngineHost.NewPrefab("Hands", _goblin);
         hands.AddComponent<BoxCollider>().isTrigger = true;
         hands.AddComponent<EnemyDamageCollision>().Damage = 10;
 
+        PowerupTreeFire fire = Tree("PowerupTreeFire").AddComponent<PowerupTreeFire>();
+        fire.Damage = 30;
+        fire.VFX = EngineHost.NewPrefab("FireBlast");
+        PowerupTreeFrost frost = Tree("PowerupTreeFrost").AddComponent<PowerupTreeFrost>();
+        frost.SlowTime = 3f;
+        frost.SlowAmount = 50f;
+        frost.VFX = EngineHost.NewPrefab("FrostBlast");
+        PowerupTreeThunder thunder = Tree("PowerupTreeThunder").AddComponent<PowerupTreeThunder>();
+        thunder.VFX = EngineHost.NewPrefab("ThunderBlast");
+        PowerupTreeSpawner trees = New("PowerupTreeSpawner").AddComponent<PowerupTreeSpawner>();
+        trees.PowerupTrees = new[] { fire.gameObject, frost.gameObject, thunder.gameObject };
+        trees.SpawnDelay = 6f;
+
         ObjectPool pool = New("ObjectPool").AddComponent<ObjectPool>();
         pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = _goblin, Amount = 6 });
         pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = _projectile, Amount = 6 });
+        foreach (GameObject prefab in new[] { fire.gameObject, frost.gameObject, thunder.gameObject, fire.VFX, frost.VFX, thunder.VFX })
+        {
+            pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = prefab, Amount = 1 });
+        }
+        foreach (string effect in new[] { "BurningMesh", "StunnedMesh", "FrozenMesh" })
+        {
+            GameObject prefab = EngineHost.NewPrefab(effect);
+            EngineHost.RegisterResource("MeshEffects/" + effect, prefab);
+            pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = prefab, Amount = 1 });
+        }
+        New("MeshEffectsManager").AddComponent<MeshEffectsManager>();
+    }
+
+    private static GameObject Tree(string name)
+    {
+        EntityStats stats = new EntityStats();
+        stats.HealthPoints = 20;
+        GameObject tree = EngineHost.NewPrefab(name);
+        tree.tag = "Enemy";
+        tree.layer = LayerMask.NameToLayer("Environment");
+        tree.AddComponent<BoxCollider>().center = new Vector3(0f, 1f, 0f);
+        tree.AddComponent<EntityManager>().EntityStats = stats;
+        return tree;
     }
 
     private static void BuildUI()
@@ -352,6 +397,12 @@ public static class TimeAttackRun
     {
         go.SetActive(false);
         return go;
+    }
+
+    // The inspector's value of a serialized private field.
+    private static void SetField(object target, string field, object value)
+    {
+        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
     }
 
     private static GameObject New(string name, GameObject parent = null)

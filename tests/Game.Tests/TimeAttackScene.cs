@@ -6,8 +6,12 @@ public abstract class TimeAttackTest : EngineTest
 {
     protected TimeAttackTest()
     {
+        // The game's statics as a fresh process has them.
         MapManager._currentMapIndex = 0;
         MoneyManager.Money = 0;
+        GameplayManager.IsTransiting = false;
+        PauseUI.IsPaused = false;
+        PlayerAttacks.AdditionalDamage = 0;
         SteamStandIn.Reset();
         Random.InitState(7);
         TimeAttackRun.LoadScene();
@@ -41,7 +45,7 @@ public abstract class TimeAttackTest : EngineTest
 
     protected static int BoardScore(string personaName)
     {
-        LeaderboardEntry_t[] rows = SteamLeaderboards.M_hSteamLeaderboardEntries;
+        _ = SteamLeaderboards.M_hSteamLeaderboardEntries;
         EngineHost.RunFrames(2);
         foreach (LeaderboardEntry_t row in SteamLeaderboards.M_hSteamLeaderboardEntries)
         {

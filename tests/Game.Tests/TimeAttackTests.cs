@@ -1,7 +1,9 @@
 using System.Globalization;
+using System.Reflection;
 using TMPro;
 using Steamworks;
 using UnityEngine;
+using UnityEngine.PostProcessing;
 using UnityEngine.UI;
 using Xunit;
 
@@ -68,6 +70,7 @@ public class TimeAttackTests : TimeAttackTest
         MapStoreRecorder item = DesertStoreItem();
         Object.FindObjectOfType<MapManager>().NextMap();
         MoneyManager.Money = 60;
+        Assert.Same(Profile(item.Map, "_mapBlockedPostProcessingProfile"), Camera.main.GetComponent<PostProcessingBehaviour>().profile);
 
         item.OnBuyButton();
         Assert.False(item.Map.Avaliable);
@@ -81,6 +84,7 @@ public class TimeAttackTests : TimeAttackTest
         Assert.False(item.BuyButton.interactable);
         SteamUserStats.GetStat("MapDesert", out int bought);
         Assert.Equal(1, bought);
+        Assert.Same(Profile(item.Map, "_postProcessingProfile"), Camera.main.GetComponent<PostProcessingBehaviour>().profile);
         EngineHost.Tap(KeyCode.Return);
         Assert.True(TimeAttack.GameplayManager.TimeAttackBegan);
         Assert.Same(item.Map.LevelDefinition.Levels[0], Level._currentLevel);
@@ -96,6 +100,11 @@ public class TimeAttackTests : TimeAttackTest
 
         Assert.True(item.Map.Avaliable);
         Assert.False(item.BuyButton.interactable);
+    }
+
+    private static object Profile(MapInfo map, string field)
+    {
+        return typeof(MapInfo).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(map);
     }
 
     private static MapStoreRecorder DesertStoreItem()
@@ -136,10 +145,15 @@ public class TimeAttackTests : TimeAttackTest
 
         EngineHost.RunSeconds(5f);
         Assert.True(Gameplay.MayhemPortal.activeSelf);
+        EngineHost.RunSeconds(1f);
+        Assert.InRange(Gameplay.MayhemPortal.transform.localScale.x, 1.5f, 1.8f);
         TimeAttackRun.PlayRound(1200);
 
         Assert.True(Gameplay.Won);
         Assert.False(TimeAttack.GameplayManager.TimeAttackBegan);
+        EngineHost.RunUntil(() => UI.WinGameUI.activeSelf, 120);
+        Assert.False(UI.LoseGameUI.activeSelf);
+        Assert.Equal(((int)Score.Points).ToString(), Score.WinScreenPoints.text);
     }
 
     [Fact]
@@ -155,6 +169,17 @@ public class TimeAttackTests : TimeAttackTest
             right += Mathf.Abs(viewport.x - 1f) < 0.01f && viewport.y >= 0.25f && viewport.y <= 0.75f ? 1 : 0;
         }
         Assert.InRange(right, 16, 40);
+    }
+
+    [Fact]
+    public void AStageWhoseRatesLeaveAGapSpawnsNothingThere()
+    {
+        Level.LevelDefinition.Levels[0].EnemiesRate = new[] { TimeAttackRun.Rate(0f) };
+        EngineHost.Tap(KeyCode.Return);
+
+        EngineHost.RunSeconds(5f);
+
+        Assert.Empty(Level.Enemies);
     }
 
     private static bool Edge(float v) => Mathf.Abs(v) < 0.01f || Mathf.Abs(v - 1f) < 0.01f;
@@ -178,15 +203,20 @@ public class TimeAttackTests : TimeAttackTest
         EngineHost.Tap(KeyCode.Return);
         GameObject goblin = Goblin(new Vector3(0f, 0f, 8f));
 
-        for (int i = 0; i < 90 && goblin.activeSelf; i++)
-        {
-            EngineHost.SetMousePosition(Camera.main.WorldToScreenPoint(goblin.transform.position));
-            EngineHost.SetMouseButton(0, i % 30 == 0);
-            TimeAttackRun.Frame();
-        }
+        ShootDown(goblin);
 
         Assert.False(goblin.activeSelf);
         Assert.Equal(10f, Score.Points);
+    }
+
+    private static void ShootDown(GameObject target)
+    {
+        for (int i = 0; i < 150 && target.activeSelf; i++)
+        {
+            EngineHost.SetMousePosition(Camera.main.WorldToScreenPoint(target.transform.position));
+            EngineHost.SetMouseButton(0, i % 30 == 0);
+            TimeAttackRun.Frame();
+        }
     }
 
     // 4. Score and combo
@@ -268,7 +298,7 @@ public class TimeAttackTests : TimeAttackTest
 
         SteamUserStats.GetStat("BestScore1", out int best);
         Assert.Equal(10, best);
-        LeaderboardEntry_t[] rows = SteamLeaderboards2.M_hSteamLeaderboardEntries;
+        _ = SteamLeaderboards2.M_hSteamLeaderboardEntries;
         EngineHost.RunFrames(2);
         Assert.Equal(10, SteamLeaderboards2.M_hSteamLeaderboardEntries[0].m_nScore);
     }
@@ -373,6 +403,23 @@ public class TimeAttackTests : TimeAttackTest
         Assert.Equal(SpellsTypes.Frost, spells._currentSpell);
         Assert.True(icons[2].activeSelf);
         Assert.Equal(inventory.StaffSlot1.transform.position, icons[2].transform.position);
+
+        PickableStaff fire = first.transform.GetChild(0).GetChild(1).GetComponent<PickableStaff>();
+        fire.NexStaff = second.transform.GetChild(0).GetChild(1).GetComponent<PickableStaff>();
+        StoreCatalog catalog = new StoreCatalog();
+        catalog.Itens = new[] { new StoreCatalog.CatalogItem { Stat = "StaffFire", Price = 30 } };
+        new GameObject("Store").AddComponent<StoreManager>().Catalog = catalog;
+        StaffStoreRecorder item = new GameObject("FireItem").AddComponent<StaffStoreRecorder>();
+        item.StatName = "StaffFire";
+        item.BuyButton = item.gameObject.AddComponent<Button>();
+        item.Staff = fire;
+        MoneyManager.Money = 30;
+        item.OnBuyButton();
+        first.PreviousItem();
+
+        Assert.Equal("Fire", first.ChosenItem.name);
+        Assert.True(fire.NexStaff.Avaliable);
+        Assert.Equal(SpellsTypes.Fire, spells._currentSpell);
     }
 
     private static StaffChooser StaffChooser(int slot, string chosen)
@@ -450,5 +497,75 @@ public class TimeAttackTests : TimeAttackTest
         LoseRound();
         Assert.Equal(0, container.childCount);
         Assert.False(runes.transform.GetChild(2).gameObject.activeSelf);
+    }
+
+    // 7. Powerup trees
+
+    [Fact]
+    public void PowerupTreesGrowOnTheScreenEdgeAndStopAtGameOver()
+    {
+        EngineHost.Tap(KeyCode.Return);
+        EngineHost.RunSeconds(6.1f);
+
+        EntityHealthPoints[] trees = Trees();
+        Assert.Single(trees);
+        Vector3 viewport = Camera.main.WorldToViewportPoint(trees[0].transform.position);
+        Assert.True(Edge(viewport.x) || Edge(viewport.y), viewport.ToString());
+        LoseRound();
+        EngineHost.RunSeconds(7f);
+        Assert.Empty(Trees());
+    }
+
+    private static EntityHealthPoints[] Trees()
+    {
+        return System.Array.FindAll(Object.FindObjectsOfType<EntityHealthPoints>(), h => h.name.StartsWith("PowerupTree"));
+    }
+
+    [Fact]
+    public void AShotFireTreeBlastsTheEnemiesAndAFrostTreeSlowsThem()
+    {
+        EngineHost.Tap(KeyCode.Return);
+        GameObject goblin = Goblin(new Vector3(-3f, 0f, -2f));
+        GameObject fire = Singleton<ObjectPool>.Instance.GetPooledGameObject("PowerupTreeFire");
+        fire.transform.position = new Vector3(6f, 0f, 6f);
+        EngineHost.RunSeconds(0.3f);
+
+        ShootDown(fire);
+
+        Assert.False(fire.activeSelf);
+        Assert.Equal(10, goblin.GetComponent<EntityHealthPoints>()._HealthPoints);
+        float speed = goblin.GetComponent<UnityEngine.AI.NavMeshAgent>().speed;
+        Kill(Singleton<ObjectPool>.Instance.GetPooledGameObject("PowerupTreeFrost"));
+        Assert.Equal(speed / 2f, goblin.GetComponent<UnityEngine.AI.NavMeshAgent>().speed, 3);
+        EngineHost.RunSeconds(3.1f);
+        Assert.Equal(speed, goblin.GetComponent<UnityEngine.AI.NavMeshAgent>().speed, 3);
+    }
+
+    // 8. The legacy prototype
+
+    [Fact]
+    public void TheLegacySpawnerFillsToOneOverItsCapAndTheLegacyTimerTurnsOnDoom()
+    {
+        EnemiesRate rate = TimeAttackRun.Rate(100f);
+        GameObject legacy = Inactive("Legacy");
+        controladorSpawner spawner = legacy.AddComponent<controladorSpawner>();
+        spawner.enemiesRateNormal = rate;
+        spawner.enemiesRateDoom = rate;
+        spawner.enemiesPontosLoad = rate;
+        spawner.MaxEnemies = 3;
+        controlaorpartida timer = legacy.AddComponent<controlaorpartida>();
+        timer.tempoParaDoom = 1f;
+        timer.postProcessing = new UnityEngine.PostProcessing.PostProcessingProfile();
+        legacy.SetActive(true);
+
+        EngineHost.RunFrames(10);
+        Assert.Equal(4, Object.FindObjectsOfType<EnemyManager>().Length);
+        Assert.False(controladorSpawner.OnDoom);
+        EngineHost.RunSeconds(1f);
+
+        Assert.True(controladorSpawner.OnDoom);
+        Assert.Equal(30f, timer.postProcessing.colorGrading.settings.basic.hueShift);
+        legacy.SetActive(false);
+        Assert.Equal(0f, timer.postProcessing.colorGrading.settings.basic.hueShift);
     }
 }
