@@ -375,4 +375,36 @@ public class DungeonTests : EngineTest
         border.ToggleBorder(false);
         Assert.All(props, p => Assert.False(p.activeSelf));
     }
+
+    [Fact]
+    public void DoublePortalSendsThePlayerToTheDoorOnItsSide()
+    {
+        StartFloor(0);
+        EngineHost.RunUntil(() => !GameplayManager.IsTransiting, 1000);
+        LevelGenerator generator = Object.FindObjectOfType<LevelGenerator>();
+        Door door = null;
+        for (int i = 0; i < 20 && door == null; i++)
+        {
+            door = Object.FindObjectsOfType<Door>().FirstOrDefault(d => d.DoorsConnected.Count == 2);
+            if (door == null)
+            {
+                generator.ReloadLevel();
+                Assert.True(DungeonRun.RunUntilFloorStarts());
+            }
+        }
+        Assert.NotNull(door);
+        Assert.True(door.GetComponentInChildren<PortalVFX>(true).DoubleVFX.activeSelf);
+        Assert.False(door.GetComponentInChildren<PortalVFX>(true).SingleVFX.activeSelf);
+
+        bool northSouth = door.DoorDirection == "North" || door.DoorDirection == "South";
+        Vector3 side = northSouth ? Vector3.right : Vector3.forward;
+        Transform low = door.DoorsConnected.OrderBy(t => Vector3.Dot(t.position, side)).First();
+        GameObject player = GameObject.FindGameObjectWithTag("Player");
+        player.transform.position = new Vector3(0f, 0f, -3000f);
+        EngineHost.RunFrames(2);
+        player.transform.position = door.transform.position - side;
+        Assert.True(EngineHost.RunUntil(() => PlayerTransition.Instance.IsTransiting, 10));
+        Assert.True(EngineHost.RunUntil(() => !PlayerTransition.Instance.IsTransiting, 600));
+        Assert.Same(low.GetComponent<Door>().OwnerRoom, LevelGenerator.CurrentRoom);
+    }
 }
