@@ -133,6 +133,14 @@ public static class DungeonRun
         player.AddComponent<PlayerMana>();
         player.AddComponent<PlayerDashManager>();
         player.AddComponent<InputHandler>();
+        GameObject model = Child("Model", player);
+        model.AddComponent<Animator>();
+        PlayerAnimation animation = player.AddComponent<PlayerAnimation>();
+        animation._mesh = model;
+        animation.spine = Child("Spine", model);
+        animation.spineRotationController = Child("SpineRotation", model);
+        player.AddComponent<PlayerAttacks>();
+        player.AddComponent<PlayerSpellsManager>()._spellsStaffs = new PlayerSpellsManager.SpellAndStaff[0];
         new GameObject("PlayerTransition").AddComponent<PlayerTransition>();
         PlayerHeightCorrection height = player.AddComponent<PlayerHeightCorrection>();
         height.enabled = false;
@@ -176,6 +184,8 @@ public static class DungeonRun
         uiManager._mana = Ui("Mana", canvas);
         uiManager._mana2 = Ui("Mana2", canvas);
         uiManager.GameplayMana = Ui("GameplayMana", canvas);
+        uiManager.GameplayHP = Ui("GameplayHP", canvas);
+        uiManager.HPText = Child("HPText", canvas).AddComponent<TextMeshProUGUI>();
         uiManager.DashIcon = new GameObject[0];
         uiManager.DashIconGameplayCanvas = new GameObject[0];
         uiManager.LoadingText = Child("LoadingText", canvas);
@@ -238,6 +248,16 @@ public static class DungeonRun
         var inventory = new GameObject("InventoryManager").AddComponent<InventoryManager>();
         inventory._iconsManager = inventory.gameObject.AddComponent<IconsManager>();
         inventory._iconsManager.StaffIcons = new[] { Child("BasicStaffIcon", inventory.gameObject) };
+        inventory._iconsManager.StaffIcons[0].AddComponent<PickableStaff>().SpellType = SpellsTypes.Basic;
+        inventory._iconsManager.ItensIcons = new GameObject[0];
+        inventory.StaffSlot1 = Child("StaffSlot1", inventory.gameObject);
+        inventory.StaffSlot2 = Child("StaffSlot2", inventory.gameObject);
+        inventory.StaffSlot2.transform.localPosition = Vector3.right;
+        inventory.ManaBarUI2 = Child("ManaBar2", inventory.gameObject);
+        CollectiblesUI essencesUI = Child("EssencesUI", inventory.gameObject).AddComponent<CollectiblesUI>();
+        essencesUI.UItransform = essencesUI.gameObject.AddComponent<RectTransform>();
+        essencesUI.UIText = essencesUI.gameObject.AddComponent<TextMeshProUGUI>();
+        SetField(inventory, "_essencesUI", essencesUI);
         CollectiblesUI keysUI = Child("KeysUI", inventory.gameObject).AddComponent<CollectiblesUI>();
         keysUI.UItransform = keysUI.gameObject.AddComponent<RectTransform>();
         keysUI.KeysImages = new[] { Ui("KeyZ", keysUI.gameObject), Ui("KeyD", keysUI.gameObject), Ui("KeyR", keysUI.gameObject) };
@@ -246,6 +266,7 @@ public static class DungeonRun
 
         new GameObject("Clouds").AddComponent<CloudsManager>();
         new GameObject("PlayerPositionBroker").AddComponent<PlayerPositionBroker>();
+        new GameObject("SetupPlayerInformations").AddComponent<SetupPlayerInformations>();
     }
 
     // Room data assets share their room prefab's name, which is how LevelGenerator finds the prefab.
@@ -327,6 +348,16 @@ public static class DungeonRun
             portal.IsLastRoom = roomName == "Final";
             room.GetComponent<RoomManager>().CurrentLevelPortal = portal.IsLastRoom ? portal.gameObject : null;
             room.GetComponent<RoomManager>().IsFinalLevelRoom = portal.IsLastRoom;
+        }
+        if (roomName == "Final")
+        {
+            NextLevelPortal next = Prefab("NextLevelPortal", room).AddComponent<NextLevelPortal>();
+            next.transform.localPosition = new Vector3(0f, 0f, -4f);
+            next.ActivationVFX = Prefab("ActivationVFX", next.gameObject);
+            next.MageCollider = next.gameObject.AddComponent<BoxCollider>();
+            next.MageCollider.isTrigger = true;
+            next.gameObject.SetActive(false);
+            room.GetComponent<RoomManager>().NextLevelPortal = next.gameObject;
         }
         return room;
     }

@@ -407,4 +407,28 @@ public class DungeonTests : EngineTest
         Assert.True(EngineHost.RunUntil(() => !PlayerTransition.Instance.IsTransiting, 600));
         Assert.Same(low.GetComponent<Door>().OwnerRoom, LevelGenerator.CurrentRoom);
     }
+
+    [Fact]
+    public void NextLevelPortalCarriesThePlayerToTheNextFloor()
+    {
+        StartFloor(0);
+        EngineHost.RunUntil(() => !GameplayManager.IsTransiting, 1000);
+        GameObject player = GameObject.FindGameObjectWithTag("Player");
+        player.GetComponent<PlayerHealthPoints>().SetHealthPoints(70);
+        InventoryManager.Instance.CollectEssence(30);
+        RoomManager final = LevelGenerator.FinalRoomManager;
+        Assert.False(final.NextLevelPortal.activeSelf);
+        final.PlayerArrival();
+        Assert.True(final.NextLevelPortal.activeSelf);
+
+        Touch(player, final.NextLevelPortal.transform.position);
+        Assert.True(DungeonRun.RunUntilFloorStarts());
+        Assert.Equal(2, LevelLoader.CurrentLevel);
+        Assert.Equal(new[] { SpellsTypes.Basic }, PlayerInformationForBoss.Spells);
+        EngineHost.RunSeconds(1.5f);
+        player = GameObject.FindGameObjectWithTag("Player");
+        Assert.Equal(70, player.GetComponent<PlayerHealthPoints>()._HealthPoints);
+        Assert.Equal(30, InventoryManager.Instance.Essences);
+        Assert.Equal(SpellsTypes.Basic, player.GetComponent<PlayerSpellsManager>().ContainedSpells[0]);
+    }
 }
