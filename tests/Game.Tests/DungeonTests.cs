@@ -205,9 +205,13 @@ public class DungeonTests : EngineTest
         EngineHost.RunUntil(() => !GameplayManager.IsTransiting, 1000);
         Door door = DoorTo(LevelGenerator.InitialRoom.GetComponent<RoomManager>(), out RoomManager next);
         GameObject player = GameObject.FindGameObjectWithTag("Player");
+        List<GameObject> uiPaths = MapUI.Instance.MapContainer.GetComponentsInChildren<RectTransform>(true)
+            .Select(t => t.gameObject).Where(g => g.name == "UI Path").ToList();
+        Assert.DoesNotContain(uiPaths, g => g.activeSelf);
         PlayerMana.Instance.FirstManaValue = 10f;
         player.transform.position = door.transform.position;
         EngineHost.RunUntil(() => PlayerTransition.Instance.IsTransiting, 10);
+        Assert.Contains(uiPaths, g => g.activeSelf);
 
         Assert.True(GameplayManager.IsTransiting);
         Assert.Equal(100f, PlayerMana.Instance.FirstManaValue);
