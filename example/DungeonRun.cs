@@ -15,7 +15,7 @@ public static class DungeonRun
     public static readonly string[] RoomNames =
     {
         "Initial", "Easy A", "Easy B", "Medium A", "Medium B", "Hard A", "Hard B", "Craft", "Key Z", "Key D", "Key R",
-        "Portal", "Final"
+        "Portal", "Final", "Normedor Portal", "Normedor Cauldron"
     };
 
     public static int Run()
@@ -243,6 +243,8 @@ public static class DungeonRun
         generator.LevelTwo_MediumRooms = generator.LevelThree_MediumRooms = generator.LevelOne_MediumRooms;
         generator.LevelTwo_HardRooms = generator.LevelThree_HardRooms = generator.LevelOne_HardRooms;
         generator.LevelTwo_FinalLevelRoom = generator.BossRooms = generator.LevelOne_FinalLevelRoom;
+        generator.NormedorPortalRoom = data(13);
+        generator.NormedorCauldronRoom = data(14);
 
         // Made after LevelGenerator, whose Start hides the inventory until the floor fades in.
         var inventory = new GameObject("InventoryManager").AddComponent<InventoryManager>();
@@ -348,6 +350,20 @@ public static class DungeonRun
             portal.IsLastRoom = roomName == "Final";
             room.GetComponent<RoomManager>().CurrentLevelPortal = portal.IsLastRoom ? portal.gameObject : null;
             room.GetComponent<RoomManager>().IsFinalLevelRoom = portal.IsLastRoom;
+        }
+        if (roomName.StartsWith("Normedor"))
+        {
+            GameObject normedor = Prefab(roomName == "Normedor Portal" ? "NormedorPortalToCauldronRooms" : "NormedorPortalToNormalRooms", room);
+            normedor.transform.localPosition = new Vector3(0f, 0f, 4f);
+            normedor.AddComponent<BoxCollider>().isTrigger = true;
+            if (roomName == "Normedor Portal")
+            {
+                normedor.AddComponent<NormedorPortalHealthPoints>();
+            }
+            else
+            {
+                normedor.AddComponent<NormedorPortal>();
+            }
         }
         if (roomName == "Final")
         {

@@ -435,4 +435,31 @@ public class DungeonTests : EngineTest
         Assert.Equal(30, InventoryManager.Instance.Essences);
         Assert.Equal(SpellsTypes.Basic, player.GetComponent<PlayerSpellsManager>().ContainedSpells[0]);
     }
+
+    [Fact]
+    public void NormedorPortalOpensWhenHitAndLeadsToTheCauldron()
+    {
+        LevelLoader.CurrentLevel = 2;
+        Steamworks.SteamStandIn.Reset();
+        new GameObject("SteamManager").AddComponent<SteamManager>();
+        Steamworks.SteamUserStats.SetAchievement(AchievementType.FinishedGameOnce.ToString());
+        DungeonRun.RegisterScenes();
+        SceneManager.LoadScene(1);
+        Assert.True(DungeonRun.RunUntilFloorStarts());
+        EngineHost.RunUntil(() => !GameplayManager.IsTransiting, 1000);
+        GameObject portal = GameObject.Find("NormedorPortalToCauldronRooms");
+        GameObject cauldron = GameObject.Find("NormedorPortalToNormalRooms");
+        NormedorPortalHealthPoints health = portal.GetComponent<NormedorPortalHealthPoints>();
+        for (int i = 0; i < 3; i++)
+        {
+            health.ReceiveDamage(10);
+        }
+        Assert.Null(portal.GetComponent<NormedorPortal>());
+        health.ReceiveDamage(10);
+        Assert.NotNull(portal.GetComponent<NormedorPortal>());
+
+        GameObject player = GameObject.FindGameObjectWithTag("Player");
+        Touch(player, portal.transform.position);
+        Assert.True(EngineHost.RunUntil(() => player.transform.position == cauldron.transform.position - cauldron.transform.forward * 4f, 600));
+    }
 }
