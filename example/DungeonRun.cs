@@ -176,6 +176,8 @@ public static class DungeonRun
         rank.RankText = rank.RankEvaluationObjects.AddComponent<TextMeshProUGUI>();
         rank.RankValue = Child("RankValue", rank.gameObject).AddComponent<TextMeshProUGUI>();
         rank.RankBar = Ui("RankBar", rank.gameObject);
+        rank.CongratulationsText = Child("Congratulations", rank.gameObject).AddComponent<TextMeshProUGUI>();
+        rank.gameObject.AddComponent<Animator>();
 
         var canvas = new GameObject("UI");
         canvas.AddComponent<Canvas>();

@@ -258,6 +258,18 @@ public class DungeonTests : EngineTest
         Assert.DoesNotContain(room.Enemies, g => g.activeSelf);
     }
 
+    [Theory]
+    [InlineData(1200, "Acolyte")]
+    [InlineData(6000, "Divine")]
+    public void DeathShowsTheTitleOfTheScore(int points, string title)
+    {
+        StartFloor(0);
+        RankHandler.Instance.RankPoints = points;
+        EventsManager.Instance.TriggerEvent(EventsTypes.OnPlayerDie);
+        EngineHost.RunSeconds(3.1f);
+        Assert.Equal(title, RankHandler.Instance.CongratulationsText.text);
+    }
+
     private static void Touch(GameObject player, Vector3 position)
     {
         player.transform.position = new Vector3(0f, 0f, -3000f);
