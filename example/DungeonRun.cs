@@ -158,11 +158,12 @@ public static class DungeonRun
         GameObject particle = Prefab("PathParticle");
         particle.AddComponent<PathParticleBehaviour>();
         pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = particle, Amount = 20 });
-        GameObject spawner = Prefab("GoblinSpawner");
-        SpawnActive spawnActive = spawner.AddComponent<SpawnActive>();
-        spawnActive.SpawnVFX = Prefab("SpawnVFX", spawner);
-        spawnActive.SpawnIcon = Prefab("SpawnIcon", spawner);
-        pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = spawner, Amount = 1 });
+        GameObject essence = Prefab("Essence"), crystal = Prefab("LifeCrystal");
+        pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = Spawner(essence, crystal), Amount = 1 });
+        pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = essence, Amount = 3 });
+        pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = crystal, Amount = 1 });
+        new GameObject("EssencesManager").AddComponent<EssencesManager>();
+        new GameObject("LifeCrystalManager").AddComponent<LifeCrystalManager>();
         pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = Prefab("Goblin"), Amount = 3 });
         pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = SpawnVFX, Amount = 3 });
 
@@ -303,6 +304,35 @@ public static class DungeonRun
     }
 
     private static GameObject SpawnVFX;
+
+    // A spawner that summons the room's waves, breaks in stages and drops essences and a life
+    // crystal when its room is cleared.
+    private static GameObject Spawner(GameObject essence, GameObject crystal)
+    {
+        GameObject spawner = Prefab("GoblinSpawner");
+        SpawnActive spawnActive = spawner.AddComponent<SpawnActive>();
+        spawnActive.SpawnVFX = Prefab("SpawnVFX", spawner);
+        spawnActive.SpawnIcon = Prefab("SpawnIcon", spawner);
+        spawner.AddComponent<SpawnerManager>();
+        spawner.AddComponent<EntityMeshEffects>();
+        Prefab("Shake", spawner).AddComponent<ObjectShake>();
+        SpawnerHealthPoints health = spawner.AddComponent<SpawnerHealthPoints>();
+        health.FullModel = Prefab("Full", spawner);
+        health.HalfModel = Prefab("Half", spawner);
+        health.QuarterModel = Prefab("Quarter", spawner);
+        health.HalfModel.SetActive(false);
+        health.QuarterModel.SetActive(false);
+        health.Stone = Prefab("Stone", spawner);
+        health.DamageParticles = Prefab("DamageParticles", spawner).AddComponent<ParticleSystem>();
+        health.SpawnActiveIcon = spawnActive;
+        EssenceDrop essences = spawner.AddComponent<EssenceDrop>();
+        essences.EssencePrefab = essence;
+        essences.EssencesAmount = 3;
+        LifeCrystalDrop life = spawner.AddComponent<LifeCrystalDrop>();
+        life.LifeCristalPrefab = crystal;
+        life.LifeCrystalChance = 100;
+        return spawner;
+    }
 
     // A room: a floor whose mesh gives its extents, a scenario model, and four exits in the order
     // RotateRoom reads them (north, south, west, east).

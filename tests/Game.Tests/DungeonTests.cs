@@ -245,15 +245,23 @@ public class DungeonTests : EngineTest
         Assert.All(room.Enemies.Skip(1), g => Assert.StartsWith("Goblin-", g.name));
         Assert.False(room.IsCleared);
 
-        room.Enemies.ToList().ForEach(g => g.SetActive(false));
+        room.Enemies.Skip(1).ToList().ForEach(g => g.SetActive(false));
+        spawner.GetComponent<SpawnerHealthPoints>().ReceiveDamage(60);
+        Assert.True(spawner.GetComponent<SpawnerHealthPoints>().HalfModel.activeSelf);
+        spawner.GetComponent<SpawnerHealthPoints>().ReceiveDamage(60);
+        Assert.True(spawner.GetComponent<SpawnerHealthPoints>().IsDead);
         EngineHost.RunSeconds(1.1f);
         Assert.True(room.IsCleared);
+        EngineHost.RunSeconds(1.1f);
+        Transform[] pooled = ObjectPool.Instance.GetComponentsInChildren<Transform>();
+        Assert.Equal(3, pooled.Count(t => t.name.StartsWith("Essence-")));
+        Assert.Single(pooled, t => t.name.StartsWith("LifeCrystal-"));
         Assert.All(doors.Where(c => c.gameObject.activeSelf), c => Assert.True(c.enabled));
         Assert.True(MapUI.Instance.MapContainer.activeSelf);
         Assert.Equal("Calm", MusicManager.Instance.GetComponent<AudioSource>().clip.name);
-        Assert.Equal(80, RankHandler.Instance.RankPoints);
+        Assert.Equal(60, RankHandler.Instance.RankPoints);
         Steamworks.SteamUserStats.GetStat("BestScore", out int best);
-        Assert.Equal(80, best);
+        Assert.Equal(60, best);
         EngineHost.RunSeconds(2.5f);
         Assert.DoesNotContain(room.Enemies, g => g.activeSelf);
     }
