@@ -114,6 +114,9 @@ public static class DungeonRun
     {
         new GameObject("InputManager").AddComponent<InputManager>();
         new GameObject("EventsManager").AddComponent<EventsManager>();
+        var achievements = new GameObject("AchievementsSystem");
+        achievements.AddComponent(typeof(AchievementsSystem).Assembly.GetType("SteamAchievementsHelper"));
+        achievements.AddComponent<AchievementsSystem>();
         Ui("FadeScreen");
         new GameObject("UICamera").AddComponent<Camera>();
 

@@ -266,6 +266,23 @@ public class DungeonTests : EngineTest
         Assert.DoesNotContain(room.Enemies, g => g.activeSelf);
     }
 
+    [Fact]
+    public void ClearingTheFinalRoomOfAFullyExploredFloorUnlocksItsAchievements()
+    {
+        StartFloor(0);
+        RoomManager final = LevelGenerator.FinalRoomManager;
+        foreach (RoomManager room in Rooms().Where(r => r != final))
+        {
+            room.ActivateThisRoomOnMap();
+        }
+        final.PlayerArrival();
+        Assert.True(final.IsCleared);
+        EngineHost.Frame();
+        Steamworks.SteamUserStats.GetAchievement("CompleteLevelOne", out bool completed);
+        Steamworks.SteamUserStats.GetAchievement("LevelOneRankS", out bool rankS);
+        Assert.True(completed && rankS);
+    }
+
     [Theory]
     [InlineData(1200, "Acolyte")]
     [InlineData(6000, "Divine")]
