@@ -73,7 +73,7 @@ public class DungeonTests : EngineTest
     }
 
     [Fact]
-    public void RegeneratedFloorKeepsOnlyItsOwnEdges()
+    public void ReloadLevelReplacesTheWholeFloor()
     {
         StartFloor(0);
         Object.FindObjectOfType<LevelGenerator>().ReloadLevel();
@@ -187,6 +187,7 @@ public class DungeonTests : EngineTest
         SceneManager.LoadScene(2);
 
         room.ToggleRoom(true);
+        room.GetComponent<RoomInitializer>().Setup(true);
         GameObject goblin = Assert.Single(room.Enemies);
         Assert.Equal(new Vector3(53f, 0f, 0f), goblin.transform.position);
         Assert.Same(room.transform, goblin.transform.parent);
