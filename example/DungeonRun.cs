@@ -165,10 +165,10 @@ public static class DungeonRun
         pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = Spawner(essence, crystal), Amount = 1 });
         pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = essence, Amount = 3 });
         pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = crystal, Amount = 1 });
-        new GameObject("EssencesManager").AddComponent<EssencesManager>();
-        new GameObject("LifeCrystalManager").AddComponent<LifeCrystalManager>();
         pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = Prefab("Goblin"), Amount = 3 });
         pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = SpawnVFX, Amount = 3 });
+        new GameObject("EssencesManager").AddComponent<EssencesManager>();
+        new GameObject("LifeCrystalManager").AddComponent<LifeCrystalManager>();
 
         MusicManager music = new GameObject("MusicManager").AddComponent<MusicManager>();
         music.DefaultMusic = new AudioClip { name = "Default" };
@@ -244,7 +244,7 @@ public static class DungeonRun
         generator.KeyRRoom = data(10);
         generator.PortalRoom = data(11);
         generator.LevelOne_FinalLevelRoom = data(12);
-        // Floors 2 and 3 draw from the same rooms; floor 3 ends in a boss room.
+        // Floors 2 and 3 draw from the same rooms; the final room also serves as floor 3's boss room.
         generator.LevelTwo_EasyRooms = generator.LevelThree_EasyRooms = generator.LevelOne_EasyRooms;
         generator.LevelTwo_MediumRooms = generator.LevelThree_MediumRooms = generator.LevelOne_MediumRooms;
         generator.LevelTwo_HardRooms = generator.LevelThree_HardRooms = generator.LevelOne_HardRooms;
