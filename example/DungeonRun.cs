@@ -159,7 +159,9 @@ public static class DungeonRun
 
         var pool = new GameObject("ObjectPool").AddComponent<ObjectPool>();
         GameObject particle = Prefab("PathParticle");
-        particle.AddComponent<PathParticleBehaviour>();
+        particle.AddComponent<PathParticleBehaviour>().InflateSpeed = 2f;
+        particle.AddComponent<BoxCollider>().isTrigger = true;
+        particle.transform.localScale = Vector3.one * 0.5f;
         pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = particle, Amount = 20 });
         GameObject essence = Prefab("Essence"), crystal = Prefab("LifeCrystal");
         pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = Spawner(essence, crystal), Amount = 1 });

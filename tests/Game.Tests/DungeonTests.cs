@@ -357,6 +357,18 @@ public class DungeonTests : EngineTest
     }
 
     [Fact]
+    public void PathParticleSwellsWhenThePlayerPassesThrough()
+    {
+        StartFloor(0);
+        EngineHost.RunSeconds(3f);
+        PathParticleBehaviour particle = Object.FindObjectsOfType<PathParticleBehaviour>().First(p => p.transform.position.y == 1.5f);
+        Touch(GameObject.FindGameObjectWithTag("Player"), particle.transform.position);
+        Assert.True(particle.transform.localScale.x > 0.5f);
+        EngineHost.RunSeconds(2f);
+        Assert.Equal(Vector3.one * 0.5f, particle.transform.localScale);
+    }
+
+    [Fact]
     public void DecorationFollowsThePlayer()
     {
         GameObject rock = EngineHost.NewPrefab("Rock");
