@@ -15,7 +15,7 @@ public static class DungeonRun
     public static readonly string[] RoomNames =
     {
         "Initial", "Easy A", "Easy B", "Medium A", "Medium B", "Hard A", "Hard B", "Craft", "Key Z", "Key D", "Key R",
-        "Portal", "Final"
+        "Portal", "Final", "Normedor Portal", "Normedor Cauldron"
     };
 
     public static int Run()
@@ -114,6 +114,9 @@ public static class DungeonRun
     {
         new GameObject("InputManager").AddComponent<InputManager>();
         new GameObject("EventsManager").AddComponent<EventsManager>();
+        var achievements = new GameObject("AchievementsSystem");
+        achievements.AddComponent(typeof(AchievementsSystem).Assembly.GetType("SteamAchievementsHelper"));
+        achievements.AddComponent<AchievementsSystem>();
         Ui("FadeScreen");
         new GameObject("UICamera").AddComponent<Camera>();
 
@@ -133,6 +136,14 @@ public static class DungeonRun
         player.AddComponent<PlayerMana>();
         player.AddComponent<PlayerDashManager>();
         player.AddComponent<InputHandler>();
+        GameObject model = Child("Model", player);
+        model.AddComponent<Animator>();
+        PlayerAnimation animation = player.AddComponent<PlayerAnimation>();
+        animation._mesh = model;
+        animation.spine = Child("Spine", model);
+        animation.spineRotationController = Child("SpineRotation", model);
+        player.AddComponent<PlayerAttacks>();
+        player.AddComponent<PlayerSpellsManager>()._spellsStaffs = new PlayerSpellsManager.SpellAndStaff[0];
         new GameObject("PlayerTransition").AddComponent<PlayerTransition>();
         PlayerHeightCorrection height = player.AddComponent<PlayerHeightCorrection>();
         height.enabled = false;
@@ -148,15 +159,18 @@ public static class DungeonRun
 
         var pool = new GameObject("ObjectPool").AddComponent<ObjectPool>();
         GameObject particle = Prefab("PathParticle");
-        particle.AddComponent<PathParticleBehaviour>();
+        particle.AddComponent<PathParticleBehaviour>().InflateSpeed = 2f;
+        particle.AddComponent<BoxCollider>().isTrigger = true;
+        particle.transform.localScale = Vector3.one * 0.5f;
         pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = particle, Amount = 20 });
-        GameObject spawner = Prefab("GoblinSpawner");
-        SpawnActive spawnActive = spawner.AddComponent<SpawnActive>();
-        spawnActive.SpawnVFX = Prefab("SpawnVFX", spawner);
-        spawnActive.SpawnIcon = Prefab("SpawnIcon", spawner);
-        pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = spawner, Amount = 1 });
+        GameObject essence = Prefab("Essence"), crystal = Prefab("LifeCrystal");
+        pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = Spawner(essence, crystal), Amount = 1 });
+        pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = essence, Amount = 3 });
+        pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = crystal, Amount = 1 });
         pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = Prefab("Goblin"), Amount = 3 });
         pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = SpawnVFX, Amount = 3 });
+        new GameObject("EssencesManager").AddComponent<EssencesManager>();
+        new GameObject("LifeCrystalManager").AddComponent<LifeCrystalManager>();
 
         MusicManager music = new GameObject("MusicManager").AddComponent<MusicManager>();
         music.DefaultMusic = new AudioClip { name = "Default" };
@@ -168,6 +182,8 @@ public static class DungeonRun
         rank.RankText = rank.RankEvaluationObjects.AddComponent<TextMeshProUGUI>();
         rank.RankValue = Child("RankValue", rank.gameObject).AddComponent<TextMeshProUGUI>();
         rank.RankBar = Ui("RankBar", rank.gameObject);
+        rank.CongratulationsText = Child("Congratulations", rank.gameObject).AddComponent<TextMeshProUGUI>();
+        rank.gameObject.AddComponent<Animator>();
 
         var canvas = new GameObject("UI");
         canvas.AddComponent<Canvas>();
@@ -176,6 +192,8 @@ public static class DungeonRun
         uiManager._mana = Ui("Mana", canvas);
         uiManager._mana2 = Ui("Mana2", canvas);
         uiManager.GameplayMana = Ui("GameplayMana", canvas);
+        uiManager.GameplayHP = Ui("GameplayHP", canvas);
+        uiManager.HPText = Child("HPText", canvas).AddComponent<TextMeshProUGUI>();
         uiManager.DashIcon = new GameObject[0];
         uiManager.DashIconGameplayCanvas = new GameObject[0];
         uiManager.LoadingText = Child("LoadingText", canvas);
@@ -228,16 +246,28 @@ public static class DungeonRun
         generator.KeyRRoom = data(10);
         generator.PortalRoom = data(11);
         generator.LevelOne_FinalLevelRoom = data(12);
-        // Floors 2 and 3 draw from the same rooms; floor 3 ends in a boss room.
+        // Floors 2 and 3 draw from the same rooms; the final room also serves as floor 3's boss room.
         generator.LevelTwo_EasyRooms = generator.LevelThree_EasyRooms = generator.LevelOne_EasyRooms;
         generator.LevelTwo_MediumRooms = generator.LevelThree_MediumRooms = generator.LevelOne_MediumRooms;
         generator.LevelTwo_HardRooms = generator.LevelThree_HardRooms = generator.LevelOne_HardRooms;
         generator.LevelTwo_FinalLevelRoom = generator.BossRooms = generator.LevelOne_FinalLevelRoom;
+        generator.NormedorPortalRoom = data(13);
+        generator.NormedorCauldronRoom = data(14);
 
         // Made after LevelGenerator, whose Start hides the inventory until the floor fades in.
         var inventory = new GameObject("InventoryManager").AddComponent<InventoryManager>();
         inventory._iconsManager = inventory.gameObject.AddComponent<IconsManager>();
         inventory._iconsManager.StaffIcons = new[] { Child("BasicStaffIcon", inventory.gameObject) };
+        inventory._iconsManager.StaffIcons[0].AddComponent<PickableStaff>().SpellType = SpellsTypes.Basic;
+        inventory._iconsManager.ItensIcons = new GameObject[0];
+        inventory.StaffSlot1 = Child("StaffSlot1", inventory.gameObject);
+        inventory.StaffSlot2 = Child("StaffSlot2", inventory.gameObject);
+        inventory.StaffSlot2.transform.localPosition = Vector3.right;
+        inventory.ManaBarUI2 = Child("ManaBar2", inventory.gameObject);
+        CollectiblesUI essencesUI = Child("EssencesUI", inventory.gameObject).AddComponent<CollectiblesUI>();
+        essencesUI.UItransform = essencesUI.gameObject.AddComponent<RectTransform>();
+        essencesUI.UIText = essencesUI.gameObject.AddComponent<TextMeshProUGUI>();
+        SetField(inventory, "_essencesUI", essencesUI);
         CollectiblesUI keysUI = Child("KeysUI", inventory.gameObject).AddComponent<CollectiblesUI>();
         keysUI.UItransform = keysUI.gameObject.AddComponent<RectTransform>();
         keysUI.KeysImages = new[] { Ui("KeyZ", keysUI.gameObject), Ui("KeyD", keysUI.gameObject), Ui("KeyR", keysUI.gameObject) };
@@ -246,6 +276,7 @@ public static class DungeonRun
 
         new GameObject("Clouds").AddComponent<CloudsManager>();
         new GameObject("PlayerPositionBroker").AddComponent<PlayerPositionBroker>();
+        new GameObject("SetupPlayerInformations").AddComponent<SetupPlayerInformations>();
     }
 
     // Room data assets share their room prefab's name, which is how LevelGenerator finds the prefab.
@@ -278,6 +309,35 @@ public static class DungeonRun
     }
 
     private static GameObject SpawnVFX;
+
+    // A spawner that summons the room's waves, breaks in stages and drops essences and a life
+    // crystal when its room is cleared.
+    private static GameObject Spawner(GameObject essence, GameObject crystal)
+    {
+        GameObject spawner = Prefab("GoblinSpawner");
+        SpawnActive spawnActive = spawner.AddComponent<SpawnActive>();
+        spawnActive.SpawnVFX = Prefab("SpawnVFX", spawner);
+        spawnActive.SpawnIcon = Prefab("SpawnIcon", spawner);
+        spawner.AddComponent<SpawnerManager>();
+        spawner.AddComponent<EntityMeshEffects>();
+        Prefab("Shake", spawner).AddComponent<ObjectShake>();
+        SpawnerHealthPoints health = spawner.AddComponent<SpawnerHealthPoints>();
+        health.FullModel = Prefab("Full", spawner);
+        health.HalfModel = Prefab("Half", spawner);
+        health.QuarterModel = Prefab("Quarter", spawner);
+        health.HalfModel.SetActive(false);
+        health.QuarterModel.SetActive(false);
+        health.Stone = Prefab("Stone", spawner);
+        health.DamageParticles = Prefab("DamageParticles", spawner).AddComponent<ParticleSystem>();
+        health.SpawnActiveIcon = spawnActive;
+        EssenceDrop essences = spawner.AddComponent<EssenceDrop>();
+        essences.EssencePrefab = essence;
+        essences.EssencesAmount = 3;
+        LifeCrystalDrop life = spawner.AddComponent<LifeCrystalDrop>();
+        life.LifeCristalPrefab = crystal;
+        life.LifeCrystalChance = 100;
+        return spawner;
+    }
 
     // A room: a floor whose mesh gives its extents, a scenario model, and four exits in the order
     // RotateRoom reads them (north, south, west, east).
@@ -327,6 +387,30 @@ public static class DungeonRun
             portal.IsLastRoom = roomName == "Final";
             room.GetComponent<RoomManager>().CurrentLevelPortal = portal.IsLastRoom ? portal.gameObject : null;
             room.GetComponent<RoomManager>().IsFinalLevelRoom = portal.IsLastRoom;
+        }
+        if (roomName.StartsWith("Normedor"))
+        {
+            GameObject normedor = Prefab(roomName == "Normedor Portal" ? "NormedorPortalToCauldronRooms" : "NormedorPortalToNormalRooms", room);
+            normedor.transform.localPosition = new Vector3(0f, 0f, 4f);
+            normedor.AddComponent<BoxCollider>().isTrigger = true;
+            if (roomName == "Normedor Portal")
+            {
+                normedor.AddComponent<NormedorPortalHealthPoints>();
+            }
+            else
+            {
+                normedor.AddComponent<NormedorPortal>();
+            }
+        }
+        if (roomName == "Final")
+        {
+            NextLevelPortal next = Prefab("NextLevelPortal", room).AddComponent<NextLevelPortal>();
+            next.transform.localPosition = new Vector3(0f, 0f, -4f);
+            next.ActivationVFX = Prefab("ActivationVFX", next.gameObject);
+            next.MageCollider = next.gameObject.AddComponent<BoxCollider>();
+            next.MageCollider.isTrigger = true;
+            next.gameObject.SetActive(false);
+            room.GetComponent<RoomManager>().NextLevelPortal = next.gameObject;
         }
         return room;
     }

@@ -73,7 +73,7 @@ public class DungeonTests : EngineTest
     }
 
     [Fact]
-    public void RegeneratedFloorKeepsOnlyItsOwnEdges()
+    public void ReloadLevelReplacesTheWholeFloor()
     {
         StartFloor(0);
         Object.FindObjectOfType<LevelGenerator>().ReloadLevel();
@@ -187,6 +187,7 @@ public class DungeonTests : EngineTest
         SceneManager.LoadScene(2);
 
         room.ToggleRoom(true);
+        room.GetComponent<RoomInitializer>().Setup(true);
         GameObject goblin = Assert.Single(room.Enemies);
         Assert.Equal(new Vector3(53f, 0f, 0f), goblin.transform.position);
         Assert.Same(room.transform, goblin.transform.parent);
@@ -205,9 +206,13 @@ public class DungeonTests : EngineTest
         EngineHost.RunUntil(() => !GameplayManager.IsTransiting, 1000);
         Door door = DoorTo(LevelGenerator.InitialRoom.GetComponent<RoomManager>(), out RoomManager next);
         GameObject player = GameObject.FindGameObjectWithTag("Player");
+        List<GameObject> uiPaths = MapUI.Instance.MapContainer.GetComponentsInChildren<RectTransform>(true)
+            .Select(t => t.gameObject).Where(g => g.name == "UI Path").ToList();
+        Assert.DoesNotContain(uiPaths, g => g.activeSelf);
         PlayerMana.Instance.FirstManaValue = 10f;
         player.transform.position = door.transform.position;
         EngineHost.RunUntil(() => PlayerTransition.Instance.IsTransiting, 10);
+        Assert.Contains(uiPaths, g => g.activeSelf);
 
         Assert.True(GameplayManager.IsTransiting);
         Assert.Equal(100f, PlayerMana.Instance.FirstManaValue);
@@ -241,17 +246,54 @@ public class DungeonTests : EngineTest
         Assert.All(room.Enemies.Skip(1), g => Assert.StartsWith("Goblin-", g.name));
         Assert.False(room.IsCleared);
 
-        room.Enemies.ToList().ForEach(g => g.SetActive(false));
+        room.Enemies.Skip(1).ToList().ForEach(g => g.SetActive(false));
+        spawner.GetComponent<SpawnerHealthPoints>().ReceiveDamage(60);
+        Assert.True(spawner.GetComponent<SpawnerHealthPoints>().HalfModel.activeSelf);
+        spawner.GetComponent<SpawnerHealthPoints>().ReceiveDamage(60);
+        Assert.True(spawner.GetComponent<SpawnerHealthPoints>().IsDead);
         EngineHost.RunSeconds(1.1f);
         Assert.True(room.IsCleared);
+        EngineHost.RunSeconds(1.1f);
+        Transform[] pooled = ObjectPool.Instance.GetComponentsInChildren<Transform>();
+        Assert.Equal(3, pooled.Count(t => t.name.StartsWith("Essence-")));
+        Assert.Single(pooled, t => t.name.StartsWith("LifeCrystal-"));
         Assert.All(doors.Where(c => c.gameObject.activeSelf), c => Assert.True(c.enabled));
         Assert.True(MapUI.Instance.MapContainer.activeSelf);
         Assert.Equal("Calm", MusicManager.Instance.GetComponent<AudioSource>().clip.name);
-        Assert.Equal(80, RankHandler.Instance.RankPoints);
+        Assert.Equal(60, RankHandler.Instance.RankPoints);
         Steamworks.SteamUserStats.GetStat("BestScore", out int best);
-        Assert.Equal(80, best);
+        Assert.Equal(60, best);
         EngineHost.RunSeconds(2.5f);
         Assert.DoesNotContain(room.Enemies, g => g.activeSelf);
+    }
+
+    [Fact]
+    public void ClearingTheFinalRoomOfAFullyExploredFloorUnlocksItsAchievements()
+    {
+        StartFloor(0);
+        RoomManager final = LevelGenerator.FinalRoomManager;
+        foreach (RoomManager room in Rooms().Where(r => r != final))
+        {
+            room.ActivateThisRoomOnMap();
+        }
+        final.PlayerArrival();
+        Assert.True(final.IsCleared);
+        EngineHost.Frame();
+        Steamworks.SteamUserStats.GetAchievement("CompleteLevelOne", out bool completed);
+        Steamworks.SteamUserStats.GetAchievement("LevelOneRankS", out bool rankS);
+        Assert.True(completed && rankS);
+    }
+
+    [Theory]
+    [InlineData(1200, "Acolyte")]
+    [InlineData(6000, "Divine")]
+    public void DeathShowsTheTitleOfTheScore(int points, string title)
+    {
+        StartFloor(0);
+        RankHandler.Instance.RankPoints = points;
+        EventsManager.Instance.TriggerEvent(EventsTypes.OnPlayerDie);
+        EngineHost.RunSeconds(3.1f);
+        Assert.Equal(title, RankHandler.Instance.CongratulationsText.text);
     }
 
     private static void Touch(GameObject player, Vector3 position)
@@ -315,6 +357,18 @@ public class DungeonTests : EngineTest
     }
 
     [Fact]
+    public void PathParticleSwellsWhenThePlayerPassesThrough()
+    {
+        StartFloor(0);
+        EngineHost.RunSeconds(3f);
+        PathParticleBehaviour particle = Object.FindObjectsOfType<PathParticleBehaviour>().First(p => p.transform.position.y == 1.5f);
+        Touch(GameObject.FindGameObjectWithTag("Player"), particle.transform.position);
+        Assert.True(particle.transform.localScale.x > 0.5f);
+        EngineHost.RunSeconds(2f);
+        Assert.Equal(Vector3.one * 0.5f, particle.transform.localScale);
+    }
+
+    [Fact]
     public void DecorationFollowsThePlayer()
     {
         GameObject rock = EngineHost.NewPrefab("Rock");
@@ -374,5 +428,88 @@ public class DungeonTests : EngineTest
         Assert.All(props, p => Assert.True(Mathf.Abs(p.transform.position.x) > 8f || Mathf.Abs(p.transform.position.z) > 8f, p.transform.position.ToString()));
         border.ToggleBorder(false);
         Assert.All(props, p => Assert.False(p.activeSelf));
+    }
+
+    [Fact]
+    public void DoublePortalSendsThePlayerToTheDoorOnItsSide()
+    {
+        StartFloor(0);
+        EngineHost.RunUntil(() => !GameplayManager.IsTransiting, 1000);
+        LevelGenerator generator = Object.FindObjectOfType<LevelGenerator>();
+        Door door = null;
+        for (int i = 0; i < 20 && door == null; i++)
+        {
+            door = Object.FindObjectsOfType<Door>().FirstOrDefault(d => d.DoorsConnected.Count == 2);
+            if (door == null)
+            {
+                generator.ReloadLevel();
+                Assert.True(DungeonRun.RunUntilFloorStarts());
+            }
+        }
+        Assert.NotNull(door);
+        Assert.True(door.GetComponentInChildren<PortalVFX>(true).DoubleVFX.activeSelf);
+        Assert.False(door.GetComponentInChildren<PortalVFX>(true).SingleVFX.activeSelf);
+
+        bool northSouth = door.DoorDirection == "North" || door.DoorDirection == "South";
+        Vector3 side = northSouth ? Vector3.right : Vector3.forward;
+        Transform low = door.DoorsConnected.OrderBy(t => Vector3.Dot(t.position, side)).First();
+        GameObject player = GameObject.FindGameObjectWithTag("Player");
+        player.transform.position = new Vector3(0f, 0f, -3000f);
+        EngineHost.RunFrames(2);
+        player.transform.position = door.transform.position - side;
+        Assert.True(EngineHost.RunUntil(() => PlayerTransition.Instance.IsTransiting, 10));
+        Assert.True(EngineHost.RunUntil(() => !PlayerTransition.Instance.IsTransiting, 600));
+        Assert.Same(low.GetComponent<Door>().OwnerRoom, LevelGenerator.CurrentRoom);
+    }
+
+    [Fact]
+    public void NextLevelPortalCarriesThePlayerToTheNextFloor()
+    {
+        StartFloor(0);
+        EngineHost.RunUntil(() => !GameplayManager.IsTransiting, 1000);
+        GameObject player = GameObject.FindGameObjectWithTag("Player");
+        player.GetComponent<PlayerHealthPoints>().SetHealthPoints(70);
+        InventoryManager.Instance.CollectEssence(30);
+        RoomManager final = LevelGenerator.FinalRoomManager;
+        Assert.False(final.NextLevelPortal.activeSelf);
+        final.PlayerArrival();
+        Assert.True(final.NextLevelPortal.activeSelf);
+
+        Touch(player, final.NextLevelPortal.transform.position);
+        Assert.True(DungeonRun.RunUntilFloorStarts());
+        Assert.Equal(2, LevelLoader.CurrentLevel);
+        Assert.Equal(new[] { SpellsTypes.Basic }, PlayerInformationForBoss.Spells);
+        EngineHost.RunSeconds(1.5f);
+        player = GameObject.FindGameObjectWithTag("Player");
+        Assert.Equal(70, player.GetComponent<PlayerHealthPoints>()._HealthPoints);
+        Assert.Equal(30, InventoryManager.Instance.Essences);
+        Assert.Equal(SpellsTypes.Basic, player.GetComponent<PlayerSpellsManager>().ContainedSpells[0]);
+    }
+
+    [Fact]
+    public void NormedorPortalOpensWhenHitAndLeadsToTheCauldron()
+    {
+        LevelLoader.CurrentLevel = 2;
+        Steamworks.SteamStandIn.Reset();
+        new GameObject("SteamManager").AddComponent<SteamManager>();
+        Steamworks.SteamUserStats.SetAchievement(AchievementType.FinishedGameOnce.ToString());
+        DungeonRun.RegisterScenes();
+        SceneManager.LoadScene(1);
+        Assert.True(DungeonRun.RunUntilFloorStarts());
+        EngineHost.RunUntil(() => !GameplayManager.IsTransiting, 1000);
+        GameObject portal = GameObject.Find("NormedorPortalToCauldronRooms");
+        GameObject cauldron = GameObject.Find("NormedorPortalToNormalRooms");
+        NormedorPortalHealthPoints health = portal.GetComponent<NormedorPortalHealthPoints>();
+        for (int i = 0; i < 3; i++)
+        {
+            health.ReceiveDamage(10);
+        }
+        Assert.Null(portal.GetComponent<NormedorPortal>());
+        health.ReceiveDamage(10);
+        Assert.NotNull(portal.GetComponent<NormedorPortal>());
+
+        GameObject player = GameObject.FindGameObjectWithTag("Player");
+        Touch(player, portal.transform.position);
+        Assert.True(EngineHost.RunUntil(() => player.transform.position == cauldron.transform.position - cauldron.transform.forward * 4f, 600));
     }
 }
