@@ -18,7 +18,7 @@ public class PlayerScene
     public GameObject Essence;
     public GameObject LifeCrystal;
 
-    public PlayerScene(bool timeAttackBegan = true)
+    public PlayerScene(params GameObject[] pooled)
     {
         TimeAttack.GameplayManager.TimeAttackBegan = false;
         GameplayManager.IsTransiting = false;
@@ -49,6 +49,10 @@ public class PlayerScene
         pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = Essence, Amount = 3 });
         pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = noMoney, Amount = 1 });
         pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = EngineHost.NewPrefab("IsaVFX"), Amount = 1 });
+        foreach (GameObject prefab in pooled)
+        {
+            pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = prefab, Amount = 1 });
+        }
         pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = LifeCrystal, Amount = 1 });
         pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = NormedorClone, Amount = 1 });
         pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = Projectile, Amount = 1 });
@@ -118,6 +122,7 @@ public class PlayerScene
         attacks.AddComponent<ThunderAttack>();
         attacks.AddComponent<RockAttack>();
         attacks.AddComponent<CloneAttack>();
+        attacks.AddComponent<DeathAttack>();
         var dash = Child(go, "Dash");
         dash.AddComponent<DashAttack>();
         DashCollider = Child(dash, "DashCollider");
@@ -136,6 +141,7 @@ public class PlayerScene
         spells._thunderAttack = ScriptableObject.CreateInstance<ThunderAttackSpec>();
         spells._thunderCloneAttack = ScriptableObject.CreateInstance<CloneAttackSpec>();
         spells._rockAttack = ScriptableObject.CreateInstance<RockAttackSpec>();
+        spells._deathAttack = ScriptableObject.CreateInstance<DeathAttackSpec>();
         spells._normedorAttack = ScriptableObject.CreateInstance<NormedorAttackSpec>();
         spells._normedorCloneAttack = ScriptableObject.CreateInstance<CloneAttackSpec>();
         spells._normedorCloneAttack.ClonePrefab = NormedorClone;
@@ -144,7 +150,7 @@ public class PlayerScene
         go.SetActive(true);
         // Mana is filled 0.1 s after Start, before the round begins.
         EngineHost.RunSeconds(0.2f);
-        TimeAttack.GameplayManager.TimeAttackBegan = timeAttackBegan;
+        TimeAttack.GameplayManager.TimeAttackBegan = true;
     }
 
     // The inventory HUD: a staff icon per spell (named as the staffs' StaffName), two slots, a potion

@@ -264,6 +264,37 @@ public class PlayerTests : EngineTest
     }
 
     [Fact]
+    public void TheDeathStaffsProjectileHurtsEnemiesAroundItUntilItsLifetimeEnds()
+    {
+        var death = EngineHost.NewPrefab("DeathProjectile");
+        death.AddComponent<DeathProjectile>().Damage = 10;
+        EngineHost.NewPrefab("Particles", death).AddComponent<ParticleSystem>();
+        var scene = new PlayerScene(death);
+        scene.Player.PlayerSpellsManager._deathAttack._projectilePrefab = death;
+        scene.Player.PlayerSpellsManager.PickSpell(SpellsTypes.Death, Vector3.zero);
+        var enemy = new GameObject("Enemy");
+        enemy.layer = LayerMask.NameToLayer("Enemy");
+        enemy.transform.position = new Vector3(0, 0, 3);
+        enemy.AddComponent<BoxCollider>();
+        enemy.AddComponent<EntityManager>();
+        var enemyHP = enemy.AddComponent<EntityHealthPoints>();
+        enemyHP.SetHealthPoints(100);
+
+        EngineHost.SetMouseButton(0, true);
+        EngineHost.Frame();
+        scene.AnimationEvent("BeginAttack");
+        EngineHost.SetMouseButton(0, false);
+        EngineHost.RunSeconds(1.2f);
+        Assert.Equal(1, ActiveCopies("DeathProjectile"));
+        Assert.Equal(70, enemyHP._HealthPoints);
+        EngineHost.RunSeconds(2);
+        Assert.Equal(0, ActiveCopies("DeathProjectile"));
+        Assert.InRange(enemyHP._HealthPoints, 40, 50);
+        EngineHost.RunSeconds(1);
+        Assert.InRange(enemyHP._HealthPoints, 40, 50);
+    }
+
+    [Fact]
     public void TwoManaPoolsSwitchWithTheStaffRegenerateToTheirCapAndWarnOncePerSecond()
     {
         var scene = new PlayerScene();
