@@ -633,4 +633,69 @@ public class PlayerTests : EngineTest
         EventsManager.Instance.TriggerEvent(EventsTypes.GameOver);
         Assert.Equal(100, scene.Player.EntityHealthPoints._HealthPoints);
     }
+
+    [Fact]
+    public void RunesChangeThePlayerWhileSetUpAndGiveItBackOnReset()
+    {
+        var scene = new PlayerScene();
+        var movement = (PlayerMovement)scene.Player.EntityMovement;
+        var hp = scene.Player.EntityHealthPoints;
+        T Rune<T>() where T : BaseRune => new GameObject(typeof(T).Name).AddComponent<T>();
+
+        var sleipnir = Rune<Sleupinir>();
+        sleipnir.SetupRune();
+        Assert.True(movement.CanMoveDashing);
+        Assert.Equal(0.75f, movement._dashTime);
+        sleipnir.ResetRune();
+        Assert.Equal(0.3f, movement._dashTime);
+
+        var swiftness = Rune<Swiftness>();
+        swiftness.SetupRune();
+        Assert.Equal(7.5f, movement._speed);
+        EngineHost.SetMouseButton(0, true);
+        EngineHost.Frame();
+        EngineHost.SetMouseButton(0, false);
+        Assert.Equal(5f, movement._speed);
+        EngineHost.RunSeconds(3.1f);
+        Assert.Equal(7.5f, movement._speed);
+        swiftness.ResetRune();
+        Assert.Equal(5f, movement._speed);
+
+        var mana = Rune<AdditionalManaRegen>();
+        mana.AdditionalValue = 10;
+        mana.SetupRune();
+        scene.Player.PlayerMana.DecreaseMana(50);
+        EngineHost.RunSeconds(1);
+        Assert.InRange(scene.Player.PlayerMana.FirstManaValue, 59f, 61f);
+        mana.ResetRune();
+        EngineHost.RunSeconds(1);
+        Assert.InRange(scene.Player.PlayerMana.FirstManaValue, 59f, 61f);
+
+        var protection = Rune<DivineProtection>();
+        protection.VFX = PlayerScene.Child(protection.gameObject, "VFX");
+        protection.ProtectionTime = 2;
+        protection.SetupRune();
+        var needfire = Rune<Needfire>();
+        needfire.FirstVFX = PlayerScene.Child(needfire.gameObject, "First");
+        needfire.SecondVFX = PlayerScene.Child(needfire.gameObject, "Second");
+        needfire.SetupRune();
+        hp.ReceiveDamage(85);
+        // Protected for ProtectionTime after the hit, not only the usual 0.2 s.
+        EngineHost.RunSeconds(1);
+        hp.ReceiveDamage(10);
+        Assert.Equal(15, hp._HealthPoints);
+        Assert.Equal(50, PlayerAttacks.AdditionalDamage);
+        EngineHost.RunSeconds(1.2f);
+        hp.ReceiveDamage(10);
+        Assert.Equal(5, hp._HealthPoints);
+        Assert.Equal(130, PlayerAttacks.AdditionalDamage);
+        protection.ResetRune();
+        needfire.ResetRune();
+        Assert.Equal(0, PlayerAttacks.AdditionalDamage);
+        EngineHost.RunSeconds(2.1f);
+        hp.ReceiveDamage(1);
+        EngineHost.RunSeconds(0.3f);
+        hp.ReceiveDamage(1);
+        Assert.Equal(3, hp._HealthPoints);
+    }
 }
