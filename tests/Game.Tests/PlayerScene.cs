@@ -141,6 +141,8 @@ public class PlayerScene
         spells._thunderAttack = ScriptableObject.CreateInstance<ThunderAttackSpec>();
         spells._thunderCloneAttack = ScriptableObject.CreateInstance<CloneAttackSpec>();
         spells._rockAttack = ScriptableObject.CreateInstance<RockAttackSpec>();
+        spells._laserAttack = ScriptableObject.CreateInstance<ProjectileAttackSpec>();
+        spells._laserAttack.name = "LaserAttackSpec";
         spells._deathAttack = ScriptableObject.CreateInstance<DeathAttackSpec>();
         spells._normedorAttack = ScriptableObject.CreateInstance<NormedorAttackSpec>();
         spells._normedorCloneAttack = ScriptableObject.CreateInstance<CloneAttackSpec>();

@@ -295,6 +295,35 @@ public class PlayerTests : EngineTest
     }
 
     [Fact]
+    public void TheFireStaffsPiercingLaserBurnsWhatItCrossesAndStopsOnRelease()
+    {
+        var laser = EngineHost.NewPrefab("PiercingLaser");
+        laser.AddComponent<PiercingLaser>().Damage = 10;
+        var scene = new PlayerScene(laser);
+        scene.Player.PlayerSpellsManager._laserAttack._projectilePrefab = laser;
+        scene.Player.PlayerSpellsManager.PickSpell(SpellsTypes.Fire, Vector3.zero);
+        Record(EventsTypes.FireLaser);
+        var enemy = new GameObject("Enemy");
+        enemy.transform.position = new Vector3(0.5f, 0, 8);
+        enemy.AddComponent<BoxCollider>();
+        enemy.AddComponent<EntityManager>();
+        var enemyHP = enemy.AddComponent<EntityHealthPoints>();
+        enemyHP.SetHealthPoints(100);
+
+        EngineHost.SetMouseButton(0, true);
+        EngineHost.Frame();
+        scene.AnimationEvent("BeginAttack");
+        EngineHost.RunSeconds(0.6f);
+        Assert.Equal(2, Count(EventsTypes.FireLaser));
+        Assert.Equal(80, enemyHP._HealthPoints);
+        Assert.NotNull(enemy.GetComponent<Combustion>());
+        EngineHost.SetMouseButton(0, false);
+        EngineHost.RunSeconds(1);
+        Assert.Equal(2, Count(EventsTypes.FireLaser));
+        Assert.Equal(80, enemyHP._HealthPoints);
+    }
+
+    [Fact]
     public void TwoManaPoolsSwitchWithTheStaffRegenerateToTheirCapAndWarnOncePerSecond()
     {
         var scene = new PlayerScene();
