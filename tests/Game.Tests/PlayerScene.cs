@@ -143,6 +143,8 @@ public class PlayerScene
         spells._rockAttack = ScriptableObject.CreateInstance<RockAttackSpec>();
         spells._laserAttack = ScriptableObject.CreateInstance<ProjectileAttackSpec>();
         spells._laserAttack.name = "LaserAttackSpec";
+        spells._arcaneAttack = ScriptableObject.CreateInstance<ArcaneAttackSpec>();
+        spells._arcaneCloneAttack = ScriptableObject.CreateInstance<CloneAttackSpec>();
         spells._deathAttack = ScriptableObject.CreateInstance<DeathAttackSpec>();
         spells._normedorAttack = ScriptableObject.CreateInstance<NormedorAttackSpec>();
         spells._normedorCloneAttack = ScriptableObject.CreateInstance<CloneAttackSpec>();

@@ -324,6 +324,33 @@ public class PlayerTests : EngineTest
     }
 
     [Fact]
+    public void TheArcaneSpecialSendsAPooledCloneForwardEachCast()
+    {
+        var clone = EngineHost.NewPrefab("ArcaneClone");
+        clone.AddComponent<Rigidbody>();
+        clone.AddComponent<CloneManager>().EntityStats = ScriptableObject.CreateInstance<FighterStats>();
+        clone.AddComponent<ArcaneCloneMovement>();
+        var scene = new PlayerScene(clone);
+        var spec = scene.Player.PlayerSpellsManager._arcaneCloneAttack;
+        spec.ClonePrefab = clone;
+        spec._manaCost = 20;
+        scene.Player.PlayerSpellsManager.PickSpell(SpellsTypes.Arcane, Vector3.zero);
+        Record(EventsTypes.OnCloneAttack);
+        var clones = new List<AchievementType>();
+        EventsManager.Instance.StartListening(AchievementType.UseManyClones, () => clones.Add(AchievementType.UseManyClones));
+
+        PressFire2();
+        scene.AnimationEvent("BeginAttack");
+        EngineHost.RunSeconds(1);
+        Assert.Equal(1, Count(EventsTypes.OnCloneAttack));
+        Assert.Single(clones);
+        Assert.Equal(80f, scene.Player.PlayerMana.FirstManaValue);
+        var copy = ObjectPool.Instance.transform.Cast<Transform>().First(t => t.name.StartsWith("ArcaneClone-"));
+        // FighterStats' MovementSpeed 100 plus the shared -6 modifier, for about a second.
+        Assert.InRange(copy.position.z, 85f, 100f);
+    }
+
+    [Fact]
     public void TwoManaPoolsSwitchWithTheStaffRegenerateToTheirCapAndWarnOncePerSecond()
     {
         var scene = new PlayerScene();
