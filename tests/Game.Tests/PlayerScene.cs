@@ -139,6 +139,7 @@ public class PlayerScene
         spells._projectileAttack = Basic;
         spells._basicSpecialAttack = Special;
         spells._thunderAttack = ScriptableObject.CreateInstance<ThunderAttackSpec>();
+        spells._thunderAttack._manaCost = 5;
         spells._thunderCloneAttack = ScriptableObject.CreateInstance<CloneAttackSpec>();
         spells._rockAttack = ScriptableObject.CreateInstance<RockAttackSpec>();
         spells._laserAttack = ScriptableObject.CreateInstance<ProjectileAttackSpec>();

@@ -272,13 +272,8 @@ public class PlayerTests : EngineTest
         var scene = new PlayerScene(death);
         scene.Player.PlayerSpellsManager._deathAttack._projectilePrefab = death;
         scene.Player.PlayerSpellsManager.PickSpell(SpellsTypes.Death, Vector3.zero);
-        var enemy = new GameObject("Enemy");
-        enemy.layer = LayerMask.NameToLayer("Enemy");
-        enemy.transform.position = new Vector3(0, 0, 3);
-        enemy.AddComponent<BoxCollider>();
-        enemy.AddComponent<EntityManager>();
-        var enemyHP = enemy.AddComponent<EntityHealthPoints>();
-        enemyHP.SetHealthPoints(100);
+        var enemyHP = Enemy(new Vector3(0, 0, 3), 100);
+        enemyHP.gameObject.layer = LayerMask.NameToLayer("Enemy");
 
         EngineHost.SetMouseButton(0, true);
         EngineHost.Frame();
@@ -303,12 +298,7 @@ public class PlayerTests : EngineTest
         scene.Player.PlayerSpellsManager._laserAttack._projectilePrefab = laser;
         scene.Player.PlayerSpellsManager.PickSpell(SpellsTypes.Fire, Vector3.zero);
         Record(EventsTypes.FireLaser);
-        var enemy = new GameObject("Enemy");
-        enemy.transform.position = new Vector3(0.5f, 0, 8);
-        enemy.AddComponent<BoxCollider>();
-        enemy.AddComponent<EntityManager>();
-        var enemyHP = enemy.AddComponent<EntityHealthPoints>();
-        enemyHP.SetHealthPoints(100);
+        var enemyHP = Enemy(new Vector3(0.5f, 0, 8), 100);
 
         EngineHost.SetMouseButton(0, true);
         EngineHost.Frame();
@@ -316,7 +306,7 @@ public class PlayerTests : EngineTest
         EngineHost.RunSeconds(0.6f);
         Assert.Equal(2, Count(EventsTypes.FireLaser));
         Assert.Equal(80, enemyHP._HealthPoints);
-        Assert.NotNull(enemy.GetComponent<Combustion>());
+        Assert.NotNull(enemyHP.GetComponent<Combustion>());
         EngineHost.SetMouseButton(0, false);
         EngineHost.RunSeconds(1);
         Assert.Equal(2, Count(EventsTypes.FireLaser));
@@ -348,6 +338,47 @@ public class PlayerTests : EngineTest
         var copy = ObjectPool.Instance.transform.Cast<Transform>().First(t => t.name.StartsWith("ArcaneClone-"));
         // FighterStats' MovementSpeed 100 plus the shared -6 modifier, for about a second.
         Assert.InRange(copy.position.z, 85f, 100f);
+    }
+
+    private static EntityHealthPoints Enemy(Vector3 position, int health)
+    {
+        var enemy = new GameObject("Enemy");
+        enemy.tag = "Enemy";
+        enemy.transform.position = position;
+        enemy.AddComponent<BoxCollider>();
+        enemy.AddComponent<EntityManager>();
+        var hp = enemy.AddComponent<EntityHealthPoints>();
+        hp.SetHealthPoints(health);
+        return hp;
+    }
+
+    [Fact]
+    public void ThunderShotsHitAndEveryFifthHitOnATargetCallsDownThunder()
+    {
+        var shot = EngineHost.NewPrefab("ThunderShot");
+        shot.AddComponent<Rigidbody>();
+        shot.AddComponent<BoxCollider>().isTrigger = true;
+        var thunderShot = shot.AddComponent<ThunderShot>();
+        EngineHost.NewPrefab("Trail", shot);
+        var explosion = EngineHost.NewPrefab("ShotExplosion");
+        thunderShot._explosionEffect = explosion;
+        thunderShot.Thunder = EngineHost.NewPrefab("Thunder");
+        var scene = new PlayerScene(shot, explosion);
+        scene.Player.PlayerSpellsManager._thunderAttack._projectilePrefab = shot;
+        scene.Player.PlayerSpellsManager.PickSpell(SpellsTypes.Thunder, Vector3.zero);
+        Record(EventsTypes.OnThunderAttack);
+        var enemy = Enemy(new Vector3(0, 0, 5), 500);
+
+        EngineHost.SetMouseButton(0, true);
+        EngineHost.Frame();
+        scene.AnimationEvent("BeginAttack");
+        EngineHost.RunSeconds(2.2f);
+        EngineHost.SetMouseButton(0, false);
+        EngineHost.RunSeconds(0.5f);
+        Assert.Equal(5, Count(EventsTypes.OnThunderAttack));
+        Assert.Equal(200, enemy._HealthPoints);
+        Assert.NotNull(GameObject.Find("Thunder(Clone)"));
+        Assert.Equal(75f, scene.Player.PlayerMana.FirstManaValue);
     }
 
     [Fact]
