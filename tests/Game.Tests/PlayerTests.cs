@@ -343,12 +343,14 @@ public class PlayerTests : EngineTest
     private static EntityHealthPoints Enemy(Vector3 position, int health)
     {
         var enemy = new GameObject("Enemy");
+        enemy.SetActive(false);
         enemy.tag = "Enemy";
         enemy.transform.position = position;
         enemy.AddComponent<BoxCollider>();
         enemy.AddComponent<EntityManager>();
         var hp = enemy.AddComponent<EntityHealthPoints>();
         hp.SetHealthPoints(health);
+        enemy.SetActive(true);
         return hp;
     }
 
@@ -379,6 +381,39 @@ public class PlayerTests : EngineTest
         Assert.Equal(200, enemy._HealthPoints);
         Assert.NotNull(GameObject.Find("Thunder(Clone)"));
         Assert.Equal(75f, scene.Player.PlayerMana.FirstManaValue);
+    }
+
+    [Fact]
+    public void ARockShotHurtsItsTargetAndItsBouncingRockHurtsAgainThenGoes()
+    {
+        var rock = EngineHost.NewPrefab("RockProjectile");
+        rock.AddComponent<Rigidbody>();
+        rock.AddComponent<BoxCollider>().isTrigger = true;
+        EngineHost.NewPrefab("Trail", rock);
+        var projectile = rock.AddComponent<RockProjectile>();
+        var explosion = EngineHost.NewPrefab("RockExplosion");
+        projectile._explosionEffect = explosion;
+        projectile.ChanceToBounce = 100;
+        projectile.BouncingRock = EngineHost.NewPrefab("BouncingRock");
+        projectile.BouncingRock.AddComponent<Rigidbody>();
+        projectile.BouncingRock.AddComponent<BoxCollider>().isTrigger = true;
+        var bouncing = projectile.BouncingRock.AddComponent<BouncingRock>();
+        bouncing.Damage = 15;
+        bouncing.TimeAlive = 1;
+        var scene = new PlayerScene(rock, explosion);
+        scene.Player.PlayerSpellsManager._rockAttack._projectilePrefab = rock;
+        scene.Player.PlayerSpellsManager.PickSpell(SpellsTypes.Rock, Vector3.zero);
+        var enemy = Enemy(new Vector3(0, 0, 5), 100);
+
+        EngineHost.SetMouseButton(0, true);
+        EngineHost.Frame();
+        scene.AnimationEvent("BeginAttack");
+        EngineHost.SetMouseButton(0, false);
+        EngineHost.RunSeconds(0.5f);
+        Assert.Equal(65, enemy._HealthPoints);
+        Assert.NotNull(GameObject.Find("BouncingRock(Clone)"));
+        EngineHost.RunSeconds(1);
+        Assert.Null(GameObject.Find("BouncingRock(Clone)"));
     }
 
     [Fact]
