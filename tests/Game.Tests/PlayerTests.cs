@@ -17,6 +17,22 @@ public class PlayerTests : EngineTest
 
     private int Count(EventsTypes type) => _events.FindAll(e => e == type).Count;
 
+    // A mouse button held for one frame.
+    private static void Click(int button)
+    {
+        EngineHost.SetMouseButton(button, true);
+        EngineHost.Frame();
+        EngineHost.SetMouseButton(button, false);
+    }
+
+    // Fire1 pressed, then the attack clip's BeginAttack event.
+    private static void Shoot(PlayerScene scene)
+    {
+        EngineHost.SetMouseButton(0, true);
+        EngineHost.Frame();
+        scene.AnimationEvent("BeginAttack");
+    }
+
     // 1. Input
 
     [Fact]
@@ -41,9 +57,7 @@ public class PlayerTests : EngineTest
         Assert.Equal(0, Count(EventsTypes.SpecialAttackInput));
         EngineHost.SetMouseButton(1, false);
         EngineHost.RunSeconds(0.6f);
-        EngineHost.SetMouseButton(1, true);
-        EngineHost.Frame();
-        EngineHost.SetMouseButton(1, false);
+        Click(1);
         EngineHost.Frame();
         Assert.Equal(1, Count(EventsTypes.SimpleAttackInput));
         Assert.Equal(1, Count(EventsTypes.SpecialAttackInput));
@@ -57,9 +71,7 @@ public class PlayerTests : EngineTest
         Record(EventsTypes.SimpleAttackInput, EventsTypes.SpecialAttackInput, EventsTypes.OutOfMana, EventsTypes.DashInput);
         scene.Player.PlayerMana.FirstManaValue = 30;
 
-        EngineHost.SetMouseButton(1, true);
-        EngineHost.Frame();
-        EngineHost.SetMouseButton(1, false);
+        Click(1);
         EngineHost.Frame();
         Assert.Equal(0, Count(EventsTypes.SpecialAttackInput));
         Assert.Equal(1, Count(EventsTypes.OutOfMana));
@@ -238,9 +250,7 @@ public class PlayerTests : EngineTest
         Record(EventsTypes.BasicSpecial);
         var mana = scene.Player.PlayerMana;
 
-        EngineHost.SetMouseButton(0, true);
-        EngineHost.Frame();
-        scene.AnimationEvent("BeginAttack");
+        Shoot(scene);
         Assert.Equal(1, ActiveCopies("BasicProjectile"));
         Assert.Equal(90f, mana.FirstManaValue);
         EngineHost.RunSeconds(1.1f);
@@ -253,9 +263,7 @@ public class PlayerTests : EngineTest
         Assert.Equal(70f, mana.FirstManaValue);
         Assert.False(scene.Player.EntityAttacks.ProjectileAttack.IsActive);
 
-        EngineHost.SetMouseButton(1, true);
-        EngineHost.Frame();
-        EngineHost.SetMouseButton(1, false);
+        Click(1);
         Assert.Same(scene.Special, scene.Player.EntityAttackSpec);
         scene.AnimationEvent("BeginAttack");
         Assert.Equal(30f, mana.FirstManaValue);
@@ -275,9 +283,7 @@ public class PlayerTests : EngineTest
         var enemyHP = Enemy(new Vector3(0, 0, 3), 100);
         enemyHP.gameObject.layer = LayerMask.NameToLayer("Enemy");
 
-        EngineHost.SetMouseButton(0, true);
-        EngineHost.Frame();
-        scene.AnimationEvent("BeginAttack");
+        Shoot(scene);
         EngineHost.SetMouseButton(0, false);
         EngineHost.RunSeconds(1.2f);
         Assert.Equal(1, ActiveCopies("DeathProjectile"));
@@ -300,9 +306,7 @@ public class PlayerTests : EngineTest
         Record(EventsTypes.FireLaser);
         var enemyHP = Enemy(new Vector3(0.5f, 0, 8), 100);
 
-        EngineHost.SetMouseButton(0, true);
-        EngineHost.Frame();
-        scene.AnimationEvent("BeginAttack");
+        Shoot(scene);
         EngineHost.RunSeconds(0.6f);
         Assert.Equal(2, Count(EventsTypes.FireLaser));
         Assert.Equal(80, enemyHP._HealthPoints);
@@ -329,7 +333,7 @@ public class PlayerTests : EngineTest
         var clones = new List<AchievementType>();
         EventsManager.Instance.StartListening(AchievementType.UseManyClones, () => clones.Add(AchievementType.UseManyClones));
 
-        PressFire2();
+        Click(1);
         scene.AnimationEvent("BeginAttack");
         EngineHost.RunSeconds(1);
         Assert.Equal(1, Count(EventsTypes.OnCloneAttack));
@@ -371,9 +375,7 @@ public class PlayerTests : EngineTest
         Record(EventsTypes.OnThunderAttack);
         var enemy = Enemy(new Vector3(0, 0, 5), 500);
 
-        EngineHost.SetMouseButton(0, true);
-        EngineHost.Frame();
-        scene.AnimationEvent("BeginAttack");
+        Shoot(scene);
         EngineHost.RunSeconds(2.2f);
         EngineHost.SetMouseButton(0, false);
         EngineHost.RunSeconds(0.5f);
@@ -405,9 +407,7 @@ public class PlayerTests : EngineTest
         scene.Player.PlayerSpellsManager.PickSpell(SpellsTypes.Rock, Vector3.zero);
         var enemy = Enemy(new Vector3(0, 0, 5), 100);
 
-        EngineHost.SetMouseButton(0, true);
-        EngineHost.Frame();
-        scene.AnimationEvent("BeginAttack");
+        Shoot(scene);
         EngineHost.SetMouseButton(0, false);
         EngineHost.RunSeconds(0.5f);
         Assert.Equal(65, enemy._HealthPoints);
@@ -539,13 +539,6 @@ public class PlayerTests : EngineTest
 
     // 7. Normedor rewind
 
-    private static void PressFire2()
-    {
-        EngineHost.SetMouseButton(1, true);
-        EngineHost.Frame();
-        EngineHost.SetMouseButton(1, false);
-    }
-
     [Fact]
     public void TheNormedorCloneRewindsThePlayersHealthAndPositionToTheOldestSample()
     {
@@ -563,7 +556,7 @@ public class PlayerTests : EngineTest
         EngineHost.Release(KeyCode.D);
         hp.ReceiveDamage(40);
         // Less than three seconds kept: the cast has its effect but nothing to go back to.
-        PressFire2();
+        Click(1);
         scene.AnimationEvent("BeginAttack");
         Assert.Equal(1, Count(EventsTypes.BasicSpecial));
         Assert.Equal(60, hp._HealthPoints);
@@ -572,7 +565,7 @@ public class PlayerTests : EngineTest
         EngineHost.RunSeconds(1.2f);
         ObjectPool.Instance.CollectAllPoolObjects();
         Assert.True(rewind.TimeIndicator.activeSelf);
-        PressFire2();
+        Click(1);
         scene.AnimationEvent("BeginAttack");
         Assert.Equal(100, hp._HealthPoints);
         Assert.True(scene.Player.transform.position.magnitude < 0.01f);
