@@ -144,6 +144,7 @@ public class PlayerScene
         spells._rockAttack = ScriptableObject.CreateInstance<RockAttackSpec>();
         spells._laserAttack = ScriptableObject.CreateInstance<ProjectileAttackSpec>();
         spells._laserAttack.name = "LaserAttackSpec";
+        spells._fireCloneAttack = ScriptableObject.CreateInstance<CloneAttackSpec>();
         spells._arcaneAttack = ScriptableObject.CreateInstance<ArcaneAttackSpec>();
         spells._arcaneCloneAttack = ScriptableObject.CreateInstance<CloneAttackSpec>();
         spells._deathAttack = ScriptableObject.CreateInstance<DeathAttackSpec>();

@@ -417,6 +417,42 @@ public class PlayerTests : EngineTest
     }
 
     [Fact]
+    public void TheFireCloneRunsAlongTheGroundAndExplodesOnAnEnemyAndTheTorchBurnsAround()
+    {
+        var clone = EngineHost.NewPrefab("FireClone");
+        clone.AddComponent<Rigidbody>();
+        clone.AddComponent<BoxCollider>().isTrigger = true;
+        var stats = ScriptableObject.CreateInstance<FighterStats>();
+        stats.MovementSpeed = 16;
+        clone.AddComponent<CloneManager>().EntityStats = stats;
+        clone.AddComponent<FireCloneMovement>();
+        clone.AddComponent<FireCloneHealthPoints>();
+        var scene = new PlayerScene(clone);
+        scene.Player.PlayerSpellsManager._fireCloneAttack.ClonePrefab = clone;
+        scene.Player.PlayerSpellsManager.PickSpell(SpellsTypes.Fire, Vector3.zero);
+        var walkable = new GameObject("Walkable");
+        walkable.layer = LayerMask.NameToLayer("WalkableGround");
+        walkable.AddComponent<BoxCollider>().size = new Vector3(100, 1, 100);
+        walkable.transform.position = new Vector3(0, -0.5f, 0);
+        var target = Enemy(new Vector3(0, 0, 10), 100);
+        var near = Enemy(new Vector3(-1.2f, 0, -1.2f), 100);
+        near.gameObject.layer = LayerMask.NameToLayer("Enemy");
+        var torches = PlayerScene.Child(scene.Player.gameObject, "FireTorchCaster").AddComponent<FireTorchCaster>();
+        torches.TimeToCast = 1;
+        torches.FireTorchPrefab = EngineHost.NewPrefab("FireTorch");
+        torches.FireTorchPrefab.AddComponent<FireTorch>().Damage = 5;
+
+        Click(1);
+        scene.AnimationEvent("BeginAttack");
+        EngineHost.RunSeconds(0.95f);
+        Assert.Equal(100, near._HealthPoints);
+        EngineHost.RunSeconds(0.5f);
+        Assert.Equal(40, target._HealthPoints);
+        Assert.Equal(0, ActiveCopies("FireClone"));
+        Assert.Equal(85, near._HealthPoints);
+    }
+
+    [Fact]
     public void TwoManaPoolsSwitchWithTheStaffRegenerateToTheirCapAndWarnOncePerSecond()
     {
         var scene = new PlayerScene();
