@@ -102,10 +102,17 @@ public class PlayerTests : EngineTest
         Assert.Equal(-0.35f, scene.Input.Vertical, 3);
 
         var inputManager = Object.FindObjectOfType<Luminosity.IO.InputManager>();
+        var icons = new GameObject("Icons").AddComponent<UIButtonsIconsManager>();
+        icons.AtGameplayScene = true;
+        icons.KeyboardControls = PlayerScene.Child(icons.gameObject, "Keys");
+        icons.XBOX_JoystickControls = PlayerScene.Child(icons.gameObject, "Xbox");
+        icons.PS4_JoystickControls = icons.KeyboardMapButton = icons.PS4_JoystickMapButton = icons.XBOX_JoystickMapButton = PlayerScene.Child(icons.gameObject, "Other");
         EngineHost.SetAxis("HorizontalR", 0.8f);
         EngineHost.Frame();
         Assert.True(scene.Input.IsJoystickConnected);
         Assert.Equal("fff7d837547044b68b20f00997ab546a", inputManager.PlayerOneDefault);
+        Assert.True(icons.XBOX_JoystickControls.activeSelf);
+        Assert.False(icons.KeyboardControls.activeSelf);
         // With the right stick pushed, aim follows it.
         EngineHost.Frame();
         Assert.True(scene.Input.JoystickAim);
@@ -127,6 +134,7 @@ public class PlayerTests : EngineTest
         EngineHost.SetMousePosition(new Vector3(Screen.width, Screen.height / 2f, 0));
         EngineHost.Frame();
         Assert.False(scene.Input.IsJoystickConnected);
+        Assert.True(icons.KeyboardControls.activeSelf);
         Assert.True(scene.Input.LookDir.x > 10);
     }
 
