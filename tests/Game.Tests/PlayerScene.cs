@@ -23,6 +23,8 @@ public class PlayerScene
         TimeAttack.GameplayManager.TimeAttackBegan = false;
         GameplayManager.IsTransiting = false;
         PauseUI.IsPaused = false;
+        LevelLoader.CurrentLevel = 0;
+        PlayerAttacks.AdditionalDamage = 0;
 
         var managers = new GameObject("Managers");
         managers.SetActive(false);
@@ -73,6 +75,7 @@ public class PlayerScene
         BuildUI();
         var basicStaff = EngineHost.NewPrefab("BasicStaff");
         basicStaff.AddComponent<Staff>()._staffType = SpellsTypes.Basic;
+        basicStaff.AddComponent<BoxCollider>().isTrigger = true;
         EngineHost.RegisterResource("Staffs/BasicStaff", basicStaff);
 
         Stats = ScriptableObject.CreateInstance<PlayerStats>();

@@ -690,17 +690,8 @@ public class PlayerTests : EngineTest
 
     // 9. Crafting
 
-    [Fact]
-    public void TheCrafterSellsARandomStaffNotHeldForEssencesAndRaisesItsPrice()
+    private static ItemCrafterBehaviour Crafter()
     {
-        LevelLoader.CurrentLevel = 1;
-        var scene = new PlayerScene();
-        var inventory = scene.AddInventory();
-        var thunder = EngineHost.NewPrefab("ThunderStaff");
-        thunder.AddComponent<Staff>()._staffType = SpellsTypes.Thunder;
-        EngineHost.RegisterResource("Staffs/ThunderStaff", thunder);
-        Record(EventsTypes.CraftingItem);
-
         var crafter = new GameObject("ItemCrafter");
         crafter.SetActive(false);
         crafter.transform.position = new Vector3(10, 0, 0);
@@ -719,6 +710,21 @@ public class PlayerTests : EngineTest
         platform.AddComponent<BoxCollider>().isTrigger = true;
         platform.AddComponent<ItemCrafterPlaftorm>().IsStaffMenu = true;
         crafter.SetActive(true);
+        return behaviour;
+    }
+
+    [Fact]
+    public void TheCrafterSellsARandomStaffNotHeldForEssencesAndRaisesItsPrice()
+    {
+        var scene = new PlayerScene();
+        LevelLoader.CurrentLevel = 1;
+        var inventory = scene.AddInventory();
+        var thunder = EngineHost.NewPrefab("ThunderStaff");
+        thunder.AddComponent<Staff>()._staffType = SpellsTypes.Thunder;
+        EngineHost.RegisterResource("Staffs/ThunderStaff", thunder);
+        Record(EventsTypes.CraftingItem);
+
+        var behaviour = Crafter();
         Assert.Equal("60", behaviour.StaffPriceText.text);
         inventory.CollectEssence(50);
 
@@ -856,5 +862,61 @@ public class PlayerTests : EngineTest
         EngineHost.RunSeconds(0.3f);
         hp.ReceiveDamage(1);
         Assert.Equal(3, hp._HealthPoints);
+    }
+
+    [Fact]
+    public void TheCauldronTakesBothStaffsAndForgesTheNormedorStaff()
+    {
+        var scene = new PlayerScene();
+        var inventory = scene.AddInventory();
+        var thunder = EngineHost.NewPrefab("ThunderStaff");
+        thunder.AddComponent<Staff>()._staffType = SpellsTypes.Thunder;
+        thunder.AddComponent<BoxCollider>();
+        EngineHost.RegisterResource("Staffs/ThunderStaff", thunder);
+        scene.Player.PlayerSpellsManager.PickSpell(SpellsTypes.Thunder, Vector3.zero);
+        Camera.main.gameObject.AddComponent<UnityEngine.PostProcessing.PostProcessingBehaviour>();
+        var level = new GameObject("LevelLoader");
+        level.SetActive(false);
+        var loader = level.AddComponent<LevelLoader>();
+        loader.InitialLevel = 2;
+        loader.LevelOneLights = loader.LevelTwoLights = loader.LevelThreeLights = PlayerScene.Child(level, "Lights");
+        loader.LevelOneFog = loader.LevelTwoFog = loader.LevelThreeFog = PlayerScene.Child(level, "Fog");
+        loader.LevelTwoColors = new List<Color> { Color.white, Color.white, Color.white };
+        level.SetActive(true);
+        Crafter();
+        var question = new GameObject("CauldronUI").AddComponent<NormedorCauldronUI>();
+        question.Container = PlayerScene.Child(question.gameObject, "Container");
+        var go = new GameObject("Cauldron");
+        go.SetActive(false);
+        go.transform.position = new Vector3(-5, 0, 0);
+        go.AddComponent<BoxCollider>().isTrigger = true;
+        var cauldron = go.AddComponent<NormedorCauldron>();
+        go.AddComponent<CauldronItemConsumer>();
+        cauldron.InteractionUI = PlayerScene.Child(go, "Interaction");
+        cauldron.VFX = PlayerScene.Child(go, "VFX");
+        cauldron.StaffPosition = PlayerScene.Child(go, "StaffPosition").transform;
+        cauldron.PortalCollider = PlayerScene.Child(go, "Portal").AddComponent<BoxCollider>();
+        cauldron.NormedorStaff = EngineHost.NewPrefab("NormedorStaff");
+        cauldron.NormedorStaff.AddComponent<Staff>()._staffType = SpellsTypes.Normedor;
+        go.SetActive(true);
+
+        scene.Player.transform.position = go.transform.position;
+        EngineHost.RunFrames(2);
+        Assert.True(cauldron.InteractionUI.activeSelf);
+        EngineHost.Tap(KeyCode.E);
+        Assert.True(question.Container.activeSelf);
+        question.YesButton();
+        Assert.False(question.Container.activeSelf);
+        Assert.False(cauldron.PortalCollider.enabled);
+        EngineHost.RunSeconds(0.2f);
+        Assert.Equal(new[] { SpellsTypes.None, SpellsTypes.None }, scene.Player.PlayerSpellsManager.ContainedSpells);
+        Assert.False(inventory.ManaBarUI2.activeSelf);
+        Assert.True(EngineHost.RunUntil(() => cauldron.PortalCollider.enabled, 1200));
+        Assert.Empty(Object.FindObjectsOfType<Staff>());
+        EngineHost.RunSeconds(5);
+        var forged = Object.FindObjectsOfType<Staff>();
+        Assert.Single(forged);
+        Assert.Equal(SpellsTypes.Normedor, forged[0]._staffType);
+        Assert.Equal(cauldron.StaffPosition.position, forged[0].transform.position);
     }
 }
