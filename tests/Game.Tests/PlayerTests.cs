@@ -802,7 +802,12 @@ public class PlayerTests : EngineTest
     [Fact]
     public void RunesChangeThePlayerWhileSetUpAndGiveItBackOnReset()
     {
-        var scene = new PlayerScene();
+        var thornsPrefab = EngineHost.NewPrefab("Thornes");
+        var thorns = thornsPrefab.AddComponent<Thornes>();
+        thorns.Damage = 7;
+        thorns.PulseCount = 2;
+        thorns.Particle = thornsPrefab.AddComponent<ParticleSystem>();
+        var scene = new PlayerScene(thornsPrefab);
         var movement = (PlayerMovement)scene.Player.EntityMovement;
         var hp = scene.Player.EntityHealthPoints;
         T Rune<T>() where T : BaseRune => new GameObject(typeof(T).Name).AddComponent<T>();
@@ -835,6 +840,33 @@ public class PlayerTests : EngineTest
         mana.ResetRune();
         EngineHost.RunSeconds(1);
         Assert.InRange(scene.Player.PlayerMana.FirstManaValue, 59f, 61f);
+
+        // MagicSpace: a zone left where the rune was, giving mana regen inside and slowing enemies.
+        var magic = Rune<MagicSpaceInvoker>();
+        var zone = PlayerScene.Child(magic.gameObject, "MagicSpace");
+        zone.SetActive(false);
+        zone.AddComponent<BoxCollider>().isTrigger = true;
+        zone.AddComponent<MagicSpace>().ManaRegenAmount = 20;
+        magic.SetupRune();
+        Assert.True(zone.activeSelf && zone.transform.parent == null);
+        scene.Player.PlayerMana.DecreaseMana(50);
+        EngineHost.RunSeconds(1);
+        Assert.InRange(scene.Player.PlayerMana.FirstManaValue, 29f, 31f);
+        magic.ResetRune();
+        Assert.False(zone.activeSelf);
+        Assert.Same(magic.transform, zone.transform.parent);
+
+        var thornes = Rune<ThornesInvoker>();
+        thornes.ThornesPrefab = thornsPrefab;
+        thornes.SetupRune();
+        var enemy = Enemy(new Vector3(2, 0, 0), 100);
+        enemy.gameObject.layer = LayerMask.NameToLayer("Enemy");
+        hp.ReceiveDamage(1);
+        EngineHost.RunSeconds(1);
+        Assert.Equal(86, enemy._HealthPoints);
+        Assert.Equal(0, ActiveCopies("Thornes"));
+        thornes.ResetRune();
+        hp.SetHealthPoints(100);
 
         var protection = Rune<DivineProtection>();
         protection.VFX = PlayerScene.Child(protection.gameObject, "VFX");
