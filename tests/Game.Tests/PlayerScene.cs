@@ -73,10 +73,13 @@ public class PlayerScene
         ground.transform.position = new Vector3(0, -0.5f, 0);
 
         BuildUI();
-        var basicStaff = EngineHost.NewPrefab("BasicStaff");
-        basicStaff.AddComponent<Staff>()._staffType = SpellsTypes.Basic;
-        basicStaff.AddComponent<BoxCollider>().isTrigger = true;
-        EngineHost.RegisterResource("Staffs/BasicStaff", basicStaff);
+        foreach (SpellsTypes type in new[] { SpellsTypes.Basic, SpellsTypes.Thunder })
+        {
+            var staff = EngineHost.NewPrefab(type + "Staff");
+            staff.AddComponent<BoxCollider>();
+            staff.AddComponent<Staff>()._staffType = type;
+            EngineHost.RegisterResource("Staffs/" + staff.name, staff);
+        }
 
         Stats = ScriptableObject.CreateInstance<PlayerStats>();
         Stats.HealthPoints = 100;
@@ -214,11 +217,22 @@ public class PlayerScene
         return staff;
     }
 
+    // A prefab with a trigger box (and a moving body) holding T.
+    public static T Prefab<T>(string name, bool body = false) where T : Component
+    {
+        var prefab = EngineHost.NewPrefab(name);
+        if (body)
+        {
+            prefab.AddComponent<Rigidbody>();
+        }
+        prefab.AddComponent<BoxCollider>().isTrigger = true;
+        return prefab.AddComponent<T>();
+    }
+
     // A collectible that rises, then a magnet child pulls it to the player.
     private static GameObject Pickup(string name)
     {
-        var prefab = EngineHost.NewPrefab(name);
-        prefab.AddComponent<BoxCollider>().isTrigger = true;
+        var prefab = Prefab<Transform>(name).gameObject;
         var magnet = EngineHost.NewPrefab("Magnet", prefab).AddComponent<MagneticBehaviour>();
         magnet._speed = 10;
         magnet.MagneticOnEnable = true;

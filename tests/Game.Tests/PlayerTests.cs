@@ -369,10 +369,8 @@ public class PlayerTests : EngineTest
     [Fact]
     public void ThunderShotsHitAndEveryFifthHitOnATargetCallsDownThunder()
     {
-        var shot = EngineHost.NewPrefab("ThunderShot");
-        shot.AddComponent<Rigidbody>();
-        shot.AddComponent<BoxCollider>().isTrigger = true;
-        var thunderShot = shot.AddComponent<ThunderShot>();
+        var thunderShot = PlayerScene.Prefab<ThunderShot>("ThunderShot", true);
+        var shot = thunderShot.gameObject;
         EngineHost.NewPrefab("Trail", shot);
         var explosion = EngineHost.NewPrefab("ShotExplosion");
         thunderShot._explosionEffect = explosion;
@@ -396,18 +394,14 @@ public class PlayerTests : EngineTest
     [Fact]
     public void ARockShotHurtsItsTargetAndItsBouncingRockHurtsAgainThenGoes()
     {
-        var rock = EngineHost.NewPrefab("RockProjectile");
-        rock.AddComponent<Rigidbody>();
-        rock.AddComponent<BoxCollider>().isTrigger = true;
+        var projectile = PlayerScene.Prefab<RockProjectile>("RockProjectile", true);
+        var rock = projectile.gameObject;
         EngineHost.NewPrefab("Trail", rock);
-        var projectile = rock.AddComponent<RockProjectile>();
         var explosion = EngineHost.NewPrefab("RockExplosion");
         projectile._explosionEffect = explosion;
         projectile.ChanceToBounce = 100;
-        projectile.BouncingRock = EngineHost.NewPrefab("BouncingRock");
-        projectile.BouncingRock.AddComponent<Rigidbody>();
-        projectile.BouncingRock.AddComponent<BoxCollider>().isTrigger = true;
-        var bouncing = projectile.BouncingRock.AddComponent<BouncingRock>();
+        var bouncing = PlayerScene.Prefab<BouncingRock>("BouncingRock", true);
+        projectile.BouncingRock = bouncing.gameObject;
         bouncing.Damage = 15;
         bouncing.TimeAlive = 1;
         var scene = new PlayerScene(rock, explosion);
@@ -427,9 +421,7 @@ public class PlayerTests : EngineTest
     [Fact]
     public void TheFireCloneRunsAlongTheGroundAndExplodesOnAnEnemyAndTheTorchBurnsAround()
     {
-        var clone = EngineHost.NewPrefab("FireClone");
-        clone.AddComponent<Rigidbody>();
-        clone.AddComponent<BoxCollider>().isTrigger = true;
+        var clone = PlayerScene.Prefab<Transform>("FireClone", true).gameObject;
         var stats = ScriptableObject.CreateInstance<FighterStats>();
         stats.MovementSpeed = 16;
         clone.AddComponent<CloneManager>().EntityStats = stats;
@@ -624,8 +616,7 @@ public class PlayerTests : EngineTest
         var scene = new PlayerScene();
         var inventory = scene.AddInventory();
         Record(EventsTypes.OnTakePotion, EventsTypes.OnUsePotion);
-        var potion = EngineHost.NewPrefab("SmallHealthPotion");
-        potion.AddComponent<BoxCollider>().isTrigger = true;
+        var potion = PlayerScene.Prefab<Transform>("SmallHealthPotion").gameObject;
         var heal = ScriptableObject.CreateInstance<HealthPotionAction>();
         heal._healthAmount = 30;
         heal._potionUsageVFX = scene.Player.GetComponent<PlayerHealthPoints>().VFXParent.VFX_onActivate[0];
@@ -719,9 +710,6 @@ public class PlayerTests : EngineTest
         var scene = new PlayerScene();
         LevelLoader.CurrentLevel = 1;
         var inventory = scene.AddInventory();
-        var thunder = EngineHost.NewPrefab("ThunderStaff");
-        thunder.AddComponent<Staff>()._staffType = SpellsTypes.Thunder;
-        EngineHost.RegisterResource("Staffs/ThunderStaff", thunder);
         Record(EventsTypes.CraftingItem);
 
         var behaviour = Crafter();
@@ -901,10 +889,6 @@ public class PlayerTests : EngineTest
     {
         var scene = new PlayerScene();
         var inventory = scene.AddInventory();
-        var thunder = EngineHost.NewPrefab("ThunderStaff");
-        thunder.AddComponent<Staff>()._staffType = SpellsTypes.Thunder;
-        thunder.AddComponent<BoxCollider>();
-        EngineHost.RegisterResource("Staffs/ThunderStaff", thunder);
         scene.Player.PlayerSpellsManager.PickSpell(SpellsTypes.Thunder, Vector3.zero);
         Camera.main.gameObject.AddComponent<UnityEngine.PostProcessing.PostProcessingBehaviour>();
         var level = new GameObject("LevelLoader");
