@@ -18,11 +18,13 @@ public class PlayerScene
     public GameObject Essence;
     public GameObject LifeCrystal;
 
-    public PlayerScene(bool timeAttackBegan = true)
+    public PlayerScene(params GameObject[] pooled)
     {
         TimeAttack.GameplayManager.TimeAttackBegan = false;
         GameplayManager.IsTransiting = false;
         PauseUI.IsPaused = false;
+        LevelLoader.CurrentLevel = 0;
+        PlayerAttacks.AdditionalDamage = 0;
 
         var managers = new GameObject("Managers");
         managers.SetActive(false);
@@ -49,6 +51,10 @@ public class PlayerScene
         pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = Essence, Amount = 3 });
         pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = noMoney, Amount = 1 });
         pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = EngineHost.NewPrefab("IsaVFX"), Amount = 1 });
+        foreach (GameObject prefab in pooled)
+        {
+            pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = prefab, Amount = 1 });
+        }
         pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = LifeCrystal, Amount = 1 });
         pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = NormedorClone, Amount = 1 });
         pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = Projectile, Amount = 1 });
@@ -67,9 +73,13 @@ public class PlayerScene
         ground.transform.position = new Vector3(0, -0.5f, 0);
 
         BuildUI();
-        var basicStaff = EngineHost.NewPrefab("BasicStaff");
-        basicStaff.AddComponent<Staff>()._staffType = SpellsTypes.Basic;
-        EngineHost.RegisterResource("Staffs/BasicStaff", basicStaff);
+        foreach (SpellsTypes type in new[] { SpellsTypes.Basic, SpellsTypes.Thunder })
+        {
+            var staff = EngineHost.NewPrefab(type + "Staff");
+            staff.AddComponent<BoxCollider>();
+            staff.AddComponent<Staff>()._staffType = type;
+            EngineHost.RegisterResource("Staffs/" + staff.name, staff);
+        }
 
         Stats = ScriptableObject.CreateInstance<PlayerStats>();
         Stats.HealthPoints = 100;
@@ -118,6 +128,7 @@ public class PlayerScene
         attacks.AddComponent<ThunderAttack>();
         attacks.AddComponent<RockAttack>();
         attacks.AddComponent<CloneAttack>();
+        attacks.AddComponent<DeathAttack>();
         var dash = Child(go, "Dash");
         dash.AddComponent<DashAttack>();
         DashCollider = Child(dash, "DashCollider");
@@ -134,8 +145,15 @@ public class PlayerScene
         spells._projectileAttack = Basic;
         spells._basicSpecialAttack = Special;
         spells._thunderAttack = ScriptableObject.CreateInstance<ThunderAttackSpec>();
+        spells._thunderAttack._manaCost = 5;
         spells._thunderCloneAttack = ScriptableObject.CreateInstance<CloneAttackSpec>();
         spells._rockAttack = ScriptableObject.CreateInstance<RockAttackSpec>();
+        spells._laserAttack = ScriptableObject.CreateInstance<ProjectileAttackSpec>();
+        spells._laserAttack.name = "LaserAttackSpec";
+        spells._fireCloneAttack = ScriptableObject.CreateInstance<CloneAttackSpec>();
+        spells._arcaneAttack = ScriptableObject.CreateInstance<ArcaneAttackSpec>();
+        spells._arcaneCloneAttack = ScriptableObject.CreateInstance<CloneAttackSpec>();
+        spells._deathAttack = ScriptableObject.CreateInstance<DeathAttackSpec>();
         spells._normedorAttack = ScriptableObject.CreateInstance<NormedorAttackSpec>();
         spells._normedorCloneAttack = ScriptableObject.CreateInstance<CloneAttackSpec>();
         spells._normedorCloneAttack.ClonePrefab = NormedorClone;
@@ -144,7 +162,7 @@ public class PlayerScene
         go.SetActive(true);
         // Mana is filled 0.1 s after Start, before the round begins.
         EngineHost.RunSeconds(0.2f);
-        TimeAttack.GameplayManager.TimeAttackBegan = timeAttackBegan;
+        TimeAttack.GameplayManager.TimeAttackBegan = true;
     }
 
     // The inventory HUD: a staff icon per spell (named as the staffs' StaffName), two slots, a potion
@@ -199,11 +217,22 @@ public class PlayerScene
         return staff;
     }
 
+    // A prefab with a trigger box (and a moving body) holding T.
+    public static T Prefab<T>(string name, bool body = false) where T : Component
+    {
+        var prefab = EngineHost.NewPrefab(name);
+        if (body)
+        {
+            prefab.AddComponent<Rigidbody>();
+        }
+        prefab.AddComponent<BoxCollider>().isTrigger = true;
+        return prefab.AddComponent<T>();
+    }
+
     // A collectible that rises, then a magnet child pulls it to the player.
     private static GameObject Pickup(string name)
     {
-        var prefab = EngineHost.NewPrefab(name);
-        prefab.AddComponent<BoxCollider>().isTrigger = true;
+        var prefab = Prefab<Transform>(name).gameObject;
         var magnet = EngineHost.NewPrefab("Magnet", prefab).AddComponent<MagneticBehaviour>();
         magnet._speed = 10;
         magnet.MagneticOnEnable = true;

@@ -17,6 +17,22 @@ public class PlayerTests : EngineTest
 
     private int Count(EventsTypes type) => _events.FindAll(e => e == type).Count;
 
+    // A mouse button held for one frame.
+    private static void Click(int button)
+    {
+        EngineHost.SetMouseButton(button, true);
+        EngineHost.Frame();
+        EngineHost.SetMouseButton(button, false);
+    }
+
+    // Fire1 pressed, then the attack clip's BeginAttack event.
+    private static void Shoot(PlayerScene scene)
+    {
+        EngineHost.SetMouseButton(0, true);
+        EngineHost.Frame();
+        scene.AnimationEvent("BeginAttack");
+    }
+
     // 1. Input
 
     [Fact]
@@ -41,9 +57,7 @@ public class PlayerTests : EngineTest
         Assert.Equal(0, Count(EventsTypes.SpecialAttackInput));
         EngineHost.SetMouseButton(1, false);
         EngineHost.RunSeconds(0.6f);
-        EngineHost.SetMouseButton(1, true);
-        EngineHost.Frame();
-        EngineHost.SetMouseButton(1, false);
+        Click(1);
         EngineHost.Frame();
         Assert.Equal(1, Count(EventsTypes.SimpleAttackInput));
         Assert.Equal(1, Count(EventsTypes.SpecialAttackInput));
@@ -57,9 +71,7 @@ public class PlayerTests : EngineTest
         Record(EventsTypes.SimpleAttackInput, EventsTypes.SpecialAttackInput, EventsTypes.OutOfMana, EventsTypes.DashInput);
         scene.Player.PlayerMana.FirstManaValue = 30;
 
-        EngineHost.SetMouseButton(1, true);
-        EngineHost.Frame();
-        EngineHost.SetMouseButton(1, false);
+        Click(1);
         EngineHost.Frame();
         Assert.Equal(0, Count(EventsTypes.SpecialAttackInput));
         Assert.Equal(1, Count(EventsTypes.OutOfMana));
@@ -90,10 +102,17 @@ public class PlayerTests : EngineTest
         Assert.Equal(-0.35f, scene.Input.Vertical, 3);
 
         var inputManager = Object.FindObjectOfType<Luminosity.IO.InputManager>();
+        var icons = new GameObject("Icons").AddComponent<UIButtonsIconsManager>();
+        icons.AtGameplayScene = true;
+        icons.KeyboardControls = PlayerScene.Child(icons.gameObject, "Keys");
+        icons.XBOX_JoystickControls = PlayerScene.Child(icons.gameObject, "Xbox");
+        icons.PS4_JoystickControls = icons.KeyboardMapButton = icons.PS4_JoystickMapButton = icons.XBOX_JoystickMapButton = PlayerScene.Child(icons.gameObject, "Other");
         EngineHost.SetAxis("HorizontalR", 0.8f);
         EngineHost.Frame();
         Assert.True(scene.Input.IsJoystickConnected);
         Assert.Equal("fff7d837547044b68b20f00997ab546a", inputManager.PlayerOneDefault);
+        Assert.True(icons.XBOX_JoystickControls.activeSelf);
+        Assert.False(icons.KeyboardControls.activeSelf);
         // With the right stick pushed, aim follows it.
         EngineHost.Frame();
         Assert.True(scene.Input.JoystickAim);
@@ -115,6 +134,7 @@ public class PlayerTests : EngineTest
         EngineHost.SetMousePosition(new Vector3(Screen.width, Screen.height / 2f, 0));
         EngineHost.Frame();
         Assert.False(scene.Input.IsJoystickConnected);
+        Assert.True(icons.KeyboardControls.activeSelf);
         Assert.True(scene.Input.LookDir.x > 10);
     }
 
@@ -238,9 +258,7 @@ public class PlayerTests : EngineTest
         Record(EventsTypes.BasicSpecial);
         var mana = scene.Player.PlayerMana;
 
-        EngineHost.SetMouseButton(0, true);
-        EngineHost.Frame();
-        scene.AnimationEvent("BeginAttack");
+        Shoot(scene);
         Assert.Equal(1, ActiveCopies("BasicProjectile"));
         Assert.Equal(90f, mana.FirstManaValue);
         EngineHost.RunSeconds(1.1f);
@@ -253,14 +271,185 @@ public class PlayerTests : EngineTest
         Assert.Equal(70f, mana.FirstManaValue);
         Assert.False(scene.Player.EntityAttacks.ProjectileAttack.IsActive);
 
-        EngineHost.SetMouseButton(1, true);
-        EngineHost.Frame();
-        EngineHost.SetMouseButton(1, false);
+        Click(1);
         Assert.Same(scene.Special, scene.Player.EntityAttackSpec);
         scene.AnimationEvent("BeginAttack");
         Assert.Equal(30f, mana.FirstManaValue);
         Assert.Equal(1, Count(EventsTypes.BasicSpecial));
         Assert.Equal(1, ActiveCopies("BasicSpecial"));
+    }
+
+    [Fact]
+    public void TheDeathStaffsProjectileHurtsEnemiesAroundItUntilItsLifetimeEnds()
+    {
+        var death = EngineHost.NewPrefab("DeathProjectile");
+        death.AddComponent<DeathProjectile>().Damage = 10;
+        EngineHost.NewPrefab("Particles", death).AddComponent<ParticleSystem>();
+        var scene = new PlayerScene(death);
+        scene.Player.PlayerSpellsManager._deathAttack._projectilePrefab = death;
+        scene.Player.PlayerSpellsManager.PickSpell(SpellsTypes.Death, Vector3.zero);
+        var enemyHP = Enemy(new Vector3(0, 0, 3), 100);
+        enemyHP.gameObject.layer = LayerMask.NameToLayer("Enemy");
+
+        Shoot(scene);
+        EngineHost.SetMouseButton(0, false);
+        EngineHost.RunSeconds(1.2f);
+        Assert.Equal(1, ActiveCopies("DeathProjectile"));
+        Assert.Equal(70, enemyHP._HealthPoints);
+        EngineHost.RunSeconds(2);
+        Assert.Equal(0, ActiveCopies("DeathProjectile"));
+        Assert.InRange(enemyHP._HealthPoints, 40, 50);
+        EngineHost.RunSeconds(1);
+        Assert.InRange(enemyHP._HealthPoints, 40, 50);
+    }
+
+    [Fact]
+    public void TheFireStaffsPiercingLaserBurnsWhatItCrossesAndStopsOnRelease()
+    {
+        var laser = EngineHost.NewPrefab("PiercingLaser");
+        laser.AddComponent<PiercingLaser>().Damage = 10;
+        var scene = new PlayerScene(laser);
+        scene.Player.PlayerSpellsManager._laserAttack._projectilePrefab = laser;
+        scene.Player.PlayerSpellsManager.PickSpell(SpellsTypes.Fire, Vector3.zero);
+        Record(EventsTypes.FireLaser);
+        var enemyHP = Enemy(new Vector3(0.5f, 0, 8), 100);
+
+        Shoot(scene);
+        EngineHost.RunSeconds(0.6f);
+        Assert.Equal(2, Count(EventsTypes.FireLaser));
+        Assert.Equal(80, enemyHP._HealthPoints);
+        Assert.NotNull(enemyHP.GetComponent<Combustion>());
+        EngineHost.SetMouseButton(0, false);
+        EngineHost.RunSeconds(1);
+        Assert.Equal(2, Count(EventsTypes.FireLaser));
+        Assert.Equal(80, enemyHP._HealthPoints);
+    }
+
+    [Fact]
+    public void TheArcaneSpecialSendsAPooledCloneForwardEachCast()
+    {
+        var clone = EngineHost.NewPrefab("ArcaneClone");
+        clone.AddComponent<Rigidbody>();
+        clone.AddComponent<CloneManager>().EntityStats = ScriptableObject.CreateInstance<FighterStats>();
+        clone.AddComponent<ArcaneCloneMovement>();
+        var scene = new PlayerScene(clone);
+        var spec = scene.Player.PlayerSpellsManager._arcaneCloneAttack;
+        spec.ClonePrefab = clone;
+        spec._manaCost = 20;
+        scene.Player.PlayerSpellsManager.PickSpell(SpellsTypes.Arcane, Vector3.zero);
+        Record(EventsTypes.OnCloneAttack);
+        var clones = new List<AchievementType>();
+        EventsManager.Instance.StartListening(AchievementType.UseManyClones, () => clones.Add(AchievementType.UseManyClones));
+
+        Click(1);
+        scene.AnimationEvent("BeginAttack");
+        EngineHost.RunSeconds(1);
+        Assert.Equal(1, Count(EventsTypes.OnCloneAttack));
+        Assert.Single(clones);
+        Assert.Equal(80f, scene.Player.PlayerMana.FirstManaValue);
+        var copy = ObjectPool.Instance.transform.Cast<Transform>().First(t => t.name.StartsWith("ArcaneClone-"));
+        // FighterStats' MovementSpeed 100 plus the shared -6 modifier, for about a second.
+        Assert.InRange(copy.position.z, 85f, 100f);
+    }
+
+    private static EntityHealthPoints Enemy(Vector3 position, int health)
+    {
+        var enemy = new GameObject("Enemy");
+        enemy.SetActive(false);
+        enemy.tag = "Enemy";
+        enemy.transform.position = position;
+        enemy.AddComponent<BoxCollider>();
+        enemy.AddComponent<EntityManager>();
+        var hp = enemy.AddComponent<EntityHealthPoints>();
+        hp.SetHealthPoints(health);
+        enemy.SetActive(true);
+        return hp;
+    }
+
+    [Fact]
+    public void ThunderShotsHitAndEveryFifthHitOnATargetCallsDownThunder()
+    {
+        var thunderShot = PlayerScene.Prefab<ThunderShot>("ThunderShot", true);
+        var shot = thunderShot.gameObject;
+        EngineHost.NewPrefab("Trail", shot);
+        var explosion = EngineHost.NewPrefab("ShotExplosion");
+        thunderShot._explosionEffect = explosion;
+        thunderShot.Thunder = EngineHost.NewPrefab("Thunder");
+        var scene = new PlayerScene(shot, explosion);
+        scene.Player.PlayerSpellsManager._thunderAttack._projectilePrefab = shot;
+        scene.Player.PlayerSpellsManager.PickSpell(SpellsTypes.Thunder, Vector3.zero);
+        Record(EventsTypes.OnThunderAttack);
+        var enemy = Enemy(new Vector3(0, 0, 5), 500);
+
+        Shoot(scene);
+        EngineHost.RunSeconds(2.2f);
+        EngineHost.SetMouseButton(0, false);
+        EngineHost.RunSeconds(0.5f);
+        Assert.Equal(5, Count(EventsTypes.OnThunderAttack));
+        Assert.Equal(200, enemy._HealthPoints);
+        Assert.NotNull(GameObject.Find("Thunder(Clone)"));
+        Assert.Equal(75f, scene.Player.PlayerMana.FirstManaValue);
+    }
+
+    [Fact]
+    public void ARockShotHurtsItsTargetAndItsBouncingRockHurtsAgainThenGoes()
+    {
+        var projectile = PlayerScene.Prefab<RockProjectile>("RockProjectile", true);
+        var rock = projectile.gameObject;
+        EngineHost.NewPrefab("Trail", rock);
+        var explosion = EngineHost.NewPrefab("RockExplosion");
+        projectile._explosionEffect = explosion;
+        projectile.ChanceToBounce = 100;
+        var bouncing = PlayerScene.Prefab<BouncingRock>("BouncingRock", true);
+        projectile.BouncingRock = bouncing.gameObject;
+        bouncing.Damage = 15;
+        bouncing.TimeAlive = 1;
+        var scene = new PlayerScene(rock, explosion);
+        scene.Player.PlayerSpellsManager._rockAttack._projectilePrefab = rock;
+        scene.Player.PlayerSpellsManager.PickSpell(SpellsTypes.Rock, Vector3.zero);
+        var enemy = Enemy(new Vector3(0, 0, 5), 100);
+
+        Shoot(scene);
+        EngineHost.SetMouseButton(0, false);
+        EngineHost.RunSeconds(0.5f);
+        Assert.Equal(65, enemy._HealthPoints);
+        Assert.NotNull(GameObject.Find("BouncingRock(Clone)"));
+        EngineHost.RunSeconds(1);
+        Assert.Null(GameObject.Find("BouncingRock(Clone)"));
+    }
+
+    [Fact]
+    public void TheFireCloneRunsAlongTheGroundAndExplodesOnAnEnemyAndTheTorchBurnsAround()
+    {
+        var clone = PlayerScene.Prefab<Transform>("FireClone", true).gameObject;
+        var stats = ScriptableObject.CreateInstance<FighterStats>();
+        stats.MovementSpeed = 16;
+        clone.AddComponent<CloneManager>().EntityStats = stats;
+        clone.AddComponent<FireCloneMovement>();
+        clone.AddComponent<FireCloneHealthPoints>();
+        var scene = new PlayerScene(clone);
+        scene.Player.PlayerSpellsManager._fireCloneAttack.ClonePrefab = clone;
+        scene.Player.PlayerSpellsManager.PickSpell(SpellsTypes.Fire, Vector3.zero);
+        var walkable = new GameObject("Walkable");
+        walkable.layer = LayerMask.NameToLayer("WalkableGround");
+        walkable.AddComponent<BoxCollider>().size = new Vector3(100, 1, 100);
+        walkable.transform.position = new Vector3(0, -0.5f, 0);
+        var target = Enemy(new Vector3(0, 0, 10), 100);
+        var near = Enemy(new Vector3(-1.2f, 0, -1.2f), 100);
+        near.gameObject.layer = LayerMask.NameToLayer("Enemy");
+        var torches = PlayerScene.Child(scene.Player.gameObject, "FireTorchCaster").AddComponent<FireTorchCaster>();
+        torches.TimeToCast = 1;
+        torches.FireTorchPrefab = EngineHost.NewPrefab("FireTorch");
+        torches.FireTorchPrefab.AddComponent<FireTorch>().Damage = 5;
+
+        Click(1);
+        scene.AnimationEvent("BeginAttack");
+        EngineHost.RunSeconds(0.95f);
+        Assert.Equal(100, near._HealthPoints);
+        EngineHost.RunSeconds(0.5f);
+        Assert.Equal(40, target._HealthPoints);
+        Assert.Equal(0, ActiveCopies("FireClone"));
+        Assert.Equal(85, near._HealthPoints);
     }
 
     [Fact]
@@ -386,13 +575,6 @@ public class PlayerTests : EngineTest
 
     // 7. Normedor rewind
 
-    private static void PressFire2()
-    {
-        EngineHost.SetMouseButton(1, true);
-        EngineHost.Frame();
-        EngineHost.SetMouseButton(1, false);
-    }
-
     [Fact]
     public void TheNormedorCloneRewindsThePlayersHealthAndPositionToTheOldestSample()
     {
@@ -410,7 +592,7 @@ public class PlayerTests : EngineTest
         EngineHost.Release(KeyCode.D);
         hp.ReceiveDamage(40);
         // Less than three seconds kept: the cast has its effect but nothing to go back to.
-        PressFire2();
+        Click(1);
         scene.AnimationEvent("BeginAttack");
         Assert.Equal(1, Count(EventsTypes.BasicSpecial));
         Assert.Equal(60, hp._HealthPoints);
@@ -419,7 +601,7 @@ public class PlayerTests : EngineTest
         EngineHost.RunSeconds(1.2f);
         ObjectPool.Instance.CollectAllPoolObjects();
         Assert.True(rewind.TimeIndicator.activeSelf);
-        PressFire2();
+        Click(1);
         scene.AnimationEvent("BeginAttack");
         Assert.Equal(100, hp._HealthPoints);
         Assert.True(scene.Player.transform.position.magnitude < 0.01f);
@@ -434,8 +616,7 @@ public class PlayerTests : EngineTest
         var scene = new PlayerScene();
         var inventory = scene.AddInventory();
         Record(EventsTypes.OnTakePotion, EventsTypes.OnUsePotion);
-        var potion = EngineHost.NewPrefab("SmallHealthPotion");
-        potion.AddComponent<BoxCollider>().isTrigger = true;
+        var potion = PlayerScene.Prefab<Transform>("SmallHealthPotion").gameObject;
         var heal = ScriptableObject.CreateInstance<HealthPotionAction>();
         heal._healthAmount = 30;
         heal._potionUsageVFX = scene.Player.GetComponent<PlayerHealthPoints>().VFXParent.VFX_onActivate[0];
@@ -500,17 +681,8 @@ public class PlayerTests : EngineTest
 
     // 9. Crafting
 
-    [Fact]
-    public void TheCrafterSellsARandomStaffNotHeldForEssencesAndRaisesItsPrice()
+    private static ItemCrafterBehaviour Crafter()
     {
-        LevelLoader.CurrentLevel = 1;
-        var scene = new PlayerScene();
-        var inventory = scene.AddInventory();
-        var thunder = EngineHost.NewPrefab("ThunderStaff");
-        thunder.AddComponent<Staff>()._staffType = SpellsTypes.Thunder;
-        EngineHost.RegisterResource("Staffs/ThunderStaff", thunder);
-        Record(EventsTypes.CraftingItem);
-
         var crafter = new GameObject("ItemCrafter");
         crafter.SetActive(false);
         crafter.transform.position = new Vector3(10, 0, 0);
@@ -529,6 +701,18 @@ public class PlayerTests : EngineTest
         platform.AddComponent<BoxCollider>().isTrigger = true;
         platform.AddComponent<ItemCrafterPlaftorm>().IsStaffMenu = true;
         crafter.SetActive(true);
+        return behaviour;
+    }
+
+    [Fact]
+    public void TheCrafterSellsARandomStaffNotHeldForEssencesAndRaisesItsPrice()
+    {
+        var scene = new PlayerScene();
+        LevelLoader.CurrentLevel = 1;
+        var inventory = scene.AddInventory();
+        Record(EventsTypes.CraftingItem);
+
+        var behaviour = Crafter();
         Assert.Equal("60", behaviour.StaffPriceText.text);
         inventory.CollectEssence(50);
 
@@ -601,5 +785,154 @@ public class PlayerTests : EngineTest
         Assert.Equal("120", scene.UI.HPText.text);
         EventsManager.Instance.TriggerEvent(EventsTypes.GameOver);
         Assert.Equal(100, scene.Player.EntityHealthPoints._HealthPoints);
+    }
+
+    [Fact]
+    public void RunesChangeThePlayerWhileSetUpAndGiveItBackOnReset()
+    {
+        var thornsPrefab = EngineHost.NewPrefab("Thornes");
+        var thorns = thornsPrefab.AddComponent<Thornes>();
+        thorns.Damage = 7;
+        thorns.PulseCount = 2;
+        thorns.Particle = thornsPrefab.AddComponent<ParticleSystem>();
+        var scene = new PlayerScene(thornsPrefab);
+        var movement = (PlayerMovement)scene.Player.EntityMovement;
+        var hp = scene.Player.EntityHealthPoints;
+        T Rune<T>() where T : BaseRune => new GameObject(typeof(T).Name).AddComponent<T>();
+
+        var sleipnir = Rune<Sleupinir>();
+        sleipnir.SetupRune();
+        Assert.True(movement.CanMoveDashing);
+        Assert.Equal(0.75f, movement._dashTime);
+        sleipnir.ResetRune();
+        Assert.Equal(0.3f, movement._dashTime);
+
+        var swiftness = Rune<Swiftness>();
+        swiftness.SetupRune();
+        Assert.Equal(7.5f, movement._speed);
+        EngineHost.SetMouseButton(0, true);
+        EngineHost.Frame();
+        EngineHost.SetMouseButton(0, false);
+        Assert.Equal(5f, movement._speed);
+        EngineHost.RunSeconds(3.1f);
+        Assert.Equal(7.5f, movement._speed);
+        swiftness.ResetRune();
+        Assert.Equal(5f, movement._speed);
+
+        var mana = Rune<AdditionalManaRegen>();
+        mana.AdditionalValue = 10;
+        mana.SetupRune();
+        scene.Player.PlayerMana.DecreaseMana(50);
+        EngineHost.RunSeconds(1);
+        Assert.InRange(scene.Player.PlayerMana.FirstManaValue, 59f, 61f);
+        mana.ResetRune();
+        EngineHost.RunSeconds(1);
+        Assert.InRange(scene.Player.PlayerMana.FirstManaValue, 59f, 61f);
+
+        // MagicSpace: a zone left where the rune was, giving mana regen inside and slowing enemies.
+        var magic = Rune<MagicSpaceInvoker>();
+        var zone = PlayerScene.Child(magic.gameObject, "MagicSpace");
+        zone.SetActive(false);
+        zone.AddComponent<BoxCollider>().isTrigger = true;
+        zone.AddComponent<MagicSpace>().ManaRegenAmount = 20;
+        magic.SetupRune();
+        Assert.True(zone.activeSelf && zone.transform.parent == null);
+        scene.Player.PlayerMana.DecreaseMana(50);
+        EngineHost.RunSeconds(1);
+        Assert.InRange(scene.Player.PlayerMana.FirstManaValue, 29f, 31f);
+        magic.ResetRune();
+        Assert.False(zone.activeSelf);
+        Assert.Same(magic.transform, zone.transform.parent);
+
+        var thornes = Rune<ThornesInvoker>();
+        thornes.ThornesPrefab = thornsPrefab;
+        thornes.SetupRune();
+        var enemy = Enemy(new Vector3(2, 0, 0), 100);
+        enemy.gameObject.layer = LayerMask.NameToLayer("Enemy");
+        hp.ReceiveDamage(1);
+        EngineHost.RunSeconds(1);
+        Assert.Equal(86, enemy._HealthPoints);
+        Assert.Equal(0, ActiveCopies("Thornes"));
+        thornes.ResetRune();
+        hp.SetHealthPoints(100);
+
+        var protection = Rune<DivineProtection>();
+        protection.VFX = PlayerScene.Child(protection.gameObject, "VFX");
+        protection.ProtectionTime = 2;
+        protection.SetupRune();
+        var needfire = Rune<Needfire>();
+        needfire.FirstVFX = PlayerScene.Child(needfire.gameObject, "First");
+        needfire.SecondVFX = PlayerScene.Child(needfire.gameObject, "Second");
+        needfire.SetupRune();
+        hp.ReceiveDamage(85);
+        // Protected for ProtectionTime after the hit, not only the usual 0.2 s.
+        EngineHost.RunSeconds(1);
+        hp.ReceiveDamage(10);
+        Assert.Equal(15, hp._HealthPoints);
+        Assert.Equal(50, PlayerAttacks.AdditionalDamage);
+        EngineHost.RunSeconds(1.2f);
+        hp.ReceiveDamage(10);
+        Assert.Equal(5, hp._HealthPoints);
+        Assert.Equal(130, PlayerAttacks.AdditionalDamage);
+        protection.ResetRune();
+        needfire.ResetRune();
+        Assert.Equal(0, PlayerAttacks.AdditionalDamage);
+        EngineHost.RunSeconds(2.1f);
+        hp.ReceiveDamage(1);
+        EngineHost.RunSeconds(0.3f);
+        hp.ReceiveDamage(1);
+        Assert.Equal(3, hp._HealthPoints);
+    }
+
+    [Fact]
+    public void TheCauldronTakesBothStaffsAndForgesTheNormedorStaff()
+    {
+        var scene = new PlayerScene();
+        var inventory = scene.AddInventory();
+        scene.Player.PlayerSpellsManager.PickSpell(SpellsTypes.Thunder, Vector3.zero);
+        Camera.main.gameObject.AddComponent<UnityEngine.PostProcessing.PostProcessingBehaviour>();
+        var level = new GameObject("LevelLoader");
+        level.SetActive(false);
+        var loader = level.AddComponent<LevelLoader>();
+        loader.InitialLevel = 2;
+        loader.LevelOneLights = loader.LevelTwoLights = loader.LevelThreeLights = PlayerScene.Child(level, "Lights");
+        loader.LevelOneFog = loader.LevelTwoFog = loader.LevelThreeFog = PlayerScene.Child(level, "Fog");
+        loader.LevelTwoColors = new List<Color> { Color.white, Color.white, Color.white };
+        level.SetActive(true);
+        Crafter();
+        var question = new GameObject("CauldronUI").AddComponent<NormedorCauldronUI>();
+        question.Container = PlayerScene.Child(question.gameObject, "Container");
+        var go = new GameObject("Cauldron");
+        go.SetActive(false);
+        go.transform.position = new Vector3(-5, 0, 0);
+        go.AddComponent<BoxCollider>().isTrigger = true;
+        var cauldron = go.AddComponent<NormedorCauldron>();
+        go.AddComponent<CauldronItemConsumer>();
+        cauldron.InteractionUI = PlayerScene.Child(go, "Interaction");
+        cauldron.VFX = PlayerScene.Child(go, "VFX");
+        cauldron.StaffPosition = PlayerScene.Child(go, "StaffPosition").transform;
+        cauldron.PortalCollider = PlayerScene.Child(go, "Portal").AddComponent<BoxCollider>();
+        cauldron.NormedorStaff = EngineHost.NewPrefab("NormedorStaff");
+        cauldron.NormedorStaff.AddComponent<Staff>()._staffType = SpellsTypes.Normedor;
+        go.SetActive(true);
+
+        scene.Player.transform.position = go.transform.position;
+        EngineHost.RunFrames(2);
+        Assert.True(cauldron.InteractionUI.activeSelf);
+        EngineHost.Tap(KeyCode.E);
+        Assert.True(question.Container.activeSelf);
+        question.YesButton();
+        Assert.False(question.Container.activeSelf);
+        Assert.False(cauldron.PortalCollider.enabled);
+        EngineHost.RunSeconds(0.2f);
+        Assert.Equal(new[] { SpellsTypes.None, SpellsTypes.None }, scene.Player.PlayerSpellsManager.ContainedSpells);
+        Assert.False(inventory.ManaBarUI2.activeSelf);
+        Assert.True(EngineHost.RunUntil(() => cauldron.PortalCollider.enabled, 1200));
+        Assert.Empty(Object.FindObjectsOfType<Staff>());
+        EngineHost.RunSeconds(5);
+        var forged = Object.FindObjectsOfType<Staff>();
+        Assert.Single(forged);
+        Assert.Equal(SpellsTypes.Normedor, forged[0]._staffType);
+        Assert.Equal(cauldron.StaffPosition.position, forged[0].transform.position);
     }
 }
