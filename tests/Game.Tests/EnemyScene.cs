@@ -8,7 +8,10 @@ public static class EnemyScene
     public static GameObject Player;
     public static GameObject Managers;
 
-    public static void World(Vector3 playerPosition, params GameObject[] pooled)
+    public static void World(Vector3 playerPosition, params GameObject[] pooled) => World(playerPosition, false, pooled);
+
+    // With input, the player is a PlayerManager with the input handler, movement and dash that cutscenes stop.
+    public static void World(Vector3 playerPosition, bool input, params GameObject[] pooled)
     {
         GameplayManager.IsTransiting = false;
         GameplayManager.GameOver = false;
@@ -19,7 +22,12 @@ public static class EnemyScene
         camera.AddComponent<Camera>();
         camera.transform.position = new Vector3(0, 25, -25);
         camera.transform.rotation = Quaternion.LookRotation(new Vector3(0, -1, 1));
-        Player = Target("Player", playerPosition);
+        Player = input ? Target("Player", playerPosition, g =>
+        {
+            Child(g, "Dash").AddComponent<DashAttack>();
+            g.GetComponent<InputHandler>().enabled = false;
+        }, typeof(PlayerManager), typeof(EntityHealthPoints), typeof(EntityMovement), typeof(EntityAttacks), typeof(InputHandler))
+            : Target("Player", playerPosition);
         var items = new System.Collections.Generic.List<ObjectPoolItem>();
         foreach (string effect in new[] { "BurningMesh", "StunnedMesh", "FrozenMesh" })
         {
@@ -36,15 +44,18 @@ public static class EnemyScene
     }
 
     // Something on the player's side with health, as the player and its clones are.
-    public static GameObject Target(string name, Vector3 position)
+    public static GameObject Target(string name, Vector3 position, Action<GameObject> setup = null, params Type[] kit)
     {
+        var components = new System.Collections.Generic.List<Type>(kit.Length > 0 ? kit : new[] { typeof(EntityManager), typeof(EntityHealthPoints) });
+        components.AddRange(new[] { typeof(Rigidbody), typeof(BoxCollider) });
         return Build(name, g =>
         {
             g.tag = "Player";
             g.layer = LayerMask.NameToLayer("Player");
             g.transform.position = position;
-            g.GetComponent<EntityManager>().EntityStats = Asset<EntityStats>(st => st.HealthPoints = 1000);
-        }, typeof(EntityManager), typeof(EntityHealthPoints), typeof(Rigidbody), typeof(BoxCollider));
+            g.GetComponent<EntityManager>().EntityStats = Asset<FighterStats>(st => st.HealthPoints = 1000);
+            setup?.Invoke(g);
+        }, components.ToArray());
     }
 
     public static int Health(this GameObject target) => target.GetComponent<EntityHealthPoints>()._HealthPoints;
@@ -52,19 +63,32 @@ public static class EnemyScene
     public static int PlayerHealth => Player.GetComponent<EntityHealthPoints>()._HealthPoints;
 
     // What an enemy's death reaches in a time-attack round: score, level list and the UI they update.
-    public static PunctuationManager TimeAttackRound()
+    public static UIManager UI()
     {
         new GameObject("UICamera").AddComponent<Camera>();
         GameObject points = Build("Points", g => g.GetComponent<FloatingPointsBehaviour>().Texts = new TMPro.TextMeshProUGUI[0],
             typeof(TMPro.TextMeshProUGUI), typeof(FloatingPointsBehaviour));
-        Build("UI", g =>
+        return Build("UI", g =>
         {
             UIManager ui = g.GetComponent<UIManager>();
             ui._hp = new GameObject("Hp").AddComponent<UnityEngine.UI.Image>();
             ui._mana = new GameObject("Mana").AddComponent<UnityEngine.UI.Image>();
             ui._mana2 = new GameObject("Mana2").AddComponent<UnityEngine.UI.Image>();
             ui.PointsIndicator = points.GetComponent<FloatingPointsBehaviour>();
-        }, typeof(Canvas), typeof(UIManager));
+            ui.WhiteFade = new GameObject("White").AddComponent<UnityEngine.UI.Image>();
+            ui.WhiteFadeSpeed = 2;
+            var barRoot = new GameObject("BossBar");
+            barRoot.SetActive(false);
+            GameObject bar = Child(barRoot, "Bar", typeof(UnityEngine.UI.Image), typeof(BossHealthBarBehaviour));
+            ui.BossHeathbar = bar.GetComponent<BossHealthBarBehaviour>();
+            ui.BossHeathbar.HealthBarImage = bar.GetComponent<UnityEngine.UI.Image>();
+            ui.BossHeathbar.HealthBarBackgroundImage = Child(bar, "Back", typeof(UnityEngine.UI.Image)).GetComponent<UnityEngine.UI.Image>();
+        }, typeof(Canvas), typeof(UIManager)).GetComponent<UIManager>();
+    }
+
+    public static PunctuationManager TimeAttackRound()
+    {
+        UI();
         GameObject round = Build("Gameplay", g =>
         {
             g.GetComponent<PunctuationManager>().EnemiesRatePoints = Asset<EnemiesRate>();
@@ -109,7 +133,7 @@ public static class EnemyScene
     public static readonly State Remain = ScriptableObject.CreateInstance<State>();
 
     public static EnemyManager Enemy(State initial, Vector3 position, Action<GameObject> setup = null, EnemyStats stats = null, Type manager = null,
-        string name = "Goblin")
+        string name = "Goblin", Type health = null)
     {
         GameObject go = Build(name, g =>
         {
@@ -122,7 +146,7 @@ public static class EnemyScene
             sm._currentState = initial;
             sm._remainState = Remain;
             setup?.Invoke(g);
-        }, manager ?? typeof(EnemyManager), typeof(StateMachine), typeof(RuntimeAIInformation), typeof(EnemyHealthPoints),
+        }, manager ?? typeof(EnemyManager), typeof(StateMachine), typeof(RuntimeAIInformation), health ?? typeof(EnemyHealthPoints),
            typeof(EnemyAnimation), typeof(EntityMovement), typeof(NavMeshAgent), typeof(EntityNavMeshManager), typeof(EnemyRotation),
            typeof(EntityMeshEffects), typeof(EntityAttacks), typeof(BoxCollider), typeof(Animator));
         return go.GetComponent<EnemyManager>();

@@ -1,6 +1,8 @@
 using UnityEngine;
 using UnityEngine.AI;
+using System.Collections.Generic;
 using System.Linq;
+using Steamworks;
 using Xunit;
 using static EnemyScene;
 
@@ -655,5 +657,72 @@ public class EnemyTests : EngineTest
         Assert.True(zone == null);
         Assert.Equal(1000 - 10, crushed.Health());
         Assert.Equal(90f * 0.7f, crusher.transform.rotation.eulerAngles.y, 0);
+    }
+
+    // 7. Bosses
+
+    static BossManager Boss(string name, State initial, Vector3 position, System.Action<GameObject> setup = null)
+    {
+        return (BossManager)Enemy(initial, position, g =>
+        {
+            g.AddComponent<BossStunManager>().StunedDuration = 1f;
+            g.AddComponent<FlawlesslyKilledAchievementChecker>().AchievementOnDeath = AchievementType.FlawlessKillGilgamesh;
+            g.GetComponent<BossHealthPoints>().AchievementOnDeath = AchievementType.KillGilgamesh;
+            GilgameshWeaponManager weapons = g.AddComponent<GilgameshWeaponManager>();
+            foreach (string weapon in new[] { "Sword", "Hammer", "Axe" })
+            {
+                Child(g, weapon).SetActive(false);
+            }
+            weapons.WeaponsInPocket = g.GetComponentsInChildren<Transform>(true).Select(t => t.gameObject).Where(w => w != g && w.name != "Model").ToList();
+            setup?.Invoke(g);
+        }, Asset<EnemyStats>(s => s.HealthPoints = 100), typeof(BossManager), name, typeof(BossHealthPoints));
+    }
+
+    [Fact]
+    public void BossIsHurtOnlyWhileStunnedAndItsDeathPansTheCameraAndCompletesTheGame()
+    {
+        GameObject smoke = EngineHost.NewPrefab("Smoke");
+        World(new Vector3(0, 0, -10), true, smoke);
+        new GameObject("Steam").AddComponent<SteamManager>();
+        foreach (string boss in new[] { "KillGilgamesh", "KillShiva", "KillMagicForger" })
+        {
+            SteamUserStats.SetAchievement(boss);
+        }
+        CameraBahaviour follow = Camera.main.gameObject.AddComponent<CameraBahaviour>();
+        UIManager ui = UI();
+        Build("Dungeon", null, typeof(GameplayManager), typeof(BossExtraAchievements));
+        var unlocked = new List<AchievementType>();
+        foreach (AchievementType type in new[] { AchievementType.KillGilgamesh, AchievementType.FlawlessKillGilgamesh, AchievementType.FinishedGameOnce,
+            AchievementType.KillAllBosses })
+        {
+            EventsManager.Instance.StartListening(type, () => unlocked.Add(type));
+        }
+        BossManager gilgamesh = Boss("Gilgamesh", Idle(), new Vector3(10, 0, 10), g =>
+        {
+            g.AddComponent<BossDeathHelper>();
+            g.GetComponent<BossHealthPoints>().DeathVFX = smoke;
+        });
+        EntityHealthPoints health = gilgamesh.EntityHealthPoints;
+        EngineHost.RunSeconds(0.1f);
+
+        health.ReceiveDamage(30);
+        gilgamesh._BossStumManager.StunBoss();
+        health.ReceiveDamage(30);
+        EngineHost.Frame();
+        Assert.Equal(0.7f, ui.BossHeathbar.HealthBarImage.fillAmount, 3);
+        Assert.True(ui.BossHeathbar.transform.parent.gameObject.activeSelf);
+        EngineHost.RunSeconds(1.1f);
+        health.ReceiveDamage(30);
+        Assert.Equal(70, health._HealthPoints);
+        gilgamesh._BossStumManager.StunBoss();
+        health.ReceiveDamage(100);
+        Assert.False(gilgamesh._StateMachine.enabled || InputHandler.Instance.enabled || follow.enabled);
+        Assert.Equal(new[] { AchievementType.KillGilgamesh, AchievementType.FlawlessKillGilgamesh }, unlocked);
+        EngineHost.RunSeconds(7f);
+
+        Assert.Equal(follow.GetCentralizedPosition(gilgamesh.transform.position), Camera.main.transform.position);
+        Assert.True(GameObject.Find("Smoke-0").activeSelf);
+        Assert.True(ui.WhiteFade.color.a >= 1f);
+        Assert.Equal(new[] { AchievementType.FinishedGameOnce, AchievementType.KillAllBosses }, unlocked.Skip(2));
     }
 }
