@@ -73,7 +73,7 @@ public class GilgameshWeaponManager : MonoBehaviour
         int walker = 0;
         do
         {
-            if (walker > WeaponsInPocket.Count)
+            if (walker >= WeaponsInPocket.Count)
                 break;
 
             weaponReturn = WeaponsInPocket[walker];

@@ -725,4 +725,52 @@ public class EnemyTests : EngineTest
         Assert.True(ui.WhiteFade.color.a >= 1f);
         Assert.Equal(new[] { AchievementType.FinishedGameOnce, AchievementType.KillAllBosses }, unlocked.Skip(2));
     }
+
+    [Fact]
+    public void GilgameshTakesTheFirstAvailableWeaponAndBossDecisionsReadItsState()
+    {
+        World(new Vector3(0, 0, -10));
+        UI();
+        State stunned = Doing(Asset<BossStunAction>());
+        BossManager gilgamesh = Boss("Gilgamesh", Entering(Asset<GilChangeWeaponAction>(), To(stunned, Remain, Asset<BossStunedDecision>())), Vector3.zero,
+            g => g.GetComponent<GilgameshWeaponManager>().UnavailableWeapons = new List<string> { "Sword" });
+        GilgameshWeaponManager weapons = gilgamesh._GilgameshWeaponManager;
+        StateMachine sm = gilgamesh._StateMachine;
+        EngineHost.Frame();
+        Assert.Equal("Sword", weapons.CurrentWeaponInHand.name);
+
+        EngineHost.RunSeconds(1.1f);
+        Assert.Equal(("Hammer", Weapons.Hammer), (weapons.CurrentWeaponInHand.name, weapons.CurrentWeapon));
+        Assert.True(Asset<HasWeaponInHandDecision>().Decide(sm));
+        Assert.False(Asset<HasWeaponInFieldDecision>().Decide(sm));
+        weapons.CurrentWeaponInField = weapons.WeaponsInPocket[0];
+        Assert.True(Asset<HasWeaponInFieldDecision>().Decide(sm));
+
+        gilgamesh._BossStumManager.StunBoss();
+        gilgamesh._BossStumManager.StunBossAnimation();
+        EngineHost.RunSeconds(0.1f);
+        Assert.Same(stunned, sm._currentState);
+        Assert.True(gilgamesh.GetComponent<Animator>().GetBool("Stuned"));
+        EngineHost.RunSeconds(1f);
+        Assert.False(gilgamesh.GetComponent<Animator>().GetBool("Stuned"));
+
+        weapons.UnavailableWeapons = new List<string> { "Sword", "Hammer", "Axe", "Spear" };
+        weapons.ChangeWeapon();
+        EngineHost.RunSeconds(1.1f);
+        Assert.NotNull(weapons.CurrentWeaponInHand);
+    }
+
+    [Fact]
+    public void SummonAmountCountsOnlyActiveSummonsWithEqualityOnBothSides()
+    {
+        World(new Vector3(0, 0, -10));
+        GameObject[] summons = { new GameObject("Imp"), new GameObject("Imp"), new GameObject("Imp"), null };
+        summons[2].SetActive(false);
+        StateMachine sm = Enemy(Idle(), Vector3.zero, g => g.AddComponent<SummonAttack>().Summons = summons)._StateMachine;
+
+        Assert.True(Asset<SummonAmountDecision>(d => { d.SummonsCount = 2; d.MoreThen = true; }).Decide(sm));
+        Assert.False(Asset<SummonAmountDecision>(d => { d.SummonsCount = 3; d.MoreThen = true; }).Decide(sm));
+        Assert.True(Asset<SummonAmountDecision>(d => { d.SummonsCount = 2; d.MoreThen = false; }).Decide(sm));
+        Assert.False(Asset<SummonAmountDecision>(d => { d.SummonsCount = 1; d.MoreThen = false; }).Decide(sm));
+    }
 }
