@@ -773,4 +773,51 @@ public class EnemyTests : EngineTest
         Assert.True(Asset<SummonAmountDecision>(d => { d.SummonsCount = 2; d.MoreThen = false; }).Decide(sm));
         Assert.False(Asset<SummonAmountDecision>(d => { d.SummonsCount = 1; d.MoreThen = false; }).Decide(sm));
     }
+
+    [Fact]
+    public void EnteringTheBossRoomPlaysTheIntroSummonsTheChosenBossAndFreesThePlayer()
+    {
+        World(new Vector3(0, 0, -10), true);
+        CameraBahaviour follow = Camera.main.gameObject.AddComponent<CameraBahaviour>();
+        UI();
+        BossManager boss = Boss("Gilgamesh", Idle(), new Vector3(0, 0, 20));
+        boss.gameObject.SetActive(false);
+        GameObject summoner = Build("Summoner", g =>
+        {
+            GrandMageSummonHelper helper = g.GetComponent<GrandMageSummonHelper>();
+            (helper.Bosses[0], helper.SummonTime, helper.RoarTime) = (boss.gameObject, 0.2f, 0.2f);
+        }, typeof(GrandMageSummonHelper));
+        summoner.SetActive(false);
+        GameObject ring = new GameObject("Ring");
+        ring.transform.position = new Vector3(0, 5, 0);
+        BossRoomHelper room = Build("BossRoom", g =>
+        {
+            g.AddComponent<BoxCollider>().isTrigger = true;
+            g.transform.localScale = Vector3.one * 6;
+            BossRoomHelper helper = g.GetComponent<BossRoomHelper>();
+            (helper.StoneRing, helper.SummonerGrandMage, helper.CameraSpeed) = (ring, summoner, 50f);
+            helper.CameraCentralPosition = new GameObject("Center").transform;
+            helper.CameraCentralPosition.position = new Vector3(0, 0, 20);
+        }, typeof(AudioSource), typeof(BossRoomHelper)).GetComponent<BossRoomHelper>();
+        BossRoomHelper.ChosenBoss = 0;
+
+        Player.transform.position = Vector3.zero;
+        EngineHost.RunSeconds(0.5f);
+        Assert.True(summoner.activeSelf);
+        Assert.False(InputHandler.Instance.enabled || follow.enabled);
+        Assert.True(Player.GetComponent<Rigidbody>().isKinematic);
+        EngineHost.RunUntil(() => Camera.main.transform.position == follow.GetCentralizedPosition(new Vector3(0, 0, 20)), 300);
+        Assert.Equal(0f, ring.transform.position.y);
+        EngineHost.RunSeconds(3f);
+
+        Assert.True(boss.gameObject.activeSelf);
+        Assert.False(summoner.activeSelf);
+        Assert.Equal(follow.GetCentralizedPosition(Vector3.zero), Camera.main.transform.position);
+        Assert.True(InputHandler.Instance.enabled && follow.enabled);
+        Player.transform.position = new Vector3(0, 0, -10);
+        EngineHost.RunSeconds(0.1f);
+        Player.transform.position = Vector3.zero;
+        EngineHost.RunSeconds(0.1f);
+        Assert.True(InputHandler.Instance.enabled);
+    }
 }
