@@ -820,4 +820,30 @@ public class EnemyTests : EngineTest
         EngineHost.RunSeconds(0.1f);
         Assert.True(InputHandler.Instance.enabled);
     }
+
+    // 8. Targeting
+
+    [Fact]
+    public void EnemiesAimAtAnActiveArcaneCloneUntilItVanishesThenAtThePlayerAgain()
+    {
+        World(new Vector3(0, 0, -10));
+        EnemyManager enemy = Enemy(Entering(Asset<FollowAction>()), Vector3.zero);
+        EnemyManager late = Enemy(Idle(), new Vector3(5, 0, 0));
+        late.gameObject.SetActive(false);
+        EngineHost.RunSeconds(0.5f);
+        Assert.Same(Player.transform, enemy.Info()._target);
+
+        GameObject clone = Build("ArcaneClone", g => g.transform.position = new Vector3(10, 0, 0), typeof(ArcaneCloneHealthPoints));
+        late.gameObject.SetActive(true);
+        Assert.Same(clone.transform, enemy.Info()._target);
+        Assert.Same(clone.transform, late.Info()._target);
+        EngineHost.RunSeconds(2f);
+        Assert.True(enemy.transform.position.x > 5f);
+        EngineHost.RunSeconds(1.1f);
+
+        Assert.False(clone.activeSelf);
+        Assert.Same(Player.transform, enemy.Info()._target);
+        clone.SetActive(true);
+        Assert.Same(clone.transform, TargetManager.Instance.GetTarget());
+    }
 }
