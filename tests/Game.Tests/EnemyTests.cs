@@ -161,10 +161,12 @@ public class EnemyTests : EngineTest
     }
 
     [Fact]
-    public void ChanceProvocationAndTrueDecisions()
+    public void ChanceProvocationSummonCountAndTrueDecisions()
     {
         World(new Vector3(0, 0, 3));
-        StateMachine sm = Enemy(Idle(), Vector3.zero)._StateMachine;
+        GameObject[] summons = { new GameObject("Imp"), new GameObject("Imp"), new GameObject("Imp"), null };
+        summons[2].SetActive(false);
+        StateMachine sm = Enemy(Idle(), Vector3.zero, g => g.AddComponent<SummonAttack>().Summons = summons)._StateMachine;
 
         Assert.True(Asset<TrueDecision>().Decide(sm));
         Assert.False(Asset<PercentageDecision>(d => d.PercentageChance = 0).Decide(sm));
@@ -174,6 +176,10 @@ public class EnemyTests : EngineTest
         sm._runtimeInfo.Provoked = true;
         Assert.True(provoked.Decide(sm));
         Assert.False(provoked.Decide(sm));
+        Assert.True(Asset<SummonAmountDecision>(d => { d.SummonsCount = 2; d.MoreThen = true; }).Decide(sm));
+        Assert.False(Asset<SummonAmountDecision>(d => { d.SummonsCount = 3; d.MoreThen = true; }).Decide(sm));
+        Assert.True(Asset<SummonAmountDecision>(d => { d.SummonsCount = 2; d.MoreThen = false; }).Decide(sm));
+        Assert.False(Asset<SummonAmountDecision>(d => { d.SummonsCount = 1; d.MoreThen = false; }).Decide(sm));
     }
 
     // 2. Actions
@@ -255,9 +261,10 @@ public class EnemyTests : EngineTest
     // 3. Enemy attacks
 
     // Enters an attack state once: the AttackAction begins the spec, then the state waits its exit time.
-    static EnemyManager Attacker(EntityAttackSpec spec, Vector3 position, Vector3 facing, System.Action<GameObject> setup, float stopAfter = 0f)
+    static EnemyManager Attacker(EntityAttackSpec spec, Vector3 position, Vector3 facing, System.Action<GameObject> setup, float stopAfter = 0f,
+        AttackAnimationType animation = AttackAnimationType.None)
     {
-        State attack = Doing(Asset<AttackAction>(a => { a.attackToPerform = spec; a.AnimationToPerform = AttackAnimationType.None; }),
+        State attack = Doing(Asset<AttackAction>(a => { a.attackToPerform = spec; a.AnimationToPerform = animation; }),
             To(stopAfter > 0 ? Doing(Asset<StopAttackAction>()) : Idle(), Remain, Asset<TrueDecision>()));
         attack.ExitTime = stopAfter > 0 ? stopAfter : 5f;
         State start = State(new EnemyAI.Action[0], To(attack, Remain, Asset<TrueDecision>()));
@@ -269,22 +276,26 @@ public class EnemyTests : EngineTest
     public void AreaMeleeAttackBegunByTheAttackActionHitsThePlayerThroughTheWeaponCollider()
     {
         World(new Vector3(0, 0, 1.5f));
+        GameObject waiting = Target("B", new Vector3(20, 0, 1.5f));
         AreaMeleeAttackSpec spec = Asset<AreaMeleeAttackSpec>();
-        GameObject indicator = null;
-        Attacker(spec, Vector3.zero, Vector3.forward, g =>
+        var indicators = new List<GameObject>();
+        System.Action<GameObject> areaMelee = g =>
         {
             GameObject melee = Child(g, "AreaMelee");
             Weapon<EnemyWeaponCollision>(melee, "Hit", 3f);
             Child(melee, "VFX");
-            indicator = Child(melee, "Indicator");
+            indicators.Add(Child(melee, "Indicator"));
             melee.AddComponent<AreaMeleeAttack>();
-        });
-        Attacker(spec, new Vector3(20, 0, 20), Vector3.forward, null);
+        };
+        Attacker(spec, Vector3.zero, Vector3.forward, areaMelee);
+        Attacker(spec, new Vector3(20, 0, 0), Vector3.forward, areaMelee, animation: AttackAnimationType.Attack);
+        Attacker(spec, new Vector3(40, 0, 40), Vector3.forward, null);
 
         EngineHost.RunSeconds(0.5f);
 
         Assert.Equal(1000 - 15, PlayerHealth);
-        Assert.True(indicator.activeSelf);
+        Assert.Equal(1000, waiting.Health());
+        Assert.True(indicators[0].activeSelf && indicators[1].activeSelf);
     }
 
     [Fact]
@@ -758,20 +769,6 @@ public class EnemyTests : EngineTest
         weapons.ChangeWeapon();
         EngineHost.RunSeconds(1.1f);
         Assert.NotNull(weapons.CurrentWeaponInHand);
-    }
-
-    [Fact]
-    public void SummonAmountCountsOnlyActiveSummonsWithEqualityOnBothSides()
-    {
-        World(new Vector3(0, 0, -10));
-        GameObject[] summons = { new GameObject("Imp"), new GameObject("Imp"), new GameObject("Imp"), null };
-        summons[2].SetActive(false);
-        StateMachine sm = Enemy(Idle(), Vector3.zero, g => g.AddComponent<SummonAttack>().Summons = summons)._StateMachine;
-
-        Assert.True(Asset<SummonAmountDecision>(d => { d.SummonsCount = 2; d.MoreThen = true; }).Decide(sm));
-        Assert.False(Asset<SummonAmountDecision>(d => { d.SummonsCount = 3; d.MoreThen = true; }).Decide(sm));
-        Assert.True(Asset<SummonAmountDecision>(d => { d.SummonsCount = 2; d.MoreThen = false; }).Decide(sm));
-        Assert.False(Asset<SummonAmountDecision>(d => { d.SummonsCount = 1; d.MoreThen = false; }).Decide(sm));
     }
 
     [Fact]
