@@ -77,6 +77,7 @@ public static class EnemyScene
             ui.PointsIndicator = points.GetComponent<FloatingPointsBehaviour>();
             ui.WhiteFade = new GameObject("White").AddComponent<UnityEngine.UI.Image>();
             ui.WhiteFadeSpeed = 2;
+            ui.Blood = new GameObject("Blood").AddComponent<UnityEngine.UI.Image>();
             var barRoot = new GameObject("BossBar");
             barRoot.SetActive(false);
             GameObject bar = Child(barRoot, "Bar", typeof(UnityEngine.UI.Image), typeof(BossHealthBarBehaviour));

@@ -738,6 +738,42 @@ public class EnemyTests : EngineTest
     }
 
     [Fact]
+    public void MagicForgerDiesEndingItsAttackAndSummonsAndNotFlawlesslyAfterAPlayerHit()
+    {
+        World(new Vector3(0, 0, -10), true);
+        new GameObject("Steam").AddComponent<SteamManager>();
+        Camera.main.gameObject.AddComponent<CameraBahaviour>();
+        UIManager ui = UI();
+        Build("Dungeon", null, typeof(GameplayManager));
+        var unlocked = new List<AchievementType>();
+        EventsManager.Instance.StartListening(AchievementType.FlawlessKillGilgamesh, () => unlocked.Add(AchievementType.FlawlessKillGilgamesh));
+        GameObject summon = new GameObject("Imp"), model = null;
+        DoubleLaserSwordAttack swords = null;
+        BossManager forger = Boss("MagicForger", Idle(), new Vector3(10, 0, 10), g =>
+        {
+            g.AddComponent<SummonAttack>().Summons = new[] { summon, null };
+            swords = g.AddComponent<DoubleLaserSwordAttack>();
+            swords.Swords = new[] { Child(g, "Blade") };
+            MagicForgerDeathHelper helper = g.AddComponent<MagicForgerDeathHelper>();
+            (helper.Model, helper.ExplosionsCount, helper.ExplosionsInterval) = (model = Child(g, "Body"), 2, 0.1f);
+        });
+        EngineHost.RunSeconds(0.1f);
+        forger.EntityAttackSpec = Asset<DoubleLaserSwordAttackSpec>();
+        forger.EntityAttackSpec.BeginAttack(forger);
+        EventsManager.Instance.TriggerEvent(EventsTypes.OnPlayerDamage);
+
+        forger._BossStumManager.StunBoss();
+        forger.EntityHealthPoints.ReceiveDamage(100);
+        EngineHost.RunSeconds(2.1f);
+        Assert.False(swords.IsActive || swords.Swords[0].activeSelf || summon.activeSelf);
+        EngineHost.RunSeconds(4f);
+
+        Assert.False(model.activeSelf);
+        Assert.True(ui.WhiteFade.color.a > 0f);
+        Assert.Empty(unlocked);
+    }
+
+    [Fact]
     public void GilgameshTakesTheFirstAvailableWeaponAndBossDecisionsReadItsState()
     {
         World(new Vector3(0, 0, -10));
