@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using UnityEngine.AI;
+using UnityEngine.UI;
 
 // The smallest enemy world: the managers enemies look up, a player and enemies built as a prefab would be.
 public static class EnemyScene
@@ -71,19 +72,19 @@ public static class EnemyScene
         return Build("UI", g =>
         {
             UIManager ui = g.GetComponent<UIManager>();
-            ui._hp = new GameObject("Hp").AddComponent<UnityEngine.UI.Image>();
-            ui._mana = new GameObject("Mana").AddComponent<UnityEngine.UI.Image>();
-            ui._mana2 = new GameObject("Mana2").AddComponent<UnityEngine.UI.Image>();
+            ui._hp = new GameObject("Hp").AddComponent<Image>();
+            ui._mana = new GameObject("Mana").AddComponent<Image>();
+            ui._mana2 = new GameObject("Mana2").AddComponent<Image>();
             ui.PointsIndicator = points.GetComponent<FloatingPointsBehaviour>();
-            ui.WhiteFade = new GameObject("White").AddComponent<UnityEngine.UI.Image>();
+            ui.WhiteFade = new GameObject("White").AddComponent<Image>();
             ui.WhiteFadeSpeed = 2;
-            ui.Blood = new GameObject("Blood").AddComponent<UnityEngine.UI.Image>();
+            ui.Blood = new GameObject("Blood").AddComponent<Image>();
             var barRoot = new GameObject("BossBar");
             barRoot.SetActive(false);
-            GameObject bar = Child(barRoot, "Bar", typeof(UnityEngine.UI.Image), typeof(BossHealthBarBehaviour));
+            GameObject bar = Child(barRoot, "Bar", typeof(Image), typeof(BossHealthBarBehaviour));
             ui.BossHeathbar = bar.GetComponent<BossHealthBarBehaviour>();
-            ui.BossHeathbar.HealthBarImage = bar.GetComponent<UnityEngine.UI.Image>();
-            ui.BossHeathbar.HealthBarBackgroundImage = Child(bar, "Back", typeof(UnityEngine.UI.Image)).GetComponent<UnityEngine.UI.Image>();
+            ui.BossHeathbar.HealthBarImage = bar.GetComponent<Image>();
+            ui.BossHeathbar.HealthBarBackgroundImage = Child(bar, "Back", typeof(Image)).GetComponent<Image>();
         }, typeof(Canvas), typeof(UIManager)).GetComponent<UIManager>();
     }
 

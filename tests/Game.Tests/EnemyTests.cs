@@ -18,9 +18,9 @@ public class EnemyTests : EngineTest
         State chase = State(new EnemyAI.Action[] { Asset<FollowAction>() }, To(attack, Remain, Asset<ReachDecision>()));
         EnemyManager enemy = Enemy(chase, Vector3.zero);
 
-        EngineHost.RunSeconds(0.2f);
+        Run(0.2f);
         Assert.Equal(0f, enemy.transform.position.x);
-        EngineHost.RunSeconds(2f);
+        Run(2f);
 
         Assert.Same(attack, enemy._StateMachine._currentState);
         Assert.InRange(enemy.transform.position.x, 7f, 10f);
@@ -31,20 +31,20 @@ public class EnemyTests : EngineTest
     public void FirstTransitionThatChangesStateWinsAfterExitTimeAndNotWhileTransiting()
     {
         World(new Vector3(10, 0, 0));
-        State b = State(new EnemyAI.Action[0]);
-        State c = State(new EnemyAI.Action[0]);
-        State a = State(new EnemyAI.Action[0], To(Remain, Remain, Asset<TrueDecision>()), To(b, Remain, Asset<TrueDecision>()),
-            To(c, Remain, Asset<TrueDecision>()));
+        State b = State(None);
+        State c = State(None);
+        State a = State(None, To(Remain, Remain, Always), To(b, Remain, Always),
+            To(c, Remain, Always));
         a.ExitTime = 0.1f;
         StateMachine sm = Enemy(a, Vector3.zero)._StateMachine;
 
         GameplayManager.IsTransiting = true;
-        EngineHost.RunSeconds(0.5f);
+        Run(0.5f);
         Assert.Same(a, sm._currentState);
         GameplayManager.IsTransiting = false;
-        EngineHost.RunSeconds(0.06f);
+        Run(0.06f);
         Assert.Same(a, sm._currentState);
-        EngineHost.RunSeconds(0.1f);
+        Run(0.1f);
         Assert.Same(b, sm._currentState);
 
         sm.ChangeState(Remain);
@@ -56,19 +56,19 @@ public class EnemyTests : EngineTest
     {
         World(new Vector3(10, 0, 0));
         State back = State(new EnemyAI.Action[] { Asset<ReturnToInitialStateAction>() });
-        State wait = State(new EnemyAI.Action[0], To(back, Remain, Asset<TimeDecision>(d => d._timeToWait = 0.5f)));
-        State start = State(new EnemyAI.Action[0], To(wait, Remain, Asset<ProvokedDecision>()));
+        State wait = State(None, To(back, Remain, Asset<TimeDecision>(d => d._timeToWait = 0.5f)));
+        State start = State(None, To(wait, Remain, Asset<ProvokedDecision>()));
         EnemyManager enemy = Enemy(start, Vector3.zero);
         StateMachine sm = enemy._StateMachine;
 
-        EngineHost.RunSeconds(0.2f);
+        Run(0.2f);
         enemy.Info().Provoked = true;
-        EngineHost.RunSeconds(0.1f);
+        Run(0.1f);
         Assert.Same(wait, sm._currentState);
         Assert.False(enemy.Info().Provoked);
-        EngineHost.RunSeconds(0.3f);
+        Run(0.3f);
         Assert.Same(wait, sm._currentState);
-        EngineHost.RunSeconds(0.3f);
+        Run(0.3f);
         Assert.Same(start, sm._currentState);
     }
 
@@ -109,17 +109,17 @@ public class EnemyTests : EngineTest
             d.OnEnterDecision(sm);
         }
 
-        EngineHost.RunSeconds(0.1f);
+        Run(0.1f);
         Assert.False(delay.Decide(sm) || special.Decide(sm) || timer3.Decide(sm) || time.Decide(sm));
-        EngineHost.RunSeconds(0.15f);
+        Run(0.15f);
         Assert.True(delay.Decide(sm));
         Assert.True(time.Decide(sm));
         Assert.False(delay.Decide(sm));
         Assert.True(time.Decide(sm));
-        EngineHost.RunSeconds(0.2f);
+        Run(0.2f);
         Assert.True(special.Decide(sm));
         Assert.True(timer3.Decide(sm));
-        EngineHost.RunSeconds(0.5f);
+        Run(0.5f);
         Assert.False(delay.Decide(sm) || special.Decide(sm) || timer3.Decide(sm));
     }
 
@@ -168,7 +168,7 @@ public class EnemyTests : EngineTest
         summons[2].SetActive(false);
         StateMachine sm = Enemy(Idle(), Vector3.zero, g => g.AddComponent<SummonAttack>().Summons = summons)._StateMachine;
 
-        Assert.True(Asset<TrueDecision>().Decide(sm));
+        Assert.True(Always.Decide(sm));
         Assert.False(Asset<PercentageDecision>(d => d.PercentageChance = 0).Decide(sm));
         Assert.True(Asset<PercentageDecision>(d => d.PercentageChance = 101).Decide(sm));
         Decision provoked = Asset<ProvokedDecision>();
@@ -184,11 +184,15 @@ public class EnemyTests : EngineTest
 
     // 2. Actions
 
+    static readonly EnemyAI.Action[] None = new EnemyAI.Action[0];
+    static Decision Always => Asset<TrueDecision>();
+    static void Run(float seconds) => EngineHost.RunSeconds(seconds);
+
     static State Doing(EnemyAI.Action action, params Transition[] transitions) => State(new[] { action }, transitions);
 
     // The initial state is never entered, so actions start from the state after it.
     static State Entering(EnemyAI.Action action, params Transition[] transitions) =>
-        State(new EnemyAI.Action[0], To(Doing(action, transitions), Remain, Asset<TrueDecision>()));
+        State(None, To(Doing(action, transitions), Remain, Always));
 
     [Fact]
     public void MovementActionsRunByTheStateMachineMoveAndTurnTheEnemy()
@@ -212,7 +216,7 @@ public class EnemyTests : EngineTest
         EnemyManager jumper = Enemy(Entering(Asset<WaitAction>(), To(jump, Remain, Asset<TimeDecision>(d => d._timeToWait = 0.3f))),
             new Vector3(-9, 0, 0), stats: stats);
 
-        EngineHost.RunSeconds(2f);
+        Run(2f);
 
         Assert.True(escaper.transform.position.z > 5f);
         Assert.True(charger.transform.position.z > 3f);
@@ -239,15 +243,15 @@ public class EnemyTests : EngineTest
         EnemyManager stunned = Enemy(idle, new Vector3(5, 0, 0));
         EnemyManager loader = Enemy(load, new Vector3(-5, 0, 0));
         stunned._StateMachine.StunState = stun;
-        EngineHost.RunSeconds(0.3f);
+        Run(0.3f);
 
         stunned._StateMachine.OnStun();
-        EngineHost.RunSeconds(0.1f);
+        Run(0.1f);
         Assert.False(stunned.EntityNavMesh.enabled);
         GameObject effect = GameObject.Find("StunnedMesh-0");
         Assert.True(effect.activeSelf);
         Assert.True(loader.GetComponent<Animator>().GetBool("LoadAttack"));
-        EngineHost.RunSeconds(0.6f);
+        Run(0.6f);
         Assert.Same(idle, stunned._StateMachine._currentState);
         Assert.True(stunned.EntityNavMesh.enabled);
         Assert.False(effect.activeSelf);
@@ -265,9 +269,9 @@ public class EnemyTests : EngineTest
         AttackAnimationType animation = AttackAnimationType.None)
     {
         State attack = Doing(Asset<AttackAction>(a => { a.attackToPerform = spec; a.AnimationToPerform = animation; }),
-            To(stopAfter > 0 ? Doing(Asset<StopAttackAction>()) : Idle(), Remain, Asset<TrueDecision>()));
+            To(stopAfter > 0 ? Doing(Asset<StopAttackAction>()) : Idle(), Remain, Always));
         attack.ExitTime = stopAfter > 0 ? stopAfter : 5f;
-        State start = State(new EnemyAI.Action[0], To(attack, Remain, Asset<TrueDecision>()));
+        State start = State(None, To(attack, Remain, Always));
         EnemyStats stats = Asset<EnemyStats>(s => { s.Damage = 15; s.MovementSpeed = 10f; });
         return Enemy(start, position, g => { g.transform.rotation = Quaternion.LookRotation(facing); setup?.Invoke(g); }, stats);
     }
@@ -291,7 +295,7 @@ public class EnemyTests : EngineTest
         Attacker(spec, new Vector3(20, 0, 0), Vector3.forward, areaMelee, animation: AttackAnimationType.Attack);
         Attacker(spec, new Vector3(40, 0, 40), Vector3.forward, null);
 
-        EngineHost.RunSeconds(0.5f);
+        Run(0.5f);
 
         Assert.Equal(1000 - 15, PlayerHealth);
         Assert.Equal(1000, waiting.Health());
@@ -322,7 +326,7 @@ public class EnemyTests : EngineTest
         Attacker(Asset<ProjectileAttackSpec>(s => s._projectilePrefab = shotgun), new Vector3(0, 0, 16), Vector3.back,
             g => g.AddComponent<ProjectileAttack>());
 
-        EngineHost.RunSeconds(1.5f);
+        Run(1.5f);
 
         Assert.Equal((100, 50), (burst.EntityHealthPoints._HealthPoints, bystander.EntityHealthPoints._HealthPoints));
         Assert.Equal(1000 - 20 * (3 + 3 + 1 + 4), PlayerHealth);
@@ -338,7 +342,7 @@ public class EnemyTests : EngineTest
         BeamVFX laserBeam = null, hellBeam = null;
         State hold = Doing(Asset<HoldAttackAction>(a => { a.attackToPerform = Asset<LaserAttackSpec>(); a.AnimationToPerform = AttackAnimationType.None; }),
             To(Idle(), Remain, Asset<TimeDecision>(d => d._timeToWait = 0.5f)));
-        Enemy(State(new EnemyAI.Action[0], To(hold, Remain, Asset<TrueDecision>())), Vector3.zero, g =>
+        Enemy(State(None, To(hold, Remain, Always)), Vector3.zero, g =>
         {
             laserBeam = Beam(g);
             g.AddComponent<LaserAttack>();
@@ -361,14 +365,14 @@ public class EnemyTests : EngineTest
             System.Array.ForEach(swords.Swords, b => b.GetComponent<EnemyDamageCollision>().Damage = 7);
         }, 0.5f);
 
-        EngineHost.RunSeconds(0.3f);
+        Run(0.3f);
         Assert.InRange(laserTarget.Health(), 985, 995);
         Assert.Equal(990, hellTarget.Health());
         Assert.Equal(1000 - 14, swordTarget.Health());
         Assert.True(laserBeam.gameObject.activeSelf && swords.Swords[1].activeSelf);
-        EngineHost.RunSeconds(0.6f);
+        Run(0.6f);
         int[] after = { laserTarget.Health(), hellTarget.Health() };
-        EngineHost.RunSeconds(0.6f);
+        Run(0.6f);
         Assert.Equal(after, new[] { laserTarget.Health(), hellTarget.Health() });
         Assert.True(after[0] < 990 && after[1] == 980);
         Assert.False(laserBeam.gameObject.activeSelf || hellBeam.gameObject.activeSelf || swords.Swords[0].activeSelf);
@@ -403,14 +407,14 @@ public class EnemyTests : EngineTest
         GameObject farClone = Box("ArcaneClone", new Vector3(-20, 0, 30), "Player");
         Attacker(Asset<DestroyCloneAttackSpec>(), new Vector3(-20, 0, 0), Vector3.forward, g => g.AddComponent<DestroyCloneAttack>());
 
-        EngineHost.RunSeconds(0.2f);
+        Run(0.2f);
         Assert.Equal(0f, flyer.transform.position.y);
         Assert.Equal(975, slamTarget.Health());
         Assert.False(nearClone.activeSelf);
         Assert.True(farClone.activeSelf);
         Assert.Equal(970, blastTarget.Health());
         Assert.False(kamikaze.gameObject.activeSelf);
-        EngineHost.RunSeconds(1f);
+        Run(1f);
         Assert.False(impact.activeSelf || body.activeSelf);
         Assert.NotNull(GameObject.Find("Frost-2"));
         Assert.Null(GameObject.Find("Frost-3"));
@@ -422,8 +426,8 @@ public class EnemyTests : EngineTest
     public void PooledEnemyShotDeadInTheTimeAttackScoresDropsAndGoesBackToThePool()
     {
         GameObject bullet = Bullet(), potion = EngineHost.NewPrefab("Potion"), smoke = EngineHost.NewPrefab("Smoke");
-        State chase = State(new EnemyAI.Action[0]);
-        State start = State(new EnemyAI.Action[0], To(chase, Remain, Asset<TrueDecision>()));
+        State chase = State(None);
+        State start = State(None, To(chase, Remain, Always));
         GameObject goblin = Enemy(start, Vector3.zero, g =>
         {
             EnemyHealthPoints health = g.GetComponent<EnemyHealthPoints>();
@@ -439,12 +443,12 @@ public class EnemyTests : EngineTest
         GameObject enemy = ObjectPool.Instance.GetPooledGameObject("Goblin");
         enemy.transform.position = new Vector3(3, 0, 0);
         LevelManager.Instance.Enemies.Add(enemy);
-        EngineHost.RunSeconds(0.1f);
+        Run(0.1f);
 
         for (int shot = 0; shot < 2; shot++)
         {
             ProjectileAttackBase.Spawn(bullet, new Vector3(3, 0, -5), Quaternion.identity, "Player");
-            EngineHost.RunSeconds(0.5f);
+            Run(0.5f);
         }
 
         Assert.False(enemy.activeSelf);
@@ -485,10 +489,10 @@ public class EnemyTests : EngineTest
         health.SetInvulnerabilityPerTime(0.5f);
         health.SetInvulnerabilityPerTime(0.1f);
         health.SetInvulnerability(false);
-        EngineHost.RunSeconds(0.3f);
+        Run(0.3f);
         health.ReceiveDamage(10);
         Assert.Equal(50, health._HealthPoints);
-        EngineHost.RunSeconds(0.3f);
+        Run(0.3f);
         PlayerAttacks.AdditionalDamage = 25;
         health.ReceiveDamage(10);
         Assert.Equal(50 - 12, health._HealthPoints);
@@ -496,9 +500,9 @@ public class EnemyTests : EngineTest
         EngineHost.Frame();
         Assert.Equal(0.76f, bar.fillAmount, 3);
         Assert.Equal(255f, bar.color.a);
-        EngineHost.RunSeconds(0.1f);
+        Run(0.1f);
         Assert.NotSame(highlight, skin.shader);
-        EngineHost.RunSeconds(3f);
+        Run(3f);
         Assert.Equal(0f, bar.color.a);
     }
 
@@ -509,7 +513,7 @@ public class EnemyTests : EngineTest
         TimeAttackRound();
         EnemyManager burning = Enemy(Idle(), Vector3.zero);
         EnemyManager neighbour = Enemy(Idle(), new Vector3(2, 0, 0));
-        EngineHost.RunSeconds(0.3f);
+        Run(0.3f);
         NavMeshAgent agent = neighbour.EntityNavMesh;
 
         neighbour.EntityMovement.DebuffSpeed(0.5f, 50);
@@ -520,7 +524,7 @@ public class EnemyTests : EngineTest
         GameObject frost = GameObject.Find("FrozenMesh-0");
         Assert.True(frost.activeSelf);
         Assert.Null(GameObject.Find("FrozenMesh-1"));
-        EngineHost.RunSeconds(0.6f);
+        Run(0.6f);
         Assert.Equal(4f, agent.speed);
         Assert.False(frost.activeSelf);
 
@@ -549,9 +553,9 @@ public class EnemyTests : EngineTest
         NavMeshAgent agent = enemy.EntityNavMesh;
 
         nav.SetEntityDestination(new Vector3(0, 0, 20));
-        EngineHost.RunSeconds(0.2f);
+        Run(0.2f);
         Assert.Equal(Vector3.zero, agent.destination);
-        EngineHost.RunSeconds(0.3f);
+        Run(0.3f);
         Assert.Equal(2f, enemy.transform.position.y);
         Assert.InRange(agent.speed, 4f, 6f);
         Assert.Equal(agent.speed, nav._MaxSpeed);
@@ -617,7 +621,7 @@ public class EnemyTests : EngineTest
         Assert.True(FindIn(spawnerObject, "Quarter").activeSelf && !FindIn(spawnerObject, "Stone").activeSelf);
         Assert.Equal("Untagged", spawnerObject.tag);
         Assert.True(icon.activeSelf);
-        EngineHost.RunSeconds(1.1f);
+        Run(1.1f);
         Assert.Empty(room.Enemies);
         Assert.False(icon.activeSelf);
 
@@ -656,12 +660,12 @@ public class EnemyTests : EngineTest
         Crusher crusher = Build("Crusher", null, typeof(Crusher)).GetComponent<Crusher>();
         (crusher.Damage, crusher.DamageRadius, crusher.DamageInterval, crusher.RotationSpeed) = (5, 2, 0.5f, 90);
         crusher.transform.position = new Vector3(20, 0, -19);
-        EngineHost.RunSeconds(0.5f);
+        Run(0.5f);
         Assert.Same(chase, called._StateMachine._currentState);
         Assert.False(GameObject.Find("Alarm-0") != null);
 
         Player.transform.position = new Vector3(0, 0, 8);
-        EngineHost.RunSeconds(0.2f);
+        Run(0.2f);
 
         Assert.Same(chase, sleeper._StateMachine._currentState);
         Assert.False(outside.Info().Provoked);
@@ -714,7 +718,7 @@ public class EnemyTests : EngineTest
             g.GetComponent<BossHealthPoints>().DeathVFX = smoke;
         });
         EntityHealthPoints health = gilgamesh.EntityHealthPoints;
-        EngineHost.RunSeconds(0.1f);
+        Run(0.1f);
 
         health.ReceiveDamage(30);
         gilgamesh._BossStumManager.StunBoss();
@@ -722,14 +726,14 @@ public class EnemyTests : EngineTest
         EngineHost.Frame();
         Assert.Equal(0.7f, ui.BossHeathbar.HealthBarImage.fillAmount, 3);
         Assert.True(ui.BossHeathbar.transform.parent.gameObject.activeSelf);
-        EngineHost.RunSeconds(1.1f);
+        Run(1.1f);
         health.ReceiveDamage(30);
         Assert.Equal(70, health._HealthPoints);
         gilgamesh._BossStumManager.StunBoss();
         health.ReceiveDamage(100);
         Assert.False(gilgamesh._StateMachine.enabled || InputHandler.Instance.enabled || follow.enabled);
         Assert.Equal(new[] { AchievementType.KillGilgamesh, AchievementType.FlawlessKillGilgamesh }, unlocked);
-        EngineHost.RunSeconds(7f);
+        Run(7f);
 
         Assert.Equal(follow.GetCentralizedPosition(gilgamesh.transform.position), Camera.main.transform.position);
         Assert.True(GameObject.Find("Smoke-0").activeSelf);
@@ -757,16 +761,16 @@ public class EnemyTests : EngineTest
             MagicForgerDeathHelper helper = g.AddComponent<MagicForgerDeathHelper>();
             (helper.Model, helper.ExplosionsCount, helper.ExplosionsInterval) = (model = Child(g, "Body"), 2, 0.1f);
         });
-        EngineHost.RunSeconds(0.1f);
+        Run(0.1f);
         forger.EntityAttackSpec = Asset<DoubleLaserSwordAttackSpec>();
         forger.EntityAttackSpec.BeginAttack(forger);
         EventsManager.Instance.TriggerEvent(EventsTypes.OnPlayerDamage);
 
         forger._BossStumManager.StunBoss();
         forger.EntityHealthPoints.ReceiveDamage(100);
-        EngineHost.RunSeconds(2.1f);
+        Run(2.1f);
         Assert.False(swords.IsActive || swords.Swords[0].activeSelf || summon.activeSelf);
-        EngineHost.RunSeconds(4f);
+        Run(4f);
 
         Assert.False(model.activeSelf);
         Assert.True(ui.WhiteFade.color.a > 0f);
@@ -786,7 +790,7 @@ public class EnemyTests : EngineTest
         EngineHost.Frame();
         Assert.Equal("Sword", weapons.CurrentWeaponInHand.name);
 
-        EngineHost.RunSeconds(1.1f);
+        Run(1.1f);
         Assert.Equal(("Hammer", Weapons.Hammer), (weapons.CurrentWeaponInHand.name, weapons.CurrentWeapon));
         Assert.True(Asset<HasWeaponInHandDecision>().Decide(sm));
         Assert.False(Asset<HasWeaponInFieldDecision>().Decide(sm));
@@ -795,15 +799,15 @@ public class EnemyTests : EngineTest
 
         gilgamesh._BossStumManager.StunBoss();
         gilgamesh._BossStumManager.StunBossAnimation();
-        EngineHost.RunSeconds(0.1f);
+        Run(0.1f);
         Assert.Same(stunned, sm._currentState);
         Assert.True(gilgamesh.GetComponent<Animator>().GetBool("Stuned"));
-        EngineHost.RunSeconds(1f);
+        Run(1f);
         Assert.False(gilgamesh.GetComponent<Animator>().GetBool("Stuned"));
 
         weapons.UnavailableWeapons = new List<string> { "Sword", "Hammer", "Axe", "Spear" };
         weapons.ChangeWeapon();
-        EngineHost.RunSeconds(1.1f);
+        Run(1.1f);
         Assert.NotNull(weapons.CurrentWeaponInHand);
     }
 
@@ -835,22 +839,22 @@ public class EnemyTests : EngineTest
         BossRoomHelper.ChosenBoss = 0;
 
         Player.transform.position = Vector3.zero;
-        EngineHost.RunSeconds(0.5f);
+        Run(0.5f);
         Assert.True(summoner.activeSelf);
         Assert.False(InputHandler.Instance.enabled || follow.enabled);
         Assert.True(Player.GetComponent<Rigidbody>().isKinematic);
         EngineHost.RunUntil(() => Camera.main.transform.position == follow.GetCentralizedPosition(new Vector3(0, 0, 20)), 300);
         Assert.Equal(0f, ring.transform.position.y);
-        EngineHost.RunSeconds(3f);
+        Run(3f);
 
         Assert.True(boss.gameObject.activeSelf);
         Assert.False(summoner.activeSelf);
         Assert.Equal(follow.GetCentralizedPosition(Vector3.zero), Camera.main.transform.position);
         Assert.True(InputHandler.Instance.enabled && follow.enabled);
         Player.transform.position = new Vector3(0, 0, -10);
-        EngineHost.RunSeconds(0.1f);
+        Run(0.1f);
         Player.transform.position = Vector3.zero;
-        EngineHost.RunSeconds(0.1f);
+        Run(0.1f);
         Assert.True(InputHandler.Instance.enabled);
     }
 
@@ -863,16 +867,16 @@ public class EnemyTests : EngineTest
         EnemyManager enemy = Enemy(Entering(Asset<FollowAction>()), Vector3.zero);
         EnemyManager late = Enemy(Idle(), new Vector3(5, 0, 0));
         late.gameObject.SetActive(false);
-        EngineHost.RunSeconds(0.5f);
+        Run(0.5f);
         Assert.Same(Player.transform, enemy.Info()._target);
 
         GameObject clone = Build("ArcaneClone", g => g.transform.position = new Vector3(10, 0, 0), typeof(ArcaneCloneHealthPoints));
         late.gameObject.SetActive(true);
         Assert.Same(clone.transform, enemy.Info()._target);
         Assert.Same(clone.transform, late.Info()._target);
-        EngineHost.RunSeconds(2f);
+        Run(2f);
         Assert.True(enemy.transform.position.x > 5f);
-        EngineHost.RunSeconds(1.1f);
+        Run(1.1f);
 
         Assert.False(clone.activeSelf);
         Assert.Same(Player.transform, enemy.Info()._target);
