@@ -18,6 +18,8 @@ public static class EnemyScene
         GameplayManager.GameOver = false;
         TimeAttack.GameplayManager.TimeAttackBegan = false;
         PlayerAttacks.AdditionalDamage = 0;
+        ComboManager.ComboModifier = 1f;
+        PauseUI.IsPaused = false;
         var camera = new GameObject("Main Camera");
         camera.tag = "MainCamera";
         camera.AddComponent<Camera>();
