@@ -683,12 +683,11 @@ public class EnemyTests : EngineTest
             g.AddComponent<BossStunManager>().StunedDuration = 1f;
             g.AddComponent<FlawlesslyKilledAchievementChecker>().AchievementOnDeath = AchievementType.FlawlessKillGilgamesh;
             g.GetComponent<BossHealthPoints>().AchievementOnDeath = AchievementType.KillGilgamesh;
-            GilgameshWeaponManager weapons = g.AddComponent<GilgameshWeaponManager>();
-            foreach (string weapon in new[] { "Sword", "Hammer", "Axe" })
+            if (name == "Gilgamesh")
             {
-                Child(g, weapon).SetActive(false);
+                g.AddComponent<GilgameshWeaponManager>().WeaponsInPocket = new[] { "Sword", "Hammer", "Axe" }.Select(w => Child(g, w)).ToList();
+                g.GetComponent<GilgameshWeaponManager>().WeaponsInPocket.ForEach(w => w.SetActive(false));
             }
-            weapons.WeaponsInPocket = g.GetComponentsInChildren<Transform>(true).Select(t => t.gameObject).Where(w => w != g && w.name != "Model").ToList();
             setup?.Invoke(g);
         }, Asset<EnemyStats>(s => s.HealthPoints = 100), typeof(BossManager), name, typeof(BossHealthPoints));
     }
@@ -817,7 +816,7 @@ public class EnemyTests : EngineTest
         World(new Vector3(0, 0, -10), true);
         CameraBahaviour follow = Camera.main.gameObject.AddComponent<CameraBahaviour>();
         UI();
-        BossManager boss = Boss("Gilgamesh", Idle(), new Vector3(0, 0, 20));
+        BossManager boss = Boss("Shiva", Idle(), new Vector3(0, 0, 20));
         boss.gameObject.SetActive(false);
         GameObject summoner = Build("Summoner", g =>
         {
@@ -825,17 +824,27 @@ public class EnemyTests : EngineTest
             (helper.Bosses[0], helper.SummonTime, helper.RoarTime) = (boss.gameObject, 0.2f, 0.2f);
         }, typeof(GrandMageSummonHelper));
         summoner.SetActive(false);
+        BossManager mage = Boss("GrandMage", Idle(), new Vector3(40, 0, 20), g =>
+        {
+            GrandMagePresentation presentation = g.AddComponent<GrandMagePresentation>();
+            (presentation.AwakeTime, presentation.RoarTime) = (0.2f, 0.2f);
+        });
+        mage.gameObject.SetActive(false);
         GameObject ring = new GameObject("Ring");
         ring.transform.position = new Vector3(0, 5, 0);
-        BossRoomHelper room = Build("BossRoom", g =>
+        foreach (float x in new[] { 0f, 40f })
         {
-            g.AddComponent<BoxCollider>().isTrigger = true;
-            g.transform.localScale = Vector3.one * 6;
-            BossRoomHelper helper = g.GetComponent<BossRoomHelper>();
-            (helper.StoneRing, helper.SummonerGrandMage, helper.CameraSpeed) = (ring, summoner, 50f);
-            helper.CameraCentralPosition = new GameObject("Center").transform;
-            helper.CameraCentralPosition.position = new Vector3(0, 0, 20);
-        }, typeof(AudioSource), typeof(BossRoomHelper)).GetComponent<BossRoomHelper>();
+            Build("BossRoom", g =>
+            {
+                g.AddComponent<BoxCollider>().isTrigger = true;
+                g.transform.localScale = Vector3.one * 6;
+                g.transform.position = new Vector3(x, 0, 0);
+                BossRoomHelper helper = g.GetComponent<BossRoomHelper>();
+                (helper.StoneRing, helper.SummonerGrandMage, helper.GrandMage, helper.CameraSpeed) = (ring, summoner, mage.gameObject, 50f);
+                helper.CameraCentralPosition = new GameObject("Center").transform;
+                helper.CameraCentralPosition.position = new Vector3(x, 0, 20);
+            }, typeof(AudioSource), typeof(BossRoomHelper));
+        }
         BossRoomHelper.ChosenBoss = 0;
 
         Player.transform.position = Vector3.zero;
@@ -856,6 +865,14 @@ public class EnemyTests : EngineTest
         Player.transform.position = Vector3.zero;
         Run(0.1f);
         Assert.True(InputHandler.Instance.enabled);
+
+        BossRoomHelper.ChosenBoss = 2;
+        Player.transform.position = new Vector3(40, 0, 0);
+        Run(1.5f);
+        Assert.True(mage.gameObject.activeSelf);
+        Assert.False(mage._StateMachine.enabled || InputHandler.Instance.enabled);
+        Run(3f);
+        Assert.True(mage._StateMachine.enabled && InputHandler.Instance.enabled);
     }
 
     // 8. Targeting
