@@ -262,6 +262,21 @@ public class EnemyTests : EngineTest
         Assert.Same(idle, stunned._StateMachine._currentState);
     }
 
+    [Fact]
+    public void AwakeAndRoarActionsSetTheirAnimatorTriggersOnEnteringTheirStates()
+    {
+        World(new Vector3(10, 0, 0));
+        State awake = Doing(Asset<AwakeAction>(), To(Doing(Asset<RoarAction>()), Remain, Asset<ProvokedDecision>()));
+        EnemyManager sleeper = Enemy(State(None, To(awake, Remain, Always)), Vector3.zero);
+        Animator animator = sleeper.GetComponent<Animator>();
+        Run(0.3f);
+        Assert.Equal((true, false), (animator.GetBool("Awake"), animator.GetBool("Roar")));
+
+        sleeper.Info().Provoked = true;
+        Run(0.1f);
+        Assert.True(animator.GetBool("Roar"));
+    }
+
     // 3. Enemy attacks
 
     // Enters an attack state once: the AttackAction begins the spec, then the state waits its exit time.
@@ -791,6 +806,7 @@ public class EnemyTests : EngineTest
 
         Run(1.1f);
         Assert.Equal(("Hammer", Weapons.Hammer), (weapons.CurrentWeaponInHand.name, weapons.CurrentWeapon));
+        Assert.True(gilgamesh.GetComponent<Animator>().GetBool("ChangeWeapon"));
         Assert.True(Asset<HasWeaponInHandDecision>().Decide(sm));
         Assert.False(Asset<HasWeaponInFieldDecision>().Decide(sm));
         weapons.CurrentWeaponInField = weapons.WeaponsInPocket[0];

@@ -432,3 +432,26 @@ public class SteamTests : EngineTest
         Assert.Contains("The number of players playing your game: 42", log);
     }
 }
+
+// Missions played through a round of the start's time-attack scene.
+public class SteamRoundTests : TimeAttackTest
+{
+    [Fact]
+    public void ThePointsAndAllKillsMissionsCompleteOnceFromTheRoundsKills()
+    {
+        Mission<KillManyMissionInfo>(1, "Kill1", 5).Amount = 3;
+        Mission<ManyPointsMissionInfo>(2, "Points2", 7).PointsAmount = 20;
+        Missions(2);
+        EngineHost.Tap(KeyCode.Return);
+
+        Kill(Goblin(Vector3.zero));
+        Assert.Equal(0, Stat("Missions_1to30"));
+        Kill(Goblin(Vector3.zero));
+        Assert.Equal(0b100, Stat("Missions_1to30"));
+        Kill(Goblin(Vector3.zero));
+        Kill(Goblin(Vector3.zero));
+        Assert.Equal(0b110, Stat("Missions_1to30"));
+        Assert.Equal(12, Stat("Money"));
+        Assert.True(Achieved("Kill1") && Achieved("Points2"));
+    }
+}

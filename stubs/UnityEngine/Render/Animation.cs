@@ -52,7 +52,6 @@ namespace UnityEngine
         // Created on first use, so copies of a prefab never share one table.
         private Dictionary<string, bool> _bools;
         private Dictionary<string, float> _floats;
-        private HashSet<string> _triggers;
 
         public float speed { get; set; } = 1f;
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
@@ -77,9 +76,10 @@ namespace UnityEngine
             return _floats != null && _floats.TryGetValue(name, out float value) ? value : 0f;
         }
 
+        // A trigger reads through GetBool as set until a transition takes it; nothing plays here, so it stays set.
         public void SetTrigger(string name)
         {
-            (_triggers ??= new HashSet<string>()).Add(name);
+            SetBool(name, true);
         }
 
         // Nothing plays, so no clip is current on any layer.
