@@ -122,7 +122,8 @@ namespace UnityEngine
             _triggerPairs = current;
             foreach ((Collider a, Collider b) in new List<(Collider, Collider)>(previous))
             {
-                if (!current.Contains((a, b)))
+                // As in Unity, a collider disabled, deactivated or destroyed sends no exit.
+                if (!current.Contains((a, b)) && IsLive(a) && IsLive(b))
                 {
                     SendPair("OnTriggerExit", a, b);
                 }
@@ -131,6 +132,11 @@ namespace UnityEngine
             {
                 SendPair(previous.Contains((a, b)) ? "OnTriggerStay" : "OnTriggerEnter", a, b);
             }
+        }
+
+        private static bool IsLive(Collider collider)
+        {
+            return collider != null && collider.enabled && collider.gameObject.activeInHierarchy;
         }
 
         internal static void Reset()
