@@ -431,6 +431,42 @@ public class DungeonTests : EngineTest
     }
 
     [Fact]
+    public void BorderPieceHoldsAPooledWallWhileACameraSeesIt()
+    {
+        GameObject wall = EngineHost.NewPrefab("Wall");
+        Camera camera = null;
+        GameObject piece = null;
+        EngineHost.RegisterScene("Border", 2, () =>
+        {
+            new GameObject("ObjectPool").AddComponent<ObjectPool>().ItemsToPool.Add(new ObjectPoolItem { Prefab = wall, Amount = 1 });
+            camera = new GameObject("Main Camera").AddComponent<Camera>();
+            piece = new GameObject("Border");
+            piece.transform.position = new Vector3(1f, 0f, 10f);
+            piece.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
+            piece.AddComponent<MeshRenderer>();
+            piece.AddComponent<LevelBorderBehaviour>().WallPrefab = wall;
+        });
+        SceneManager.LoadScene(2);
+        EngineHost.RunFrames(1);
+        GameObject held = ObjectPool.Instance.GetComponentsInChildren<Transform>(true).Single(t => t.name.StartsWith("Wall-")).gameObject;
+        Assert.True(held.activeSelf);
+        Assert.Equal(piece.transform.position, held.transform.position);
+        Assert.Equal(piece.transform.rotation, held.transform.rotation);
+
+        camera.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
+        EngineHost.RunFrames(1);
+        Assert.False(held.activeSelf);
+        camera.transform.rotation = Quaternion.identity;
+        camera.enabled = false;
+        EngineHost.RunFrames(1);
+        Assert.False(held.activeSelf);
+        camera.enabled = true;
+        EngineHost.RunFrames(2);
+        Assert.True(held.activeSelf);
+        Assert.Single(ObjectPool.Instance.GetComponentsInChildren<Transform>(true), t => t.name.StartsWith("Wall-"));
+    }
+
+    [Fact]
     public void DoublePortalSendsThePlayerToTheDoorOnItsSide()
     {
         StartFloor(0);
@@ -470,6 +506,9 @@ public class DungeonTests : EngineTest
         GameObject player = GameObject.FindGameObjectWithTag("Player");
         player.GetComponent<PlayerHealthPoints>().SetHealthPoints(70);
         InventoryManager.Instance.CollectEssence(30);
+        HealthPotionAction potion = ScriptableObject.CreateInstance<HealthPotionAction>();
+        potion.name = "HealthPotionMedium";
+        InventoryManager.Instance.SetPotionOnUI("HealingPotionM", potion);
         RoomManager final = LevelGenerator.FinalRoomManager;
         Assert.False(final.NextLevelPortal.activeSelf);
         final.PlayerArrival();
@@ -484,6 +523,7 @@ public class DungeonTests : EngineTest
         Assert.Equal(70, player.GetComponent<PlayerHealthPoints>()._HealthPoints);
         Assert.Equal(30, InventoryManager.Instance.Essences);
         Assert.Equal(SpellsTypes.Basic, player.GetComponent<PlayerSpellsManager>().ContainedSpells[0]);
+        Assert.Same(potion, InventoryManager.Instance._currentAction);
     }
 
     [Fact]
