@@ -23,17 +23,7 @@ public class MenuTests : EngineTest, IDisposable
     {
         PlayerPrefs.DeleteAll();
         Directory.Delete(Application.persistentDataPath);
-        PauseUI.IsPaused = false;
-        PauseTutorialUI.IsPaused = false;
-        TimeAttack.GameplayManager.TimeAttackBegan = false;
         Cursor.visible = true;
-        ResetGameCloser();
-    }
-
-    // GameCloser's counter is static, kept across scene loads and, here, across tests.
-    private static void ResetGameCloser()
-    {
-        typeof(GameCloser).GetField("TimeCounter", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, 0f);
     }
 
     // 1. Title screen
@@ -441,7 +431,6 @@ public class MenuTests : EngineTest, IDisposable
     [Fact]
     public void GameCloserQuitsAfterSixHundredSecondsOfPlayAcrossSceneLoads()
     {
-        ResetGameCloser();
         EngineHost.FrameTime = .5f;
         MenuScene.RegisterTargets();
         MenuScene.Load("BeginScreen", 0, () => MenuScene.Add<GameCloser>("GameCloser"));
