@@ -22,7 +22,7 @@ public class BurstShotsAttack : MonoBehaviour
         IsActive = true;
         if (_burstCoroutine != null) return;
 
-        _burstCoroutine = StartCoroutine(BurstCoroutine(projectileFirePrefab, projectilePrefab, tagToIgnore + "_IgnoreCollision", angle, delay));
+        _burstCoroutine = StartCoroutine(BurstCoroutine(projectileFirePrefab, projectilePrefab, tagToIgnore, angle, delay));
     }
 
     public void EndAttack()
@@ -38,23 +38,9 @@ public class BurstShotsAttack : MonoBehaviour
 
         for (int i = 0; i < ShotsPerBurst; i++)
         {
-            if (projectileFirePrefab != null)
-            {
-                GameObject fire = Singleton<ObjectPool>.Instance.GetPooledGameObject(projectileFirePrefab.name);
-                fire.transform.position = origin.position;
-                fire.transform.rotation = origin.rotation;
-            }
-
-            GameObject projectile = Singleton<ObjectPool>.Instance.GetPooledGameObject(projectilePrefab.name);
-            projectile.transform.position = origin.position;
-            projectile.transform.rotation = origin.rotation;
+            ProjectileAttackBase.Spawn(projectileFirePrefab, origin.position, origin.rotation, null);
+            GameObject projectile = ProjectileAttackBase.Spawn(projectilePrefab, origin.position, origin.rotation, tagToIgnore);
             projectile.transform.Rotate(Vector3.up * Random.Range(-angle, angle));
-
-            SimpleProjectile simpleProjectile = projectile.GetComponent<SimpleProjectile>();
-            if (simpleProjectile != null)
-            {
-                simpleProjectile._tagToIgnore = tagToIgnore;
-            }
 
             yield return new WaitForSeconds(delay);
         }

@@ -28,7 +28,7 @@ public class ConeRandomAttack : MonoBehaviour
 
     public void BeginAttack(EntityManager entityManager)
     {
-        _tagToIgnore = entityManager.tag + "_IgnoreCollision";
+        _tagToIgnore = entityManager.tag;
         StopAllCoroutines();
         StartCoroutine(ShootCoroutine());
     }
@@ -48,16 +48,8 @@ public class ConeRandomAttack : MonoBehaviour
 
         for (int i = 0; i < Amount; i++)
         {
-            GameObject projectile = Singleton<ObjectPool>.Instance.GetPooledGameObject(ProjectilePrefab.name);
-            projectile.transform.position = origin.position;
-            projectile.transform.rotation = origin.rotation;
+            GameObject projectile = ProjectileAttackBase.Spawn(ProjectilePrefab, origin.position, origin.rotation, _tagToIgnore);
             projectile.transform.Rotate(Vector3.up * Random.Range(-Angle, Angle));
-
-            SimpleProjectile simpleProjectile = projectile.GetComponent<SimpleProjectile>();
-            if (simpleProjectile != null)
-            {
-                simpleProjectile._tagToIgnore = _tagToIgnore;
-            }
 
             if (Interval > 0)
             {
