@@ -7,6 +7,12 @@ public class NormedorPortalHealthPoints : EntityHealthPoints
     private float _targetSize=0;
     private float _maximumSize= 3;
 
+    protected override void OnEnable()
+    {
+        base.OnEnable();
+        StartCoroutine(ChangeSizeCoroutine());
+    }
+
     public override void ReceiveDamage(int damageAmount)
     {
         // Integer division: a 25 damage hit adds 2, and hits below 10 add nothing.
@@ -26,7 +32,7 @@ public class NormedorPortalHealthPoints : EntityHealthPoints
     
     IEnumerator ChangeSizeCoroutine()
     {
-        while (true)
+        while (transform.localScale.x < _maximumSize)
         {
             if (transform.localScale.x < _targetSize)
             {

@@ -530,6 +530,7 @@ public class DungeonTests : EngineTest
     public void NormedorPortalOpensWhenHitAndLeadsToTheCauldron()
     {
         LevelLoader.CurrentLevel = 2;
+        PlayerInformationForBoss.Spells = new List<SpellsTypes> { SpellsTypes.Basic };
         Steamworks.SteamStandIn.Reset();
         new GameObject("SteamManager").AddComponent<SteamManager>();
         Steamworks.SteamUserStats.SetAchievement(AchievementType.FinishedGameOnce.ToString());
@@ -544,9 +545,14 @@ public class DungeonTests : EngineTest
         {
             health.ReceiveDamage(10);
         }
+        Assert.Equal(1f, portal.transform.localScale.x);
+        EngineHost.RunSeconds(.5f);
+        Assert.InRange(portal.transform.localScale.x, 1.5f, 2.5f);
         Assert.Null(portal.GetComponent<NormedorPortal>());
         health.ReceiveDamage(10);
         Assert.NotNull(portal.GetComponent<NormedorPortal>());
+        EngineHost.RunSeconds(2f);
+        Assert.InRange(portal.transform.localScale.x, 3f, 3.1f);
 
         GameObject player = GameObject.FindGameObjectWithTag("Player");
         Touch(player, portal.transform.position);
