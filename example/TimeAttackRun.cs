@@ -143,7 +143,9 @@ public static class TimeAttackRun
         New("GameCloser").AddComponent<GameCloser>();
         New("InputManager").AddComponent<Luminosity.IO.InputManager>();
 
-        GameObject camera = New("Main Camera");
+        GameObject rig = New("CameraRig");
+        rig.AddComponent<ObjectShake>();
+        GameObject camera = New("Main Camera", rig);
         camera.tag = "MainCamera";
         camera.transform.position = new Vector3(0f, 20f, -12f);
         camera.transform.rotation = Quaternion.Euler(60f, 0f, 0f);
@@ -228,10 +230,15 @@ public static class TimeAttackRun
         player.AddComponent<BoxCollider>().center = new Vector3(0f, 1f, 0f);
         player.AddComponent<PlayerManager>().EntityStats = stats;
         player.AddComponent<InputHandlerTimeAttack>();
-        player.AddComponent<PlayerMovement>();
+        PlayerMovement movement = player.AddComponent<PlayerMovement>();
+        movement._dashSpeed = 10f;
+        movement._dashTime = 0.3f;
         player.AddComponent<PlayerHealthPoints>();
         PlayerAnimation animation = player.AddComponent<PlayerAnimation>();
-        player.AddComponent<PlayerAttacks>();
+        player.AddComponent<PlayerAttacks>().EntityDashAttackSpec = new DashAttackSpec();
+        GameObject dash = New("Dash", player);
+        dash.AddComponent<DashAttack>();
+        New("DashCollider", dash).AddComponent<BoxCollider>().isTrigger = true;
         player.AddComponent<PlayerMana>();
         player.AddComponent<PlayerAttackDelay>();
         player.AddComponent<PlayerDashManager>();
@@ -246,6 +253,8 @@ public static class TimeAttackRun
         staff.transform.localPosition = new Vector3(0f, 1f, 0f);
         staff.AddComponent<AimRotation>();
         staff.AddComponent<ProjectileAttack>();
+        _special = EngineHost.NewPrefab("BasicSpecial");
+        staff.AddComponent<BasicSpecialAttack>().SpecialPrefab = _special;
 
         ProjectileAttackSpec basic = new ProjectileAttackSpec();
         basic.name = "ProjectileAttackSpec";
@@ -254,11 +263,13 @@ public static class TimeAttackRun
         PlayerSpellsManager spells = player.AddComponent<PlayerSpellsManager>();
         spells._projectileAttack = basic;
         spells._basicSpecialAttack = new BasicSpecialAttackSpec();
+        spells._basicSpecialAttack._manaCost = 40;
         spells._spellsStaffs = new[] { new PlayerSpellsManager.SpellAndStaff { _spellType = SpellsTypes.Basic, _spellStaff = staff } };
     }
 
     private static GameObject _projectile;
     private static GameObject _goblin;
+    private static GameObject _special;
 
     private static GameObject Projectile()
     {
@@ -293,6 +304,7 @@ public static class TimeAttackRun
         _goblin.AddComponent<StateMachine>()._currentState = follow;
         _goblin.AddComponent<EntityMeshEffects>();
         GameObject hands = EngineHost.NewPrefab("Hands", _goblin);
+        hands.transform.localPosition = new Vector3(0f, 1f, 0.5f);
         hands.AddComponent<BoxCollider>().isTrigger = true;
         hands.AddComponent<EnemyDamageCollision>().Damage = 10;
 
@@ -312,6 +324,7 @@ public static class TimeAttackRun
         ObjectPool pool = New("ObjectPool").AddComponent<ObjectPool>();
         pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = _goblin, Amount = 6 });
         pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = _projectile, Amount = 6 });
+        pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = _special, Amount = 1 });
         foreach (GameObject prefab in new[] { fire.gameObject, frost.gameObject, thunder.gameObject, fire.VFX, frost.VFX, thunder.VFX })
         {
             pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = prefab, Amount = 1 });

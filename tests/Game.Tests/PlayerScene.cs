@@ -13,7 +13,6 @@ public class PlayerScene
     public ProjectileAttackSpec Basic;
     public BasicSpecialAttackSpec Special;
     public GameObject Projectile;
-    public GameObject DashCollider;
     public GameObject NormedorClone;
     public GameObject Essence;
     public GameObject LifeCrystal;
@@ -131,7 +130,7 @@ public class PlayerScene
         attacks.AddComponent<DeathAttack>();
         var dash = Child(go, "Dash");
         dash.AddComponent<DashAttack>();
-        DashCollider = Child(dash, "DashCollider");
+        Child(dash, "DashCollider");
         var playerAttacks = go.AddComponent<PlayerAttacks>();
         playerAttacks.EntityDashAttackSpec = ScriptableObject.CreateInstance<DashAttackSpec>();
         go.AddComponent<PlayerAttackDelay>();

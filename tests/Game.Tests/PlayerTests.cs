@@ -203,47 +203,6 @@ public class PlayerTests : EngineTest
         Assert.Equal(0f, scene.Animator.GetFloat("Speed"));
     }
 
-    // 3. Dash
-
-    [Fact]
-    public void DashSpendsOneOfThreeChargesIsUntouchableForItsTimeAndRecharges()
-    {
-        var scene = new PlayerScene();
-        Record(EventsTypes.Dash, EventsTypes.DashEnd, EventsTypes.DashInput);
-        var go = scene.Player.gameObject;
-        EngineHost.Press(KeyCode.D);
-        EngineHost.Tap(KeyCode.Space);
-        EngineHost.Frame();
-        Assert.Equal(2, scene.Player.PlayerDashManager.DashCount);
-        Assert.Equal(LayerMask.NameToLayer("Untouchable"), go.layer);
-        Assert.True(scene.Player.EntityHealthPoints._Invulnerable);
-        Assert.True(scene.DashCollider.activeSelf);
-        Assert.Equal(15f, go.GetComponent<Rigidbody>().velocity.x, 3);
-        Assert.Equal(1, Count(EventsTypes.Dash));
-        Assert.False(scene.UI.DashIcon[2].activeSelf);
-
-        EngineHost.RunSeconds(0.35f);
-        Assert.Equal(10, go.layer);
-        Assert.False(scene.Player.EntityMovement._onDash);
-        Assert.False(scene.Player.EntityHealthPoints._Invulnerable);
-        Assert.False(scene.DashCollider.activeSelf);
-        Assert.Equal(1, Count(EventsTypes.DashEnd));
-
-        for (int i = 0; i < 3; i++)
-        {
-            EngineHost.Tap(KeyCode.Space);
-            EngineHost.RunSeconds(0.35f);
-        }
-        Assert.Equal(0, scene.Player.PlayerDashManager.DashCount);
-        Assert.Equal(3, Count(EventsTypes.DashInput));
-        Assert.False(scene.UI.DashIcon[0].activeSelf);
-
-        // One charge comes back per DashCooldown (2 s), counted from the first dash.
-        EngineHost.RunSeconds(1);
-        Assert.Equal(1, scene.Player.PlayerDashManager.DashCount);
-        Assert.True(scene.UI.DashIcon[0].activeSelf);
-    }
-
     // 4. Attacks, spells and mana
 
     private static int ActiveCopies(string prefab)
@@ -252,10 +211,9 @@ public class PlayerTests : EngineTest
     }
 
     [Fact]
-    public void HeldFire1ShootsTheStaffsProjectileEachAttackDelayAndFire2CastsItsSpecial()
+    public void HeldFire1ShootsTheStaffsProjectileEachAttackDelay()
     {
         var scene = new PlayerScene();
-        Record(EventsTypes.BasicSpecial);
         var mana = scene.Player.PlayerMana;
 
         Shoot(scene);
@@ -270,13 +228,6 @@ public class PlayerTests : EngineTest
         EngineHost.RunSeconds(1);
         Assert.Equal(70f, mana.FirstManaValue);
         Assert.False(scene.Player.EntityAttacks.ProjectileAttack.IsActive);
-
-        Click(1);
-        Assert.Same(scene.Special, scene.Player.EntityAttackSpec);
-        scene.AnimationEvent("BeginAttack");
-        Assert.Equal(30f, mana.FirstManaValue);
-        Assert.Equal(1, Count(EventsTypes.BasicSpecial));
-        Assert.Equal(1, ActiveCopies("BasicSpecial"));
     }
 
     [Fact]

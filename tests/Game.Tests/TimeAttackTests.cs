@@ -1,4 +1,5 @@
 using System.Globalization;
+using System.Linq;
 using System.Reflection;
 using TMPro;
 using Steamworks;
@@ -209,6 +210,67 @@ public class TimeAttackTests : TimeAttackTest
         Assert.Equal(10f, Score.Points);
     }
 
+    [Fact]
+    public void SpaceDashesOneOfThreeChargesUntouchableForItsTimeAndTheyRecharge()
+    {
+        EngineHost.Tap(KeyCode.Return);
+        EngineHost.RunSeconds(0.2f);
+        int dashes = 0, dashEnds = 0;
+        Singleton<EventsManager>.Instance.StartListening(EventsTypes.Dash, () => dashes++);
+        Singleton<EventsManager>.Instance.StartListening(EventsTypes.DashEnd, () => dashEnds++);
+        GameObject dashCollider = Player.GetComponentInChildren<DashAttack>().transform.GetChild(0).gameObject;
+        EngineHost.Press(KeyCode.D);
+        EngineHost.Tap(KeyCode.Space);
+        EngineHost.Frame();
+        Assert.Equal(2, Player.PlayerDashManager.DashCount);
+        Assert.Equal(LayerMask.NameToLayer("Untouchable"), Player.gameObject.layer);
+        Assert.True(Player.EntityHealthPoints._Invulnerable);
+        Assert.True(dashCollider.activeSelf);
+        Assert.Equal(18f, Player.GetComponent<Rigidbody>().velocity.x, 3);
+        Assert.Equal(1, dashes);
+        Assert.False(UI.DashIcon[2].activeSelf);
+
+        EngineHost.RunSeconds(0.35f);
+        Assert.Equal(10, Player.gameObject.layer);
+        Assert.False(Player.EntityMovement._onDash);
+        Assert.False(Player.EntityHealthPoints._Invulnerable);
+        Assert.False(dashCollider.activeSelf);
+        Assert.Equal(1, dashEnds);
+
+        for (int i = 0; i < 3; i++)
+        {
+            EngineHost.Tap(KeyCode.Space);
+            EngineHost.RunSeconds(0.35f);
+        }
+        Assert.Equal(0, Player.PlayerDashManager.DashCount);
+        Assert.Equal(3, dashes);
+        Assert.False(UI.DashIcon[0].activeSelf);
+
+        // One charge comes back per DashCooldown (2 s), counted from the first dash.
+        EngineHost.RunSeconds(1);
+        Assert.Equal(1, Player.PlayerDashManager.DashCount);
+        Assert.True(UI.DashIcon[0].activeSelf);
+    }
+
+    [Fact]
+    public void Fire2CastsTheBasicStaffsSpecialForItsMana()
+    {
+        EngineHost.Tap(KeyCode.Return);
+        EngineHost.RunSeconds(0.2f);
+        int specials = 0;
+        Singleton<EventsManager>.Instance.StartListening(EventsTypes.BasicSpecial, () => specials++);
+        EngineHost.SetMouseButton(1, true);
+        EngineHost.Frame();
+        EngineHost.SetMouseButton(1, false);
+        Assert.Same(Player.PlayerAttacks.CurrentSpecialAttackSpec, Player.EntityAttackSpec);
+
+        // The attack clip's BeginAttack event.
+        typeof(EntityAnimationEvents).GetMethod("BeginAttack", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Player.GetComponentInChildren<EntityAnimationEvents>(), null);
+        Assert.Equal(60f, Player.PlayerMana.FirstManaValue, 0);
+        Assert.Equal(1, specials);
+        Assert.Contains(Singleton<ObjectPool>.Instance.transform.Cast<Transform>(), t => t.name.StartsWith("BasicSpecial-") && t.gameObject.activeSelf);
+    }
+
     private static void ShootDown(GameObject target)
     {
         for (int i = 0; i < 150 && target.activeSelf; i++)
@@ -310,6 +372,10 @@ public class TimeAttackTests : TimeAttackTest
     {
         EngineHost.Tap(KeyCode.Return);
         GameObject goblin = Goblin(new Vector3(3f, 0f, 3f));
+        // The goblin runs at the player and its hands hit on reaching it; the hit's short
+        // invulnerability then ends.
+        Assert.True(EngineHost.RunUntil(() => Player.EntityHealthPoints._HealthPoints == 90, 120));
+        EngineHost.RunSeconds(0.25f);
         Kills(1);
 
         LoseRound();
