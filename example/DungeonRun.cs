@@ -145,6 +145,7 @@ public static class DungeonRun
         player.AddComponent<PlayerAttacks>();
         player.AddComponent<PlayerSpellsManager>()._spellsStaffs = new PlayerSpellsManager.SpellAndStaff[0];
         new GameObject("PlayerTransition").AddComponent<PlayerTransition>();
+        new GameObject("TargetManager").AddComponent<TargetManager>();
         PlayerHeightCorrection height = player.AddComponent<PlayerHeightCorrection>();
         height.enabled = false;
         PlayerAppearance appearance = player.AddComponent<PlayerAppearance>();
@@ -167,7 +168,7 @@ public static class DungeonRun
         pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = Spawner(essence, crystal), Amount = 1 });
         pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = essence, Amount = 3 });
         pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = crystal, Amount = 1 });
-        pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = Prefab("Goblin"), Amount = 3 });
+        pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = Goblin(), Amount = 3 });
         pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = SpawnVFX, Amount = 3 });
         new GameObject("EssencesManager").AddComponent<EssencesManager>();
         new GameObject("LifeCrystalManager").AddComponent<LifeCrystalManager>();
@@ -197,6 +198,7 @@ public static class DungeonRun
         uiManager.DashIcon = new GameObject[0];
         uiManager.DashIconGameplayCanvas = new GameObject[0];
         uiManager.LoadingText = Child("LoadingText", canvas);
+        uiManager.PointsIndicator = Inactive("Points").AddComponent<FloatingPointsBehaviour>();
 
         MapUI map = new GameObject("MapUI").AddComponent<MapUI>();
         map.MapContainer = Ui("MapContainer", map.gameObject).gameObject;
@@ -213,6 +215,13 @@ public static class DungeonRun
         new GameObject("SimpleTriangulation").AddComponent<SimpleTriangulation>();
         new GameObject("KruskalMST").AddComponent<KruskalMST>();
         new GameObject("GameplayManager").AddComponent<GameplayManager>();
+        // The time attack's managers, idle outside a round; enemy deaths report to them.
+        var timeAttack = new GameObject("TimeAttackGameplayManager");
+        timeAttack.AddComponent<PunctuationManager>().EnemiesRatePoints = ScriptableObject.CreateInstance<EnemiesRate>();
+        timeAttack.AddComponent<TimeAttack.GameplayManager>();
+        LevelManager levelManager = new GameObject("LevelManager").AddComponent<LevelManager>();
+        levelManager.LevelDefinition = ScriptableObject.CreateInstance<LevelDefinition>();
+        levelManager.LevelDefinition.Levels = new[] { ScriptableObject.CreateInstance<Level>() };
 
         LevelLoader loader = new GameObject("LevelLoader").AddComponent<LevelLoader>();
         loader.InitialLevel = 1;
@@ -459,6 +468,23 @@ public static class DungeonRun
         vfx.DoubleVFX.AddComponent<ParticleSystem>();
         vfx.DoubleVFX.SetActive(false);
         return door;
+    }
+
+    // A goblin for the rooms' waves: hurt and killed through its health points; its state machine
+    // runs an empty state.
+    private static GameObject Goblin()
+    {
+        GameObject goblin = Prefab("Goblin");
+        goblin.tag = "Enemy";
+        goblin.layer = LayerMask.NameToLayer("Enemy");
+        goblin.AddComponent<BoxCollider>();
+        var stats = ScriptableObject.CreateInstance<EnemyStats>();
+        stats.HealthPoints = 40;
+        goblin.AddComponent<EnemyManager>().EntityStats = stats;
+        goblin.AddComponent<EnemyHealthPoints>();
+        goblin.AddComponent<RuntimeAIInformation>();
+        goblin.AddComponent<StateMachine>()._currentState = ScriptableObject.CreateInstance<State>();
+        return goblin;
     }
 
     private static void CraftingTable(GameObject model)
