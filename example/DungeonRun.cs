@@ -198,6 +198,8 @@ public static class DungeonRun
         uiManager.DashIcon = new GameObject[0];
         uiManager.DashIconGameplayCanvas = new GameObject[0];
         uiManager.LoadingText = Child("LoadingText", canvas);
+        uiManager.Blood = Ui("Blood", canvas);
+        uiManager.BloodVelocity = 2f;
         uiManager.PointsIndicator = Inactive("Points").AddComponent<FloatingPointsBehaviour>();
 
         MapUI map = new GameObject("MapUI").AddComponent<MapUI>();
