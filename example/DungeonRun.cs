@@ -120,7 +120,10 @@ public static class DungeonRun
         Ui("FadeScreen");
         new GameObject("UICamera").AddComponent<Camera>();
 
-        var camera = new GameObject("Main Camera") { tag = "MainCamera" };
+        var rig = new GameObject("CameraRig");
+        rig.AddComponent<ObjectShake>();
+        GameObject camera = Child("Main Camera", rig);
+        camera.tag = "MainCamera";
         camera.AddComponent<Camera>();
         camera.AddComponent<PostProcessingBehaviour>();
         camera.AddComponent<CameraBahaviour>().enabled = false;
