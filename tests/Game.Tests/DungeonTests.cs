@@ -227,6 +227,7 @@ public class DungeonTests : EngineTest
     public void BattleLocksTheRoomSpawnsWavesAndScoresTheRank()
     {
         StartFloor(0);
+        EngineHost.RunUntil(() => !GameplayManager.IsTransiting, 1000);
         DoorTo(LevelGenerator.InitialRoom.GetComponent<RoomManager>(), out RoomManager room);
         GameObject spawner = ObjectPool.Instance.GetPooledGameObject("GoblinSpawner");
         room.Enemies.Add(spawner);
@@ -246,7 +247,8 @@ public class DungeonTests : EngineTest
         Assert.All(room.Enemies.Skip(1), g => Assert.StartsWith("Goblin-", g.name));
         Assert.False(room.IsCleared);
 
-        room.Enemies.Skip(1).ToList().ForEach(g => g.SetActive(false));
+        GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerHealthPoints>().ReceiveDamage(10);
+        room.Enemies.Skip(1).ToList().ForEach(g => g.GetComponent<EnemyHealthPoints>().ReceiveDamage(40));
         spawner.GetComponent<SpawnerHealthPoints>().ReceiveDamage(60);
         Assert.True(spawner.GetComponent<SpawnerHealthPoints>().HalfModel.activeSelf);
         spawner.GetComponent<SpawnerHealthPoints>().ReceiveDamage(60);
