@@ -172,6 +172,9 @@ public static class DungeonRun
         pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = essence, Amount = 3 });
         pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = crystal, Amount = 1 });
         pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = Goblin(), Amount = 3 });
+        GameObject smallEssence = Prefab("SmallEssence");
+        smallEssence.AddComponent<BoxCollider>().isTrigger = true;
+        pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = smallEssence, Amount = 3 });
         pool.ItemsToPool.Add(new ObjectPoolItem { Prefab = SpawnVFX, Amount = 3 });
         new GameObject("EssencesManager").AddComponent<EssencesManager>();
         new GameObject("LifeCrystalManager").AddComponent<LifeCrystalManager>();
@@ -204,6 +207,9 @@ public static class DungeonRun
         uiManager.Blood = Ui("Blood", canvas);
         uiManager.BloodVelocity = 2f;
         uiManager.PointsIndicator = Inactive("Points").AddComponent<FloatingPointsBehaviour>();
+        NormedorCauldronUI cauldronUI = Child("NormedorCauldronUI", canvas).AddComponent<NormedorCauldronUI>();
+        cauldronUI.Container = Child("Container", cauldronUI.gameObject);
+        cauldronUI.Container.SetActive(false);
 
         MapUI map = new GameObject("MapUI").AddComponent<MapUI>();
         map.MapContainer = Ui("MapContainer", map.gameObject).gameObject;
@@ -277,6 +283,8 @@ public static class DungeonRun
         inventory.StaffSlot1 = Child("StaffSlot1", inventory.gameObject);
         inventory.StaffSlot2 = Child("StaffSlot2", inventory.gameObject);
         inventory.StaffSlot2.transform.localPosition = Vector3.right;
+        inventory.StaffIndicator = Child("StaffIndicator", inventory.gameObject);
+        inventory.ManaBarUI1 = Child("ManaBar1", inventory.gameObject);
         inventory.ManaBarUI2 = Child("ManaBar2", inventory.gameObject);
         CollectiblesUI essencesUI = Child("EssencesUI", inventory.gameObject).AddComponent<CollectiblesUI>();
         essencesUI.UItransform = essencesUI.gameObject.AddComponent<RectTransform>();
@@ -312,9 +320,13 @@ public static class DungeonRun
         Prefab("Particles", SpawnVFX).AddComponent<ParticleSystem>();
         GameObject doorModel = Prefab("DoorModel");
         EngineHost.RegisterResource("Doors/DoorModel", doorModel);
-        GameObject staff = Prefab("BasicStaff");
-        staff.AddComponent<Staff>()._staffType = SpellsTypes.Basic;
-        EngineHost.RegisterResource("Staffs/BasicStaff", staff);
+        foreach (SpellsTypes type in new[] { SpellsTypes.Basic, SpellsTypes.Thunder })
+        {
+            GameObject staff = Prefab(type + "Staff");
+            staff.AddComponent<Staff>()._staffType = type;
+            staff.AddComponent<BoxCollider>().isTrigger = true;
+            EngineHost.RegisterResource("Staffs/" + type + "Staff", staff);
+        }
         for (int i = 0; i < RoomNames.Length; i++)
         {
             GameObject room = RoomPrefab(RoomNames[i], 8f + (i % 4) * 2f, 8f + (i % 3) * 2f);
@@ -368,7 +380,7 @@ public static class DungeonRun
         floor.AddComponent<MeshFilter>().sharedMesh = new Mesh { bounds = new Bounds(Vector3.zero, new Vector3(xExtents * 2f, 0f, zExtents * 2f)) };
         floor.AddComponent<BoxCollider>().size = new Vector3(xExtents * 2f, 0.2f, zExtents * 2f);
         GameObject model = Prefab("Model", room);
-        if (roomName == "Craft")
+        if (roomName == "Craft" || roomName == "Normedor Cauldron")
         {
             CraftingTable(model);
         }
@@ -414,6 +426,8 @@ public static class DungeonRun
             else
             {
                 normedor.AddComponent<NormedorPortal>();
+                Cauldron(model, normedor.GetComponent<BoxCollider>());
+                room.GetComponent<RoomManager>().IsDetachedRoom = true;
             }
         }
         if (roomName == "Final")
@@ -425,6 +439,7 @@ public static class DungeonRun
             next.MageCollider.isTrigger = true;
             next.gameObject.SetActive(false);
             room.GetComponent<RoomManager>().NextLevelPortal = next.gameObject;
+            room.GetComponent<RoomManager>().IsDetachedRoom = true;
         }
         return room;
     }
@@ -492,6 +507,25 @@ public static class DungeonRun
         return goblin;
     }
 
+    // The cauldron that draws in the player's staffs, potion and essences and forges the Normedor
+    // staff; the room's portal is closed meanwhile.
+    private static void Cauldron(GameObject model, Collider portal)
+    {
+        GameObject go = Prefab("NormedorCauldron", model);
+        go.transform.localPosition = new Vector3(0f, 0f, -4f);
+        go.AddComponent<BoxCollider>().isTrigger = true;
+        NormedorCauldron cauldron = go.AddComponent<NormedorCauldron>();
+        go.AddComponent<CauldronItemConsumer>();
+        cauldron.InteractionUI = Prefab("InteractionUI", go);
+        cauldron.VFX = Prefab("VFX", go);
+        cauldron.StaffPosition = Prefab("StaffPosition", go).transform;
+        cauldron.StaffPosition.localPosition = new Vector3(3f, 0f, 0f);
+        cauldron.PortalCollider = portal;
+        cauldron.NormedorStaff = Prefab("NormedorStaff");
+        cauldron.NormedorStaff.AddComponent<Staff>()._staffType = SpellsTypes.Normedor;
+        cauldron.NormedorStaff.AddComponent<BoxCollider>().isTrigger = true;
+    }
+
     private static void CraftingTable(GameObject model)
     {
         ItemCrafterBehaviour table = Prefab("CraftingTable", model).AddComponent<ItemCrafterBehaviour>();
@@ -500,6 +534,8 @@ public static class DungeonRun
         table.StaffMenu.SetActive(false);
         table.PotionMenu = Prefab("PotionMenu", table.gameObject);
         table.PotionMenu.SetActive(false);
+        table.CraftingItemVFX = Prefab("CraftingVFX", table.gameObject);
+        table.CraftingItemVFX.SetActive(false);
         table.StaffPriceText = Prefab("StaffPrice", table.gameObject).AddComponent<TextMeshProUGUI>();
         table.PotionPriceText = Prefab("PotionPrice", table.gameObject).AddComponent<TextMeshProUGUI>();
         table.NormedorStaff = Prefab("NormedorStaff", table.gameObject);
