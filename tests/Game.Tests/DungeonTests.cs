@@ -528,8 +528,8 @@ public class DungeonTests : EngineTest
         Assert.Same(potion, InventoryManager.Instance._currentAction);
     }
 
-    [Fact]
-    public void NormedorPortalOpensWhenHitAndLeadsToTheCauldron()
+    // Floor 3 for a player who has finished the game once: it holds the Normedor portal and cauldron rooms.
+    private static void StartNormedorFloor()
     {
         LevelLoader.CurrentLevel = 2;
         PlayerInformationForBoss.Spells = new List<SpellsTypes> { SpellsTypes.Basic };
@@ -540,6 +540,12 @@ public class DungeonTests : EngineTest
         SceneManager.LoadScene(1);
         Assert.True(DungeonRun.RunUntilFloorStarts());
         EngineHost.RunUntil(() => !GameplayManager.IsTransiting, 1000);
+    }
+
+    [Fact]
+    public void NormedorPortalOpensWhenHitAndLeadsToTheCauldron()
+    {
+        StartNormedorFloor();
         GameObject portal = GameObject.Find("NormedorPortalToCauldronRooms");
         GameObject cauldron = GameObject.Find("NormedorPortalToNormalRooms");
         NormedorPortalHealthPoints health = portal.GetComponent<NormedorPortalHealthPoints>();
@@ -559,5 +565,50 @@ public class DungeonTests : EngineTest
         GameObject player = GameObject.FindGameObjectWithTag("Player");
         Touch(player, portal.transform.position);
         Assert.True(EngineHost.RunUntil(() => player.transform.position == cauldron.transform.position - cauldron.transform.forward * 4f, 600));
+    }
+
+    [Fact]
+    public void TheCauldronTakesBothStaffsAndForgesTheNormedorStaff()
+    {
+        PlayerInformationForBoss.EssecesCount = 20;
+        StartNormedorFloor();
+        GameObject player = GameObject.FindGameObjectWithTag("Player");
+        GameObject cauldronPortal = GameObject.Find("NormedorPortalToNormalRooms");
+        NormedorPortalHealthPoints portal = GameObject.Find("NormedorPortalToCauldronRooms").GetComponent<NormedorPortalHealthPoints>();
+        // The player explores the floor's normal rooms, the Normedor portal's room last.
+        foreach (RoomManager room in Rooms().Where(r => r != LevelGenerator.FinalRoomManager && !cauldronPortal.transform.IsChildOf(r.transform))
+            .OrderBy(r => portal.transform.IsChildOf(r.transform)))
+        {
+            room.PlayerArrival();
+        }
+        for (int i = 0; i < 4; i++)
+        {
+            portal.ReceiveDamage(10);
+        }
+        EngineHost.RunSeconds(2f);
+        Touch(player, portal.transform.position);
+        Assert.True(EngineHost.RunUntil(() => !GameplayManager.IsTransiting, 600));
+        PlayerSpellsManager spells = player.GetComponent<PlayerSpellsManager>();
+        spells.PickSpell(SpellsTypes.Thunder, player.transform.position);
+
+        NormedorCauldron cauldron = Object.FindObjectOfType<NormedorCauldron>();
+        NormedorCauldronUI question = Object.FindObjectOfType<NormedorCauldronUI>();
+        Touch(player, cauldron.transform.position);
+        Assert.True(cauldron.InteractionUI.activeSelf);
+        EngineHost.Tap(KeyCode.E);
+        Assert.True(question.Container.activeSelf);
+        question.YesButton();
+        Assert.False(question.Container.activeSelf);
+        Assert.False(cauldron.PortalCollider.enabled);
+        EngineHost.RunSeconds(0.2f);
+        Assert.Equal(new[] { SpellsTypes.None, SpellsTypes.None }, spells.ContainedSpells);
+        Assert.False(InventoryManager.Instance.ManaBarUI2.activeSelf);
+        Assert.Equal(0, InventoryManager.Instance.Essences);
+        Assert.True(EngineHost.RunUntil(() => cauldron.PortalCollider.enabled, 1200));
+        Assert.Empty(Object.FindObjectsOfType<Staff>());
+        EngineHost.RunSeconds(5);
+        Staff forged = Assert.Single(Object.FindObjectsOfType<Staff>());
+        Assert.Equal(SpellsTypes.Normedor, forged._staffType);
+        Assert.Equal(cauldron.StaffPosition.position, forged.transform.position);
     }
 }
