@@ -207,6 +207,16 @@ public static class DungeonRun
         uiManager.Blood = Ui("Blood", canvas);
         uiManager.BloodVelocity = 2f;
         uiManager.PointsIndicator = Inactive("Points").AddComponent<FloatingPointsBehaviour>();
+        // What the game over, raised by the player's death, fades and shows.
+        uiManager.GameplayUI = Child("GameplayUI", canvas);
+        uiManager.MayhemIndicator = Child("MayhemIndicator", canvas);
+        uiManager.BlackFade = Ui("BlackFade", canvas);
+        uiManager.BlackFade.color = new Color(0f, 0f, 0f, 0f);
+        uiManager.BlackFadeSpeed = 0.5f;
+        uiManager.WinGameUI = Child("WinScreen", canvas);
+        uiManager.LoseGameUI = Child("LoseScreen", canvas);
+        uiManager.WinGameUI.SetActive(false);
+        uiManager.LoseGameUI.SetActive(false);
         NormedorCauldronUI cauldronUI = Child("NormedorCauldronUI", canvas).AddComponent<NormedorCauldronUI>();
         cauldronUI.Container = Child("Container", cauldronUI.gameObject);
         cauldronUI.Container.SetActive(false);
@@ -228,7 +238,10 @@ public static class DungeonRun
         new GameObject("GameplayManager").AddComponent<GameplayManager>();
         // The time attack's managers, idle outside a round; enemy deaths report to them.
         var timeAttack = new GameObject("TimeAttackGameplayManager");
-        timeAttack.AddComponent<PunctuationManager>().EnemiesRatePoints = ScriptableObject.CreateInstance<EnemiesRate>();
+        PunctuationManager punctuation = timeAttack.AddComponent<PunctuationManager>();
+        punctuation.EnemiesRatePoints = ScriptableObject.CreateInstance<EnemiesRate>();
+        punctuation.WinScreenPoints = Child("Points", uiManager.WinGameUI).AddComponent<TextMeshProUGUI>();
+        punctuation.LoseScreenPoints = Child("Points", uiManager.LoseGameUI).AddComponent<TextMeshProUGUI>();
         timeAttack.AddComponent<TimeAttack.GameplayManager>();
         LevelManager levelManager = new GameObject("LevelManager").AddComponent<LevelManager>();
         levelManager.LevelDefinition = ScriptableObject.CreateInstance<LevelDefinition>();
@@ -277,7 +290,10 @@ public static class DungeonRun
         // Made after LevelGenerator, whose Start hides the inventory until the floor fades in.
         var inventory = new GameObject("InventoryManager").AddComponent<InventoryManager>();
         inventory._iconsManager = inventory.gameObject.AddComponent<IconsManager>();
-        inventory._iconsManager.StaffIcons = new[] { Child("BasicStaffIcon", inventory.gameObject) };
+        // Staff icons are named as the staffs' StaffName; Staff1 and Staff2 hold the slots' icons.
+        inventory._iconsManager.StaffIcons = new[] { Child("Basic", inventory.gameObject) };
+        inventory.Staff1 = inventory._iconsManager.StaffIcons[0];
+        inventory.Staff2 = Child("NoStaff", inventory.gameObject);
         inventory._iconsManager.StaffIcons[0].AddComponent<PickableStaff>().SpellType = SpellsTypes.Basic;
         inventory._iconsManager.ItensIcons = new GameObject[0];
         inventory.StaffSlot1 = Child("StaffSlot1", inventory.gameObject);
@@ -323,7 +339,9 @@ public static class DungeonRun
         foreach (SpellsTypes type in new[] { SpellsTypes.Basic, SpellsTypes.Thunder })
         {
             GameObject staff = Prefab(type + "Staff");
-            staff.AddComponent<Staff>()._staffType = type;
+            Staff component = staff.AddComponent<Staff>();
+            component._staffType = type;
+            component.StaffName = type.ToString();
             staff.AddComponent<BoxCollider>().isTrigger = true;
             EngineHost.RegisterResource("Staffs/" + type + "Staff", staff);
         }
@@ -522,7 +540,9 @@ public static class DungeonRun
         cauldron.StaffPosition.localPosition = new Vector3(3f, 0f, 0f);
         cauldron.PortalCollider = portal;
         cauldron.NormedorStaff = Prefab("NormedorStaff");
-        cauldron.NormedorStaff.AddComponent<Staff>()._staffType = SpellsTypes.Normedor;
+        Staff staff = cauldron.NormedorStaff.AddComponent<Staff>();
+        staff._staffType = SpellsTypes.Normedor;
+        staff.StaffName = "Normedor";
         cauldron.NormedorStaff.AddComponent<BoxCollider>().isTrigger = true;
     }
 

@@ -293,9 +293,10 @@ public class DungeonTests : EngineTest
     {
         StartFloor(0);
         RankHandler.Instance.RankPoints = points;
-        EventsManager.Instance.TriggerEvent(EventsTypes.OnPlayerDie);
+        GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerHealthPoints>().ReceiveDamage(1000);
         EngineHost.RunSeconds(3.1f);
         Assert.Equal(title, RankHandler.Instance.CongratulationsText.text);
+        Assert.True(Singleton<UIManager>.Instance.LoseGameUI.activeSelf);
     }
 
     private static void Touch(GameObject player, Vector3 position)
@@ -610,5 +611,7 @@ public class DungeonTests : EngineTest
         Staff forged = Assert.Single(Object.FindObjectsOfType<Staff>());
         Assert.Equal(SpellsTypes.Normedor, forged._staffType);
         Assert.Equal(cauldron.StaffPosition.position, forged.transform.position);
+        Touch(player, forged.transform.position);
+        Assert.Equal(SpellsTypes.Normedor, spells.ContainedSpells[0]);
     }
 }
