@@ -338,12 +338,7 @@ public static class DungeonRun
         EngineHost.RegisterResource("Doors/DoorModel", doorModel);
         foreach (SpellsTypes type in new[] { SpellsTypes.Basic, SpellsTypes.Thunder })
         {
-            GameObject staff = Prefab(type + "Staff");
-            Staff component = staff.AddComponent<Staff>();
-            component._staffType = type;
-            component.StaffName = type.ToString();
-            staff.AddComponent<BoxCollider>().isTrigger = true;
-            EngineHost.RegisterResource("Staffs/" + type + "Staff", staff);
+            EngineHost.RegisterResource("Staffs/" + type + "Staff", StaffPrefab(type));
         }
         for (int i = 0; i < RoomNames.Length; i++)
         {
@@ -539,11 +534,18 @@ public static class DungeonRun
         cauldron.StaffPosition = Prefab("StaffPosition", go).transform;
         cauldron.StaffPosition.localPosition = new Vector3(3f, 0f, 0f);
         cauldron.PortalCollider = portal;
-        cauldron.NormedorStaff = Prefab("NormedorStaff");
-        Staff staff = cauldron.NormedorStaff.AddComponent<Staff>();
-        staff._staffType = SpellsTypes.Normedor;
-        staff.StaffName = "Normedor";
-        cauldron.NormedorStaff.AddComponent<BoxCollider>().isTrigger = true;
+        cauldron.NormedorStaff = StaffPrefab(SpellsTypes.Normedor);
+    }
+
+    // A staff lying on the ground, with the trigger the player walks into.
+    private static GameObject StaffPrefab(SpellsTypes type)
+    {
+        GameObject staff = Prefab(type + "Staff");
+        Staff component = staff.AddComponent<Staff>();
+        component._staffType = type;
+        component.StaffName = type.ToString();
+        staff.AddComponent<BoxCollider>().isTrigger = true;
+        return staff;
     }
 
     private static void CraftingTable(GameObject model)
