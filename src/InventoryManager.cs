@@ -134,7 +134,7 @@ public class InventoryManager : Singleton<InventoryManager> {
         }
         GameObject newCurrent = null;
         // The other active icon becomes current and starts rotating. With only one active icon,
-        // _currentStaff ends up null.
+        // that icon stays current.
         foreach(var slot in _iconsManager.StaffIcons) {
             if (slot.activeSelf) {
                 if (_currentStaff.name == slot.name) {
@@ -151,7 +151,9 @@ public class InventoryManager : Singleton<InventoryManager> {
                 }
             }
         }
-        _currentStaff = newCurrent;
+        if (newCurrent != null) {
+            _currentStaff = newCurrent;
+        }
     }
 
     public void ChangeStaff(string newItem) {

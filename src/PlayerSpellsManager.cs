@@ -148,10 +148,6 @@ public class PlayerSpellsManager : MonoBehaviour
         {
             _changeWeaponDelay = .5f;
 
-            // Fired before the empty-slot check, so PlayerMana flips its active pool even when no
-            // switch happens.
-            EventsManager.Instance.TriggerEvent(EventsTypes.OnChangeStaff);
-
             int spellIndex = 0;
             if (_isFirtSpell)
             {
@@ -166,6 +162,9 @@ public class PlayerSpellsManager : MonoBehaviour
                 spellIndex = 0;
                 _isFirtSpell = true;
             }
+
+            // Fired only when the switch happens, so PlayerMana flips its active pool with the staff.
+            EventsManager.Instance.TriggerEvent(EventsTypes.OnChangeStaff);
 
             _currentSpell = _containedSpells[spellIndex];
             ChangeStaff(_currentSpell);

@@ -443,6 +443,11 @@ public class PlayerTests : EngineTest
         var achievements = new List<AchievementType>();
         EventsManager.Instance.StartListening(AchievementType.CollectThunderStaff, () => achievements.Add(AchievementType.CollectThunderStaff));
         var spells = scene.Player.PlayerSpellsManager;
+        // Holding one staff, Change switches nothing and keeps the mana pool.
+        EngineHost.Tap(KeyCode.Tab);
+        Assert.Equal(1, scene.Player.PlayerMana.ActiveManaID);
+        Assert.Equal(0, Count(EventsTypes.OnChangeStaff));
+        EngineHost.RunSeconds(0.5f);
         scene.Player.PlayerMana.DecreaseMana(50);
 
         var thunder = PlayerScene.StaffOnGround(SpellsTypes.Thunder, Vector3.zero);
@@ -471,6 +476,16 @@ public class PlayerTests : EngineTest
         Assert.Single(onGround);
         Assert.Equal(SpellsTypes.Basic, onGround[0]._staffType);
         Assert.Equal(new Vector3(0, 0, 0.2f), onGround[0].transform.position);
+
+        // Both slots set to one staff, as the two loadout choosers can: its one icon stays current.
+        inventory.ClearStaffUI();
+        spells.SetHeldStaff(SpellsTypes.Rock, 0);
+        for (int i = 0; i < 2; i++)
+        {
+            EngineHost.RunSeconds(0.5f);
+            EngineHost.Tap(KeyCode.Tab);
+        }
+        Assert.Equal(inventory.StaffSlot2.transform.position, inventory.StaffIndicator.transform.position);
     }
 
     // 6. Health
