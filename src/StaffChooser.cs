@@ -24,9 +24,9 @@ public class StaffChooser : ItemChooser
     public override void NextItem()
     {
         base.NextItem();
-        // Skips the staff already held by the other slot. If the only selectable staff matches it,
-        // this recurses without end.
-        if (OtherStaffChooser.ChosenItem.name == ChosenItem.name)
+        // Skips the staff already held by the other slot, unless it is the only selectable staff,
+        // which this slot then takes too.
+        if (OtherStaffChooser.ChosenItem.name == ChosenItem.name && HasOtherSelectableStaff())
         {
             NextItem();
         }
@@ -39,7 +39,7 @@ public class StaffChooser : ItemChooser
     public override void PreviousItem()
     {
         base.PreviousItem();
-        if (OtherStaffChooser.ChosenItem.name == ChosenItem.name)
+        if (OtherStaffChooser.ChosenItem.name == ChosenItem.name && HasOtherSelectableStaff())
         {
             PreviousItem();
         }
@@ -47,6 +47,18 @@ public class StaffChooser : ItemChooser
         {
             ChangeStaffOnPlayer();
         }
+    }
+
+    private bool HasOtherSelectableStaff()
+    {
+        foreach (Transform item in transform.GetChild(0))
+        {
+            if (item.GetComponent<PickableObject>().Avaliable && item.name != OtherStaffChooser.ChosenItem.name)
+            {
+                return true;
+            }
+        }
+        return false;
     }
 
     public void ChangeStaffOnPlayer()

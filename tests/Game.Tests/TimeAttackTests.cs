@@ -486,6 +486,15 @@ public class TimeAttackTests : TimeAttackTest
         Assert.Equal("Fire", first.ChosenItem.name);
         Assert.True(fire.NexStaff.Avaliable);
         Assert.Equal(SpellsTypes.Fire, spells._currentSpell);
+
+        // With only the other slot's staff selectable, the slot takes it too.
+        foreach (Transform staff in first.transform.GetChild(0))
+        {
+            staff.GetComponent<PickableStaff>().Avaliable = staff.name == "Thunder";
+        }
+        first.NextItem();
+        Assert.Equal("Thunder", first.ChosenItem.name);
+        Assert.Equal(SpellsTypes.Thunder, spells._currentSpell);
     }
 
     private static StaffChooser StaffChooser(int slot, string chosen)
