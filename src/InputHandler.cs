@@ -159,6 +159,8 @@ public class InputHandler : Singleton<InputHandler>
     private Vector2 _joystickAimPosition;
 
     private bool _fire2Up = true;
+
+    private bool _dashAxisDown;
     #endregion
 
     #region Private Methods to process and save the inputs
@@ -314,13 +316,15 @@ public class InputHandler : Singleton<InputHandler>
 
     private void HandleDashInput()
     {
-        // The dash is allowed by either a button press or any positive axis value, but only with a
+        // The dash is allowed by either a button press or an axis turning positive, but only with a
         // charge left and no dash running.
-        if (InputManager.GetButtonDown("Dash") || InputManager.GetAxisRaw("Dash") > 0f)
+        bool dashAxis = InputManager.GetAxisRaw("Dash") > 0f;
+        if (InputManager.GetButtonDown("Dash") || (dashAxis && !_dashAxisDown))
             if (_playerManager.PlayerDashManager.DashCount > 0 && !_playerManager.EntityMovement._onDash)
             {
                 Singleton<EventsManager>.Instance.TriggerEvent(EventsTypes.DashInput);
             }
+        _dashAxisDown = dashAxis;
     }
 
     private void HandleMousePosition()
@@ -442,6 +446,10 @@ public class InputHandler : Singleton<InputHandler>
         {
             _isJoystickConnected = false;
             ChangeControllerType("XBOX controller");
+            ChangeCursor.ToggleCursor(true);
+
+            if (Singleton<UIButtonsIconsManager>.Instance != null)
+                Singleton<UIButtonsIconsManager>.Instance.ChangeButtonsIcons(true, string.Empty);
         }
     }
 

@@ -152,8 +152,12 @@ public class PlayerAnimation : EntityAnimation
 
     public override string GetClip()
     {
-        // This returns the type name of the clip info array, not a clip name.
-        return _anim.GetCurrentAnimatorClipInfo(0).ToString();
+        // The name of the first clip on layer 0, or null when no clip is playing.
+        if (_anim.GetCurrentAnimatorClipInfo(0).Length >= 1)
+        {
+            return _anim.GetCurrentAnimatorClipInfo(0)[0].clip.name;
+        }
+        return null;
     }
 
     public override void UseItemAnimation()

@@ -175,7 +175,7 @@ public class UIManager : Singleton<UIManager>
     // With hp 15 and the default maximum of 30 this gives 0.5. maximumHP must not be 0.
     _hp.fillAmount = (float)hp / maximumHP;
     GameplayHP.fillAmount = (float) hp / maximumHP;
-    if (_hp.fillAmount < 0)
+    if (hp < 0)
     {
       _hp.fillAmount = 0;
       GameplayHP.fillAmount = 0;
