@@ -19,8 +19,8 @@ public class AreaInsideBoundsTest : MonoBehaviour
 
             // Renames the prefab itself, so each clone is named "Vertice i(Clone)".
             ToInstantiate.name = "Vertice " + i;
-            vertices.Add(m.vertices[m.triangles[i]]);
-            Instantiate(ToInstantiate, transform.position + (m.vertices[m.triangles[i]]), Quaternion.identity);
+            vertices.Add(m.vertices[i]);
+            Instantiate(ToInstantiate, transform.position + (m.vertices[i]), Quaternion.identity);
         }
 
     }

@@ -8,7 +8,7 @@ public class TriangulationTest : MonoBehaviour
 
     /// <summary>
     /// Rebuilds the whole triangulation and a new mesh every frame so moving the point objects
-    /// updates the preview.
+    /// updates the preview; the previous frame's mesh is destroyed.
     /// </summary>
     void Update()
     {
@@ -48,6 +48,7 @@ public class TriangulationTest : MonoBehaviour
         m.RecalculateNormals();
 
         MeshFilter mf = GetComponent<MeshFilter>();
+        Destroy(mf.mesh);
         mf.mesh = m;
 
     }

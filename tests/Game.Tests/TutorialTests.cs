@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.PostProcessing;
 using Xunit;
@@ -240,6 +241,26 @@ public class TutorialTests : EngineTest, System.IDisposable
         {
             Assert.Contains(4, new[] { mesh.triangles[i], mesh.triangles[i + 1], mesh.triangles[i + 2] });
         }
+        EngineHost.Frame();
+        Assert.True(mesh == null);
+    }
+
+    [Fact]
+    public void AreaInsideBoundsTestMarksEachVertexOnce()
+    {
+        var area = new GameObject("Area");
+        area.transform.position = new Vector3(0, 5, 0);
+        var mesh = new Mesh();
+        mesh.vertices = new[] { Vector3.zero, Vector3.right, Vector3.forward, Vector3.right };
+        mesh.triangles = new[] { 2, 1, 0, 3, 0, 2 };
+        area.AddComponent<MeshFilter>().sharedMesh = mesh;
+        area.AddComponent<AreaInsideBoundsTest>().ToInstantiate = EngineHost.NewPrefab("Marker");
+
+        EngineHost.RunFrames(1);
+
+        Vector3[] marks = Object.FindObjectsOfType<Transform>().Where(t => t.name.EndsWith("(Clone)")).Select(t => t.position - area.transform.position).ToArray();
+        Assert.Equal(3, marks.Length);
+        Assert.All(new[] { Vector3.zero, Vector3.right, Vector3.forward }, v => Assert.Contains(v, marks));
     }
 
     [Fact]
