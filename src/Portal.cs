@@ -82,7 +82,7 @@ public class Portal : MonoBehaviour
     {
         // The effect grows as the player gets closer: at 2 units with a multiplier of 1 its scale
         // is 0.5, and at 0.5 units it is 2.
-        if ((insertedKeysCount >= 3 && _enteredPortal == false) || IsLastRoom == true)
+        if ((insertedKeysCount >= 3 || IsLastRoom == true) && _enteredPortal == false)
         {
             // A distance of zero gives an infinite scale.
             float distance = 1 / Vector3.Distance(ActivationVFX.transform.position, _playerTransform.position);
@@ -154,6 +154,8 @@ public class Portal : MonoBehaviour
             }
         }
 
+        // One LerpKeys at a time: the new one carries on every key still in flight.
+        StopAllCoroutines();
         StartCoroutine(LerpKeys());
     }
 

@@ -154,9 +154,9 @@ public class RoomManager : MonoBehaviour
         {
             _floorMeshFilter = _floor.GetComponent<MeshFilter>();
 
-            // An exact float compare against 0 or 180; eulerAngles written as whole numbers in
-            // RotateRoom read back as those values.
-            if (_floor.parent.transform.eulerAngles.y == 0 || _floor.parent.transform.eulerAngles.y == 180)
+            // Rounded to whole degrees, since eulerAngles read back from the rotation may be a
+            // hair off the 0, 90, 180 or 270 that RotateRoom writes.
+            if (Mathf.RoundToInt(_floor.parent.transform.eulerAngles.y) % 180 == 0)
             {
                 Xextents = _floorMeshFilter.mesh.bounds.extents.x * _floor.localScale.x;
                 Zextents = _floorMeshFilter.mesh.bounds.extents.z * _floor.localScale.z;

@@ -40,7 +40,7 @@ public class RoomSpawnsManager : MonoBehaviour
 
 		if (!_roomManager.IsBossRoom) 
 		{
-			InvokeRepeating ("OnSpawn", 0, SpawnDelay);
+			InvokeRepeating ("OnSpawn", FirstSpawnTime, SpawnDelay);
 		}
 	}
 

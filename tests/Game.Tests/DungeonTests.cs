@@ -232,6 +232,7 @@ public class DungeonTests : EngineTest
         GameObject spawner = ObjectPool.Instance.GetPooledGameObject("GoblinSpawner");
         room.Enemies.Add(spawner);
         room.GetComponentInChildren<MobRankManager>(true).TimeDecreaseRate = 1f;
+        room.GetComponent<RoomSpawnsManager>().FirstSpawnTime = 0.4f;
         room.PlayerArrival();
         Collider[] doors = room.Exits.Select(e => e.GetComponent<Collider>()).ToArray();
         Assert.All(doors, c => Assert.False(c.enabled));
@@ -240,7 +241,9 @@ public class DungeonTests : EngineTest
         Assert.Equal("S", RankHandler.Instance.RankText.text);
 
         EngineHost.Tap(KeyCode.M);
-        EngineHost.RunSeconds(1.5f);
+        EngineHost.RunSeconds(1.2f);
+        Assert.Single(room.Enemies);
+        EngineHost.RunSeconds(0.3f);
         Assert.False(MapUI.Instance.MapMask.gameObject.activeSelf);
         Assert.Equal("A", RankHandler.Instance.RankText.text);
         Assert.Equal(3, room.Enemies.Count);
@@ -333,7 +336,9 @@ public class DungeonTests : EngineTest
         Assert.True(EngineHost.RunUntil(() => LevelGenerator.CurrentRoom == LevelGenerator.FinalRoomManager, 600));
         Portal back = GameObject.Find("PortalToNormalRooms").GetComponent<Portal>();
         Assert.True(back.MageCollider.enabled);
-        Touch(player, back.transform.position);
+        Touch(player, back.transform.position + Vector3.right * 0.5f);
+        Assert.True(EngineHost.RunUntil(() => player.transform.position.x > 1000f, 600));
+        Assert.True(back.ActivationVFX.transform.localScale.x > 10f);
         Assert.True(EngineHost.RunUntil(() => !GameplayManager.IsTransiting && player.transform.position.x < 1000f, 600));
         Assert.Equal(portal.transform.position - portal.transform.up * 4f, player.transform.position);
     }
