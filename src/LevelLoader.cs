@@ -68,7 +68,7 @@ public class LevelLoader : Singleton<LevelLoader>
 
     void OnDrawGizmos()
     {
-        if (DrawSphere)
+        if (DrawSphere && _playerTransform != null)
         {
             Gizmos.DrawWireSphere(_playerTransform.position, DistanceToActivate);
         }

@@ -336,6 +336,7 @@ public class MapUI : Singleton<MapUI>
             {
                 Destroy(_mapRooms[i]);
             }
+            _allRoomIcons.Clear();
         }
 
         _allRoomsManagers = FindObjectsOfType<RoomManager>();

@@ -18,7 +18,7 @@ public class NormedorPortal : MonoBehaviour
 
   private void OnTriggerEnter(Collider c)
   {
-    if (c.tag == "Player")
+    if (c.tag == "Player" && _enteredPortal == false)
     {
       CollisionToEnterPortal();
     }

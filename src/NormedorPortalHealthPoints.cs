@@ -15,8 +15,8 @@ public class NormedorPortalHealthPoints : EntityHealthPoints
 
     public override void ReceiveDamage(int damageAmount)
     {
-        // Integer division: a 25 damage hit adds 2, and hits below 10 add nothing.
-        _targetSize += damageAmount/10;
+        // Each point of damage adds a tenth: a 25 damage hit adds 2.5.
+        _targetSize += damageAmount/10f;
         
         // Once past 3 the size is capped and a NormedorPortal is added, only once.
         if(_targetSize>_maximumSize)

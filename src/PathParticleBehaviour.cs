@@ -62,7 +62,7 @@ public class PathParticleBehaviour : MonoBehaviour
         {
             if (transform.localScale.x > _originalScale.x)
             {
-                transform.localScale -= Vector3.one * Time.deltaTime * InflateSpeed;
+                transform.localScale -= Vector3.one * Time.deltaTime * DownwardsSpeed;
             }
             else
             {

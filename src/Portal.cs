@@ -117,7 +117,10 @@ public class Portal : MonoBehaviour
 
     private void CollisionToEnterPortal()
     {
-        StartCoroutine(EnterPortal());
+        if (_enteredPortal == false)
+        {
+            StartCoroutine(EnterPortal());
+        }
     }
 
     private void CollisionToInsertKeys()

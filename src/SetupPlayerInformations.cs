@@ -41,6 +41,10 @@ public class SetupPlayerInformations : MonoBehaviour
                 playerManager.PlayerSpellsManager.ContainedSpells[i] = PlayerInformationForBoss.Spells[i];
                 InventoryManager.Instance.SetStaffUI(PlayerInformationForBoss.Spells[i], i);
             }
+            else if (playerManager.PlayerSpellsManager.ContainedSpells[i] != SpellsTypes.None)
+            {
+                InventoryManager.Instance.SetStaffUI(playerManager.PlayerSpellsManager.ContainedSpells[i], i);
+            }
         }
 
         // Slot 0 becomes the active staff even when it is None.

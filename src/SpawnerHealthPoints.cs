@@ -120,6 +120,7 @@ public class SpawnerHealthPoints : EntityHealthPoints
         // half health jumps straight to the quarter model.
         if (_healthPoints <= 0 && !QuarterModel.activeSelf)
         {
+            FullModel.SetActive(false);
             HalfModel.SetActive(false);
             QuarterModel.SetActive(true);
             Stone.SetActive(false);

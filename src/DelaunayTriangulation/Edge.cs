@@ -38,10 +38,10 @@ namespace DelaunayTriangulation {
         }
 
         /// <summary>
-        /// This hash depends on point order, so two equal reversed edges can hash differently.
+        /// This hash ignores point order, so an edge and its reversed twin hash alike.
         /// </summary>
         public override int GetHashCode() {
-            return m_Point0.GetHashCode() + 31 * m_Point1.GetHashCode();
+            return m_Point0.GetHashCode() + m_Point1.GetHashCode();
         }
     }
 }
