@@ -51,6 +51,7 @@ public class PauseTutorialUI : MonoBehaviour
         pauseScreen.SetActive(false);
         IsPaused = false;
         Time.timeScale = 1;
+        Singleton<EventsManager>.Instance.TriggerEvent(EventsTypes.UnpauseGame);
     }
 
 

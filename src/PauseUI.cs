@@ -21,10 +21,15 @@ public class PauseUI : MonoBehaviour {
             _unpauseDelay -= Time.deltaTime;
         }
 
-        // Pause pressed on the settings screen acts as Back instead of unpausing.
+        // Pause pressed on a settings screen acts as its Back button instead of unpausing.
         if (InputManager.GetButtonDown("Pause", Luminosity.IO.PlayerID.One)) {
             if (ConfigurationsScreen.activeSelf) {
                 OnConfigurationsBackButtonDown();
+                return;
+            }
+            GameObject inputScreen = KeyboardConfigurationsScreen.activeSelf ? KeyboardConfigurationsScreen : JoystcikConfigurationsScreen;
+            if (inputScreen.activeSelf) {
+                OnBackButtonDown(inputScreen);
                 return;
             }
             if (IsPaused && Time.realtimeSinceStartup < _unpauseDelay) {
@@ -56,6 +61,7 @@ public class PauseUI : MonoBehaviour {
         pauseScreen.SetActive(false);
         IsPaused = false;
         Time.timeScale = 1;
+        Singleton<EventsManager>.Instance.TriggerEvent(EventsTypes.UnpauseGame);
     }
 
     public void OnConfigurationsButtonDown() {

@@ -258,6 +258,9 @@ public class MenuTests : EngineTest, IDisposable
         Assert.False(PauseUI.IsPaused || pause.pauseScreen.activeSelf);
         Assert.Equal(1f, Time.timeScale);
         Assert.Equal((1, 1), (paused, unpaused));
+        EngineHost.Tap(KeyCode.Escape);
+        pause.OnResumeButtonDown();
+        Assert.Equal((2, 2), (paused, unpaused));
 
         EngineHost.Tap(KeyCode.Escape);
         pause.OnConfigurationsButtonDown();
@@ -265,6 +268,10 @@ public class MenuTests : EngineTest, IDisposable
         EngineHost.RunSeconds(.5f);
         EngineHost.Tap(KeyCode.Escape);
         Assert.True(PauseUI.IsPaused && pause.pauseScreen.activeSelf && !pause.ConfigurationsScreen.activeSelf);
+        pause.OnConfigurationsButtonDown();
+        pause.OnKeyboardConfigurationsButtonDown(pause.ConfigurationsScreen);
+        EngineHost.Tap(KeyCode.Escape);
+        Assert.True(PauseUI.IsPaused && pause.pauseScreen.activeSelf && !pause.KeyboardConfigurationsScreen.activeSelf);
 
         pause.OnQuitButtonDown();
         Assert.False(PauseUI.IsPaused);
@@ -303,12 +310,15 @@ public class MenuTests : EngineTest, IDisposable
     public void TutorialPauseKeyPausesAndResumeAndQuitLeaveIt()
     {
         PauseTutorialUI pause = MenuScene.Pause<PauseTutorialUI>();
+        int unpaused = 0;
+        Singleton<EventsManager>.Instance.StartListening(EventsTypes.UnpauseGame, () => unpaused++);
         EngineHost.Frame();
         EngineHost.Tap(KeyCode.Escape);
         Assert.True(PauseTutorialUI.IsPaused && pause.pauseScreen.activeSelf);
         Assert.Equal(0f, Time.timeScale);
         pause.OnResumeButtonDown();
         Assert.False(PauseTutorialUI.IsPaused || pause.pauseScreen.activeSelf);
+        Assert.Equal(1, unpaused);
         Assert.Equal(1f, Time.timeScale);
 
         EngineHost.Tap(KeyCode.Escape);
