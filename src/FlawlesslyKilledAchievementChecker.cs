@@ -29,7 +29,7 @@ public class FlawlesslyKilledAchievementChecker : MonoBehaviour {
 			Singleton<EventsManager>.Instance.StopListening(EventsTypes.OnPlayerDamage, WatchPlayerHit);
 		}
 
-		if (SteamManager.Initialized && _flawlesslyKilled) {
+		if (SteamManager.Initialized && _flawlesslyKilled && Singleton<EventsManager>.Instance != null) {
 			Singleton<EventsManager>.Instance.TriggerEvent(AchievementOnDeath);
 		}
 	}

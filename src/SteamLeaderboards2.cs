@@ -71,7 +71,7 @@ public class SteamLeaderboards2 : Singleton<SteamLeaderboards2> {
                                                                         score,
                                                                         null, 0);
         
-        // The upload result reaches the handler only when the timer pumps callbacks.
+        // The upload result reaches the handler only when callbacks are next pumped, on a later frame.
         m_uploadResult.Set(handle, OnLeaderboardUploadResult);
     }
     public void Init() {
@@ -149,8 +149,9 @@ public class SteamLeaderboards2 : Singleton<SteamLeaderboards2> {
         }
     }
     public static void InitTimer() {
-        // A due time of 0 gives the first tick at once, then one tick every 1000 ms. Pending Steam
-        // results are delivered only on these ticks.
+        // A due time of 0 gives the first tick at once, then one tick every 1000 ms. The ticks run
+        // on a pool thread, so each only marks the pending Steam results for Update to deliver on
+        // the main thread, where the game reads them.
         timer1 = new System.Threading.Timer(new TimerCallback(timer1_Tick));
         timer1.Change(0, 1000);
     }
@@ -159,8 +160,16 @@ public class SteamLeaderboards2 : Singleton<SteamLeaderboards2> {
     /// InitTimer again replaces it.
     /// </summary>
     static System.Threading.Timer timer1;
+    private static volatile bool s_callbacksDue;
     private static void timer1_Tick(object state) {
-        SteamAPI.RunCallbacks();
+        s_callbacksDue = true;
+    }
+
+    void Update() {
+        if (s_callbacksDue) {
+            s_callbacksDue = false;
+            SteamAPI.RunCallbacks();
+        }
     }
 
 }

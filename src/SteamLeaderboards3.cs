@@ -71,7 +71,7 @@ public class SteamLeaderboards3 : Singleton<SteamLeaderboards3> {
                                                                         score,
                                                                         null, 0);
 
-        // The upload result reaches the handler only when the timer pumps callbacks.
+        // The upload result reaches the handler only when callbacks are next pumped, on a later frame.
         m_uploadResult.Set(handle, OnLeaderboardUploadResult);
     }
     public void Init() {
@@ -85,8 +85,8 @@ public class SteamLeaderboards3 : Singleton<SteamLeaderboards3> {
             yield break;
         }
 
-        // Two finds for the same name, one per handle field. Whichever completes first sets
-        // s_initialized.
+        // Two finds for the same name, one per handle field. Only a found board for the upload
+        // handle sets s_initialized.
         SteamAPICall_t handle = SteamUserStats.FindLeaderboard(s_leaderboardName3);
         SteamAPICall_t handle2 = SteamUserStats.FindLeaderboard(s_leaderboardName3);
         m_findResult.Set(handle, OnLeaderboardFindResult);
@@ -95,13 +95,15 @@ public class SteamLeaderboards3 : Singleton<SteamLeaderboards3> {
     }
 
     private static void OnLeaderboardFindResult(LeaderboardFindResult_t pCallback, bool failure) {
+        if (failure || pCallback.m_bLeaderboardFound == 0) {
+            return;
+        }
         s_currentLeaderboard = pCallback.m_hSteamLeaderboard;
         s_initialized = true;
     }
 
     private static void OnLeaderboardFindTopResult(LeaderboardFindResult_t pCallback, bool failure) {
         s_currentLeaderboard2 = pCallback.m_hSteamLeaderboard;
-        s_initialized = true;
     }
 
     private static void OnLeaderboardUploadResult(LeaderboardScoreUploaded_t pCallback, bool failure) {
@@ -149,8 +151,9 @@ public class SteamLeaderboards3 : Singleton<SteamLeaderboards3> {
         }
     }
     public static void InitTimer() {
-        // A due time of 0 gives the first tick at once, then one tick every 1000 ms. Pending Steam
-        // results are delivered only on these ticks.
+        // A due time of 0 gives the first tick at once, then one tick every 1000 ms. The ticks run
+        // on a pool thread, so each only marks the pending Steam results for Update to deliver on
+        // the main thread, where the game reads them.
         timer1 = new System.Threading.Timer(new TimerCallback(timer1_Tick));
         timer1.Change(0, 1000);
     }
@@ -159,8 +162,16 @@ public class SteamLeaderboards3 : Singleton<SteamLeaderboards3> {
     /// InitTimer again replaces it.
     /// </summary>
     static System.Threading.Timer timer1;
+    private static volatile bool s_callbacksDue;
     private static void timer1_Tick(object state) {
-        SteamAPI.RunCallbacks();
+        s_callbacksDue = true;
+    }
+
+    void Update() {
+        if (s_callbacksDue) {
+            s_callbacksDue = false;
+            SteamAPI.RunCallbacks();
+        }
     }
 
 }

@@ -46,10 +46,10 @@ public class TA_ConfigurationUI : MonoBehaviour
 
     private void SetupUIbasedOnPlayerPrefs()
     {
-        // Missing keys read as 0, so on first run every effect is off and the master volume is 0.
-        var bloom = PlayerPrefs.GetInt("PP_Bloom");
-        var antialiasing = PlayerPrefs.GetInt("PP_AntiAliasing");
-        var ambientOcclusion = PlayerPrefs.GetInt("PP_AmbientOcclusion");
+        // Missing effect keys read as the profile's original values; a missing volume reads as 0.
+        var bloom = PlayerPrefs.GetInt("PP_Bloom", _originalBloom ? 1 : 0);
+        var antialiasing = PlayerPrefs.GetInt("PP_AntiAliasing", _originalAntiAliasing ? 1 : 0);
+        var ambientOcclusion = PlayerPrefs.GetInt("PP_AmbientOcclusion", _originalOcclusion ? 1 : 0);
         var volume = PlayerPrefs.GetFloat("MasterVolume");
 
         BloomToggle.isOn = (bloom > 0);

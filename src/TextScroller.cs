@@ -78,8 +78,6 @@ public class TextScroller : MonoBehaviour
         {
             while (currentAlpha > targetAlpha)
             {
-                // The alpha is written before it is stepped, so the final value set stays slightly
-                // above zero (or below one).
                 targetImage.color = new Color(targetImage.color.r, targetImage.color.g, targetImage.color.b, currentAlpha);
                 currentAlpha -= Time.deltaTime;
                 yield return null;
@@ -94,5 +92,8 @@ public class TextScroller : MonoBehaviour
                 yield return null;
             }
         }
+
+        // The loops write the alpha before stepping it, so the target is written last.
+        targetImage.color = new Color(targetImage.color.r, targetImage.color.g, targetImage.color.b, targetAlpha);
     }
 }

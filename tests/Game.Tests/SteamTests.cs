@@ -398,6 +398,14 @@ public class SteamTests : EngineTest
         Assert.Equal("250", rows.GetChild(1).GetChild(2).GetComponent<TextMeshProUGUI>().text);
         Assert.Equal("2", rows.GetChild(2).GetChild(0).GetComponent<TextMeshProUGUI>().text);
         Assert.Equal("Ana", rows.GetChild(2).GetChild(1).GetComponent<TextMeshProUGUI>().text);
+
+        // A download's rows arrive with a frame, not from a timer thread between frames.
+        SteamStandIn.AddLeaderboardEntry("3", "Bob", 500);
+        _ = SteamLeaderboards3.M_hSteamLeaderboardEntries;
+        System.Threading.Thread.Sleep(2100);
+        Assert.Equal(250, SteamLeaderboards3.M_hSteamLeaderboardEntries[0].m_nScore);
+        EngineHost.Frame();
+        Assert.Equal(500, SteamLeaderboards3.M_hSteamLeaderboardEntries[0].m_nScore);
     }
 
     [Fact]

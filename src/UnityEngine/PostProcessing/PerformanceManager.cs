@@ -158,15 +158,13 @@ namespace UnityEngine.PostProcessing
             style.alignment = TextAnchor.UpperLeft;
             style.fontSize = h * 2 / 100;
             style.normal.textColor = new Color(0.5f, 0.0f, 0.0f, 1.0f);
-            // This label tests DeferredLighting while R switches to DeferredShading, so it stays
-            // false after pressing R.
-            if (_camera.GetComponent<Camera>().renderingPath == RenderingPath.DeferredLighting)
+            if (_camera.GetComponent<Camera>().renderingPath == RenderingPath.DeferredShading)
             {
-                text = "Rendering Path DeferredLighting(R) " + true;
+                text = "Rendering Path DeferredShading(R) " + true;
             }
             else
             {
-                text = "Rendering Path DeferredLighting(R) " + false;
+                text = "Rendering Path DeferredShading(R) " + false;
             }
             GUI.Label(barRenderingPath, text, style);
 
