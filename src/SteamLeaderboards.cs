@@ -85,8 +85,8 @@ public class SteamLeaderboards : Singleton<SteamLeaderboards> {
             yield break;
         }
 
-        // Two finds for the same name, one per handle field. Whichever completes first sets
-        // s_initialized.
+        // Two finds for the same name, one per handle field. Only a found board for the upload
+        // handle sets s_initialized.
         SteamAPICall_t handle = SteamUserStats.FindLeaderboard(s_leaderboardName1);
         SteamAPICall_t handle2 = SteamUserStats.FindLeaderboard(s_leaderboardName1);
         m_findResult.Set(handle, OnLeaderboardFindResult);
@@ -95,13 +95,15 @@ public class SteamLeaderboards : Singleton<SteamLeaderboards> {
     }
 
     private static void OnLeaderboardFindResult(LeaderboardFindResult_t pCallback, bool failure) {
+        if (failure || pCallback.m_bLeaderboardFound == 0) {
+            return;
+        }
         s_currentLeaderboard = pCallback.m_hSteamLeaderboard;
         s_initialized = true;
     }
 
     private static void OnLeaderboardFindTopResult(LeaderboardFindResult_t pCallback, bool failure) {
         s_currentLeaderboard2 = pCallback.m_hSteamLeaderboard;
-        s_initialized = true;
     }
 
     private static void OnLeaderboardUploadResult(LeaderboardScoreUploaded_t pCallback, bool failure) {
