@@ -22,12 +22,12 @@ public class ArcaneAttackSpec : EntityAttackSpec
         }
     }
 
-    /// <summary>
-    /// Unlike BeginAttack, there is no null check for the component.
-    /// </summary>
     public override void EndAttack(EntityManager entityManager)
     {
-        entityManager.EntityAttacks.ArcaneAttack.EndAttack();
+        if (entityManager.EntityAttacks.ArcaneAttack != null)
+        {
+            entityManager.EntityAttacks.ArcaneAttack.EndAttack();
+        }
     }
 
     public override void Preactivate(EntityManager entityManager)

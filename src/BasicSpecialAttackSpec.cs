@@ -7,12 +7,16 @@ using UnityEngine;
 public class BasicSpecialAttackSpec : EntityAttackSpec
 {
 
-    /// <summary>
-    /// Unlike BeginAttack and EndAttack, this path does not check for a missing component.
-    /// </summary>
     public override void Preactivate(EntityManager entityManager)
     {
-        entityManager.EntityAttacks.BasicSpecialAttack.Preactivate();
+        if (entityManager.EntityAttacks.BasicSpecialAttack != null)
+        {
+            entityManager.EntityAttacks.BasicSpecialAttack.Preactivate();
+        }
+        else
+        {
+            Debug.Log("There is no _BasicSpecialAttack");
+        }
     }
 
     public override void BeginAttack(EntityManager entityManager)

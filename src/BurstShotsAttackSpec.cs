@@ -28,12 +28,12 @@ public class BurstShotsAttackSpec : EntityAttackSpec
         }
     }
 
-    /// <summary>
-    /// Unlike BeginAttack, there is no null check for the component.
-    /// </summary>
     public override void EndAttack(EntityManager entityManager)
     {
 
-        entityManager.EntityAttacks.BurstShotsAttack.EndAttack();
+        if (entityManager.EntityAttacks.BurstShotsAttack != null)
+        {
+            entityManager.EntityAttacks.BurstShotsAttack.EndAttack();
+        }
     }
 }

@@ -6,13 +6,13 @@ using UnityEngine;
 [CreateAssetMenu(menuName = "Attacks/ConeRandomAttackSpec")]
 public class ConeRandomAttackSpec : EntityAttackSpec
 {
-    /// <summary>
-    /// Only Begin and End check for a missing component; this path does not.
-    /// </summary>
     public override void Preactivate(EntityManager entityManager)
     {
         
-        entityManager.EntityAttacks.ConeRandomAttack.Preactivate();
+        if (entityManager.EntityAttacks.ConeRandomAttack != null)
+        {
+            entityManager.EntityAttacks.ConeRandomAttack.Preactivate();
+        }
     }
 
     public override void BeginAttack(EntityManager entityManager)

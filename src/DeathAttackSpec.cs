@@ -22,13 +22,13 @@ public class DeathAttackSpec : EntityAttackSpec
         }
     }
 
-    /// <summary>
-    /// Unlike BeginAttack, there is no null check for the component.
-    /// </summary>
     public override void EndAttack(EntityManager entityManager)
     {
         
-        entityManager.EntityAttacks.DeathAttack.EndAttack();
+        if (entityManager.EntityAttacks.DeathAttack != null)
+        {
+            entityManager.EntityAttacks.DeathAttack.EndAttack();
+        }
         
     }
 

@@ -21,7 +21,7 @@ public class DoubleLaserSwordAttackSpec : EntityAttackSpec
 
     public override void EndAttack(EntityManager entityManager)
     {
-        // Not null-checked, unlike BeginAttack, so EndAttack requires the component to exist.
-        entityManager.EntityAttacks.DoubleLaserSwordAttack.EndAttack();  
+        if (entityManager.EntityAttacks.DoubleLaserSwordAttack != null)
+            entityManager.EntityAttacks.DoubleLaserSwordAttack.EndAttack();  
     }
 }

@@ -37,7 +37,10 @@ public class HoldAttackAction : EnemyAI.Action
 
     public override void OnActionEnd(StateMachine stateMachine)
     {
-        stateMachine.EnemyManager.EntityAnimation.ReleaseHoldingAttackAnimation();
+        if (stateMachine.EnemyManager.EntityAnimation != null)
+        {
+            stateMachine.EnemyManager.EntityAnimation.ReleaseHoldingAttackAnimation();
+        }
         stateMachine.EnemyManager.EntityAttackSpec.EndAttack(stateMachine.EnemyManager);
         stateMachine.EnemyManager.EntityAttackSpec = null;
     }

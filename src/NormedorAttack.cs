@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// One Normedor shot per BeginAttack; nothing to end (NormedorAttackSpec.EndAttack ends ProjectileAttack).
+// One Normedor shot per BeginAttack; nothing to end.
 public class NormedorAttack : MonoBehaviour
 {
     public Transform _projectileOrigin;
@@ -13,5 +13,9 @@ public class NormedorAttack : MonoBehaviour
         ProjectileAttackBase.Spawn(projectileFirePrefab, origin.position, origin.rotation, null);
         ProjectileAttackBase.Spawn(projectilePrefab, origin.position, origin.rotation, tagToIgnore);
         ProjectileAttackBase.MarkSucceeded(entityManager);
+    }
+
+    public void EndAttack()
+    {
     }
 }

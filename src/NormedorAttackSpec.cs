@@ -24,7 +24,7 @@ public class NormedorAttackSpec : EntityAttackSpec
 
     public override void EndAttack(EntityManager entityManager)
     {
-        // Ends ProjectileAttack rather than NormedorAttack, without a null check.
-        entityManager.EntityAttacks.ProjectileAttack.EndAttack();
+        if (entityManager.EntityAttacks.NormedorAttack != null)
+            entityManager.EntityAttacks.NormedorAttack.EndAttack();
     }
 }
