@@ -11,6 +11,11 @@ public class EscapeDecision : Decision
 
     private bool VerifyDistance(StateMachine stateMachine)
     {
+        if (stateMachine._runtimeInfo._target == null)
+        {
+            return false;
+        }
+
         if (Vector3.Distance(stateMachine.transform.position, stateMachine._runtimeInfo._target.position) < stateMachine.EnemyManager.EnemyStats.DistanceToEscape)
         {
             return true;

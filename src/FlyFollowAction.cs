@@ -11,9 +11,6 @@ public class FlyFollowAction : EnemyAI.Action
 
     public override void OnActionStart(StateMachine stateMachine)
     {
-        // The target is cached once at start, so a target changed mid-action is not followed.
-        target = stateMachine.EnemyManager._RuntimeAIInformation._target;
-
         var playerCollider = stateMachine.EnemyManager.GetComponentInChildren<PlayerHeightCorrection>(true).gameObject;
         playerCollider.SetActive(true);
 
@@ -22,6 +19,9 @@ public class FlyFollowAction : EnemyAI.Action
 
     public override void Act(StateMachine stateMachine)
     {
+        // Read on each call: this asset is shared by every enemy that uses it.
+        target = stateMachine.EnemyManager._RuntimeAIInformation._target;
+
         // Keeps the enemy's own height so the lerp only closes the horizontal gap.
         targetPosition = new Vector3(target.position.x, stateMachine.EnemyManager.transform.position.y, target.position.z);
 

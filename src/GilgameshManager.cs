@@ -50,6 +50,8 @@ public class GilgameshWeaponManager : MonoBehaviour
         yield return new WaitForSeconds(1f);
 
         GameObject newWeapon = GetNewWeapon();
+        if (newWeapon == null)
+            yield break;
 
         // Only a name containing Hammer updates CurrentWeapon; otherwise it keeps its earlier
         // value.

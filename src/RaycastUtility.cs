@@ -11,13 +11,17 @@ public class RaycastUtility : Singleton<RaycastUtility>
     {
         LayerMask allMask = obstacleLayers | targetLayers;
 
-        // A fixed 1-unit check at the origin comes before the cast: if anything is already that
-        // close, the result depends only on the Player layer being within that sphere.
-        if (Physics.CheckSphere(rayOrigin, 1, allMask))
+        // A check of the sphere at the origin comes before the cast: if anything is already that
+        // close, the result depends only on a target-tagged collider of the target layers being
+        // within that sphere.
+        if (Physics.CheckSphere(rayOrigin, sphereRadius, allMask))
         {
-            if (Physics.CheckSphere(rayOrigin, 1, 1 << LayerMask.NameToLayer("Player")))
+            foreach (Collider near in Physics.OverlapSphere(rayOrigin, sphereRadius, targetLayers))
             {
-                return true;
+                if (near.tag == targetTag)
+                {
+                    return true;
+                }
             }
 
             return false;
@@ -70,8 +74,9 @@ public class RaycastUtility : Singleton<RaycastUtility>
     }
 
     /// <summary>
-    /// Returns a default RaycastHit, whose collider is null, for a miss, for an Enemy outside the
-    /// camera view, or for an object whose name has "Explosion" in it.
+    /// Returns a default RaycastHit, whose collider is null, for a miss, for a hit carrying the
+    /// ignored tag, for an Enemy outside the camera view, or for an object whose name has
+    /// "Explosion" in it.
     /// </summary>
     public RaycastHit SphereCast(Vector3 rayOrigin, Vector3 rayDirection, float sphereRadius, float rayLenght, string targetTag, string tagToIgnore, int targetMask)
     {
@@ -106,8 +111,8 @@ public class RaycastUtility : Singleton<RaycastUtility>
             return hit;
         }
 
-        // Reached only when the hit has the ignored tag, and it still returns that hit, so callers
-        // must check the tag themselves.
+        // Reached only when the hit has the ignored tag, which counts as a miss.
+        hit = new RaycastHit();
         return hit;
     }
 

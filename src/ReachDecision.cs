@@ -11,7 +11,7 @@ public class ReachDecision : Decision
 
     private bool VerifyDistance(StateMachine stateMachine)
     {
-        // Unlike the other distance checks, this one tolerates having no target.
+        // Like EscapeDecision and unlike the other distance checks, this one tolerates having no target.
         if(stateMachine._runtimeInfo._target == null)
         {
 

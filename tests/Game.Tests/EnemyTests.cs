@@ -93,6 +93,7 @@ public class EnemyTests : EngineTest
         Assert.False(Asset<InChargeRangeDecision>().Decide(sm));
         enemy.Info()._target = null;
         Assert.False(Asset<ReachDecision>().Decide(sm));
+        Assert.False(Asset<EscapeDecision>().Decide(sm));
     }
 
     [Fact]
@@ -137,6 +138,9 @@ public class EnemyTests : EngineTest
         enemy.transform.rotation = Quaternion.LookRotation(Vector3.right);
         Assert.True(Asset<OutOfWayDecision>(d => d._angleToOut = 30).Decide(sm));
         Assert.False(sight.Decide(sm));
+        GameObject near = Box("Shield", new Vector3(-1, 0, 0), "Player");
+        Assert.False(sight.Decide(sm));
+        near.SetActive(false);
         GameObject wall = Box("Wall", new Vector3(3, 1, 0), "Default", "Wall");
         Assert.True(bumped.Decide(sm));
         wall.tag = "Untagged";
@@ -204,14 +208,19 @@ public class EnemyTests : EngineTest
         EnemyManager looker = Enemy(Entering(Asset<LookAction>()), new Vector3(3, 0, 0), stats: stats);
         EnemyManager slowLooker = Enemy(Entering(Asset<SlowlyLookAction>()), new Vector3(-3, 1, 0), stats: stats);
         EnemyManager seeker = Enemy(Entering(Asset<InSightFollowAction>()), new Vector3(9, 0, 0), stats: stats);
-        EnemyManager flyer = Enemy(Entering(Asset<FlyFollowAction>(a => a.Speed = 5f)), new Vector3(0, 2, 9), g =>
+        FlyFollowAction fly = Asset<FlyFollowAction>(a => a.Speed = 5f);
+        System.Action<GameObject> flying = g =>
         {
             Flashable(g);
             var body = new GameObject("Body");
             body.transform.SetParent(g.transform, false);
             body.AddComponent<PlayerHeightCorrection>();
             body.SetActive(false);
-        }, stats);
+        };
+        EnemyManager flyer = Enemy(Entering(fly), new Vector3(0, 2, 9), flying, stats);
+        EnemyManager otherFlyer = Enemy(Entering(fly), new Vector3(20, 2, 9), flying, stats);
+        otherFlyer.Info()._target = new GameObject("Decoy").transform;
+        otherFlyer.Info()._target.position = new Vector3(20, 0, 30);
         State jump = Doing(Asset<JumpFlyAction>(a => a.ClimbVelocity = 5f));
         EnemyManager jumper = Enemy(Entering(Asset<WaitAction>(), To(jump, Remain, Asset<TimeDecision>(d => d._timeToWait = 0.3f))),
             new Vector3(-9, 0, 0), stats: stats);
@@ -226,6 +235,7 @@ public class EnemyTests : EngineTest
         Assert.InRange(seeker.transform.position.x, 3f, 5.5f);
         Assert.True(seeker.GetComponent<NavMeshAgent>().isStopped);
         Assert.InRange(flyer.transform.position.z, -0.5f, 0.5f);
+        Assert.InRange(otherFlyer.transform.position.z, 29.5f, 30.5f);
         Assert.Equal(2f, flyer.transform.position.y);
         Assert.True(flyer.GetComponentInChildren<PlayerHeightCorrection>().gameObject.activeSelf);
         Assert.False(flyer.EntityAnimation.enabled);
@@ -379,6 +389,13 @@ public class EnemyTests : EngineTest
             swords.Swords = new[] { Weapon<EnemyDamageCollision>(g, "Blade", 3f).gameObject, Weapon<EnemyDamageCollision>(g, "Blade", 3f).gameObject };
             System.Array.ForEach(swords.Swords, b => b.GetComponent<EnemyDamageCollision>().Damage = 7);
         }, 0.5f);
+        // Specs and a hold on enemies lacking their attack component or animation end as quietly as they begin.
+        Attacker(Asset<DeathAttackSpec>(), new Vector3(40, 0, 40), Vector3.forward, null, 0.5f);
+        Attacker(Asset<NormedorAttackSpec>(), new Vector3(40, 0, 60), Vector3.forward, null, 0.5f);
+        State bareHold = Doing(Asset<HoldAttackAction>(a => a.attackToPerform = Asset<ProjectileAttackSpec>()),
+            To(Idle(), Remain, Asset<TimeDecision>(d => d._timeToWait = 0.5f)));
+        EnemyManager stiff = Enemy(State(None, To(bareHold, Remain, Always)), new Vector3(-40, 0, 40));
+        typeof(EntityManager).GetProperty("EntityAnimation").SetValue(stiff, null);
 
         Run(0.3f);
         Assert.InRange(laserTarget.Health(), 985, 995);
@@ -391,6 +408,7 @@ public class EnemyTests : EngineTest
         Assert.Equal(after, new[] { laserTarget.Health(), hellTarget.Health() });
         Assert.True(after[0] < 990 && after[1] == 980);
         Assert.False(laserBeam.gameObject.activeSelf || hellBeam.gameObject.activeSelf || swords.Swords[0].activeSelf);
+        Assert.Null(stiff.EntityAttackSpec);
     }
 
     [Fact]
@@ -824,6 +842,10 @@ public class EnemyTests : EngineTest
         weapons.ChangeWeapon();
         Run(1.1f);
         Assert.NotNull(weapons.CurrentWeaponInHand);
+        weapons.UnavailableWeapons.RemoveAt(3);
+        weapons.ChangeWeapon();
+        Run(1.1f);
+        Assert.Equal("Axe", weapons.CurrentWeaponInHand.name);
     }
 
     [Fact]
