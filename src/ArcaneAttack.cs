@@ -116,7 +116,7 @@ public class ArcaneAttack : MonoBehaviour
 
 
     /// <summary>
-    /// The first player shot only caches the PlayerManager, so no mana is taken for that shot.
+    /// The first player shot caches the PlayerManager; every player shot takes its mana.
     /// </summary>
     void OnAttack()
     {
@@ -126,7 +126,8 @@ public class ArcaneAttack : MonoBehaviour
             if(_playerManager == null)
             {
                 _playerManager = _entityManager.gameObject.GetComponent<PlayerManager>();
-            }else if(_playerManager.PlayerAttacks.CurrentSimpleAttackSpec != null)
+            }
+            if(_playerManager.PlayerAttacks.CurrentSimpleAttackSpec != null)
             {
                 _playerManager.PlayerMana.DecreaseMana(_playerManager.PlayerAttacks.CurrentSimpleAttackSpec._manaCost);
             }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using TimeAttack;
 using UnityEngine;
 
@@ -7,6 +8,7 @@ using UnityEngine;
 public class EntityEventsRegistor : MonoBehaviour
 {
     private string _dangerZoneName;
+    private List<string> _dangerZoneNames = new List<string>();
     private bool _listeningToDangerZoneEvent;
 
     private void OnEnable()
@@ -25,10 +27,10 @@ public class EntityEventsRegistor : MonoBehaviour
         {
             for (int i = 0; i < cols.Length; i++)
             {
-                // When zones overlap, only the last name is kept, so OnDisable unsubscribes from
-                // just that one.
+                // Every zone's name is kept, so OnDisable unsubscribes from each one.
                 _dangerZoneName = "OnEnterDangerZone" + cols[i].GetComponent<DangerZone>()._myZoneId;
                 Singleton<EventsManager>.Instance.StartListening(_dangerZoneName, OnEnterDangerZone);
+                _dangerZoneNames.Add(_dangerZoneName);
                 _listeningToDangerZoneEvent = true;
             }
         }
@@ -42,9 +44,13 @@ public class EntityEventsRegistor : MonoBehaviour
         // The null check covers the manager already being destroyed at teardown.
         if (Singleton<EventsManager>.Instance != null)
         {
-            // The flag is not cleared here, so the next disable unsubscribes again even with no
-            // new registration.
-            Singleton<EventsManager>.Instance.StopListening(_dangerZoneName, OnEnterDangerZone);
+            // The flag is not cleared here, but the names are, so the next disable unsubscribes
+            // only what was registered since.
+            foreach (string zoneName in _dangerZoneNames)
+            {
+                Singleton<EventsManager>.Instance.StopListening(zoneName, OnEnterDangerZone);
+            }
+            _dangerZoneNames.Clear();
         }
     }
 

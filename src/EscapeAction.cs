@@ -22,15 +22,15 @@ public class EscapeAction : EnemyAI.Action {
 			return;
 		}
 
-		float delta_z = stateMachine._runtimeInfo._target.position.z - stateMachine.transform.position.z;
-		float delta_x = stateMachine._runtimeInfo._target.position.x - stateMachine.transform.position.x;
+		float delta_z = stateMachine.transform.position.z - stateMachine._runtimeInfo._target.position.z;
+		float delta_x = stateMachine.transform.position.x - stateMachine._runtimeInfo._target.position.x;
 
 		// Points 5 units directly away from the target; multiplyBy has no effect since the vector
 		// is normalized.
 		Vector3 finalPosition = stateMachine.transform.position + ((stateMachine.transform.position - stateMachine._runtimeInfo._target.position) * multiplyBy).normalized * 5f;
 		stateMachine.EnemyManager._EntityNavMeshManager.SetEntityDestination(finalPosition);
 
-		// Animation gets the toward-target offset, not the escape direction.
+		// Animation gets the away-from-target offset, the escape direction.
 		stateMachine.EnemyManager.EntityAnimation.MovementAnimation(delta_x, delta_z);
 	}
 

@@ -10,10 +10,10 @@ public class LifeCrystalDrop : MonoBehaviour
     {
         if (Singleton<LifeCrystalManager>.Instance != null)
         {
-            // Range(0, 100) yields 0 to 99 and the test is <=, so a chance of 10 succeeds 11 times
-            // in 100 and 0 still succeeds 1 time in 100.
+            // Range(0, 100) yields 0 to 99 and the test is <, so a chance of 10 succeeds 10 times
+            // in 100 and 0 never succeeds.
             int percentage = Random.Range(0, 100);
-            if(percentage <= LifeCrystalChance)
+            if(percentage < LifeCrystalChance)
                 Singleton<LifeCrystalManager>.Instance.DropLifeCrystal(transform.position, 1, LifeCristalPrefab);
         }
     }
