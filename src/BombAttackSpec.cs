@@ -10,7 +10,8 @@ public class BombAttackSpec : EntityAttackSpec
     public bool WithForecast = true;
     public override void Preactivate(EntityManager entityManager)
     {
-        entityManager.EntityAttacks.BombAttack.Preactivate();
+        if (entityManager.EntityAttacks.BombAttack != null)
+            entityManager.EntityAttacks.BombAttack.Preactivate();
     }
 
     /// <summary>

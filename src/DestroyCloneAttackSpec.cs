@@ -8,9 +8,8 @@ public class DestroyCloneAttackSpec : EntityAttackSpec
 {
     public override void Preactivate(EntityManager entityManager)
     {
-        // Unlike the other phases, this call is not null-checked, so a missing DestroyCloneAttack
-        // throws here.
-        entityManager.EntityAttacks.DestroyCloneAttack.Preactivate();
+        if(entityManager.EntityAttacks.DestroyCloneAttack != null)
+            entityManager.EntityAttacks.DestroyCloneAttack.Preactivate();
     }
 
     public override void BeginAttack(EntityManager entityManager)

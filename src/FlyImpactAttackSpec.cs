@@ -8,9 +8,8 @@ public class FlyImpactAttackSpec : EntityAttackSpec
 {
     public override void Preactivate(EntityManager entityManager)
     {
-        // Unlike BeginAttack and EndAttack, this call is not null-checked, so a missing
-        // FlyImpactAttack throws here.
-        entityManager.EntityAttacks.FlyImpactAttack.Preactivate();
+        if(entityManager.EntityAttacks.FlyImpactAttack != null)
+            entityManager.EntityAttacks.FlyImpactAttack.Preactivate();
       
     }
 

@@ -20,8 +20,8 @@ public class FrostAttackSpec : EntityAttackSpec
 
     public override void EndAttack(EntityManager entityManager)
     {
-        // Not null-checked, unlike BeginAttack, so EndAttack requires FrostAttack to exist.
-        entityManager.EntityAttacks.FrostAttack.EndAttack();
+        if(entityManager.EntityAttacks.FrostAttack != null)
+            entityManager.EntityAttacks.FrostAttack.EndAttack();
     }
 
     public override void Preactivate(EntityManager entityManager)

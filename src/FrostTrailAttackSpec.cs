@@ -8,9 +8,8 @@ public class FrostTrailAttackSpec : EntityAttackSpec
 {
     public override void Preactivate(EntityManager entityManager)
     {
-        // Unlike the other phases, this call is not null-checked, so a missing FrostTrailAttack
-        // throws here.
-        entityManager.EntityAttacks.FrostTrailAttack.Preactivate();
+        if(entityManager.EntityAttacks.FrostTrailAttack != null)
+            entityManager.EntityAttacks.FrostTrailAttack.Preactivate();
     }
 
     public override void BeginAttack(EntityManager entityManager)

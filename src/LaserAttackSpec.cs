@@ -21,7 +21,7 @@ public class LaserAttackSpec : EntityAttackSpec
 
     public override void EndAttack(EntityManager entityManager)
     {
-        // Not null-checked, unlike BeginAttack, so EndAttack requires LaserAttack to exist.
-        entityManager.EntityAttacks.LaserAttack.EndAttack();
+        if(entityManager.EntityAttacks.LaserAttack != null)
+            entityManager.EntityAttacks.LaserAttack.EndAttack();
     }
 }
