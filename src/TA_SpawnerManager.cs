@@ -28,9 +28,9 @@ public class TA_SpawnerManager : MonoBehaviour {
     {
         Vector3 position = GetRandomBorderPoint();
 
-        // Keeps trying until the spot is clear, with no attempt limit, so a fully blocked view
-        // never ends the loop.
-        while(!CheckPosition(position))
+        // Keeps trying, up to 30 times, until a ray found ground (a miss gives the world origin)
+        // and the spot is clear; a fully blocked view keeps the last point.
+        for (int i = 0; i < 30 && (position == Vector3.zero || !CheckPosition(position)); i++)
         {
             position = GetRandomBorderPoint();
         }
@@ -58,10 +58,9 @@ public class TA_SpawnerManager : MonoBehaviour {
         // This is a 50/50 choice, because the int overload of Random.Range excludes its maximum.
         int chooseBorderType = Random.Range(0, 2);
 
-        float vertical = Luminosity.IO.InputManager.GetAxisRaw("Vertical");
-        float horizontal = Luminosity.IO.InputManager.GetAxisRaw("Horizontal");
-        // Only exact -1, 0 or 1 axis values match a branch; any other values leave x and y at 0,
-        // the bottom-left corner.
+        // Rounded, so an analog stick's fractional values match the branches as -1, 0 or 1.
+        float vertical = Mathf.Round(Luminosity.IO.InputManager.GetAxisRaw("Vertical"));
+        float horizontal = Mathf.Round(Luminosity.IO.InputManager.GetAxisRaw("Horizontal"));
         if (chooseBorderType == 0 && (vertical != 0 || horizontal != 0))
         {
             // Viewport coordinates run from 0 to 1, and the middle band from 0.25 to 0.75 keeps
@@ -139,7 +138,7 @@ public class TA_SpawnerManager : MonoBehaviour {
                 return hit.point;
             }
         }
-        // If the ray misses, it returns the world origin.
+        // If the ray misses, it returns the world origin, which GetSpawnPosition rejects.
         return Vector3.zero;
     }
 }

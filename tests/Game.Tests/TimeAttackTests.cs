@@ -161,15 +161,31 @@ public class TimeAttackTests : TimeAttackTest
     public void SpawnsLieOnTheScreenEdgeAndFavourTheWayThePlayerMoves()
     {
         TA_SpawnerManager spawner = Object.FindObjectOfType<TA_SpawnerManager>();
+        // An arena crowded with colliders everywhere still gives an edge point.
+        GameObject crowd = new GameObject("Crowd");
+        crowd.layer = LayerMask.NameToLayer("Collider");
+        crowd.AddComponent<BoxCollider>().size = new Vector3(200f, 2f, 200f);
+        Vector3 blocked = Camera.main.WorldToViewportPoint(spawner.GetSpawnPosition());
+        Assert.True(Edge(blocked.x) || Edge(blocked.y), blocked.ToString());
+        Object.Destroy(crowd);
+        EngineHost.Frame();
+        // The map ends at the player, so rays at the screen's left edge miss the ground.
+        GameObject.Find("WalkableGround").transform.position = new Vector3(100f, -0.5f, 0f);
         EngineHost.Press(KeyCode.D);
-        int right = 0;
-        for (int i = 0; i < 40; i++)
+        for (int pass = 0; pass < 2; pass++)
         {
-            Vector3 viewport = Camera.main.WorldToViewportPoint(spawner.GetSpawnPosition());
-            Assert.True(Edge(viewport.x) || Edge(viewport.y), viewport.ToString());
-            right += Mathf.Abs(viewport.x - 1f) < 0.01f && viewport.y >= 0.25f && viewport.y <= 0.75f ? 1 : 0;
+            int right = 0;
+            for (int i = 0; i < 40; i++)
+            {
+                Vector3 viewport = Camera.main.WorldToViewportPoint(spawner.GetSpawnPosition());
+                Assert.True(Edge(viewport.x) || Edge(viewport.y), viewport.ToString());
+                right += Mathf.Abs(viewport.x - 1f) < 0.01f && viewport.y >= 0.25f && viewport.y <= 0.75f ? 1 : 0;
+            }
+            Assert.InRange(right, 16, 40);
+            // Then an analog stick pushed most of the way right.
+            EngineHost.Release(KeyCode.D);
+            EngineHost.SetAxis("Horizontal", 0.8f);
         }
-        Assert.InRange(right, 16, 40);
     }
 
     [Fact]
