@@ -36,6 +36,18 @@ public class ComboManager : MonoBehaviour
         Singleton<EventsManager>.Instance.StartListening(EventsTypes.ActiveInitialScreen, ComboBreaked);
     }
 
+    private void OnDestroy()
+    {
+        // The manager may already be destroyed on a scene unload, so it is checked before
+        // unsubscribing.
+        if (Singleton<EventsManager>.Instance != null)
+        {
+            Singleton<EventsManager>.Instance.StopListening(EventsTypes.PointsIncreased, OnPointsIncreased);
+            Singleton<EventsManager>.Instance.StopListening(EventsTypes.OnPlayerDie, ComboBreaked);
+            Singleton<EventsManager>.Instance.StopListening(EventsTypes.ActiveInitialScreen, ComboBreaked);
+        }
+    }
+
     private void Update()
     {
         if (ComboText.gameObject.activeSelf)

@@ -56,13 +56,22 @@ public class MayhemPortalBehaviour : MonoBehaviour {
 
     private void DecreasePortal()
     {
-        // The shrink rate uses IncreaseSpeed, so DecreaseSpeed has no effect on it.
-        transform.localScale *= 1 - (Time.deltaTime * IncreaseSpeed);
+        transform.localScale *= 1 - (Time.deltaTime * DecreaseSpeed);
 
         // Hiding the portal once its x scale drops below 1 triggers OnDisable, which resets it.
         if (transform.localScale.x < 1f)
         {
             gameObject.SetActive(false);
+        }
+    }
+
+    private void OnDestroy()
+    {
+        // The manager may already be destroyed on a scene unload, so it is checked before
+        // unsubscribing.
+        if (Singleton<EventsManager>.Instance != null)
+        {
+            Singleton<EventsManager>.Instance.StopListening(EventsTypes.ActiveInitialScreen, OnActiveInitialScreen);
         }
     }
 

@@ -336,6 +336,12 @@ public class TimeAttackTests : TimeAttackTest
 
         Assert.Equal(1f, ComboManager.ComboModifier);
         Assert.False(combo.ComboText.gameObject.activeSelf);
+
+        // A destroyed combo manager no longer counts kills.
+        Object.Destroy(combo);
+        EngineHost.Frame();
+        Kills(6);
+        Assert.Equal(1f, ComboManager.ComboModifier);
     }
 
     private static void Kills(int count)
