@@ -50,9 +50,8 @@ public class controladorSpawner : MonoBehaviour {
             // Inactive pooled objects are pruned first, so despawned enemies free their slots.
             UpdateEnemiesList();
 
-            // With <=, the count can reach MaxEnemies + 1. With MaxEnemies 10, an eleventh spawns
-            // while 10 are alive.
-            if (enemies.Count <= MaxEnemies)
+            // With MaxEnemies 10, a spawn happens only while fewer than 10 are alive.
+            if (enemies.Count < MaxEnemies)
             {
                 if (OnDoom)
                     OnDoomSpawn();
@@ -238,14 +237,13 @@ public class controladorSpawner : MonoBehaviour {
         // choose a side
         int fixedAxis = Random.Range(0, 2);
 
+        // Rounded, so an analog stick's fractional values match the cases below as -1, 0 or 1;
+        // with no input the random side below is used.
+        float v = Mathf.Round(InputManager.GetAxisRaw("Vertical", PlayerID.One));
+        float h = Mathf.Round(InputManager.GetAxisRaw("Horizontal", PlayerID.One));
 
-        if (fixedAxis == 0) // fixed Vertical side (X variable)
+        if (fixedAxis == 0 && (v != 0 || h != 0)) // fixed Vertical side (X variable)
         {
-
-            // Only exact -1, 0 and 1 values match the cases below. No input or any other value
-            // leaves both limits at 0, the viewport's bottom-left corner.
-            float v = InputManager.GetAxisRaw("Vertical", PlayerID.One);
-            float h = InputManager.GetAxisRaw("Horizontal", PlayerID.One);
 
             if (v == 0 && h == 1) // N
             {

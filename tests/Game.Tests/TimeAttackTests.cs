@@ -632,7 +632,7 @@ public class TimeAttackTests : TimeAttackTest
     // 8. The legacy prototype
 
     [Fact]
-    public void TheLegacySpawnerFillsToOneOverItsCapAndTheLegacyTimerTurnsOnDoom()
+    public void TheLegacySpawnerFillsToItsCapAndTheLegacyTimerTurnsOnDoom()
     {
         EnemiesRate rate = TimeAttackRun.Rate(100f);
         GameObject legacy = Inactive("Legacy");
@@ -647,7 +647,7 @@ public class TimeAttackTests : TimeAttackTest
         legacy.SetActive(true);
 
         EngineHost.RunFrames(10);
-        Assert.Equal(4, Object.FindObjectsOfType<EnemyManager>().Length);
+        Assert.Equal(3, Object.FindObjectsOfType<EnemyManager>().Length);
         Assert.False(controladorSpawner.OnDoom);
         EngineHost.RunSeconds(1f);
 
@@ -655,5 +655,16 @@ public class TimeAttackTests : TimeAttackTest
         Assert.Equal(30f, timer.postProcessing.colorGrading.settings.basic.hueShift);
         legacy.SetActive(false);
         Assert.Equal(0f, timer.postProcessing.colorGrading.settings.basic.hueShift);
+
+        // With no input, then with a stick pushed most of the way right, spawns keep off the
+        // bottom-left corner.
+        int corner = 0;
+        for (int i = 0; i < 40; i++)
+        {
+            EngineHost.SetAxis("Horizontal", i < 20 ? 0f : 0.8f);
+            Vector3 viewport = Camera.main.WorldToViewportPoint(spawner.GetSpawnPosition());
+            corner += viewport.x < 0.01f && viewport.y < 0.01f ? 1 : 0;
+        }
+        Assert.InRange(corner, 0, 2);
     }
 }
