@@ -46,9 +46,9 @@ public class PowerupTreeSpawner : MonoBehaviour {
 	public Vector3 GetSpawnPosition() {
 		Vector3 result = GetRandomBorderPoint();
 
-		// Retries until a point has no blocking collider within 5 units; if none exists this loop
-		// never ends.
-		while (!CheckPosition(result)) {
+		// Retries, up to 30 times, until a ray found ground (a miss gives the world origin) and the
+		// point has no blocking collider within 5 units; a fully blocked view keeps the last point.
+		for (int i = 0; i < 30 && (result == Vector3.zero || !CheckPosition(result)); i++) {
 			result = GetRandomBorderPoint();
 		}
 
@@ -71,14 +71,12 @@ public class PowerupTreeSpawner : MonoBehaviour {
 		float vpY = 0f;
 
 		int vpAssistentX = Random.Range(0, 2);
-		// Half the time the point is biased toward the edge the player is moving to, read from raw
-		// input axes.
-		if (vpAssistentX == 0) {
-			float verticalAxis = InputManager.GetAxisRaw("Vertical", PlayerID.One);
-			float horizonalAxis = InputManager.GetAxisRaw("Horizontal", PlayerID.One);
-
-			// Only exact axis values of -1, 0 or 1 match; with no matching input vpX and vpY stay
-			// 0, the bottom-left corner.
+		// Rounded, so an analog stick's fractional values match as -1, 0 or 1.
+		float verticalAxis = Mathf.Round(InputManager.GetAxisRaw("Vertical", PlayerID.One));
+		float horizonalAxis = Mathf.Round(InputManager.GetAxisRaw("Horizontal", PlayerID.One));
+		// Half the time, while the player moves, the point is biased toward the edge the player is
+		// moving to, read from raw input axes.
+		if (vpAssistentX == 0 && (verticalAxis != 0f || horizonalAxis != 0f)) {
 			if (verticalAxis == 0f && horizonalAxis == 1f) { // Stopped Right, just Right Wall
 				vpX = 1f;
 				vpY = Random.Range(0.25f, 0.75f);
@@ -142,8 +140,7 @@ public class PowerupTreeSpawner : MonoBehaviour {
 			return hit.point;
 		}
 
-		// Vector3.zero is returned when the ray misses ground; CheckPosition still tests it like
-		// any other point.
+		// Vector3.zero is returned when the ray misses ground; GetSpawnPosition rejects it.
 		return Vector3.zero;
 	}
 }

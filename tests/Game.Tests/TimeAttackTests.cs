@@ -602,6 +602,28 @@ public class TimeAttackTests : TimeAttackTest
         LoseRound();
         EngineHost.RunSeconds(7f);
         Assert.Empty(Trees());
+
+        // No input, then a stick pushed most of the way right, keep trees off the bottom-left
+        // corner; ground that ends at the player keeps them off the origin; a crowded arena still
+        // gives a point.
+        PowerupTreeSpawner spawner = Object.FindObjectOfType<PowerupTreeSpawner>();
+        int corner = 0;
+        for (int i = 0; i < 40; i++)
+        {
+            EngineHost.SetAxis("Horizontal", i < 20 ? 0f : 0.8f);
+            viewport = Camera.main.WorldToViewportPoint(spawner.GetSpawnPosition());
+            corner += viewport.x < 0.01f && viewport.y < 0.01f ? 1 : 0;
+        }
+        Assert.InRange(corner, 0, 2);
+        GameObject.Find("WalkableGround").transform.position = new Vector3(100f, -0.5f, 0f);
+        for (int i = 0; i < 20; i++)
+        {
+            Assert.NotEqual(Vector3.zero, spawner.GetSpawnPosition());
+        }
+        GameObject crowd = new GameObject("Crowd");
+        crowd.layer = LayerMask.NameToLayer("Collider");
+        crowd.AddComponent<BoxCollider>().size = new Vector3(200f, 2f, 200f);
+        spawner.GetSpawnPosition();
     }
 
     private static EntityHealthPoints[] Trees()
