@@ -161,15 +161,31 @@ public class TimeAttackTests : TimeAttackTest
     public void SpawnsLieOnTheScreenEdgeAndFavourTheWayThePlayerMoves()
     {
         TA_SpawnerManager spawner = Object.FindObjectOfType<TA_SpawnerManager>();
+        // An arena crowded with colliders everywhere still gives an edge point.
+        GameObject crowd = new GameObject("Crowd");
+        crowd.layer = LayerMask.NameToLayer("Collider");
+        crowd.AddComponent<BoxCollider>().size = new Vector3(200f, 2f, 200f);
+        Vector3 blocked = Camera.main.WorldToViewportPoint(spawner.GetSpawnPosition());
+        Assert.True(Edge(blocked.x) || Edge(blocked.y), blocked.ToString());
+        Object.Destroy(crowd);
+        EngineHost.Frame();
+        // The map ends at the player, so rays at the screen's left edge miss the ground.
+        GameObject.Find("WalkableGround").transform.position = new Vector3(100f, -0.5f, 0f);
         EngineHost.Press(KeyCode.D);
-        int right = 0;
-        for (int i = 0; i < 40; i++)
+        for (int pass = 0; pass < 2; pass++)
         {
-            Vector3 viewport = Camera.main.WorldToViewportPoint(spawner.GetSpawnPosition());
-            Assert.True(Edge(viewport.x) || Edge(viewport.y), viewport.ToString());
-            right += Mathf.Abs(viewport.x - 1f) < 0.01f && viewport.y >= 0.25f && viewport.y <= 0.75f ? 1 : 0;
+            int right = 0;
+            for (int i = 0; i < 40; i++)
+            {
+                Vector3 viewport = Camera.main.WorldToViewportPoint(spawner.GetSpawnPosition());
+                Assert.True(Edge(viewport.x) || Edge(viewport.y), viewport.ToString());
+                right += Mathf.Abs(viewport.x - 1f) < 0.01f && viewport.y >= 0.25f && viewport.y <= 0.75f ? 1 : 0;
+            }
+            Assert.InRange(right, 16, 40);
+            // Then an analog stick pushed most of the way right.
+            EngineHost.Release(KeyCode.D);
+            EngineHost.SetAxis("Horizontal", 0.8f);
         }
-        Assert.InRange(right, 16, 40);
     }
 
     [Fact]
@@ -320,6 +336,12 @@ public class TimeAttackTests : TimeAttackTest
 
         Assert.Equal(1f, ComboManager.ComboModifier);
         Assert.False(combo.ComboText.gameObject.activeSelf);
+
+        // A destroyed combo manager no longer counts kills.
+        Object.Destroy(combo);
+        EngineHost.Frame();
+        Kills(6);
+        Assert.Equal(1f, ComboManager.ComboModifier);
     }
 
     private static void Kills(int count)
@@ -589,6 +611,28 @@ public class TimeAttackTests : TimeAttackTest
         LoseRound();
         EngineHost.RunSeconds(7f);
         Assert.Empty(Trees());
+
+        // No input, then a stick pushed most of the way right, keep trees off the bottom-left
+        // corner; ground that ends at the player keeps them off the origin; a crowded arena still
+        // gives a point.
+        PowerupTreeSpawner spawner = Object.FindObjectOfType<PowerupTreeSpawner>();
+        int corner = 0;
+        for (int i = 0; i < 40; i++)
+        {
+            EngineHost.SetAxis("Horizontal", i < 20 ? 0f : 0.8f);
+            viewport = Camera.main.WorldToViewportPoint(spawner.GetSpawnPosition());
+            corner += viewport.x < 0.01f && viewport.y < 0.01f ? 1 : 0;
+        }
+        Assert.InRange(corner, 0, 2);
+        GameObject.Find("WalkableGround").transform.position = new Vector3(100f, -0.5f, 0f);
+        for (int i = 0; i < 20; i++)
+        {
+            Assert.NotEqual(Vector3.zero, spawner.GetSpawnPosition());
+        }
+        GameObject crowd = new GameObject("Crowd");
+        crowd.layer = LayerMask.NameToLayer("Collider");
+        crowd.AddComponent<BoxCollider>().size = new Vector3(200f, 2f, 200f);
+        spawner.GetSpawnPosition();
     }
 
     private static EntityHealthPoints[] Trees()
@@ -619,7 +663,7 @@ public class TimeAttackTests : TimeAttackTest
     // 8. The legacy prototype
 
     [Fact]
-    public void TheLegacySpawnerFillsToOneOverItsCapAndTheLegacyTimerTurnsOnDoom()
+    public void TheLegacySpawnerFillsToItsCapAndTheLegacyTimerTurnsOnDoom()
     {
         EnemiesRate rate = TimeAttackRun.Rate(100f);
         GameObject legacy = Inactive("Legacy");
@@ -634,7 +678,7 @@ public class TimeAttackTests : TimeAttackTest
         legacy.SetActive(true);
 
         EngineHost.RunFrames(10);
-        Assert.Equal(4, Object.FindObjectsOfType<EnemyManager>().Length);
+        Assert.Equal(3, Object.FindObjectsOfType<EnemyManager>().Length);
         Assert.False(controladorSpawner.OnDoom);
         EngineHost.RunSeconds(1f);
 
@@ -642,5 +686,16 @@ public class TimeAttackTests : TimeAttackTest
         Assert.Equal(30f, timer.postProcessing.colorGrading.settings.basic.hueShift);
         legacy.SetActive(false);
         Assert.Equal(0f, timer.postProcessing.colorGrading.settings.basic.hueShift);
+
+        // With no input, then with a stick pushed most of the way right, spawns keep off the
+        // bottom-left corner.
+        int corner = 0;
+        for (int i = 0; i < 40; i++)
+        {
+            EngineHost.SetAxis("Horizontal", i < 20 ? 0f : 0.8f);
+            Vector3 viewport = Camera.main.WorldToViewportPoint(spawner.GetSpawnPosition());
+            corner += viewport.x < 0.01f && viewport.y < 0.01f ? 1 : 0;
+        }
+        Assert.InRange(corner, 0, 2);
     }
 }
