@@ -162,9 +162,7 @@ public class TimeAttackTests : TimeAttackTest
     {
         TA_SpawnerManager spawner = Object.FindObjectOfType<TA_SpawnerManager>();
         // An arena crowded with colliders everywhere still gives an edge point.
-        GameObject crowd = new GameObject("Crowd");
-        crowd.layer = LayerMask.NameToLayer("Collider");
-        crowd.AddComponent<BoxCollider>().size = new Vector3(200f, 2f, 200f);
+        GameObject crowd = Crowd();
         Vector3 blocked = Camera.main.WorldToViewportPoint(spawner.GetSpawnPosition());
         Assert.True(Edge(blocked.x) || Edge(blocked.y), blocked.ToString());
         Object.Destroy(crowd);
@@ -194,6 +192,29 @@ public class TimeAttackTests : TimeAttackTest
     }
 
     private static bool Edge(float v) => Mathf.Abs(v) < 0.01f || Mathf.Abs(v - 1f) < 0.01f;
+
+    // A box on the Collider layer that blocks every spawn point in view.
+    private static GameObject Crowd()
+    {
+        GameObject crowd = new GameObject("Crowd");
+        crowd.layer = LayerMask.NameToLayer("Collider");
+        crowd.AddComponent<BoxCollider>().size = new Vector3(200f, 2f, 200f);
+        return crowd;
+    }
+
+    // Of 40 spawns, 20 with no input and 20 with a stick pushed most of the way right, how many
+    // land on the bottom-left corner.
+    private static int CornerSpawns(System.Func<Vector3> spawn)
+    {
+        int corner = 0;
+        for (int i = 0; i < 40; i++)
+        {
+            EngineHost.SetAxis("Horizontal", i < 20 ? 0f : 0.8f);
+            Vector3 viewport = Camera.main.WorldToViewportPoint(spawn());
+            corner += viewport.x < 0.01f && viewport.y < 0.01f ? 1 : 0;
+        }
+        return corner;
+    }
 
     [Fact]
     public void EnemiesFarOffScreenAreCulled()
@@ -610,22 +631,13 @@ public class TimeAttackTests : TimeAttackTest
         // corner; ground that ends at the player keeps them off the origin; a crowded arena still
         // gives a point.
         PowerupTreeSpawner spawner = Object.FindObjectOfType<PowerupTreeSpawner>();
-        int corner = 0;
-        for (int i = 0; i < 40; i++)
-        {
-            EngineHost.SetAxis("Horizontal", i < 20 ? 0f : 0.8f);
-            viewport = Camera.main.WorldToViewportPoint(spawner.GetSpawnPosition());
-            corner += viewport.x < 0.01f && viewport.y < 0.01f ? 1 : 0;
-        }
-        Assert.InRange(corner, 0, 2);
+        Assert.InRange(CornerSpawns(spawner.GetSpawnPosition), 0, 2);
         GameObject.Find("WalkableGround").transform.position = new Vector3(100f, -0.5f, 0f);
         for (int i = 0; i < 20; i++)
         {
             Assert.NotEqual(Vector3.zero, spawner.GetSpawnPosition());
         }
-        GameObject crowd = new GameObject("Crowd");
-        crowd.layer = LayerMask.NameToLayer("Collider");
-        crowd.AddComponent<BoxCollider>().size = new Vector3(200f, 2f, 200f);
+        Crowd();
         spawner.GetSpawnPosition();
     }
 
@@ -683,13 +695,6 @@ public class TimeAttackTests : TimeAttackTest
 
         // With no input, then with a stick pushed most of the way right, spawns keep off the
         // bottom-left corner.
-        int corner = 0;
-        for (int i = 0; i < 40; i++)
-        {
-            EngineHost.SetAxis("Horizontal", i < 20 ? 0f : 0.8f);
-            Vector3 viewport = Camera.main.WorldToViewportPoint(spawner.GetSpawnPosition());
-            corner += viewport.x < 0.01f && viewport.y < 0.01f ? 1 : 0;
-        }
-        Assert.InRange(corner, 0, 2);
+        Assert.InRange(CornerSpawns(spawner.GetSpawnPosition), 0, 2);
     }
 }
